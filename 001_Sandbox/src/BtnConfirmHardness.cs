@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Clicking does nothing.
+/// </summary>
+public class BtnConfirmHardness : MonoBehaviour
+{
+	private void OnClick()
+	{
+	}
+}

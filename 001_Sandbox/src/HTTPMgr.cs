@@ -1,0 +1,25 @@
+using UnityEngine;
+using System.Runtime.Serialization.Json;
+using Pathfinding.Serialization.JsonFx;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
+using ICSharpCode.SharpZipLib.GZip;
+using Json3;
+
+/// <summary>
+/// Start, Update and ShutDown are empty. App calls Start and ShutDown but never Update.
+/// </summary>
+public class HTTPMgr
+{
+    public void ShutDown()
+    {
+    }
+
+    public void Start()
+    {
+    }
+
+    public void Update()
+    {
+    }
+}

@@ -1,0 +1,97 @@
+using System;
+using Sandbox;
+using UnityEngine;
+
+/// <summary>
+/// Fills the month report from every shop's figures for the month that just ended.
+/// </summary>
+public class MonthReportWrapper : MonoBehaviour
+{
+	public UILabel titleLabel;
+
+	public UILabel totalIncomeLabel;
+
+	public UILabel totalSalaryLabel;
+
+	public UILabel totalRent;
+
+	public UILabel profitLabel;
+
+	public UILabel billIngredientLabel;
+
+	public UILabel billSalaryLabel;
+
+	public UILabel billRentLabel;
+
+	public UILabel billTotalLabel;
+
+	public UIGrid shopGrid;
+
+	public GameObject shopItemPrefab;
+
+	public UILabel[] lb_localizations;
+
+	private void InitLocalizationLabels()
+	{
+		for (int i = 0; i < this.lb_localizations.Length; i++)
+		{
+			// Each label's editor text is used as its localization key and is replaced with the
+			// translated string.
+			this.lb_localizations[i].text = App.StringResCtrl.GetMutiText(this.lb_localizations[i].text);
+		}
+	}
+
+	private void Start()
+	{
+		this.InitLocalizationLabels();
+		string text = App.StringResCtrl.GetMutiText("mr_month");
+		text = string.Format(text, App.Game.World.lastDate_year, App.Game.World.lastDate_month);
+		this.titleLabel.text = text;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSystemID.DSUserID) as DataSysUser;
+		int num = 0;
+		int num2 = 0;
+		int num3 = 0;
+		foreach (PBViewShop shop in dataSysUser.viewUser.myCompany.allShops)
+		{
+			this.AddShopItem(shop);
+			// Income is shown net of each shop's debt, and the debt is also listed separately as
+			// the bill.
+			num += shop.thisMonthIncome - shop.thisMonthDebt;
+			num3 += shop.thisMonthDebt;
+			num2 += shop.rent;
+		}
+		int companyTotalSalary = dataSysUser.GetCompanyTotalSalary();
+		// Net profit subtracts salary but not rent. For example, a net income of 1000 and salary
+		// of 300 gives 700.
+		int num4 = num - companyTotalSalary;
+		this.totalSalaryLabel.text = App.StringResCtrl.GetMutiText("mr_totalSalary") + companyTotalSalary;
+		this.totalIncomeLabel.text = App.StringResCtrl.GetMutiText("mr_totalMargain") + num;
+		this.totalRent.text = App.StringResCtrl.GetMutiText("mr_totalRent") + num2;
+		this.profitLabel.text = App.StringResCtrl.GetMutiText("mr_netProfit") + num4;
+		this.billIngredientLabel.text = App.StringResCtrl.GetMutiText("mr_totalBill") + num3;
+		this.billSalaryLabel.text = App.StringResCtrl.GetMutiText("mr_salary2Pay") + companyTotalSalary;
+		this.billRentLabel.text = App.StringResCtrl.GetMutiText("mr_rent") + num2;
+		// The bill total is debt plus salary plus rent. For example, 200 + 300 + 100 = 400.
+		int num5 = num3 + companyTotalSalary + num2;
+		this.billTotalLabel.text = App.StringResCtrl.GetMutiText("mr_allBills") + num5;
+		Vector2 viewSize = NGUITools.FindInParents<UIPanel>(this.shopGrid.gameObject).GetViewSize();
+		if (this.shopGrid.arrangement == UIGrid.Arrangement.Vertical && this.shopGrid.pivot == UIWidget.Pivot.Top)
+		{
+			Vector3 localPosition = this.shopGrid.transform.localPosition;
+			// The 60 is a fixed top inset, unlike the cell-height-based offset used in the market
+			// screen.
+			float y = viewSize.y * 0.5f - 60f;
+			this.shopGrid.transform.localPosition = new Vector3(localPosition.x, y, localPosition.z);
+		}
+		this.shopGrid.Reposition();
+	}
+
+	private void AddShopItem(PBViewShop shop)
+	{
+		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.shopItemPrefab);
+		gameObject.transform.parent = this.shopGrid.transform;
+		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+		gameObject.transform.localPosition = Vector3.zero;
+		gameObject.GetComponent<ShopReportItem>().Init(shop);
+	}
+}
