@@ -1,0 +1,202 @@
+// Stand-in for the Unity engine: Time (driven by the host's frames), Application, Debug, Screen,
+// SystemInfo, and small enums and types the game names.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static partial class Time
+    {
+        static float scaledTime, unscaled, delta, unscaledDelta, levelLoadTime;
+        static int frames;
+
+        public static float time { get { return scaledTime; } }
+        public static float deltaTime { get { return delta; } }
+        public static float unscaledTime { get { return unscaled; } }
+        public static float unscaledDeltaTime { get { return unscaledDelta; } }
+        public static float realtimeSinceStartup { get { return unscaled; } }
+        public static float timeSinceLevelLoad { get { return scaledTime - levelLoadTime; } }
+        public static float smoothDeltaTime { get { return delta; } }
+        public static float fixedTime { get { return scaledTime; } }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedUnscaledDeltaTime { get { return unscaledDelta; } }
+        public static float maximumDeltaTime { get; set; } = 0.333f;
+        public static float timeScale { get; set; } = 1f;
+        public static int frameCount { get { return frames; } }
+
+        internal static void ResetClock()
+        {
+            scaledTime = unscaled = delta = unscaledDelta = levelLoadTime = 0f;
+            frames = 0;
+            timeScale = 1f;
+        }
+
+        internal static void Advance(float dt)
+        {
+            frames++;
+            unscaledDelta = dt;
+            unscaled += dt;
+            delta = dt * timeScale;
+            scaledTime += delta;
+        }
+
+        internal static void LevelLoaded() { levelLoadTime = scaledTime; }
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
+        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+    }
+
+    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+
+    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
+
+    public static partial class Application
+    {
+        static string dataDir;
+
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool isPlaying { get { return true; } }
+        public static bool isEditor { get { return false; } }
+        public static bool isMobilePlatform { get { return false; } }
+        public static bool runInBackground { get; set; }
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static string version { get { return Environment.GetEnvironmentVariable("SANDBOX_APP_VERSION") ?? "1.0.0"; } }
+        public static string productName { get { return "Sandbox"; } }
+        public static string identifier { get { return "sandbox"; } }
+        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+
+        /// <summary>Where saves and PlayerPrefs go: $SANDBOX_DATA_DIR, else ./userdata.</summary>
+        public static string persistentDataPath
+        {
+            get
+            {
+                if (dataDir == null)
+                {
+                    string d = Environment.GetEnvironmentVariable("SANDBOX_DATA_DIR");
+                    if (string.IsNullOrEmpty(d)) d = Path.Combine(Directory.GetCurrentDirectory(), "userdata");
+                    dataDir = Path.GetFullPath(d);
+                }
+                Directory.CreateDirectory(dataDir);
+                return dataDir;
+            }
+            set { dataDir = value; }
+        }
+
+        public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }
+        public static string dataPath { get { return AppContext.BaseDirectory; } }
+        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
+
+        public static void Quit() { EngineHost.QuitRequested = true; }
+        public static void Quit(int exitCode) { Quit(); }
+        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+    }
+
+    public interface ILogger
+    {
+        bool logEnabled { get; set; }
+    }
+
+    sealed class ConsoleLogger : ILogger
+    {
+        public bool logEnabled { get; set; } = true;
+    }
+
+    public static class Debug
+    {
+        static readonly ConsoleLogger logger = new ConsoleLogger();
+
+        public static ILogger unityLogger { get { return logger; } }
+        public static bool isDebugBuild { get { return true; } }
+
+        static void Write(string kind, object message)
+        {
+            if (logger.logEnabled) Console.Error.WriteLine("[" + kind + "] " + message);
+        }
+
+        public static void Log(object message) { Write("log", message); }
+        public static void Log(object message, Object context) { Write("log", message); }
+        public static void LogFormat(string format, params object[] args) { Write("log", string.Format(format, args)); }
+        public static void LogWarning(object message) { Write("warning", message); }
+        public static void LogWarning(object message, Object context) { Write("warning", message); }
+        public static void LogWarningFormat(string format, params object[] args) { Write("warning", string.Format(format, args)); }
+        public static void LogError(object message) { Write("error", message); }
+        public static void LogError(object message, Object context) { Write("error", message); }
+        public static void LogErrorFormat(string format, params object[] args) { Write("error", string.Format(format, args)); }
+        public static void LogException(Exception exception) { Write("exception", exception); }
+        public static void Assert(bool condition) { if (!condition) Write("assert", "Assertion failed"); }
+        public static void Assert(bool condition, object message) { if (!condition) Write("assert", message); }
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+        public static void Break() { }
+    }
+
+    public static class Screen
+    {
+        public static int width { get; set; } = 720;
+        public static int height { get; set; } = 1280;
+        public static float dpi { get { return 160f; } }
+        public static int sleepTimeout { get; set; }
+        public static bool fullScreen { get; set; }
+        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+
+    public static class SystemInfo
+    {
+        public static string deviceModel { get { return "Linux host"; } }
+        public static string deviceName { get { return Environment.MachineName; } }
+        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
+
+        /// <summary>A stable id for this machine's data folder, kept beside the PlayerPrefs.</summary>
+        public static string deviceUniqueIdentifier
+        {
+            get
+            {
+                string f = Path.Combine(Application.persistentDataPath, "device-id");
+                if (!File.Exists(f)) File.WriteAllText(f, Guid.NewGuid().ToString("N"));
+                return File.ReadAllText(f).Trim();
+            }
+        }
+
+        public static int systemMemorySize { get { return 4096; } }
+        public static int processorCount { get { return Environment.ProcessorCount; } }
+    }
+
+    public struct LayerMask
+    {
+        int mask;
+        public int value { get { return mask; } set { mask = value; } }
+        public static implicit operator int(LayerMask m) { return m.mask; }
+        public static implicit operator LayerMask(int i) { LayerMask m = new LayerMask(); m.mask = i; return m; }
+
+        static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+
+        public static int NameToLayer(string layerName)
+        {
+            int i = Array.IndexOf(builtIn, layerName);
+            if (i >= 0) return i;
+            return layerName == null ? -1 : 8 + (Math.Abs(layerName.GetHashCode()) % 24);
+        }
+
+        public static string LayerToName(int layer) { return layer >= 0 && layer < builtIn.Length ? builtIn[layer] : ""; }
+
+        public static int GetMask(params string[] layerNames)
+        {
+            int m = 0;
+            foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
+            return m;
+        }
+    }
+}
