@@ -97,7 +97,7 @@ public class BagFrame : GUIFrame
     if (config != null)
     {
       UserLogMgr.Instance.CreateLog(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day, UserLogInfoConfig.EUserAction.ItemUse, 0);
-      DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysType.eDST_User) as DataSysUser;
+      DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
       // 使用菜谱
       if (config.category == 102)
       {

@@ -47,7 +47,7 @@ public class BargainFrameWrapper : MonoBehaviour
         speeds[0] = 300;
         speeds[1] = 450;
         speeds[2] = 600;
-        App.Game.DataMgr.GetDataSys((int)GameConfig.DataSys.ds_user);
+        App.Game.DataMgr.GetDataSys(DataSys.User);
 
         int knazi_jiehua = 0;
         int kkk;

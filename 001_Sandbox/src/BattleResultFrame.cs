@@ -69,7 +69,7 @@ public class BattleResultFrame : GUIFrame
         }
 
 
-        DataSysUser data = App.Game.DataMgr.GetDataSys((int)(GameConfig.DataSys.ds_user)) as DataSysUser;
+        DataSysUser data = App.Game.DataMgr.GetDataSys((int)(DataSys.User)) as DataSysUser;
         // SwitchToBuildMode waits for this callback, so the subscription must be made before
         // TryAddMoney.
         data.dataChanged += OnAddMoneyDone;
@@ -103,7 +103,7 @@ public class BattleResultFrame : GUIFrame
         {
             return;
         }
-        ((DataSysUser)App.Game.DataMgr.GetDataSys((int)GameConfig.DataSys.ds_user)).UpdateShopPointsCurMonth(BattleMgr.Instance.CurrentShop, 1);
+        ((DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User)).UpdateShopPointsCurMonth(BattleMgr.Instance.CurrentShop, 1);
         // A nonzero value here is what makes OnAddMoneyDone grant mana when return is pressed.
         manaByGotGoal = GameConfig.mana4Instance;
 
@@ -164,7 +164,7 @@ public class BattleResultFrame : GUIFrame
     {
         if (manaByGotGoal > 0)
         {
-            DataSysUser data = App.Game.DataMgr.GetDataSys((int)(GameConfig.DataSys.ds_user)) as DataSysUser;
+            DataSysUser data = App.Game.DataMgr.GetDataSys((int)(DataSys.User)) as DataSysUser;
             // Adds the configured constant rather than manaByGotGoal, though both are set from it
             // in this file.
             data.TryAddMana(GameConfig.mana4Instance, GameConfig.ManaWay.mw_instance);
@@ -188,7 +188,7 @@ public class BattleResultFrame : GUIFrame
     /// </summary>
     void OnConfirmBuyPoint()
     {
-        var data = App.Game.DataMgr.GetDataSys((int)GameConfig.DataSys.ds_user) as DataSysUser;
+        var data = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         bool bManaEnough = data.CheckEnoughMana(GameConfig.manaCostForPoint);
         if (!bManaEnough)
         {
@@ -205,7 +205,7 @@ public class BattleResultFrame : GUIFrame
 
     void OnUseManaDone4BuyPoint()
     {
-        var data = App.Game.DataMgr.GetDataSys((int)GameConfig.DataSys.ds_user) as DataSysUser;
+        var data = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         data.UpdateShopPointsCurMonth(BattleMgr.Instance.CurrentShop, 1);
 
         UIUtil.ShowNPCDialog( 

@@ -130,7 +130,7 @@ public class BattleResultFrameWrapper : GUIFrameWrapper
 			} else if(currentShowStep == 2) {
 				Step3 ();
 			} else if(currentShowStep == 3) {
-				DataSysUser du = (DataSysUser)App.Game.DataMgr.GetDataSys (PreDefDataID.USER);
+				DataSysUser du = (DataSysUser)App.Game.DataMgr.GetDataSys (DataSys.User);
 				if (du.viewUser.bGoalReward) {
         			Step4 ();
 				} else {
@@ -163,7 +163,7 @@ public class BattleResultFrameWrapper : GUIFrameWrapper
 		currentShowStep = 3;
 		step2Group.gameObject.SetActive(true);
 		InitIDishProficency ();
-		DataSysUser du = (DataSysUser)App.Game.DataMgr.GetDataSys (PreDefDataID.USER);
+		DataSysUser du = (DataSysUser)App.Game.DataMgr.GetDataSys (DataSys.User);
 		if (du.viewUser.bGoalReward) {
 			Invoke ("Step4", intervalTime);
 		} else {
@@ -206,7 +206,7 @@ public class BattleResultFrameWrapper : GUIFrameWrapper
 
     void InitLevelConditions()
     {
-        DataSysUser du = (DataSysUser)App.Game.DataMgr.GetDataSys(PreDefDataID.USER);
+        DataSysUser du = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
         if (!du.viewUser.bGoalReward)
         {
             conditionCaptionLabel.enabled = false;
@@ -377,7 +377,7 @@ public class BattleResultFrameWrapper : GUIFrameWrapper
 				texsRes = "battleResult_dlg4";
 			}
 		} else {
-			DataSysUser du = (DataSysUser)App.Game.DataMgr.GetDataSys (PreDefDataID.USER);
+			DataSysUser du = (DataSysUser)App.Game.DataMgr.GetDataSys (DataSys.User);
 			if (du.viewUser.bGoalReward) {
 				texsRes = "battleResult_dlg5";
 			} else {
@@ -450,7 +450,7 @@ public class BattleResultFrameWrapper : GUIFrameWrapper
 
     void InitIncome()
     {
-        DataSysUser du = (DataSysUser)App.Game.DataMgr.GetDataSys(PreDefDataID.USER);
+        DataSysUser du = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
 
 		lb_moneyEarned.text = App.StringResCtrl.GetMutiText("battle_todayIncome") + "+0";
 
@@ -554,7 +554,7 @@ public class BattleResultFrameWrapper : GUIFrameWrapper
     {
         List<DishStatics> results = BattleState.Instance.MyStatics.GetDishStatics();
 
-        DataSysUser du = (DataSysUser) App.Game.DataMgr.GetDataSys(PreDefDataID.USER);
+        DataSysUser du = (DataSysUser) App.Game.DataMgr.GetDataSys(DataSys.User);
 
         UnlockNotificationFrame.Instance.unlockFunctions.Clear();
         foreach (var stat in results)
@@ -635,7 +635,7 @@ public class BattleResultFrameWrapper : GUIFrameWrapper
         if (ThirdPartyLoginMgr.GetInstance().currentChannel == 1) {
             return;
         }
-        DataSysUser du = (DataSysUser)App.Game.DataMgr.GetDataSys(PreDefDataID.USER);
+        DataSysUser du = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
         if (GameConfig.bAutoCloudSave && du.viewUser.daysSinceLastAutoCloudSave >= du.viewUser.autoCloudSaveDays)
         {
             du.viewUser.daysSinceLastAutoCloudSave = 0;
@@ -650,8 +650,8 @@ public class BattleResultFrameWrapper : GUIFrameWrapper
 
 	void SwithToMainAfterTime()
 	{	
-		App.Game.GameStateMgr.PushWaitingState(StateID.Build,new BuildStateParam());
-		App.Game.GameStateMgr.SwitchTo(StateID.Loading, new LoadingStateParam(MainBasicConfig.SCENE_NAME.MAIN, StateID.Build, true));
+		App.Game.GameStateMgr.PushWaitingState(GameStateID.Build,new BuildStateParam());
+		App.Game.GameStateMgr.SwitchTo(GameStateID.Loading, new LoadingStateParam("main", GameStateID.Build, true));
 	}
 
 	void Update()

@@ -203,7 +203,7 @@ public class BattleUIFrameWrapper : GUIFrameWrapper
         }
         else
         {
-            DataSysUser userData = App.Game.DataMgr.GetDataSys((int)DataSysType.E_DST_User) as DataSysUser;
+            DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
             beatBtnSprite.gameObject.SetActive(userData.viewUser.bBeatCustomer);
         }
     }
@@ -214,7 +214,7 @@ public class BattleUIFrameWrapper : GUIFrameWrapper
     /// </summary>
     void Start()
     {
-        DataSysUser userData = App.Game.DataMgr.GetDataSys((int)DataSysType.E_DST_User) as DataSysUser;
+        DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         if (userData.viewUser.bGoalReward)
         {
@@ -233,7 +233,7 @@ public class BattleUIFrameWrapper : GUIFrameWrapper
     {
         if (BattleState.currentBattleType == BattleState.BattleType.BattleType_Daily || BattleState.currentBattleType == BattleState.BattleType.BattleType_Daily_ReEnter)
         {
-            DataSysUser userData = App.Game.DataMgr.GetDataSys((int)DataSysType.E_DST_User) as DataSysUser;
+            DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
             this.levelConditionOnTop.gameObject.SetActive(userData.viewUser.bGoalReward);
         }
     }
@@ -327,7 +327,7 @@ public class BattleUIFrameWrapper : GUIFrameWrapper
     {
         if (BattleState.currentBattleType != BattleState.BattleType.BattleType_Train)
         {
-            DataSysUser userData = App.Game.DataMgr.GetDataSys((int)DataSysType.E_DST_User) as DataSysUser;
+            DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
             if (!userData.viewUser.bGoalReward)
             {
                 coinsOnTopCenterGroup.SetActive(true);
@@ -469,7 +469,7 @@ public class BattleUIFrameWrapper : GUIFrameWrapper
         }
         else
         {
-            DataSysUser userData = App.Game.DataMgr.GetDataSys((int)DataSysType.E_DST_User) as DataSysUser;
+            DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
             this.selfImg.SetBodyParts(userData.viewUser.myRole.bodyParam, userData.viewUser.myRole.gender, "");
 
@@ -514,7 +514,7 @@ public class BattleUIFrameWrapper : GUIFrameWrapper
     /// </summary>
     void UpdateLevelConditions()
     {
-        DataSysUser userData = App.Game.DataMgr.GetDataSys((int)DataSysType.E_DST_User) as DataSysUser;
+        DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (!userData.viewUser.bGoalReward)
         {
             this.menuDlg_ConditionGo.SetActive(false);

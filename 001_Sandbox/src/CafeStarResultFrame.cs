@@ -55,7 +55,7 @@ public class CafeStarResultFrame : GUIFrame
             return;
         }
         
-		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		bool better = true;
 		bool worse = true;
 		bool noChanges = true;
@@ -118,7 +118,7 @@ public class CafeStarResultFrame : GUIFrame
     /// </summary>
     private void OnDialogComplete()
     {
-        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		int prev = dataSys.GetMaxCafeStarHistory();
 		int cur = dataSys.GetMaxCafeStar();
         if(cur > prev)

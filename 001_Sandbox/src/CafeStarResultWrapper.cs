@@ -102,7 +102,7 @@ public class CafeStarResultWrapper : MonoBehaviour
 		resultGroup.SetActive(true);
 		
 		// add result items;
-		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		List<PBViewShop> sortShops = new List<PBViewShop>();
 		foreach (PBViewShop playershop in dataSys.viewUser.myCompany.allShops)
 		{
@@ -275,7 +275,7 @@ public class CafeStarResultWrapper : MonoBehaviour
 	void ShowAvatar(int type, string text = "", bool bLeft = false, int expressionType = 0)
 	{
         bool hideButtons = false;
-		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		roleRight.gameObject.SetActive (false);
 		roleLeft.gameObject.SetActive (false);
 		

@@ -73,7 +73,7 @@ public class CafeUpgradeFrame : GUIFrame
         }
 
         int dishId = (msg as QuickParamMsg)._int;
-        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (dataSys.viewUser.LearnDish(dishId))
         {
             dataSys.OnDishLearned(dishId);
@@ -117,7 +117,7 @@ public class CafeUpgradeFrame : GUIFrame
             return;
         }
 
-        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         int dishId = this.dish2LearnByAdv;
         this.dish2LearnByAdv = 0;
@@ -152,7 +152,7 @@ public class CafeUpgradeFrame : GUIFrame
             App.Game.World.currentWorldEvents.Add(ev);
         }
         
-		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		bool bShowTutorial = false;
 		// The tutorial replaces the main UI only for a single café at level 2 or below.
 		if(dataSys.viewUser.myCompany.allShops.Count == 1 && bs.currentShop.level <= 2)

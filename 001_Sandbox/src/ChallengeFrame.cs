@@ -92,7 +92,7 @@ public class ChallengeFrame : GUIFrame
 
     private void OnAddMoreTimeConfim()
     {
-        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         int manaCost = App.Game.IsIAPEnabled ? GameConfig.manaCostForChallengeTicketIAP : GameConfig.manaCostForChallengeTicket;
         if (!dataSys.CheckEnoughMana(manaCost))
@@ -108,7 +108,7 @@ public class ChallengeFrame : GUIFrame
 
     void OnUseManaDone4AddMoreTime()
     {
-        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         dataSys.dataChanged -= OnUseManaDone4AddMoreTime;
         ++dataSys.viewUser.challengeTickets;
         CallWapperFunction("RefreshUI");
@@ -121,7 +121,7 @@ public class ChallengeFrame : GUIFrame
             return;
         }
 
-        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         //check have enough dish on menu
         List<int> needDishes = new List<int>();

@@ -20,7 +20,7 @@ public class ChallengeWrapper : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-	    DataSysUser mine = (DataSysUser)App.Game.DataMgr.GetDataSys(DataCategory.User);
+	    DataSysUser mine = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
         cfg = App.Game.GDHolder.GetInstanceConfig(App.Game.World.currentWorldEffect.challengeLevels[0]);
         lb_name.text = "挑战！ " + cfg.name;
         lb_desc.text = cfg.description;

@@ -189,7 +189,7 @@ public class CheckDishDetailFrame : GUIFrame
         (App.Game.GameStateMgr.ActiveState as BuildState).SwitchToBattleState();
 
 
-        DataSysUser mine = App.Game.DataMgr.GetDataSys(DataCategory.User) as DataSysUser;
+        DataSysUser mine = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         mine.viewUser.bDone_dishTutorial = true;
         SaveLoadMgr.SaveUserData(App.Game.currentSaveSlotId);
     }
@@ -204,7 +204,7 @@ public class CheckDishDetailFrame : GUIFrame
             UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_finishCurGuideFirst"));
             return;
         }
-        DataSysUser viewMine = App.Game.DataMgr.GetDataSys(DataCategory.User) as DataSysUser;
+        DataSysUser viewMine = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // nextExp is 0 or less when the dish is already at the top proficiency level, which leads
         // to the max-proficiency toast below.
         int nextExp = GameConfig.GetNextProficencyLevelValue(GameConfig.GetDishProficencyLevel(CheckDishDetailFrame.instance.learnStatus.proficiency) + 1);
@@ -283,7 +283,7 @@ public class CheckDishDetailFrame : GUIFrame
     }
     void OnConfirmLevelUp()
     {
-        DataSysUser viewMine = App.Game.DataMgr.GetDataSys(DataCategory.User) as DataSysUser;
+        DataSysUser viewMine = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         viewMine.IncreaseDishProficency(instance.dishCfg.id, exp2Use);
         viewMine.RemoveItemInBag(instance.item2Use.id, itemCount2Use);
         UIUtil.ShowNPCDialog(string.Format(App.StringResCtrl.GetMutiText("dlg_hint_proficencyRaised"), instance.dishCfg.Name), viewMine.viewUser.myRole.id, LevelUpDialogEnd);
@@ -304,7 +304,7 @@ public class CheckDishDetailFrame : GUIFrame
     }
     void OnConfirmUseItem()
     {
-        DataSysUser viewMine = App.Game.DataMgr.GetDataSys(DataCategory.User) as DataSysUser;
+        DataSysUser viewMine = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // Rechecks the bag at confirm time, since the count chosen in the dialog may exceed what
         // is owned now.
         int currentCount = viewMine.viewUser.GetItemInBagCount(item2Use.id);

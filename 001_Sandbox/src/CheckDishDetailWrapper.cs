@@ -87,7 +87,7 @@ public class CheckDishDetailWrapper : MonoBehaviour
 
 	void RefreshUI () 
     {
-        DataSysUser mine = (DataSysUser)App.Game.DataMgr.GetDataSys(DataCategory.User);
+        DataSysUser mine = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
         caption.text = CheckDishDetailFrame.instance.dishCfg.Name + " " + App.StringResCtrl.GetMutiText("dishDetail_detail");
         if (CheckDishDetailFrame.instance.learnStatus != null)
         {

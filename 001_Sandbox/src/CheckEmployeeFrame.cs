@@ -133,7 +133,7 @@ public class CheckEmployeeFrame : GUIFrame
 
     private void OnConfirmModifyName()
     {
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(BaseDataSys.Type.UserData) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         int manaCost = App.Game.IsIAPEnabled ? GameConfig.manaCostForModifyNameIAP : GameConfig.manaCostForModifyName;
 
@@ -202,7 +202,7 @@ public class CheckEmployeeFrame : GUIFrame
         // The cost is worked out again from the stored skill id, so it must stay equal to the
         // formula in HandleClickSkillMsg.
         int cost = App.Game.GDHolder.GetSkillConfig(instance.currentSkillId).level * 100;
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(BaseDataSys.Type.UserData) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         if (!dataUser.CheckEnoughMana(cost))
         {
@@ -219,7 +219,7 @@ public class CheckEmployeeFrame : GUIFrame
     private void OnUseManaDone4UpgradeSkill()
     {
         // 由于这里屏幕上无需直接刷新金币，这里直接取数据
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(BaseDataSys.Type.UserData) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         dataUser.UpdateDailyTaskStatus((int)TaskDesc.ParamType.LearnJob, 1);
 
@@ -270,7 +270,7 @@ public class CheckEmployeeFrame : GUIFrame
 
         int peopleId = instance.currentEmployee.characterId;
         PeopleConfig people = App.Game.GDHolder.GetPeopleConfig(peopleId);
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(BaseDataSys.Type.UserData) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (peopleId == 0)
         {
             people = dataUser.viewUser.myRole;
@@ -295,20 +295,20 @@ public class CheckEmployeeFrame : GUIFrame
     }
     private void OnConfirmSuspendJob()
     {
-        (App.Game.DataMgr.GetDataSys(BaseDataSys.Type.UserData) as DataSysUser).SuspendEmployee(currentEmployee);
+        (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).SuspendEmployee(currentEmployee);
         this.CallWapperFunction("RefreshEmployeeDetail");
         UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_suspendJobDone"));
     }
     private void OnConfirmRecoverJob()
     {
-        (App.Game.DataMgr.GetDataSys(BaseDataSys.Type.UserData) as DataSysUser).RecoverEmployee(currentEmployee);
+        (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).RecoverEmployee(currentEmployee);
         this.CallWapperFunction("RefreshEmployeeDetail");
         UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_recoverJobDone"));
     }
 
     private void OnConfirmFire()
     {
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(BaseDataSys.Type.UserData) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         int peopleId = instance.currentEmployee.characterId;
         PeopleConfig people = App.Game.GDHolder.GetPeopleConfig(peopleId);
@@ -368,7 +368,7 @@ public class CheckEmployeeFrame : GUIFrame
             return;
         }
 
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(BaseDataSys.Type.UserData) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         if (currentCmd == 1)
         {

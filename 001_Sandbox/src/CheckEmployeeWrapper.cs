@@ -70,7 +70,7 @@ public class CheckEmployeeWrapper : MonoBehaviour
 
     void RefreshEmployeeDetail()
     {
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(BaseDataSys.Type.UserData) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         int peopleid = CheckEmployeeFrame.instance.currentEmployee.characterId;
         people = App.Game.GDHolder.GetPeopleConfig(peopleid);
         // Id 0 means the player's own role, which comes from user data and cannot be renamed.

@@ -117,7 +117,7 @@ public class CheckShopFrame : GUIFrame
 	
 	private void OnConfirmModifyName()
 	{
-		DataSysUser du = App.Game.DataMgr.GetDataSys (EDataSys.eUser) as DataSysUser;
+		DataSysUser du = App.Game.DataMgr.GetDataSys (DataSys.User) as DataSysUser;
 		
 		// The cost is worked out again here rather than carried over from the dialog, so both
 		// places must use the same rule.
@@ -156,7 +156,7 @@ public class CheckShopFrame : GUIFrame
 	        return;
 	    }
 
-		DataSysUser du = App.Game.DataMgr.GetDataSys (EDataSys.eUser) as DataSysUser;
+		DataSysUser du = App.Game.DataMgr.GetDataSys (DataSys.User) as DataSysUser;
         du.SetShopRunByPlayer(currentSelectedShop.id);
 
 		string showMsg = App.StringResCtrl.GetMutiText("sys_hint_runBySelfDone");
@@ -188,7 +188,7 @@ public class CheckShopFrame : GUIFrame
 	
 	private void OnConfirmCloseShop()
 	{
-		DataSysUser du = App.Game.DataMgr.GetDataSys (EDataSys.eUser) as DataSysUser;
+		DataSysUser du = App.Game.DataMgr.GetDataSys (DataSys.User) as DataSysUser;
 		
 		int rent = SelectedShop.rent;
 		int debt = SelectedShop.thisMonthDebt;

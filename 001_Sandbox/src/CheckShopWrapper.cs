@@ -126,7 +126,7 @@ public class CheckShopWrapper : MonoBehaviour
 	
 	private void InitAllEmployees()
 	{
-		DataSysUser du = App.Game.DataMgr.GetDataSys (EDataSys.eUser) as DataSysUser;
+		DataSysUser du = App.Game.DataMgr.GetDataSys (DataSys.User) as DataSysUser;
 
 		// The grid is turned off while its children are rebuilt and turned back on at the end.
 		allEmployeeGrid.enabled = false;

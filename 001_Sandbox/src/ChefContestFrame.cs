@@ -67,7 +67,7 @@ public class ChefContestFrame : GUIFrame
 		bPlayerQuestion = false;
         bWaitingAnswer = false;
 		
-		DataSysUser du = App.Game.DataMgr.GetDataSys (EDataSys.eUser) as DataSysUser;
+		DataSysUser du = App.Game.DataMgr.GetDataSys (DataSys.User) as DataSysUser;
 		// The contest is marked done and saved as soon as it opens, so leaving midway still
 		// counts.
 		du.viewUser.bDone_chefContest = true;
@@ -158,7 +158,7 @@ public class ChefContestFrame : GUIFrame
 		App.Game.World.GetCurrentSeason();
 		App.SndMgr.PlayBkMusic("snd_bgm_1");
 
-        DataSysUser du = App.Game.DataMgr.GetDataSys(EDataSys.eUser) as DataSysUser;
+        DataSysUser du = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		// Moves the daily task with id 20 on by 1 whenever the contest closes.
 		du.UpdateDailyTaskStatus(20, 1);
         

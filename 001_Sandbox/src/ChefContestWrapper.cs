@@ -205,7 +205,7 @@ public class ChefContestWrapper : MonoBehaviour
     {
         questionGroup.SetActive(true);
 
-        DataSysUser userDS = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+        DataSysUser userDS = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         // Fills question slot i from pool index i. The questions array needs at least 5 slots for
         // the 5 remaining dishes.
@@ -618,7 +618,7 @@ public class ChefContestWrapper : MonoBehaviour
         {
             str = App.StringResCtrl.GetMutiText("chefContest_dlg8");
 
-            DataSysUser userDS = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+            DataSysUser userDS = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
             // Only a player win records progress against this opponent.
             userDS.SetChefContestProgress(ChefContestFrame.Instance.other.id);
         }

@@ -80,7 +80,7 @@ public class CityBlockFrameWrapper : MonoBehaviour
 
     void Start()
     {
-        DataSysUser data = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+        DataSysUser data = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         string actualName = CityBlockFrame.blockToShowDetail.blockName;
         
         cityBlockName.text = actualName;
@@ -215,7 +215,7 @@ public class CityBlockFrameWrapper : MonoBehaviour
         // A shop that is free to rent drops its type text and shows the current rent instead.
         if (building.bIdleForPlayerUse)
         {
-            int rent =(App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser).GetNewShopRent();
+            int rent =(App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).GetNewShopRent();
             buildingDetailLabel.text = "旺铺招租，租金 " + rent +"/月";
         }
         

@@ -33,7 +33,7 @@ public class CityBlockNPCBasicInfoItem : MonoBehaviour
         // prefab had.
         if (ve.characterId == 0)
         {
-            people = (App.Game.DataMgr.GetDataSys(ConstrantData.all_dataSys[11]) as DataSysUser).viewUser.myRole;
+            people = (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).viewUser.myRole;
         }
         else
         {
@@ -79,7 +79,7 @@ public class CityBlockNPCBasicInfoItem : MonoBehaviour
         if (bShowIndicator && App.Game.GUIFrameMgr.IsActive(GUIFrameID.EventEntranceFrame) &&
             EventEntranceFrame.Instance.startPageIndex == 2)
         {
-            DataSysUser user = App.Game.DataMgr.GetDataSys(ConstrantData.all_dataSys[11]) as DataSysUser;
+            DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
             if (user.IsChefContestWon(people.id))
             {
                 sp_banner.gameObject.SetActive(true);

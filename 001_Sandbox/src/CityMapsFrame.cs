@@ -66,8 +66,8 @@ public class CityMapsFrame : GUIFrame {
     private void SwithToCityAfterTime() {
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.CityMapsFrame, false);
         // HomeDetail is queued as the state to enter after Loading finishes with "cityBlock".
-        App.Game.GameStateMgr.PushWaitingState(GameState.HomeDetail, new BuildStateParam());
-        App.Game.GameStateMgr.SwitchTo(GameState.Loading, new LoadingStateParam("cityBlock", GameState.HomeDetail, true));
+        App.Game.GameStateMgr.PushWaitingState(GameStateID.ViewOthers, new BuildStateParam());
+        App.Game.GameStateMgr.SwitchTo(GameStateID.Loading, new LoadingStateParam("cityBlock", GameStateID.ViewOthers, true));
 
     }
 }

@@ -22,7 +22,7 @@ public class AchievementConfig
     /// </summary>
     public static int Compare(AchievementConfig a, AchievementConfig b)
     {
-        DataSysUser us = App.Game.DataMgr.GetDataSys((int)SysType.User) as DataSysUser;
+        DataSysUser us = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // Without user data every pair compares equal, so the list order is left to the sort.
         if (us == null)
         {
@@ -119,7 +119,7 @@ public class MainTaskConfig {
     /// </summary>
     public bool IsAvailable()
     {
-        if ((App.Game.DataMgr.GetDataSys ((int)SysType.User) as DataSysUser).GetCafeLevel4FunctionalityOpen() >= level && bOpen)
+        if ((App.Game.DataMgr.GetDataSys (DataSys.User) as DataSysUser).GetCafeLevel4FunctionalityOpen() >= level && bOpen)
             return true;
         return false;
     }
@@ -159,7 +159,7 @@ public class MainTaskConfig {
     /// </summary>
     public static int Compare(MainTaskConfig a, MainTaskConfig b)
     {
-        DataSysUser us = App.Game.DataMgr.GetDataSys((int)SysType.User) as DataSysUser;
+        DataSysUser us = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (us == null)
         {
             return 0;

@@ -230,7 +230,7 @@ public class CreatePlayerRoleWrapper : MonoBehaviour
 
     void RefreshFavoriateFood()
     {
-        DataSysUser ud = App.Game.DataMgr.GetDataSys((int)eSys.User) as DataSysUser;
+        DataSysUser ud = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         // Reads the favourite dish from the saved user role, not from
         // CreatePlayerRoleFrame.selectedFoodId used by ShowFoodDetail.
@@ -315,7 +315,7 @@ public class CreatePlayerRoleWrapper : MonoBehaviour
             }
 
             //创建角色完成后，保存存档，并跳转到主UI
-            DataSysUser ud = App.Game.DataMgr.GetDataSys((int)eSys.User) as DataSysUser;
+            DataSysUser ud = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
             // Order matters: the world and user data are saved and the latest slot recorded per
             // login channel before the daily instance is built for the first shop and the frame
             // switches.

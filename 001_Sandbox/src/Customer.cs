@@ -347,7 +347,7 @@ public class Customer
 			comp = gameObject.AddComponent<CustomerComp>();
 			comp.name = Name;
 			comp.gameObject.name = Name;
-			if (App.Game.World.year == 1 && App.Game.World.month == 1 && App.Game.World.day == 2)
+			if (App.Game.World.Year == 1 && App.Game.World.Month == 1 && App.Game.World.Day == 2)
 			{
 				comp.gameObject.name = "顾客";
 			}

@@ -30,7 +30,7 @@ public class DailyTaskConfig
     /// </summary>
     public bool IsAvailable()
     {
-        int gVal = ((DataSysUser)App.Game.DataMgr.GetDataSys(DataSysType.User)).GetCafeLevel4FunctionalityOpen();
+        int gVal = ((DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User)).GetCafeLevel4FunctionalityOpen();
         if (gVal >= this.minLevel && gVal <= this.maxLevel && this.bOpen)
         {
             return true;
@@ -59,7 +59,7 @@ public class DailyTaskConfig
     /// </summary>
     public static int Compare(DailyTaskConfig a, DailyTaskConfig b)
     {
-        DataSysUser gDataSysUser = App.Game.DataMgr.GetDataSys(DataSysType.User) as DataSysUser;
+        DataSysUser gDataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (gDataSysUser == null)
         {
             return 0;

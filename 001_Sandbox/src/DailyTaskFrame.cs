@@ -36,7 +36,7 @@ public class DailyTaskFrame : GUIFrame
 
         //确认一遍本人是否已经拥有这些任务了，防止更新老存档之后因为加了新的类型，却没有发现
         var dailyTasks = App.Game.GDHolder.GetAllDailyTask();
-        var ud = App.Game.DataMgr.GetDataSys((int)eSys.User) as DataSysUser;
+        var ud = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // Adds a zero status for each available category that the saved data lacks, so saves
         // created before a category existed still show it.
         foreach(var task in dailyTasks)
@@ -57,7 +57,7 @@ public class DailyTaskFrame : GUIFrame
         if ((msg as QuickParamMsg)._int == 1)
             return;
 
-        var ud = App.Game.DataMgr.GetDataSys((int)eSys.User) as DataSysUser;
+        var ud = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (!ud.viewUser.bDailyTasks)
         {
             UnlockConfig tipText = App.Game.GDHolder.GetFunctionUnlock((int)EFunctionUnlock.DailyTask);
@@ -68,7 +68,7 @@ public class DailyTaskFrame : GUIFrame
 
     void CalcGrandRewardType()
     {
-        int weekDay = (int)((App.Game.DataMgr.GetDataSys((int)eSys.User) as DataSysUser).serverDt.DayOfWeek);
+        int weekDay = (int)((App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).serverDt.DayOfWeek);
         grandRewardType = grandRewardList[weekDay];
     }
 
@@ -91,7 +91,7 @@ public class DailyTaskFrame : GUIFrame
 
     void HandleTryGrandRewardMsg(GUIMsg msg)
     {
-        var ud = App.Game.DataMgr.GetDataSys((int)eSys.User) as DataSysUser;
+        var ud = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         if (!ud.viewUser.dailyTaskGrandRewardGot)
         {

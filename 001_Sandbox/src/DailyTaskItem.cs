@@ -34,7 +34,7 @@ public class DailyTaskItem : MonoBehaviour
         InitLocalizationLabels();
         this.myInfo = info;
         this.uiWrapper = uiWrapper;
-        bool bGot = (App.Game.DataMgr.GetDataSys(ConstrantData.all_dataSys[11]) as DataSysUser).IsDailyTaskRewardGot(myInfo);
+        bool bGot = (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).IsDailyTaskRewardGot(myInfo);
 
         this.ahName.text = info.Name;
 
@@ -126,7 +126,7 @@ public class DailyTaskItem : MonoBehaviour
 
     int GetCurrentCount(DailyTaskConfig info)
     {
-        return (App.Game.DataMgr.GetDataSys(ConstrantData.all_dataSys[11]) as DataSysUser).GetDailyTaskStatus(info);
+        return (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).GetDailyTaskStatus(info);
     }
 
     public void OnClickGoBtn()
@@ -159,7 +159,7 @@ public class DailyTaskItem : MonoBehaviour
         }
         // The reward is marked as taken before it is granted, so a second click cannot claim it
         // again.
-        DataSysUser user = App.Game.DataMgr.GetDataSys(ConstrantData.all_dataSys[11]) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         user.GotDailyTaskReward(myInfo);
         if (myInfo.rewardType == 1)
         {

@@ -77,7 +77,7 @@ public class DailyTaskWrapper : MonoBehaviour
 
 		// Without daily tasks unlocked only the main task tab stays usable; the other toggles are
 		// disabled, not hidden.
-		if (!(App.Game.DataMgr.GetDataSys((int)ESystemType.User) as DataSysUser).viewUser.bDailyTasks)
+		if (!(App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).viewUser.bDailyTasks)
 		{
 			choosetoggles[0].enabled = false;
 			choosetoggles[2].enabled = false;
@@ -160,7 +160,7 @@ public class DailyTaskWrapper : MonoBehaviour
 
 	void InitMainTaskUI()
 	{
-		DataSysUser us = (DataSysUser)App.Game.DataMgr.GetDataSys((int)ESystemType.User);
+		DataSysUser us = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
 		MainTaskConfig curTC = App.Game.GDHolder.GetMainTaskConfig(MainUIFrame.Instance.currentTaskId);
 
 		string str = "";
@@ -255,7 +255,7 @@ public class DailyTaskWrapper : MonoBehaviour
 
 	void InitAchievementUI(int tab)
 	{
-		DataSysUser us = (DataSysUser)App.Game.DataMgr.GetDataSys((int)ESystemType.User);
+		DataSysUser us = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
 
 		string str = "";
 
@@ -323,7 +323,7 @@ public class DailyTaskWrapper : MonoBehaviour
 
 	void InitDailyTasktUI()
 	{
-		DataSysUser us = (DataSysUser)App.Game.DataMgr.GetDataSys((int)ESystemType.User);
+		DataSysUser us = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
 		DailyTaskConfig curTC = App.Game.GDHolder.GetDailyTask(MainUIFrame.Instance.currentTaskId);
 
 		string str="";
@@ -413,7 +413,7 @@ public class DailyTaskWrapper : MonoBehaviour
 
 	void RefreshGrandReward()
 	{
-		DataSysUser us = (DataSysUser)App.Game.DataMgr.GetDataSys((int)ESystemType.User);
+		DataSysUser us = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
 
 		// The "got" mark is only ever shown here, never hidden again.
 		if(us.viewUser.dailyTaskGrandRewardGot){
@@ -431,7 +431,7 @@ public class DailyTaskWrapper : MonoBehaviour
 		DailyTaskItem it = obj.GetComponent<DailyTaskItem>();
 		it.Init(info, this);
 
-		DataSysUser us = (DataSysUser)App.Game.DataMgr.GetDataSys((int)ESystemType.User);
+		DataSysUser us = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
 
 		// A task counts as done once its progress reaches the required count; this also updates
 		// the completion bar's tally.

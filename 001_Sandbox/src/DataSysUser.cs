@@ -145,7 +145,7 @@ public class DataSysUser : DataSys
     /// </summary>
     private void CalcOfflineShopIncome()
     {
-        if (App.Game.World.year == 1 && App.Game.World.month == 1 && App.Game.World.day == 1)
+        if (App.Game.World.Year == 1 && App.Game.World.Month == 1 && App.Game.World.Day == 1)
         {
             return;
         }
@@ -1829,7 +1829,7 @@ public class DataSysUser : DataSys
      */
     private void RefreshResBar()
     {
-        if (App.Game.GameStateMgr.ActiveState.ID == GameState.MainUIState)
+        if (App.Game.GameStateMgr.ActiveState.ID == GameStateID.Build)
         {
             GameObject uiRoot = GameObject.Find("UI Root");
             if(uiRoot != null)
@@ -2203,7 +2203,7 @@ public class DataSysUser : DataSys
 
         RefreshResBar();
 
-        if (App.Game.GameStateMgr.ActiveState.ID == GameState.MainUIState)
+        if (App.Game.GameStateMgr.ActiveState.ID == GameStateID.Build)
         {
             if (viewUser.moneyDelta2Confirm > 0)
             {
@@ -2303,7 +2303,7 @@ public class DataSysUser : DataSys
         
         RefreshResBar();
 
-        if (App.Game.GameStateMgr.ActiveState.ID == GameState.MainUIState)
+        if (App.Game.GameStateMgr.ActiveState.ID == GameStateID.Build)
         {
             if (viewUser.manaDelta2Confirm > 0)
             {

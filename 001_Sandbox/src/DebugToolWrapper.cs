@@ -16,7 +16,7 @@ public class DebugToolWrapper : MonoBehaviour
     DataSysUser ds_user;
     void Start()
     {
-        this.ds_user = (DataSysUser)App.Game.DataMgr.GetDataSys((int)ESystemType.User);
+        this.ds_user = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
 
         // Money starts at a fixed "100" rather than the current cash.
         this.input_money.value = "100";

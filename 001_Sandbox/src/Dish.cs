@@ -32,7 +32,7 @@ public class Dish
         bCooking = false;
         bReadyForServe = true;
 
-        (App.Game.DataMgr.GetDataSys((int) E_Proficency.eProficency_user) as DataSysUser).IncreaseDishProficency(config.id);
+        (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).IncreaseDishProficency(config.id);
 
         BattleState.Instance.MyStatics.AddDishCompletedDirectly(this);
     }
@@ -61,7 +61,7 @@ public class Dish
         bReadyForServe = true;
         bCreatedInNoTime = true;
 
-        (App.Game.DataMgr.GetDataSys((int) E_Proficency.eProficency_user) as DataSysUser).IncreaseDishProficency(config.id);
+        (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).IncreaseDishProficency(config.id);
 
         if (OnDishCompleted != null)
         {
@@ -224,7 +224,7 @@ public class Dish
             bReadyForServe = true;
 
             // 3. 为玩家加上熟悉度
-            (App.Game.DataMgr.GetDataSys((int) E_Proficency.eProficency_user) as DataSysUser).IncreaseDishProficency(config.id);
+            (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).IncreaseDishProficency(config.id);
 
             UIUtil.ShowToast(Config.Name + App.StringResCtrl.GetMutiText("battle_isDone"));
             App.SndMgr.Play("snd_dish_ready");

@@ -13,7 +13,7 @@ public class DishDetailPriceItem : MonoBehaviour {
         {
             return;
         }
-        int basePrice = (App.Game.DataMgr.GetDataSys(ConstrantData.all_dataSys[11]) as DataSysUser).GetDishBasePrice(CheckDishDetailFrame.instance.dishCfg);
+        int basePrice = (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).GetDishBasePrice(CheckDishDetailFrame.instance.dishCfg);
         int proficency = GameConfig.GetDishProficencyLevel(CheckDishDetailFrame.instance.learnStatus.proficiency);
         int addtional = 0;
         if (App.Game.GUIFrameMgr.IsActive(GUIFrameID.ShopBrowserFrame))

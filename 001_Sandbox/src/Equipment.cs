@@ -152,7 +152,7 @@ public class Equipment {
         step.ingredientID = ingr.Owner.Config.id;
         step.equipmentID = config.id;
         List<DishConfig> dcs_ThisEquip = App.Game.GDHolder.GetDishesConfByStep(step);
-        List<int> playerLearnedDishes = (App.Game.DataMgr.GetDataSys((int)DataModType.User) as DataSysUser).GetDishPlayerLearnedForShop(BattleMgr.Instance.CurrentShop.type);
+        List<int> playerLearnedDishes = (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).GetDishPlayerLearnedForShop(BattleMgr.Instance.CurrentShop.type);
         List<DishConfig> dcs_ = new List<DishConfig>();
         foreach (DishConfig dc in dcs_ThisEquip){
             if (playerLearnedDishes.Contains(dc.id)){

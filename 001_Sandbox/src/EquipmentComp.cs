@@ -278,7 +278,7 @@ public class EquipmentComp : MonoBehaviour
     {
         PeopleConfig pMainRole;
 
-        DataSysUser sys_user = App.Game.DataMgr.GetDataSys((int)DataMgr.DataSysType.SysUser) as DataSysUser;
+        DataSysUser sys_user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         bAutoClick = false;
         foreach (PBShopEmployeeSlot slot in BattleMgr.Instance.CurrentShop.employeeSlots)
         {

@@ -72,7 +72,7 @@ using UnityEngine.UI;
 		internal void InitSignInReward()
 		{
 			this.rewards.Clear();
-			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataNameID.user) as DataSysUser;
+			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 			// The two tables differ only in the amounts for days 1 and 0, the 10 and 20 against 50
 			// and 50. Days 2 to 6 pay the same items in both.
 			if (App.Game.IsIAPEnabled)
@@ -161,7 +161,7 @@ using UnityEngine.UI;
 			{
 				return;
 			}
-			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataNameID.user) as DataSysUser;
+			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 			int num = dataSysUser.viewUser.signInDays;
 			bool flag;
 			// A missing key leaves flag false, so a day with no entry yet counts as not yet
@@ -247,7 +247,7 @@ using UnityEngine.UI;
 		{
 			// The same signInDays % 7 index used to pick the reward, so the effect plays on the
 			// slot that was just claimed.
-			int num = (App.Game.DataMgr.GetDataSys(DataNameID.user) as DataSysUser).viewUser.signInDays % 7;
+			int num = (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).viewUser.signInDays % 7;
 			base.CallWapperFunction("GetSignInRewardVfx", num);
 			base.CallWapperFunction("RefreshPage1", null);
 			App.Game.GUIFrameMgr.DeActive(GUIFrameID.EventEntranceFrame, false);
@@ -255,7 +255,7 @@ using UnityEngine.UI;
 
 		private void OnAddMoneyDone4SignInReward()
 		{
-			int num = (App.Game.DataMgr.GetDataSys(DataNameID.user) as DataSysUser).viewUser.signInDays % 7;
+			int num = (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).viewUser.signInDays % 7;
 			base.CallWapperFunction("GetSignInRewardVfx", num);
 			base.CallWapperFunction("RefreshPage1", null);
 			App.Game.GUIFrameMgr.DeActive(GUIFrameID.EventEntranceFrame, false);
@@ -275,7 +275,7 @@ using UnityEngine.UI;
 
 		private void OnAddMoreTimeConfim()
 		{
-			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataNameID.user) as DataSysUser;
+			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 			int num = App.Game.IsIAPEnabled ? GameConfig.manaCostForTigerMachineTicketIAP : GameConfig.manaCostForTigerMachineTicket;
 			// If there is not enough mana, nothing is charged and no handler is subscribed.
 			if (!dataSysUser.CheckEnoughMana(num))
@@ -289,7 +289,7 @@ using UnityEngine.UI;
 
 		private void OnUseManaDone4AddMoreTime()
 		{
-			(App.Game.DataMgr.GetDataSys(DataNameID.user) as DataSysUser).viewUser.tigerMachineTickets++;
+			(App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).viewUser.tigerMachineTickets++;
 			base.CallWapperFunction("InitPage2", null);
 		}
 
@@ -308,7 +308,7 @@ using UnityEngine.UI;
 
 		private void OnConfirmStart()
 		{
-			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataNameID.user) as DataSysUser;
+			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 			if (!dataSysUser.CheckTigerMachineTicket(1))
 			{
 				this.OnCancelOrFail();
@@ -366,7 +366,7 @@ using UnityEngine.UI;
 				text = App.StringResCtrl.GetMutiText("dlg_tm_result4");
 				this.reward = 300;
 			}
-			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataNameID.user) as DataSysUser;
+			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 			// The daily task counts each finished round, even one that pays nothing.
 			dataSysUser.UpdateDailyTaskStatus(9, 1);
 			if (this.reward > 0)
@@ -431,7 +431,7 @@ using UnityEngine.UI;
 			UIUtil.ShowToast(string.Format(App.StringResCtrl.GetMutiText("sys_hint_rewardDoubled"), this.reward * 2));
 			if (this.reward > 0)
 			{
-				DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataNameID.user) as DataSysUser;
+				DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 				dataSysUser.TryAddMoney(this.reward, GameConfig.CoinWay.cw_tigerMachine);
 				dataSysUser.viewUser.tigerMachineTodayRewards += this.reward;
 			}
@@ -497,7 +497,7 @@ using UnityEngine.UI;
 				return;
 			}
 			PeopleConfig peopleConfig = App.Game.GDHolder.GetPeopleConfig(this.chefContest_selectedPeopleId);
-			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataNameID.user) as DataSysUser;
+			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 			// Beating an opponent again leads to the rematch prompt.
 			if (dataSysUser.IsChefContestWon(peopleConfig.id))
 			{

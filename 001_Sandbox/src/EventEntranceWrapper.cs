@@ -203,7 +203,7 @@ public class EventEntranceWrapper : MonoBehaviour
 
 	void InitPage1()
 	{
-		DataSysUser ds = App.Game.DataMgr.GetDataSys(DataType.User) as DataSysUser;
+		DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
 		signInDayz = ds.viewUser.signInDays;
 		string caption = App.StringResCtrl.GetMutiText("signIn_caption");
@@ -221,7 +221,7 @@ public class EventEntranceWrapper : MonoBehaviour
 	/// </summary>
 	void RefreshPage1()
 	{
-		DataSysUser ds = App.Game.DataMgr.GetDataSys(DataType.User) as DataSysUser;
+		DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
 		int currentCycleIndex = 0;
 		if (ds.viewUser.signInDays % 7 == 0)//最后一天比如是 7/7
@@ -292,7 +292,7 @@ public class EventEntranceWrapper : MonoBehaviour
 	
 	void InitPage2()
 	{
-		DataSysUser ds = App.Game.DataMgr.GetDataSys(DataType.User) as DataSysUser;
+		DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
 		lb_totalRewards.text = "$" + ds.viewUser.tigerMachineTodayRewards;
 		lb_timesLeft.text = "" + ds.viewUser.tigerMachineTickets;
@@ -314,7 +314,7 @@ public class EventEntranceWrapper : MonoBehaviour
 	
 	void ChefContestInitPeoples()
 	{		
-		DataSysUser ds = App.Game.DataMgr.GetDataSys(DataType.User) as DataSysUser;
+		DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		lb_playerSkillScore.text = App.StringResCtrl.GetMutiText("joinCC_totalScores") + ds.GetTotalCookScore();
 		
 		selectedPeopleGroup.SetActive(false);

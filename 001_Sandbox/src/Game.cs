@@ -34,7 +34,7 @@ public class Game
         GameStateFactory.Build(gameStMgr);
 
         // The first state opened is ViewOthers.
-        gameStMgr.SwitchTo(GameStateType.ViewOthers, new ViewOthersStateParam());
+        gameStMgr.SwitchTo(GameStateID.ViewOthers, new ViewOthersStateParam());
     }
 
     /// <summary>

@@ -289,7 +289,7 @@ public class HttpHandler
                     LoginState lastState = App.Game.GameStateMgr.ActiveState as LoginState;
                     // The user data is updated before any state is told, so both branches below
                     // see the new id and balances.
-                    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSysID.viewUser) as DataSysUser;
+                    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
                     userData.charId = charId;
                     userData.viewUser.mana = mana;
                     userData.viewUser.myCompany.cash = coin;
@@ -717,7 +717,7 @@ public class HttpHandler
                 if (retCode == 200)
                 {
                     int newMana = (int)dataNode["diamond"];
-                    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSysID.viewUser) as DataSysUser;
+                    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
                     userData.OnChangeManaDone(newMana);
                     IAPShopFrame.instance.OnConfirmBuyMana();
                 }
@@ -759,7 +759,7 @@ public class HttpHandler
                 if (retCode == 200)
                 {
                     int newMana = (int)dataObj["coinData"]["d"];
-                    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSysID.viewUser) as DataSysUser;
+                    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
                     userData.OnChangeManaDone(newMana);
                 }
                 else
@@ -796,7 +796,7 @@ public class HttpHandler
                 if (retCode == 200)
                 {
                     int newMana = (int)dataObj["coinData"]["d"];
-                    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSysID.viewUser) as DataSysUser;
+                    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
                     userData.OnChangeManaDone(newMana);
                 }
                 else
@@ -834,7 +834,7 @@ public class HttpHandler
                 if (retCode == 200)
                 {
                     int newMoney = (int)dataObj["coinData"]["c"];
-                    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSysID.viewUser) as DataSysUser;
+                    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
                     userData.OnChangeMoneyDone(newMoney);
                 }
                 else
@@ -872,7 +872,7 @@ public class HttpHandler
                 if (retCode == 200)
                 {
                     int newMoney = (int)dataObj["coinData"]["c"];
-                    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSysID.viewUser) as DataSysUser;
+                    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
                     userData.OnChangeMoneyDone(newMoney);
                 }
                 else
@@ -911,7 +911,7 @@ public class HttpHandler
                 {
                     int newMoney = (int)dataObj["coinData"]["c"];
                     int newMana = (int)dataObj["coinData"]["d"];
-                    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSysID.viewUser) as DataSysUser;
+                    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
                     userData.OnChangeMoneyAndDiamondDone(newMoney, newMana);
                 }
                 else
@@ -950,7 +950,7 @@ public class HttpHandler
                 {
                     int newMana = (int)dataObj["coinData"]["d"];
                     int newMoney = (int)dataObj["coinData"]["c"];
-                    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSysID.viewUser) as DataSysUser;
+                    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
                     userData.OnExchangeMoneyDone(newMana,newMoney);
                 }
                 else
@@ -992,7 +992,7 @@ public class HttpHandler
                 {
                     int newMana = (int)dataObj["coinData"]["d"];
                     int newMoney = (int)dataObj["coinData"]["c"];
-                    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSysID.viewUser) as DataSysUser;
+                    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
                     userData.ShouldMigrate = false;
                     SaveLoadMgr.RefreshVersionCodeOnSaveSlot(App.Game.currentSaveSlotId);
                     UIUtil.ShowCommonDialog(App.StringResCtrl.GetMutiText("sys_hint_uoloadResource_done"));

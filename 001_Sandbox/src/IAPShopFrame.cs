@@ -104,7 +104,7 @@ public class IAPShopFrame : GUIFrame
             return;
         }
         
-        DataSysUser ds = App.Game.DataMgr.GetDataSys(DataType.User) as DataSysUser;
+        DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         int itemIdx = ((QuickParamMsg)msg)._int;
 
@@ -183,7 +183,7 @@ public class IAPShopFrame : GUIFrame
     /// </summary>
     public void OnConfirmBuyMana()
     {
-        DataSysUser ds = App.Game.DataMgr.GetDataSys(DataType.User) as DataSysUser;
+        DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         ds.SetManaDelta(buyCount);
         if (App.Game.IsIAPEnabled)
         {

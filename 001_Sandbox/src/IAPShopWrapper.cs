@@ -57,7 +57,7 @@ public class IAPShopWrapper : MonoBehaviour
         InitLocalizationLabels();
         InitFrame();
 
-        DataSysUser ds = App.Game.DataMgr.GetDataSys(DataType.User) as DataSysUser;
+        DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         lb_charId.text = "user id: " + ds.charId;
     }
 
@@ -187,7 +187,7 @@ public class IAPShopWrapper : MonoBehaviour
         {
             lb_advInavailabe.gameObject.SetActive(false);
             advGroup.SetActive(true);
-            DataSysUser ds = App.Game.DataMgr.GetDataSys(DataType.User) as DataSysUser;
+            DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
             lb_advTimesLeft.text = "" + ds.viewUser.timesLeftForAdv2Mana;
         }
         else
@@ -199,7 +199,7 @@ public class IAPShopWrapper : MonoBehaviour
 
     void RefreshAdvTimes()
     {
-        DataSysUser ds = App.Game.DataMgr.GetDataSys(DataType.User) as DataSysUser;
+        DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         lb_advTimesLeft.text = "" + ds.viewUser.timesLeftForAdv2Mana;
     }
     #endregion
@@ -210,7 +210,7 @@ public class IAPShopWrapper : MonoBehaviour
         // Runs every frame. While the cooldown or limit blocks ads, it shows either the time
         // remaining or the no-more-ads text. Once ads are allowed again, it shows the ad group as
         // soon as the ad has loaded.
-        DataSysUser ds = App.Game.DataMgr.GetDataSys(DataType.User) as DataSysUser;
+        DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (!ds.CanPlayRewardAd("getDiamond"))
         {
             if (ds.viewUser.timesLeftForAdv2Mana > 0)

@@ -113,7 +113,7 @@ public class Ingredient
 
     public void OnSuccessfullyUsed()
     {
-        var sys_user = App.Game.DataMgr.GetDataSys((int)DataMgr.DataSysType.SysUser) as DataSysUser;
+        var sys_user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // Only Stuffing, Wrapper and Mix consume stock; other kinds do nothing here.
         if ((config.kind == (int)GameConfig.IngredientKind.Stuffing) || (config.kind == (int)GameConfig.IngredientKind.Wrapper) || (config.kind == (int)GameConfig.IngredientKind.Mix))
         {
@@ -226,7 +226,7 @@ public class Ingredient
                 return;
             }
 
-            if (App.Game.World.Year == 1 && App.Game.World.month == 1)
+            if (App.Game.World.Year == 1 && App.Game.World.Month == 1)
             {
                 UIUtil.ShowCommonDialog(string.Format(App.StringResCtrl.GetMutiText("sys_hint_ingredientUsedUp_1"), config.Name), OntFreeBuyMoreIngredien);
                 return;
@@ -243,7 +243,7 @@ public class Ingredient
                 UIUtil.ShowCommonDialog(string.Format(App.StringResCtrl.GetMutiText("sys_hint_ingredientUsedUp_3"), config.Name), BuyMoreIngredientCompleted);
                 return;
             }
-            var sys_user = App.Game.DataMgr.GetDataSys((int)DataMgr.DataSysType.SysUser) as DataSysUser;
+            var sys_user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
             if (sys_user.HasBagItem(conf.id))
             {
@@ -263,7 +263,7 @@ public class Ingredient
 
     void OntFreeBuyMoreIngredien()
     {
-        var sys_user = App.Game.DataMgr.GetDataSys((int)DataMgr.DataSysType.SysUser) as DataSysUser;
+        var sys_user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         int cnt = AddBill();
 
         UIUtil.ShowToast(string.Format(App.StringResCtrl.GetMutiText("sys_hint_deliveryDoneInLevel4Diamond"), config.Name, cnt));
@@ -313,7 +313,7 @@ public class Ingredient
 
     void OnUseTicketGetMoreIngredient()
     {
-        var sys_user = App.Game.DataMgr.GetDataSys((int)DataMgr.DataSysType.SysUser) as DataSysUser;
+        var sys_user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         BagItemConfig conf = App.Game.GDHolder.GetIngredientTicket(config.id);
         sys_user.RemoveItemInBag(conf.id, 1);
         UIUtil.ShowToast(string.Format(App.StringResCtrl.GetMutiText("sys_hint_deliveryDoneInLevelByTicket"), config.Name, conf.effectParam2));
@@ -324,7 +324,7 @@ public class Ingredient
 
     void OnUseManaBuyMoreIngredient()
     {
-        var sys_user = App.Game.DataMgr.GetDataSys((int)DataMgr.DataSysType.SysUser) as DataSysUser;
+        var sys_user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         var manaCost = App.Game.IsIAPEnabled ? GameConfig.manaCostForBuyIngredientInBattleIAP : GameConfig.manaCostForBuyIngredientInBattle;
         // Without enough mana this falls back to the paid bill path.
         if (!sys_user.CheckEnoughMana(manaCost))

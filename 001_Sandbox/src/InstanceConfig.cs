@@ -201,7 +201,7 @@ public class InstanceConfig
     }
     public void ModifyDailyInstanceTime(PBViewShop shop, float additionalTime)
     {
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys((int)DataMgr.DataSysList.User) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // Seeding by the game date makes the same day generate the same random sequence.
         UnityEngine.Random.InitState(App.Game.World.GetDateTimeNumber());
         float customerFlow = dataUser.GetShopCustomerFlow(shop.id, customerFlowRandomCoef, true);
@@ -259,7 +259,7 @@ public class InstanceConfig
     //sandbox中每日模式 复杂的关卡生成方法
     public void ModifyDailyInstance(PBViewShop shop)
     {
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys((int)DataMgr.DataSysList.User) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         
         UnityEngine.Random.InitState(App.Game.World.GetDateTimeNumber());
 
@@ -384,7 +384,7 @@ public class InstanceConfig
     /// <param name="shop"></param>
     public static InstanceConfig CreateNBGFirstDailyInstance(PBViewShop shop)
     {
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys((int)DataMgr.DataSysList.User) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         InstanceConfig newInstance = new InstanceConfig();
         newInstance.Initialize(shop);
@@ -468,7 +468,7 @@ public class InstanceConfig
     /// <param name="shop"></param>
     public static InstanceConfig CreateDailyInstance(PBViewShop shop, bool bNextDay = false)
     {
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys((int)DataMgr.DataSysList.User) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         UnityEngine.Random.InitState(App.Game.World.GetDateTimeNumber());
 
         InstanceConfig newInstance = new InstanceConfig();
@@ -576,7 +576,7 @@ public class InstanceConfig
         newInstance.CalcCustomerOccuranceForDailyInstance(shop, newInstance.customerFlowRandomCoef);
         // On the tutorial's first day, early arrivals are pushed back by 5 seconds. A set customer
         // is put first at 5 seconds so the skill bar can be used.
-        if(App.Game.World.year == 1 && App.Game.World.month == 1 && App.Game.NewbieGuideMgr.bEnable && App.Game.World.day == 1)//新号第一天调整为第一位顾客的出现时间不小于5s进门 以便使用技能栏
+        if(App.Game.World.Year == 1 && App.Game.World.Month == 1 && App.Game.NewbieGuideMgr.bEnable && App.Game.World.Day == 1)//新号第一天调整为第一位顾客的出现时间不小于5s进门 以便使用技能栏
         {
             foreach(var v in newInstance.customers)
             {
@@ -689,7 +689,7 @@ public class InstanceConfig
 
     int GetRefValue2ForChecker(int standard, int value1)
     {
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys((int)DataMgr.DataSysList.User) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         int xrequire = 0;
         var _eqmtypes = new Dictionary<int, int>();
@@ -999,7 +999,7 @@ public class InstanceConfig
     }
     int GetCheckerHardnessModifier(int standard, out int hardness)
     {
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys((int)DataMgr.DataSysList.User) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         int shopBase = curShop.stars;
         // Hardness starts high and falls as the shop gains stars. A task helper skill then makes
@@ -1105,7 +1105,7 @@ public class InstanceConfig
     int GetCheckerAssitValue(int standard)
     {
         int value = -1;
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys((int)DataMgr.DataSysList.User) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         InstancePerformanceType _standard = (InstancePerformanceType)(int)System.Enum.Parse(typeof(InstancePerformanceType), standard.ToString());
         switch (_standard)
         {
@@ -1171,7 +1171,7 @@ public class InstanceConfig
         customerCountWithBehavior = PrevCustomerCountWithBehavior;
         
         CustomerOccurance customer = new CustomerOccurance();
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys((int)DataMgr.DataSysList.User) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         PeopleConfig custmoerCfg = App.Game.GDHolder.GetRandomCustmerConfig();
         customer.customerID = custmoerCfg.id;
@@ -1476,7 +1476,7 @@ public class InstanceConfig
     void CalcCustomerOccuranceForDailyInstance(
         PBViewShop shop, float randomCoef
     ) {
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys((int)DataMgr.DataSysList.User) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         float customerFlow = dataUser.GetShopCustomerFlow(shop.id, randomCoef, true);
         // The count is flow times time, damped by a quarter of the flow for every second past half

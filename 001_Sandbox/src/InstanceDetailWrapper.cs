@@ -160,7 +160,7 @@ public class InstanceDetailWrapper : MonoBehaviour
     }
     private void InitItemCards()
     {
-        DataSysUser userSys = App.Game.DataMgr.GetDataSys((int)OBJECT_DEFINE.USER_SYS) as DataSysUser;
+        DataSysUser userSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         if(!userSys.viewUser.bUseCardItem)
         {
@@ -307,7 +307,7 @@ public class InstanceDetailWrapper : MonoBehaviour
         conditionGrid.transform.DetachChildren();
         conditionGrid.Reposition();
 
-        DataSysUser userSys = App.Game.DataMgr.GetDataSys((int)OBJECT_DEFINE.USER_SYS) as DataSysUser;
+        DataSysUser userSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // If goal rewards are off, no conditions are listed and only the caption is shown.
         if (!userSys.viewUser.bGoalReward)
         {
@@ -356,7 +356,7 @@ public class InstanceDetailWrapper : MonoBehaviour
     private void InitLowStorage()
     {
         BuildState state = App.Game.GameStateMgr.ActiveState as BuildState;
-        DataSysUser userSys = App.Game.DataMgr.GetDataSys((int)OBJECT_DEFINE.USER_SYS) as DataSysUser;
+        DataSysUser userSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         List<int> ids = new List<int>();
         foreach (PBViewShopIngedient sit in state.currentShop.ingredients)
@@ -429,7 +429,7 @@ public class InstanceDetailWrapper : MonoBehaviour
         bagItemsGrid.transform.DetachChildren();
         bagItemsGrid.Reposition();
 
-        DataSysUser userSys = App.Game.DataMgr.GetDataSys((int)OBJECT_DEFINE.USER_SYS) as DataSysUser;
+        DataSysUser userSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         int itemCount = 0;
         foreach (int id in userSys.viewUser.itemsInBag.Keys)
@@ -511,7 +511,7 @@ public class InstanceDetailWrapper : MonoBehaviour
 		if(InstanceDetailFrame.instance.selectedItem != null)
         {
             selectedItemIcon.spriteName = "icon_item_dish";;
-			DataSysUser userSys = App.Game.DataMgr.GetDataSys((int)OBJECT_DEFINE.USER_SYS) as DataSysUser;
+			DataSysUser userSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
             int w = InstanceDetailFrame.instance.selectedItem.GetRegionalFoodEffectValue();
             if(InstanceDetailFrame.instance.selectedItem.id == userSys.viewUser.myRole.favoriteFood)
             {
@@ -573,7 +573,7 @@ public class InstanceDetailWrapper : MonoBehaviour
         {
             String txt = "";
 
-            DataSysUser userSys = App.Game.DataMgr.GetDataSys((int)OBJECT_DEFINE.USER_SYS) as DataSysUser;
+            DataSysUser userSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
             // Uses the same doubling as CloseBag4Food, so the preview matches the bonus that is
             // applied.

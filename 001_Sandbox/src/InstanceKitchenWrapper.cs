@@ -20,7 +20,7 @@ public class InstanceKitchenWrapper : MonoBehaviour
             AddPriceItem(vd);
         }
         
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys((int)GDEDataSys.User) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         PBViewShop vShopData = null;
         // Takes the first owned shop whose type matches the level's shop type.
         foreach(PBViewShop viewShop in dataUser.viewUser.myCompany.allShops)

@@ -62,7 +62,7 @@ public class InstancesBrowserFrame : GUIFrame
 			return;
 		}
 
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys((int)GDEDataSys.User) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         PBViewShop viewShop = dataUser.GetShop(currentSelectedInstanceConfig.viewShopID);
         // The config is initialized from the player's own shop data before the wrapper shows its
         // details.
@@ -76,7 +76,7 @@ public class InstancesBrowserFrame : GUIFrame
 		if (!IsActive)
 			return;
         
-		DataSysUser user = App.Game.DataMgr.GetDataSys((int)GDEDataSys.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		// The battle type must be set before the state switch so the battle starts as a challenge.
 		BattleState.currentBattleType = BattleState.BattleType.BattleType_Challenge;
 

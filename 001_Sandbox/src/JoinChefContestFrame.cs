@@ -115,7 +115,7 @@ public class JoinChefContestFrame : GUIFrame
         // A rival already beaten gets one dialog; otherwise the player may only face a rival whose
         // preceding id was beaten.
         PeopleConfig pc = App.Game.GDHolder.GetPeopleConfig(selectedPeopleId);
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys((int)GDEDataSys.User) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (dataUser.IsChefContestWon(pc.id))
         {
             UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("dlg_chefContest_chooseOppoent1"),

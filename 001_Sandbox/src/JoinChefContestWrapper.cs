@@ -39,7 +39,7 @@ public class JoinChefContestWrapper : MonoBehaviour
 	
     void InitPeoples()
     {
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys((int)GDEDataSys.User) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         lb_playerSkillScore.text = App.StringResCtrl.GetMutiText("joinCC_totalScores") + dataUser.GetTotalCookScore();
 
         selectedPeopleGroup.SetActive(false);

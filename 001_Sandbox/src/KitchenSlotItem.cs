@@ -109,7 +109,7 @@ public class KitchenSlotItem : MonoBehaviour
         curLevel = level;
 
         bool canUpgrade = false;
-        DataSysUser dataSystem = App.Game.DataMgr.GetDataSys((int)GameDataSys.User) as DataSysUser;
+        DataSysUser dataSystem = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         BuildState state = App.Game.GameStateMgr.ActiveState as BuildState;
 
         // The check is for the next level, level + 1, in the shop of the active build state. That

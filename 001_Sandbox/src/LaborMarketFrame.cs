@@ -96,7 +96,7 @@ public class LaborMarketFrame : GUIFrame {
 	void OnConfirmRefreshTempLabor() {
 		// Mana is checked again at confirm time because the balance can change while the dialog is
 		// open.
-		DataSysUser dataSys = App.Game.DataMgr.GetDataSys((int)DataRefUtils.DATA_SYS_TYPE.USER) as DataSysUser;
+		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		if(!dataSys.CheckEnoughMana(GameConfig.manaCostForRefreshTempLabor)){
 			return;
 		}
@@ -122,7 +122,7 @@ public class LaborMarketFrame : GUIFrame {
 
 	private void OnSelectEmployeeForTempLabour(GUIMsg msg) {
 		QuickParamMsg qmsg = msg as QuickParamMsg;
-		App.Game.DataMgr.GetDataSys((int)DataRefUtils.DATA_SYS_TYPE.USER);
+		App.Game.DataMgr.GetDataSys(DataSys.User);
 		Market.goodsItem selected = null;
 		// The loop does not stop at the first match, so if several applicants share a type the
 		// last one wins. With no match, the earlier selection stays.
@@ -163,7 +163,7 @@ public class LaborMarketFrame : GUIFrame {
 	}
 
 	void OnConfirmHire() {
-		DataSysUser dataSys = App.Game.DataMgr.GetDataSys((int)DataRefUtils.DATA_SYS_TYPE.USER) as DataSysUser;
+		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		// The hire runs only if the money check passes and EmployTemp succeeds. On failure the
 		// applicant stays listed and selected.
 		if(dataSys.CheckEnoughMoney(selectedApplicant.price1) && dataSys.EmployTemp(char2Hire, selectedApplicant.price1, -1)) {
@@ -294,7 +294,7 @@ public class LaborMarketFrame : GUIFrame {
 	}
 	// 培训
 	void OnConfirmStartTrain () {
-		DataSysUser dataSys = App.Game.DataMgr.GetDataSys((int)DataRefUtils.DATA_SYS_TYPE.USER) as DataSysUser;
+		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		Sandbox.Character character = App.Game.World.GetCharacterByID(selectedEmployeeId);
 		// Types 1 and 2 through 7 do the same work. A type outside 1 to 7 spends nothing but still
 		// counts toward daily task 6 below.
@@ -367,7 +367,7 @@ public class LaborMarketFrame : GUIFrame {
 		int day = skill2Upgrade.level * GameConfig.dayCoefForTrain;
 		int manaCost = skill2Upgrade.level * GameConfig.manaCoefForTrain;
 
-		DataSysUser dataSys = App.Game.DataMgr.GetDataSys((int)DataRefUtils.DATA_SYS_TYPE.USER) as DataSysUser;
+		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		if(!dataSys.CheckEnoughMana(manaCost)) {
 			return;
 		}

@@ -240,7 +240,7 @@ public class LevelStatics
         }
 
         //考虑员工政治素养的影响
-        DataSysUser dataSys = App.Game.DataMgr.GetDataSys((int)SysType.User) as DataSysUser;
+        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         float incomeDelta = 0f;
         float positiveIncomeDelta = 0f;

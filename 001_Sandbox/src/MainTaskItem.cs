@@ -41,7 +41,7 @@ public class MainTaskItem : MonoBehaviour
         myInfo = info;
         this.uiWrapper = uiWrapper;
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys((int)GameDataSys.User) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         bCanGetReward = user.IsMainTaskDone(myInfo);
 
         ahName.text = info.Name;
@@ -125,7 +125,7 @@ public class MainTaskItem : MonoBehaviour
             UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_notDone"));
             return;
         }
-        DataSysUser user = App.Game.DataMgr.GetDataSys((int)GameDataSys.User) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // The reward is marked as taken before it is granted.
         user.GotMainTaskReward(myInfo);
 

@@ -147,9 +147,9 @@ public class MainUIFrame : GUIFrame
                 
                 return;
             }
-            if (App.Game.World.year == 1 && App.Game.World.month == 12 && App.Game.World.day == 2)
+            if (App.Game.World.Year == 1 && App.Game.World.Month == 12 && App.Game.World.Day == 2)
             {
-                if (App.Game.World.month == 2 && App.Game.World.day == 2)
+                if (App.Game.World.Month == 2 && App.Game.World.Day == 2)
                     UIUtil.ShowCommonDialog("您已经游玩了DEMO的所有内容。后续部分可能遭遇很多BUG，开发组[f56b0e]目前无法提供支持[-]，请谅解", Check2ShowEvents);
 
                 return;
@@ -1509,7 +1509,7 @@ public class MainUIFrame : GUIFrame
 
     public void OnNewDay()
     {
-        currentDay = App.Game.World.day;
+        currentDay = App.Game.World.Day;
     }
 
     public void ShowCookTrainResult()
@@ -1772,7 +1772,7 @@ public class MainUIFrame : GUIFrame
         newCookTrainObjective = 0;
         DateTime dateNow = App.TimeClock.Now;
         DateTime lastTrainEnd = new DateTime(user.viewUser.lastCookTrainEndTick);
-        bool bNewbieDay = App.Game.NewbieGuideMgr.bEnable && (App.Game.World.Year == 1 && App.Game.World.month == 1 && App.Game.World.Day == 5);
+        bool bNewbieDay = App.Game.NewbieGuideMgr.bEnable && (App.Game.World.Year == 1 && App.Game.World.Month == 1 && App.Game.World.Day == 5);
         // The non-short-circuit | evaluates both sides, so Dice(20) is rolled even on the newbie
         // day. On that day the cooldown and the roll are both bypassed. Otherwise the time since
         // the last training must reach minutesBetween2CookTrain and the roll must succeed.
@@ -1868,7 +1868,7 @@ public class MainUIFrame : GUIFrame
         // The follow-up guide only fires on the newbie day when no guide is active. 52041 takes
         // priority until bAchievePlayed is set, after which 52036 runs.
         if (App.Game.NewbieGuideMgr.bEnable
-            && (App.Game.World.Year == 1 && App.Game.World.month == 1 && App.Game.World.Day == 5)
+            && (App.Game.World.Year == 1 && App.Game.World.Month == 1 && App.Game.World.Day == 5)
             && App.Game.NewbieGuideMgr.ActiveIndex == -1)
         {
             if (!App.Game.NewbieGuideMgr.bAchievePlayed)

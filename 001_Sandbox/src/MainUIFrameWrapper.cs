@@ -289,7 +289,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 
 		initializingToggle = false;
 
-		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		// The room tab is disabled, and its scale is reset so that a tag tween does not leave it
 		// enlarged while locked.
 		if(user.viewUser.bRoomDeco == false)
@@ -312,7 +312,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 	{
 		bool bDone = false;
 
-		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
 		List<MainTaskConfig> mainTasks = new List<MainTaskConfig>();
 
@@ -432,7 +432,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 			choosetoggles[i].enabled = true; 
 		}
 
-		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		if(user.viewUser.bRoomDeco == false)
 		{
 			choosetoggles[4].enabled = false;
@@ -603,7 +603,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 	
 	void RefreshTopOfPage2()
 	{
-		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
 		int nReward = user.GetAchievementNumberReady2GetReward();
 		if(nReward == 0)
@@ -664,7 +664,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 
 	void InitAllEmployees()
 	{
-		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		
 		lb_employeeCount.text = "" + user.viewUser.myCompany.allEmployees.Count + "/" + user.viewUser.GetMaxEmployee();
 
@@ -714,7 +714,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 
 	void InitAllShops()
 	{
-		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
 		shopGrid.enabled = false;
 		
@@ -787,7 +787,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 		MainUIFrame.Instance.selectedMarketType = -1;
 		MainUIFrame.Instance.startMarketIndex = 0;
 
-		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
 		playerImg.SetBodyParts(user.viewUser.myRole.bodyParam,user.viewUser.myRole.gender,"",0);
 		playerImg.SetEmotion(user.viewUser.mood);
@@ -805,7 +805,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 
 	void RefreshPlayerInfo()
 	{
-		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
 		// 49 is treated as the maximum charm; the same applies to strength below.
 		if(user.viewUser.myRole.charm == 49)
@@ -844,7 +844,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 
 	void ShowBodyPart(int type)
 	{
-		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		PeopleConfig role = user.viewUser.myRole;
 
 		availableBodyPartsGroup.SetActive(true);
@@ -924,7 +924,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 
 	void SelectBodyPart(int itemId)
 	{
-		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		PeopleConfig role = user.viewUser.myRole;
 
 		for(int i = 0; i < availableBodyPartsGrid.transform.childCount; i++)
@@ -990,7 +990,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 
 		BuildState state = App.Game.GameStateMgr.ActiveState as BuildState;
 
-		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		
 		RefreshCurrentShop();
 		SetShopStars();
@@ -1030,7 +1030,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 			posterInitialized = true;
 
 			string content = "";
-			DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+			DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
 			if(App.Game.World.currentWorldEffect.quizContest)
 			{
@@ -1102,7 +1102,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 
 		cafeLevel.text = "" + state.currentShop.level;
 
-		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		if(user.viewUser.bGoalReward)
 		{
 			curMonthPointGroup.SetActive(true);
@@ -1297,7 +1297,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 
 	void RefreshSignInReward()
 	{
-		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
 		signInRewardGroup.gameObject.SetActive(!App.Game.bOfflineMode);
 	}
@@ -1306,7 +1306,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 	{
 		BuildState state = App.Game.GameStateMgr.ActiveState as BuildState;
 		string pointText;
-		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		if(user.viewUser.bGoalReward)
 		{
 			pointText = string.Format(App.StringResCtrl.GetMutiText("mf_p3_pintCurMonth"),state.currentShop.pointsCurMonth);
@@ -1398,7 +1398,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 	}
 	void Update()
 	{
-		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
 		if(user == null)
 		{
@@ -1550,7 +1550,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 
 	void PendingDoNextNBStep()
 	{
-		int curDay = App.Game.World.day;
+		int curDay = App.Game.World.Day;
 	}
 
 	void DoNextNBStep()
@@ -1560,7 +1560,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 	
 	void RefreshAdvTimes()
 	{
-		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
 		timesLeftForAdv.text = "" + user.viewUser.timesLeftForAdv2Mana;
 
@@ -1579,7 +1579,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 
 	void ShowNewShopTypes(bool bShow)
 	{
-		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		
 		if(bShow == true && NewShopTypeGroupGO.activeSelf != bShow)
 		{
@@ -1709,7 +1709,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 
 	void ShowMarket()
 	{
-		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
 		if(MainUIFrame.Instance.IsDressStore || MainUIFrame.Instance.IsbookStore || MainUIFrame.Instance.IsTemplLabor)
 		{
@@ -2173,7 +2173,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 			{
 				bShopList4MarketDeliveryInitialized = true;
 				
-				DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+				DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 				BuildState state = App.Game.GameStateMgr.ActiveState as BuildState;
 				UIPanel myPanel = NGUITools.FindInParents<UIPanel>(shopList4MarketDeliveryGrid.gameObject);
 
@@ -2235,7 +2235,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 	
 	void RefreshRoomEffect()
 	{
-		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
 		string recoveryForm = App.StringResCtrl.GetMutiText("mf_p5_recovery");
 		recoveryForm = string.Format(recoveryForm,user.viewUser.steminaRecoveryPerHour.ToString("f2"));
@@ -2247,7 +2247,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 	
 	public void RefreshNextDecoCost()
 	{
-		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSysID.User) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
 		int nextDecoRoomIndex = RoomDecoMgr.get.GetNextDecoRoom();
 		// The cost is shown only when the current room is the one due for the next decoration, or

@@ -34,7 +34,7 @@ public class MarketFrame : GUIFrame
 		if (CityBlockFrame.blockToShowDetail != null)
 		{
 			PBViewShop fallbackShop = null;
-			foreach (PBViewShop pbviewShop in (App.Game.DataMgr.GetDataSys(DataName.UserDataSys) as DataSysUser).viewUser.myCompany.allShops)
+			foreach (PBViewShop pbviewShop in (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).viewUser.myCompany.allShops)
 			{
 				// The shop on block 1 is remembered as a fallback, for when no owned shop matches
 				// the block being shown.
@@ -63,7 +63,7 @@ public class MarketFrame : GUIFrame
 		// when the shop is not an ingredient shop.
 		int curSeason = App.Game.World.GetCurrentSeason();
 		App.Game.Market.RefreshIngredientGoods(curSeason);
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataName.UserDataSys) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		this.bWaitingForBargainResult = false;
 		this.curNonIngredientShop = App.Game.Market.GetShop(this.shopBuilding);
 		this.goods2Sell = new List<Market.goodsItem>();
@@ -166,7 +166,7 @@ public class MarketFrame : GUIFrame
 
 	private void OnConfirmRefreshMarket()
 	{
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataName.UserDataSys) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		// The cost checked and spent here is manaCostForRefreshTempLabor, while the confirm prompt
 		// shows manaCostForRefreshStore.
 		if (!dataSysUser.CheckEnoughMana(GameConfig.manaCostForRefreshTempLabor))
@@ -195,7 +195,7 @@ public class MarketFrame : GUIFrame
 			return;
 		}
 		// Changing the delivery address only makes sense when the company owns more than one shop.
-		if ((App.Game.DataMgr.GetDataSys(DataName.UserDataSys) as DataSysUser).viewUser.myCompany.allShops.Count <= 1)
+		if ((App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).viewUser.myCompany.allShops.Count <= 1)
 		{
 			UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_only1Cafe"));
 			return;
@@ -209,7 +209,7 @@ public class MarketFrame : GUIFrame
 		{
 			return;
 		}
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataName.UserDataSys) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		QuickParamMsg quickParamMsg = msg as QuickParamMsg;
 		foreach (PBViewShop pbviewShop in dataSysUser.viewUser.myCompany.allShops)
 		{
@@ -337,7 +337,7 @@ public class MarketFrame : GUIFrame
 			num += price * goodsItem.count;
 			num2 += goodsItem.price2 * goodsItem.count;
 		}
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataName.UserDataSys) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		if (!dataSysUser.CheckEnoughMoney(num))
 		{
 			return;
@@ -390,7 +390,7 @@ public class MarketFrame : GUIFrame
 		{
 			UserLogMgr.Instance.CreateLog(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day, 865, 0);
 		}
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataName.UserDataSys) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		int num2 = 8002;
 		// The total is kept in a field because the bargain callbacks run later and read it from
 		// here to work out the final charge.
@@ -487,7 +487,7 @@ public class MarketFrame : GUIFrame
 
 	private void DoBuy(int price)
 	{
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataName.UserDataSys) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		// DoBuy always deducts the given price, without checking the balance again. Callers must
 		// check that the player can pay before calling it.
 		dataSysUser.BuyItems(this.curShop, this.purchaseItems, this.IsIngredientShop, true);

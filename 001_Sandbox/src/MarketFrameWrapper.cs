@@ -398,7 +398,7 @@ public class MarketFrameWrapper : MonoBehaviour
 			if (!bShopListInitialized)
 			{
 				bShopListInitialized = true;
-				DataSysUser obj = App.Game.DataMgr.GetDataSys(DataSystemID.DSUserID) as DataSysUser;
+				DataSysUser obj = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 				int num = 0;
 				for (int i = 0; i < obj.viewUser.myCompany.allShops.Count; i++)
 				{

@@ -34,7 +34,7 @@ public class MonthReportFrame : GUIFrame
 		{
 			return;
 		}
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSystemID.DSUserID) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		// Runs before the date check below, so the date checked is the one after the month has
 		// been processed.
 		dataSysUser.OnMonthPassed();
@@ -71,23 +71,23 @@ public class MonthReportFrame : GUIFrame
 
 	private void ShowPlayerTalk()
 	{
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSystemID.DSUserID) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		string text = "";
 		// Months 1, 4, 7 and 10 have fixed lines. In other months a 50-percent roll picks one of
 		// two lines.
-		if (App.Game.World.month == 1)
+		if (App.Game.World.Month == 1)
 		{
 			text = App.StringResCtrl.GetMutiText("mrp_dlg_1");
 		}
-		else if (App.Game.World.month == 4)
+		else if (App.Game.World.Month == 4)
 		{
 			text = App.StringResCtrl.GetMutiText("mrp_dlg_2");
 		}
-		else if (App.Game.World.month == 7)
+		else if (App.Game.World.Month == 7)
 		{
 			text = App.StringResCtrl.GetMutiText("mrp_dlg_3");
 		}
-		else if (App.Game.World.month == 10)
+		else if (App.Game.World.Month == 10)
 		{
 			text = App.StringResCtrl.GetMutiText("mrp_dlg_4");
 		}

@@ -47,7 +47,7 @@ public class MonthReportWrapper : MonoBehaviour
 		string text = App.StringResCtrl.GetMutiText("mr_month");
 		text = string.Format(text, App.Game.World.lastDate_year, App.Game.World.lastDate_month);
 		this.titleLabel.text = text;
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSystemID.DSUserID) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		int num = 0;
 		int num2 = 0;
 		int num3 = 0;

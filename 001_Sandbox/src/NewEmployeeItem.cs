@@ -123,7 +123,7 @@ public class NewEmployeeItem : MonoBehaviour
 
     public void Refresh()
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys((int)GameDataSys.User) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (user.IsPlayerEmployee(this.people.id))
         {
             this.collider.enabled = false;

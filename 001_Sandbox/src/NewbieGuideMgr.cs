@@ -232,7 +232,7 @@ public class NewbieGuideMgr
     //引导结束
     public void FinishWholeGuides()
     {
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys((int) DataMgr.SysType.User) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (!dataUser.viewUser.NBGStatusDic.ContainsKey(CurrentNewbieGuideGid))
         {
             dataUser.viewUser.NBGStatusDic.Add(CurrentNewbieGuideGid, true);
@@ -410,7 +410,7 @@ public class NewbieGuideMgr
     {
         bool ret = false;
 
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys((int) DataMgr.SysType.User) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (!NgDic.ContainsKey(gid))
             return false;
         if (!NgDic[gid][0].bOnlyOnce)
@@ -432,7 +432,7 @@ public class NewbieGuideMgr
         
         if (frameId <= 0)
             return false;
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys((int) DataMgr.SysType.User) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         int cafeLevel = dataUser.GetPlayerCafeLevelForGuide();
         if (CurrentNewbieGuideGid == 0)
         {

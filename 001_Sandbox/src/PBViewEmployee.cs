@@ -136,7 +136,7 @@ public class PBViewEmployee
             }
         }
         else
-            ret = (App.Game.DataMgr.GetDataSys(DataSysSetting.kDataSysUser) as DataSysUser).viewUser.myRole.charm;
+            ret = (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).viewUser.myRole.charm;
 
         return ret;
     }
@@ -159,7 +159,7 @@ public class PBViewEmployee
             }
         }
         else
-            ret = (App.Game.DataMgr.GetDataSys(DataSysSetting.kDataSysUser) as DataSysUser).viewUser.myRole.strength;
+            ret = (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).viewUser.myRole.strength;
 
         return ret;
     }

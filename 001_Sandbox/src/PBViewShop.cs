@@ -351,7 +351,7 @@ public class PBViewShop
     /// </summary>
     public void IncreaseTotalIncome(int delta)
     {
-        (App.Game.DataMgr.GetDataSys(DataSysSetting.kDataSysUser) as DataSysUser).Check2ShowNewAchievementNotification(1, delta, 0);
+        (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).Check2ShowNewAchievementNotification(1, delta, 0);
         totalIncome += delta;
     }
 
@@ -436,7 +436,7 @@ public class PBViewShop
             // Only recipes not yet learned are passed on, so repeated calls do not relearn dishes.
             if (slc.newRecipes.Count > 0)
             {
-                DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSysSetting.kDataSysUser) as DataSysUser;
+                DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
                 List<int> newDishes = new List<int>();
                 foreach (var item in slc.newRecipes)
@@ -471,7 +471,7 @@ public class PBViewShop
 
             if (App.Game.NewbieGuideMgr.bEnable)
             {
-                DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSysSetting.kDataSysUser) as DataSysUser;
+                DataSysUser ds = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
                 ds.CheckGameFunctionalities();
             }
             return true;

@@ -185,7 +185,7 @@ public class PediaFrame : GUIFrame
         CheckFoodFrame.instance.config = App.Game.GDHolder.GetBagItemConfig(paramMsg._int);
         //also depend on whether got
 
-        DataSysUser userData = App.Game.DataMgr.GetDataSys(EDataSys.eUser) as DataSysUser;
+        DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // Only owned dishes open the detail frame; for others a toast is shown instead.
         if (userData.IsFoodGot(paramMsg._int))
             App.Game.GUIFrameMgr.Active(GUIFrameID.CheckFoodFrame);

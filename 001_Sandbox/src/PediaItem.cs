@@ -52,7 +52,7 @@ public class PediaItem : MonoBehaviour
 
             // The learned banner is only switched on here and never switched off, so a row reused
             // for an unlearned entry keeps its old banner.
-            bool bLearned = (App.Game.DataMgr.GetDataSys(UISys.User) as DataSysUser).IsSkillLearned(id);
+            bool bLearned = (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).IsSkillLearned(id);
             if (bLearned)
             {
                 sp_banner.gameObject.SetActive(true);
@@ -82,7 +82,7 @@ public class PediaItem : MonoBehaviour
             DishConfig cfg = App.Game.GDHolder.GetDishConfig(id);
             itemName.text = cfg.Name;
 
-            bool bLearned = (App.Game.DataMgr.GetDataSys(UISys.User) as DataSysUser).IsDishLearned(id);
+            bool bLearned = (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).IsDishLearned(id);
             if (bLearned)
             {
                 sp_banner.gameObject.SetActive(true);
@@ -114,7 +114,7 @@ public class PediaItem : MonoBehaviour
             // The detail frame reads these static fields when it activates, so they must be set
             // before Active is called.
             CheckDishDetailFrame.instance.dishCfg = cfg;
-            DataSysUser dsUser = App.Game.DataMgr.GetDataSys((int)UISys.User) as DataSysUser;
+            DataSysUser dsUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
             CheckDishDetailFrame.instance.learnStatus = dsUser.viewUser.GetDishLearnStatus(contentId);
             App.Game.GUIFrameMgr.Active(GUIFrameID.ShopCheckDishDetail);
             PediaFrame.Instance.HideDishCategoryFilter();

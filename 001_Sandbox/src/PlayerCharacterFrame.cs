@@ -231,7 +231,7 @@ public class PlayerCharacterFrame : GUIFrame
         if(itemConfig == null)
             return;
         UserLogMgr.Instance.CreateLog(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day, 432);
-        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataMgr.DataSysModuleType.USER) as DataSysUser;
+        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (itemConfig.category == 102)
         {
             
@@ -350,8 +350,8 @@ public class PlayerCharacterFrame : GUIFrame
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.PlayerCharacterFrame);   
         // The waiting state must be pushed before SwitchTo, or loading would have no login state
         // to continue to.
-        App.Game.GameStateMgr.PushWaitingState(GameState.EStateType.GS_Login, new LoginStateParam());
-        App.Game.GameStateMgr.SwitchTo(GameState.EStateType.GS_Loading, new LoadingStateParam("loading", GameState.EStateType.GS_Login, true));
+        App.Game.GameStateMgr.PushWaitingState(GameStateID.CharSelect, new LoginStateParam());
+        App.Game.GameStateMgr.SwitchTo(GameStateID.Loading, new LoadingStateParam("loading", GameStateID.CharSelect, true));
         UserLogMgr.Instance.CreateLog(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day, 414);
     }
 
@@ -391,7 +391,7 @@ public class PlayerCharacterFrame : GUIFrame
         }
 
         int param = (msg as QuickParamMsg)._int;
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataMgr.DataSysModuleType.USER) as DataSysUser;         
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;         
         // The shop is set on the check frame before it is activated, so the frame can read it when
         // it opens.
         CheckShopFrame.Instance.SelectedShop = dataUser.GetShopByBlock(param);
@@ -405,7 +405,7 @@ public class PlayerCharacterFrame : GUIFrame
         }
 
         QuickParamMsg param = msg as QuickParamMsg;
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataMgr.DataSysModuleType.USER) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // As with shops, the employee must be assigned before CheckEmployeeFrame is activated.
         CheckEmployeeFrame.instance.currentEmployee = dataUser.GetEmployee(param._int);
         App.Game.GUIFrameMgr.Active(GUIFrameID.CheckEmployeeFrame);

@@ -208,7 +208,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
 
     private void Start()
     {
-        DataSysUser dataSys = (DataSysUser)App.Game.DataMgr.GetDataSys((int)GameDataType.User);
+        DataSysUser dataSys = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
         role = dataSys.viewUser.myRole;
         InitFrame();
     }
@@ -320,7 +320,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
     {
         if (!bDishesInitialized)
         {
-            DataSysUser dataSys = (DataSysUser)App.Game.DataMgr.GetDataSys((int)GameDataType.User);
+            DataSysUser dataSys = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
             bDishesInitialized = true;
 
             List<int> categoryList = new List<int>();
@@ -386,7 +386,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
         if (selectedDishType == skillType) return;
         selectedDishType = skillType;
 
-        DataSysUser dataSys = (DataSysUser)App.Game.DataMgr.GetDataSys((int)GameDataType.User);
+        DataSysUser dataSys = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
         lb_TotalCookScore.text = "厨艺总分：" + dataSys.GetTotalCookScore() + " / " + UIUtil.GetDishCategoryName(skillType) + "评分：" + dataSys.GetCategoryCookScore(skillType);
         
         for (int i = 0; i < dishSkillTypeGrid.transform.childCount; i++)
@@ -485,7 +485,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
     private void ShowBagItemInfo(int itemId)
     {
         BagItemConfig cfg = App.Game.GDHolder.GetBagItemConfig(itemId);
-        DataSysUser dataSys = (DataSysUser)App.Game.DataMgr.GetDataSys((int)GameDataType.User);
+        DataSysUser dataSys = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
         selectedItemName.text = cfg.Name;
         string desc = "";
         if (cfg.IsFood)
@@ -638,7 +638,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
 
     private void OnSelectedBagItemType(int type)
     {
-        DataSysUser dataSys = (DataSysUser)App.Game.DataMgr.GetDataSys((int)GameDataType.User);
+        DataSysUser dataSys = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
 
         // Rebuilds only when the type changes or bagItemTypeInitialized was cleared, so calling
         // NeedResetBagItems and then reselecting the same tab forces a refresh of the item list.
@@ -745,7 +745,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
         {
             sp_gender.spriteName = "res_female";
         }
-        DataSysUser dataSys = (DataSysUser)App.Game.DataMgr.GetDataSys((int)GameDataType.User);
+        DataSysUser dataSys = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
         // A goal of 0 or less means no life goal and shows the idle line instead; goal values with
         // no case here show empty texts.
         if(dataSys.viewUser.grandGoal > 0)
@@ -799,7 +799,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
 
     private void InitAllEmployees()
     {
-        DataSysUser dataSys = (DataSysUser)App.Game.DataMgr.GetDataSys((int)GameDataType.User);
+        DataSysUser dataSys = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
 
         // The count covers every employee in the company list, including those skipped below.
         lb_employeeCount.text = dataSys.viewUser.myCompany.allEmployees.Count.ToString() + "/" + GameConfig.maxEmployee;
@@ -844,7 +844,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
 
     private void InitAllShops()
     {
-        DataSysUser dataSys = (DataSysUser)App.Game.DataMgr.GetDataSys((int)GameDataType.User);
+        DataSysUser dataSys = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
         allShopsGrid.enabled = false;
         for (int i = 0; i < allShopsGrid.transform.childCount; i++)
         {
@@ -958,7 +958,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
 
     void ShowBodyPart(int type)
     {
-        DataSysUser dataSys = (DataSysUser)App.Game.DataMgr.GetDataSys((int)GameDataType.User);
+        DataSysUser dataSys = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
         // Remembers which part is being changed so SelectBodyPart knows which field to replace.
         availableBodyPartsGrid.transform.parent.gameObject.SetActive(true);
         availableBodyPartsGrid.enabled = false;

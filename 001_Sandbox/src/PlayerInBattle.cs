@@ -97,7 +97,7 @@ public class PlayerInBattle {
 	}
 
 	void SwitchToBuildMode(){
-		App.Game.GameStateMgr.PushWaitingState((uint)StateID.BuildState,new BuildStateParam());
-		App.Game.GameStateMgr.SwitchTo((uint)StateID.LoadingState , new LoadingStateParam("main",(int)StateID.BuildState,true));
+		App.Game.GameStateMgr.PushWaitingState(GameStateID.Build,new BuildStateParam());
+		App.Game.GameStateMgr.SwitchTo(GameStateID.Loading , new LoadingStateParam("main",GameStateID.Build,true));
 	}
 }

@@ -64,7 +64,7 @@ public class PreviewBeforeBuyFrame : GUIFrame
             int totalCost1 = item.price1;
             int totalCost2 = item.price2;
 
-            DataSysUser user = App.Game.DataMgr.GetDataSys((ulong)App.EDataType.User) as DataSysUser;
+            DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
             //先尝试花金币
             if(!user.CheckEnoughMoney(totalCost1))
             {
@@ -89,7 +89,7 @@ public class PreviewBeforeBuyFrame : GUIFrame
     void OnUseManaDone4DirectBuyItem()
     {
         //我的资源
-        DataSysUser user = App.Game.DataMgr.GetDataSys((ulong)App.EDataType.User) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         List<Market.goodsItem> buyItemList = new List<Market.goodsItem>();
         buyItemList.Add(this.item);
         user.BuyItems(MainUIFrame.Instance.curShop, buyItemList, false, true);
@@ -117,7 +117,7 @@ public class PreviewBeforeBuyFrame : GUIFrame
         // The message carries the dish id in its integer field; the detail frame's status and
         // config must be set before it is activated.
         QuickParamMsg paramMsg = msg as QuickParamMsg;
-        DataSysUser dataSys = App.Game.DataMgr.GetDataSys((ulong)App.EDataType.User) as DataSysUser;
+        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         CheckDishDetailFrame.instance.learnStatus = dataSys.viewUser.GetDishLearnStatus(paramMsg._int);
 
         DishConfig dishCfg = App.Game.GDHolder.GetDishConfig(paramMsg._int);

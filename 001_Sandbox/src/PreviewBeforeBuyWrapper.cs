@@ -44,7 +44,7 @@ public class PreviewBeforeBuyWrapper : MonoBehaviour {
             lb_totalCost2.text = GameConfig.highLightColorCode + cfg.CostCount2 + "[-]";
         }
 
-        DataSysUser dataSys = App.Game.DataMgr.GetDataSys((ulong)App.EDataType.User) as DataSysUser;
+        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         // Outfits show the current look beside a copy carrying the new part, so the current look
         // is never changed.

@@ -34,7 +34,7 @@ public class PriceItem : MonoBehaviour
             lb_detail.text = App.StringResCtrl.GetMutiText("mf_p3_detail");
         }
 
-        DataSysUser dsUser = App.Game.DataMgr.GetDataSys((int)UISys.User) as DataSysUser;
+        DataSysUser dsUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         BuildState buildState = App.Game.GameStateMgr.ActiveState as BuildState;
 
         Sandbox.DishLearned dl = dsUser.viewUser.GetDishLearnStatus(vd.type);
@@ -158,7 +158,7 @@ public class PriceItem : MonoBehaviour
 
          //1 Dish的价格 - Dish所有Ingredient的价格 -> 利润
 
-        DataSysUser dsUser = App.Game.DataMgr.GetDataSys((int)UISys.User) as DataSysUser;
+        DataSysUser dsUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         int dishBasePrice = dsUser.GetDishBasePrice(dc);
         int ingredientsCost = dsUser.GetDishIngredientCost(dc);
         // Profit is base price minus ingredient cost; for example, 120 - 45 = 75, shown as "$120/
@@ -188,7 +188,7 @@ public class PriceItem : MonoBehaviour
 
     bool IsDishLearned (int type)
     {
-         DataSysUser user = App.Game.DataMgr.GetDataSys(UISys.User) as DataSysUser;
+         DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
          return user.IsDishLearned(type);
     }
 
@@ -223,7 +223,7 @@ public class PriceItem : MonoBehaviour
 
         Logger.Log("click on " + itemName.text);
         CheckDishDetailFrame.instance.dishCfg = App.Game.GDHolder.GetDishConfig(id);
-        DataSysUser dsUser = App.Game.DataMgr.GetDataSys((int)UISys.User) as DataSysUser;
+        DataSysUser dsUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         CheckDishDetailFrame.instance.learnStatus = dsUser.viewUser.GetDishLearnStatus(id);
         App.Game.GUIFrameMgr.Active(GUIFrameID.ShopCheckDishDetail);
 

@@ -86,8 +86,8 @@ public class QueryFrame : GUIFrame
         (App.Game.GameStateMgr.ActiveState as BuildState).Release();
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.QueryFrame, false);
         //返回启动界面
-        App.Game.GameStateMgr.PushWaitingState((int)App.E_GameState.EGS_LOGIN, new LoginStateParam());
-        App.Game.GameStateMgr.SwitchTo((int)App.E_GameState.EGS_LOADING, new LoadingStateParam("loading", (int)App.E_GameState.EGS_LOGIN, true));     
+        App.Game.GameStateMgr.PushWaitingState(GameStateID.CharSelect, new LoginStateParam());
+        App.Game.GameStateMgr.SwitchTo(GameStateID.Loading, new LoadingStateParam("loading", GameStateID.CharSelect, true));     
     }    
 
     void HandleBtnNextMsg(GUIMsg msg)

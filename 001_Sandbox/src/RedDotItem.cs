@@ -36,7 +36,7 @@ public class RedDotItem : MonoBehaviour
     public void RefreshNumber()
     {
         int number = 0;
-        DataSysUser dsUser = App.Game.DataMgr.GetDataSys(UISys.User) as DataSysUser;
+        DataSysUser dsUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         if (dataSrc == DataType.CustomerMsg)
         {
@@ -137,7 +137,7 @@ public class RedDotItem : MonoBehaviour
     /// </summary>
     public void OnRead()
     {
-        DataSysUser dsUser = App.Game.DataMgr.GetDataSys(UISys.User) as DataSysUser;
+        DataSysUser dsUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         if (dataSrc == DataType.CustomerMsg)
         {

@@ -57,7 +57,7 @@ public class ResBar : MonoBehaviour
         weekLabel.text = App.Game.World.GetWeekHolidayString(false);
         lb_season.text = UIUtil.GetSeasonString(App.Game.World.GetCurrentSeason());
 
-        DataSysUser dsUser = App.Game.DataMgr.GetDataSys(UISys.User) as DataSysUser;
+        DataSysUser dsUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         lastCash = (float)dsUser.viewUser.myCompany.cash;
         lastDiamond = dsUser.viewUser.mana;
         playerCashLabel.text = UIUtil.GetCashString((int)dsUser.viewUser.myCompany.cash);
@@ -113,7 +113,7 @@ public class ResBar : MonoBehaviour
     /// </summary>
     public void Refresh()
     {
-        DataSysUser dsUser = App.Game.DataMgr.GetDataSys(UISys.User) as DataSysUser;
+        DataSysUser dsUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         if (dsUser.viewUser.myCompany.cash != lastCash)
         {

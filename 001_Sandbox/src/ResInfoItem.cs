@@ -13,7 +13,7 @@ public class ResInfoItem : MonoBehaviour
     int lastCash;
     void Start()
     {
-        ds_user = App.Game.DataMgr.GetDataSys(UISys.User) as DataSysUser;
+        ds_user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
 
         lastCash = (int)ds_user.viewUser.myCompany.cash;

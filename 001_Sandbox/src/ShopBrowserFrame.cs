@@ -194,7 +194,7 @@ public class ShopBrowserFrame : GUIFrame
         staticsDatas.Sort(PBShopStatics.CompareDay);
         foreach (var pbStaticsData in staticsDatas)
         {
-            if (pbStaticsData.parm1 == App.Game.World.Year && pbStaticsData.parm2 == App.Game.World.month)
+            if (pbStaticsData.parm1 == App.Game.World.Year && pbStaticsData.parm2 == App.Game.World.Month)
             {
                 CommonStaticsGroup.ItemInfo itemInfo = new CommonStaticsGroup.ItemInfo();
 
@@ -245,7 +245,7 @@ public class ShopBrowserFrame : GUIFrame
         staticsDatas.Sort(PBShopStatics.CompareDay);
         foreach (var pbStaticsData in staticsDatas)
         {
-            if (pbStaticsData.parm1 == App.Game.World.Year && pbStaticsData.parm2 == App.Game.World.month)
+            if (pbStaticsData.parm1 == App.Game.World.Year && pbStaticsData.parm2 == App.Game.World.Month)
             {
                 CommonStaticsGroup.ItemInfo itemInfo = new CommonStaticsGroup.ItemInfo();
 

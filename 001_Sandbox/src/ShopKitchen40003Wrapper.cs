@@ -397,7 +397,7 @@ public class ShopKitchen40003Wrapper : MonoBehaviour {
 		int slotKind = currentSelectedSlot.slotId / 10;
 
 		BuildState bs = (App.Game.GameStateMgr.ActiveState as BuildState);
-		DataSysUser data = App.Game.DataMgr.GetDataSys ((int)DataSysType.eUser) as DataSysUser;
+		DataSysUser data = App.Game.DataMgr.GetDataSys (DataSys.User) as DataSysUser;
 
 		foreach (var ic in bs.currentShop.ingredients) {
 			if (App.Game.GDHolder.GetIngredientConfig (ic.type).kind == slotKind) {
@@ -527,7 +527,7 @@ public class ShopKitchen40003Wrapper : MonoBehaviour {
 	private void InitAvailableDishes(bool bNew = false)
 	{
 		BuildState bs = (App.Game.GameStateMgr.ActiveState as BuildState);
-		DataSysUser userData = App.Game.DataMgr.GetDataSys ((int)DataSysType.eUser) as DataSysUser;
+		DataSysUser userData = App.Game.DataMgr.GetDataSys (DataSys.User) as DataSysUser;
 
 		// The grid is disabled while children are swapped and enabled again afterwards, so it lays
 		// out once with the final order.

@@ -36,7 +36,7 @@ public class ShopKitchen40004Frame : ShopKitchenFrame
             return;
         }
 
-        DataSysUser data = App.Game.DataMgr.GetDataSys((int)DataSysType.eUser) as DataSysUser;
+        DataSysUser data = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         BuildState bs = (App.Game.GameStateMgr.ActiveState as BuildState);
         PBViewShop playerShop = bs.currentShop;

@@ -38,7 +38,7 @@ public class SignInRewardFrame : GUIFrame
 	internal void InitReward()
 	{
 		rewards.Clear();			
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(eSystemId.eSystemSysUserType) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		Reward reward;
 		// With IAP enabled, days 1 and 7 pay 10 and 20 of type 2 instead of 50 each; the item days
 		// are the same in both tables.
@@ -176,7 +176,7 @@ public class SignInRewardFrame : GUIFrame
             return;
         }
 
-        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(eSystemId.eSystemSysUserType) as DataSysUser;
+        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		// Sign-in count starts at 1, so day 7 maps to key_day 0 and day 8 starts the next cycle at
 		// key_day 1.
 		int idx = dataSysUser.viewUser.signInDays;

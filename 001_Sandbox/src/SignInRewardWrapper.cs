@@ -15,7 +15,7 @@ public class SignInRewardWrapper : MonoBehaviour {
     // Use this for initialization
     void Start () {
 
-        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(eSystemId.eSystemSysUserType) as DataSysUser;
+        DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // Cached once at Start, so the caption and the signed flags keep the count from when the
         // wrapper was created.
         signInDayz = dataSysUser.viewUser.signInDays;
@@ -35,7 +35,7 @@ public class SignInRewardWrapper : MonoBehaviour {
 
 	private void RefreshUI()
 	{
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(eSystemId.eSystemSysUserType) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
 
 

@@ -55,7 +55,7 @@ public class StorageItem : MonoBehaviour
     void OnConfirmDiscardGrid()
     {
         //can not discard last storage in this shop
-        if ((App.Game.DataMgr.GetDataSys((int)DataSysUser.SysId.User)as DataSysUser).IsOneStorageLeft(ShopBrowserFrame.Instance.SelectedShop))
+        if ((App.Game.DataMgr.GetDataSys(DataSys.User)as DataSysUser).IsOneStorageLeft(ShopBrowserFrame.Instance.SelectedShop))
         {
             UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_discard_dont"));
             return;

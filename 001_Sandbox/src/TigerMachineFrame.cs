@@ -77,7 +77,7 @@ public class TigerMachineFrame : GUIFrame
 	/// </summary>
 	private void OnAddMoreTimeConfim()
 	{
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(eSystemId.eSystemSysUserType) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         int costMana = App.Game.IsIAPEnabled ? GameConfig.manaCostForTigerMachineTicketIAP : GameConfig.manaCostForTigerMachineTicket;
 		if(!dataSysUser.CheckEnoughMana(costMana))
 		{
@@ -105,7 +105,7 @@ public class TigerMachineFrame : GUIFrame
 
 	private void OnConfirmStart()
 	{
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(eSystemId.eSystemSysUserType) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		if(!dataSysUser.CheckTigerMachineTicket(1))
 		{
 			OnCancelOrFail();
@@ -170,7 +170,7 @@ public class TigerMachineFrame : GUIFrame
 			reward = 300;
 		}
 		
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(eSystemId.eSystemSysUserType) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		dataSysUser.UpdateDailyTaskStatus(9,1);
 		if(reward >0)
 		{
@@ -234,7 +234,7 @@ public class TigerMachineFrame : GUIFrame
 		UIUtil.ShowToast(string.Format(App.StringResCtrl.GetMutiText("sys_hint_rewardDoubled"),reward*2));
 		if(reward >0)
 		{
-			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(eSystemId.eSystemSysUserType) as DataSysUser;
+			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 			dataSysUser.MakeMoney(this.reward);
 			dataSysUser.viewUser.tigerMachineTodayRewards += reward;
 		}

@@ -15,7 +15,7 @@ public class TigerMachineWrapper : MonoBehaviour {
 	/// </summary>
 	void RefreshUI()
 	{
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(eSystemId.eSystemSysUserType) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		lb_totalRewards.text = "$" + dataSysUser.viewUser.tigerMachineTodayRewards;
 		lb_timesLeft.text = "" + dataSysUser.viewUser.tigerMachineTickets;
 	}

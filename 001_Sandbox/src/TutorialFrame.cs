@@ -74,7 +74,7 @@ public class TutorialFrame : GUIFrame
         {
             int dishId = 0;
             BuildState buildState = App.Game.GameStateMgr.ActiveState as BuildState;
-            DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(eSystemId.eSystemSysUserType) as DataSysUser;
+            DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
             // Only the first shop at level 3 or lower looks for a learned dish that skills allow
             // but is not on the menu; else dishId stays 0.
             if (dataSysUser.viewUser.myCompany.allShops.Count == 1 && buildState.currentShop.level <= 3)

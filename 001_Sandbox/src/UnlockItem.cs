@@ -85,7 +85,7 @@ public class UnlockItem : MonoBehaviour
                 sp_icon.height = Mathf.FloorToInt(sd.height * s);
             }
 
-            DataSysUser dataUser = App.Game.DataMgr.GetDataSys((int)DataSysUser.SysId.User)as DataSysUser;
+            DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User)as DataSysUser;
             // Shows only the marker for the current proficiency level; a level outside the array
             // leaves all markers unchanged.
             PBDishLearnStatus status = dataUser.viewUser.GetDishLearnStatus(item.functionId);

@@ -50,7 +50,7 @@ public class UpgradeObjFrame : GUIFrame {
     // level.
     App.Game.GUIFrameMgr.DeActive(GUIFrameID.UpragdeObjFrame, false);
 
-    DataSysUser userData = App.Game.DataMgr.GetDataSys((int)DataSysType.USER) as DataSysUser;
+    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
     // Assumes the active game state is a BuildState; any other state makes this cast null.
     PBViewShop shop = (App.Game.GameStateMgr.ActiveState as BuildState).currentShop;
     if (nextLvCfg == null) {

@@ -124,7 +124,7 @@ public class WorldEventWrapper : MonoBehaviour {
   }
 
   void SpeedUpDialog() {
-    DataSysUser userData = App.Game.DataMgr.GetDataSys((int)DataSysType.USER) as DataSysUser;
+    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
     // Advances one line per call; after the last line it applies the event's reward, then moves to
     // the next queued event.
     if (!bCompletedDialog) {
@@ -155,7 +155,7 @@ public class WorldEventWrapper : MonoBehaviour {
   }
 
   void StartShowNext() {
-    DataSysUser userData = App.Game.DataMgr.GetDataSys((int)DataSysType.USER) as DataSysUser;
+    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
     Logger.Log("StartShowNext");
     ScenarioLineConfig lineCfg = scCfg.ScenarioLines[stepId];
     string tmp = lineCfg.DialogID;
@@ -240,7 +240,7 @@ public class WorldEventWrapper : MonoBehaviour {
   /// </summary>
   void ShowAvatar(int type, string text = "", bool bLeft = false, int expressionType = 0) {
     bool haveVisibleRole = false;
-    DataSysUser userData = App.Game.DataMgr.GetDataSys((int)DataSysType.USER) as DataSysUser;
+    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
     roleRight.gameObject.SetActive(false);
     roleLeft.gameObject.SetActive(false);
     PeopleConfig pCfg = null;

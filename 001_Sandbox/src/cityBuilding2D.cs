@@ -259,7 +259,7 @@ public class cityBuilding2D : MonoBehaviour
 		}
 		
 		//用于判断是否是商品销售店面
-		DataSysUser dataSys = App.Game.DataMgr.GetDataSys((int)DataSysType.User) as DataSysUser;
+		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		{
 			for (int i = 0; i < dataSys.viewUser.myCompany.allShops.Count; ++i)
 			{

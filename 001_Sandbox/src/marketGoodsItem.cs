@@ -88,7 +88,7 @@ public class marketGoodsItem : MonoBehaviour
         // learned.
         if (item.category == 102)
         {
-            DataSysUser user = App.Game.DataMgr.GetDataSys((int)GameDataSys.User) as DataSysUser;
+            DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
             BagItemConfig bagItem = App.Game.GDHolder.GetBagItemConfig(item.type);
 
             if (user.viewUser.IsDishLearned(bagItem.effectParam1))

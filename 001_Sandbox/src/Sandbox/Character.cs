@@ -418,7 +418,7 @@ namespace Sandbox
             rela.relationType = RelationType.unknown;
             if (bPlayer)
             {
-                (App.Game.DataMgr.GetDataSys(SysType.User) as DataSysUser).Check2ShowNewAchievementNotification(14, 1);
+                (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).Check2ShowNewAchievementNotification(14, 1);
             }
             World.instance.charRelations.Add(rela);
             var cityInfo = World.instance.GetBuilding(currentLocation.cityID, currentLocation.blockID, currentLocation.buildingID);
@@ -1803,7 +1803,7 @@ namespace Sandbox
         {
             if (this.bPlayer || one.bPlayer)
             {
-                (App.Game.DataMgr.GetDataSys(SysType.User) as DataSysUser).Check2ShowNewAchievementNotification(16, 1);
+                (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).Check2ShowNewAchievementNotification(16, 1);
             }
             relation.relationType = RelationType.friend;
             if (!this.friends.Contains(one.characterID)) this.friends.Add(one.characterID);
@@ -1845,7 +1845,7 @@ namespace Sandbox
         {
             if (this.bPlayer || one.bPlayer)
             {
-                (App.Game.DataMgr.GetDataSys(SysType.User) as DataSysUser).Check2ShowNewAchievementNotification(15, 1);
+                (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).Check2ShowNewAchievementNotification(15, 1);
             }
             relation.relationType = RelationType.acquaintance;
             if (!this.acquaintances.Contains(one.characterID)) this.acquaintances.Add(one.characterID);
@@ -1856,7 +1856,7 @@ namespace Sandbox
         {
             if (this.bPlayer || one.bPlayer)
             {
-                (App.Game.DataMgr.GetDataSys(SysType.User) as DataSysUser).Check2ShowNewAchievementNotification(17, 1);
+                (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).Check2ShowNewAchievementNotification(17, 1);
             }
             relation.relationType = RelationType.lover;
             if (!lovers.Contains(one.characterID))
@@ -1884,7 +1884,7 @@ namespace Sandbox
         {
             if (this.bPlayer || one.bPlayer)
             {
-                (App.Game.DataMgr.GetDataSys(SysType.User) as DataSysUser).Check2ShowNewAchievementNotification(18, 1);
+                (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).Check2ShowNewAchievementNotification(18, 1);
             }
             relation.relationType = RelationType.marrage;
             this.spouse = one.characterID;
@@ -1914,7 +1914,7 @@ namespace Sandbox
             other.skills.Add(skillId);
             if (other.bPlayer)
             {
-                (App.Game.DataMgr.GetDataSys(SysType.User) as DataSysUser).OnSkillLearned(skillId);
+                (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).OnSkillLearned(skillId);
             }
             var cfg = App.Game.GDHolder.GetSkillConfig(skillId);
             return cfg.name + " lv" + cfg.level;
@@ -1925,7 +1925,7 @@ namespace Sandbox
             one.skills.Add(skillId);
             if (one.bPlayer)
             {
-                (App.Game.DataMgr.GetDataSys(SysType.User) as DataSysUser).OnSkillLearned(skillId);
+                (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).OnSkillLearned(skillId);
             }
             var cfg = App.Game.GDHolder.GetSkillConfig(skillId);
             return cfg.name + " lv" + cfg.level;
@@ -1936,7 +1936,7 @@ namespace Sandbox
             other.LearnDish(dishId);
             if (other.bPlayer)
             {
-                (App.Game.DataMgr.GetDataSys(SysType.User) as DataSysUser).OnDishLearned(dishId, true);
+                (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).OnDishLearned(dishId, true);
             }
             return App.Game.GDHolder.GetDishConfig(dishId).name;
         }
@@ -1952,8 +1952,8 @@ namespace Sandbox
                 var itemId = App.Game.GDHolder.GetDishBookId(dishId);
                 if (itemId > 0)
                 {
-                    (App.Game.DataMgr.GetDataSys(SysType.User) as DataSysUser).AddBagItem(itemId);
-                    (App.Game.DataMgr.GetDataSys(SysType.User) as DataSysUser).OnGetNewItem(itemId);
+                    (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).AddBagItem(itemId);
+                    (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).OnGetNewItem(itemId);
                 }
                 
             }
@@ -1983,7 +1983,7 @@ namespace Sandbox
             {
                 if (App.Game != null)
                 {
-                    var sysUser = App.Game.DataMgr.GetDataSys(SysType.User) as DataSysUser;
+                    var sysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
                     // 成就，学会菜品，包括没练成功的
                     int score = sysUser.GetDishCookScore(dishId);
                     sysUser.Check2ShowNewAchievementNotification(3, score);
