@@ -104,8 +104,31 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// A built-in engine component (a collider, a renderer ...) keeps all its state serialized,
+        /// so every field of its engine classes is copied.
+        /// </summary>
+        internal static IEnumerable<FieldInfo> EngineFields(Type type)
+        {
+            for (Type t = type; t != null && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+            {
+                if (t.Assembly != typeof(Object).Assembly || t.Namespace == null || !t.Namespace.StartsWith("UnityEngine")) continue;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsInitOnly && !f.IsLiteral && !typeof(Delegate).IsAssignableFrom(f.FieldType)) yield return f;
+            }
+        }
+
         static void CopyFields(object from, object to, Dictionary<object, object> map)
         {
+            if (!(from is MonoBehaviour))
+                foreach (FieldInfo f in EngineFields(from.GetType()))
+                {
+                    object v = f.GetValue(from);
+                    // dictionaries and sets (an animator's parameters ...) get their own copy
+                    if (v is IDictionary || (v != null && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(HashSet<>)))
+                        f.SetValue(to, Activator.CreateInstance(v.GetType(), v));
+                    else f.SetValue(to, CopyValue(v, f.FieldType, map));
+                }
             foreach (FieldInfo f in SerializedFields(from.GetType()))
             {
                 object v = f.GetValue(from);
@@ -170,6 +193,7 @@ namespace UnityEngine
         /// <summary>Copies a non-GameObject asset (a material, a sprite ...) field by field.</summary>
         static object CloneAsset(Object o)
         {
+            if (o is Material) return new Material((Material)o);
             Type t = o.GetType();
             object n = Activator.CreateInstance(t, true);
             for (Type bt = t; bt != null && bt != typeof(Object) && bt != typeof(object); bt = bt.BaseType)

@@ -1,0 +1,578 @@
+// Stand-in for the Unity engine's renderers, animation, particles, lights and audio: components
+// that keep the state the code gives them and draw, animate or play nothing. Graphics.Blit copies
+// nothing. AnimationCurve evaluates its keys for real.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        bool on = true;
+        int order;
+        int layerId;
+        string layerName = "Default";
+        Material[] mats = new Material[0];
+        bool instanced;
+
+        public bool enabled { get { return on; } set { on = value; } }
+        public int sortingOrder { get { return order; } set { order = value; } }
+        public int sortingLayerID { get { return layerId; } set { layerId = value; } }
+        public string sortingLayerName { get { return layerName; } set { layerName = value ?? "Default"; } }
+        public bool isVisible { get { return on && gameObject.activeInHierarchy; } }
+        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+
+        /// <summary>The first shared material; writing it replaces the first slot.</summary>
+        public Material sharedMaterial
+        {
+            get { return mats.Length > 0 ? mats[0] : null; }
+            set
+            {
+                if (mats.Length == 0) mats = new Material[1];
+                mats[0] = value;
+                instanced = false;
+            }
+        }
+
+        public Material[] sharedMaterials
+        {
+            get { return (Material[])mats.Clone(); }
+            set { mats = value == null ? new Material[0] : (Material[])value.Clone(); instanced = false; }
+        }
+
+        /// <summary>As in Unity, reading material gives this renderer its own copies of its materials.</summary>
+        public Material material
+        {
+            get
+            {
+                Instance();
+                if (mats.Length == 0) { mats = new Material[] { new Material((Shader)null) }; instanced = true; }
+                return mats[0];
+            }
+            set { sharedMaterial = value; instanced = true; }
+        }
+
+        public Material[] materials
+        {
+            get { Instance(); return (Material[])mats.Clone(); }
+            set { sharedMaterials = value; instanced = true; }
+        }
+
+        void Instance()
+        {
+            if (instanced) return;
+            for (int i = 0; i < mats.Length; i++)
+                if (mats[i] != null) mats[i] = new Material(mats[i]) { name = mats[i].name + " (Instance)" };
+            instanced = true;
+        }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        Sprite current;
+        Color tint = Color.white;
+        bool fx, fy;
+        SpriteMaskInteraction mask;
+
+        public Sprite sprite { get { return current; } set { current = value; } }
+        public Color color { get { return tint; } set { tint = value; } }
+        public bool flipX { get { return fx; } set { fx = value; } }
+        public bool flipY { get { return fy; } set { fy = value; } }
+        public SpriteMaskInteraction maskInteraction { get { return mask; } set { mask = value; } }
+        public Vector2 size
+        {
+            get { return current == null ? Vector2.zero : new Vector2(current.rect.width / current.pixelsPerUnit, current.rect.height / current.pixelsPerUnit); }
+        }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class SkinnedMeshRenderer : Renderer
+    {
+        Mesh mesh;
+        Transform[] bonesArr = new Transform[0];
+        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
+        public Transform[] bones { get { return bonesArr; } set { bonesArr = value ?? new Transform[0]; } }
+    }
+
+    public class LineRenderer : Renderer { }
+
+    public class TrailRenderer : Renderer
+    {
+        float trailTime = 5f;
+        public float time { get { return trailTime; } set { trailTime = value; } }
+        public void Clear() { }
+    }
+
+    public sealed class MeshFilter : Component
+    {
+        Mesh m;
+        public Mesh mesh { get { return m; } set { m = value; } }
+        public Mesh sharedMesh { get { return m; } set { m = value; } }
+    }
+
+    public static class Graphics
+    {
+        /// <summary>Nothing is drawn, so a blit only checks its arguments.</summary>
+        public static void Blit(Texture source, RenderTexture dest) { }
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
+    }
+
+    public static class GL
+    {
+        public static void PushMatrix() { }
+        public static void PopMatrix() { }
+        public static void LoadOrtho() { }
+        public static void Begin(int mode) { }
+        public static void End() { }
+        public static void Vertex3(float x, float y, float z) { }
+        public static void TexCoord2(float x, float y) { }
+        public static void MultiTexCoord2(int unit, float x, float y) { }
+        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
+        public const int QUADS = 7;
+        public const int LINES = 1;
+        public const int TRIANGLES = 4;
+    }
+
+    public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
+
+    public sealed class Light : Behaviour
+    {
+        Color col = Color.white;
+        float inten = 1f, rng = 10f;
+        LightType kind = LightType.Point;
+        public Color color { get { return col; } set { col = value; } }
+        public float intensity { get { return inten; } set { inten = value; } }
+        public float range { get { return rng; } set { rng = value; } }
+        public LightType type { get { return kind; } set { kind = value; } }
+    }
+
+    // --- particles ---
+    /// <summary>
+    /// A particle system that only knows whether it is playing; it emits nothing. Until Play or Stop
+    /// is called it plays whenever it is active in the scene and playOnAwake is set, as Unity's does.
+    /// </summary>
+    public sealed class ParticleSystem : Component
+    {
+        bool started;     // Play or Stop has been called: `playing` rules from then on
+        bool playing;
+        bool paused;
+        bool awakePlay = true;
+        float size = 1f, speed = 5f, lifetime = 5f, simSpeed = 1f, dur = 5f;
+        Color col = Color.white;
+        bool looping = true;
+        float playStart = -1f;
+
+        bool Playing
+        {
+            get
+            {
+                if (started) return playing;
+                bool on = awakePlay && gameObject != null && gameObject.activeInHierarchy;
+                if (on && playStart < 0f) playStart = Time.time;
+                return on;
+            }
+        }
+
+        public bool isPlaying { get { return Playing && !paused; } }
+        public bool isPaused { get { return paused; } }
+        public bool isStopped { get { return !Playing; } }
+        public bool isEmitting { get { return Playing && !paused; } }
+        public int particleCount { get { return 0; } }
+        public float time { get { return Playing ? Time.time - playStart : 0f; } }
+
+        public float startSize { get { return size; } set { size = value; } }
+        public float startSpeed { get { return speed; } set { speed = value; } }
+        public float startLifetime { get { return lifetime; } set { lifetime = value; } }
+        public Color startColor { get { return col; } set { col = value; } }
+        public float playbackSpeed { get { return simSpeed; } set { simSpeed = value; } }
+        public bool loop { get { return looping; } set { looping = value; } }
+        public bool playOnAwake { get { return awakePlay; } set { awakePlay = value; } }
+        public float duration { get { return dur; } set { dur = value; } }
+
+        public MainModule main { get { return new MainModule(this); } }
+
+        public void Play() { Play(true); }
+
+        public void Play(bool withChildren)
+        {
+            if (!Playing) playStart = Time.time;
+            started = true;
+            playing = true;
+            paused = false;
+            if (withChildren) foreach (ParticleSystem ps in ChildSystems()) ps.Play(false);
+        }
+
+        public void Stop() { Stop(true); }
+
+        public void Stop(bool withChildren)
+        {
+            started = true;
+            playing = false;
+            paused = false;
+            if (withChildren) foreach (ParticleSystem ps in ChildSystems()) ps.Stop(false);
+        }
+
+        public void Pause() { Pause(true); }
+
+        public void Pause(bool withChildren)
+        {
+            if (Playing) paused = true;
+            if (withChildren) foreach (ParticleSystem ps in ChildSystems()) ps.Pause(false);
+        }
+
+        public void Clear() { }
+        public void Clear(bool withChildren) { }
+        public void Simulate(float t) { }
+        public void Emit(int count) { }
+
+        /// <summary>
+        /// Alive while playing: a looping system until stopped, a one-shot one until its duration and
+        /// its particles' lifetime have passed.
+        /// </summary>
+        public bool IsAlive() { return IsAlive(true); }
+
+        public bool IsAlive(bool withChildren)
+        {
+            if (AliveSelf()) return true;
+            if (withChildren) foreach (ParticleSystem ps in ChildSystems()) if (ps.AliveSelf()) return true;
+            return false;
+        }
+
+        bool AliveSelf()
+        {
+            if (!Playing) return false;
+            if (looping) return true;
+            return Time.time - playStart < dur + lifetime;
+        }
+
+        IEnumerable<ParticleSystem> ChildSystems()
+        {
+            foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true))
+                if (!ReferenceEquals(ps, this)) yield return ps;
+        }
+
+        public struct MainModule
+        {
+            readonly ParticleSystem ps;
+            internal MainModule(ParticleSystem ps) { this.ps = ps; }
+            public float startSizeMultiplier { get { return ps.size; } set { ps.size = value; } }
+            public MinMaxCurve startSize { get { return new MinMaxCurve(ps.size); } set { ps.size = value.constant; } }
+            public MinMaxCurve startSpeed { get { return new MinMaxCurve(ps.speed); } set { ps.speed = value.constant; } }
+            public MinMaxCurve startLifetime { get { return new MinMaxCurve(ps.lifetime); } set { ps.lifetime = value.constant; } }
+            public MinMaxGradient startColor { get { return new MinMaxGradient(ps.col); } set { ps.col = value.color; } }
+            public float simulationSpeed { get { return ps.simSpeed; } set { ps.simSpeed = value; } }
+            public bool loop { get { return ps.looping; } set { ps.looping = value; } }
+            public float duration { get { return ps.dur; } set { ps.dur = value; } }
+            public bool playOnAwake { get { return ps.awakePlay; } set { ps.awakePlay = value; } }
+        }
+
+        public struct MinMaxCurve
+        {
+            public float constant;
+            public MinMaxCurve(float constant) { this.constant = constant; }
+            public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
+        }
+
+        public struct MinMaxGradient
+        {
+            public Color color;
+            public MinMaxGradient(Color color) { this.color = color; }
+            public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
+        }
+    }
+
+    // --- animation ---
+    public sealed class AnimationClip : Object
+    {
+        public float length { get; set; } = 1f;
+        public WrapMode wrapMode { get; set; }
+    }
+
+    public sealed class AnimationState
+    {
+        internal AnimationState(string name) { this.name = name; }
+        public string name { get; private set; }
+        public float speed { get; set; } = 1f;
+        public float time { get; set; }
+        public float normalizedTime { get; set; }
+        public float length { get { return 1f; } }
+        public WrapMode wrapMode { get; set; }
+        public bool enabled { get; set; }
+        public float weight { get; set; }
+    }
+
+    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+
+    /// <summary>The legacy animation component: it knows which clip is current; nothing moves.</summary>
+    public sealed class Animation : Behaviour, System.Collections.IEnumerable
+    {
+        string currentClip;
+        string defaultClip;
+        bool playAuto = true;
+        WrapMode mode;
+        Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+
+        public AnimationClip clip
+        {
+            get { return defaultClip == null ? null : new AnimationClip { name = defaultClip }; }
+            set { defaultClip = value == null ? null : value.name; }
+        }
+
+        public bool playAutomatically { get { return playAuto; } set { playAuto = value; } }
+        public WrapMode wrapMode { get { return mode; } set { mode = value; } }
+        public bool isPlaying { get { return currentClip != null; } }
+
+        public AnimationState this[string name] { get { return State(name); } }
+
+        AnimationState State(string name)
+        {
+            AnimationState s;
+            if (!states.TryGetValue(name, out s)) { s = new AnimationState(name); states[name] = s; }
+            return s;
+        }
+
+        public bool Play() { return defaultClip != null && Play(defaultClip); }
+        public bool Play(string animation) { currentClip = animation; State(animation).enabled = true; return true; }
+        public bool Play(string animation, PlayMode mode) { return Play(animation); }
+        public bool Play(PlayMode mode) { return Play(); }
+        public void CrossFade(string animation) { Play(animation); }
+        public void CrossFade(string animation, float fadeLength) { Play(animation); }
+        public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation); }
+        public AnimationState PlayQueued(string animation) { if (currentClip == null) Play(animation); return State(animation); }
+        public bool IsPlaying(string name) { return currentClip == name; }
+        public void Stop() { currentClip = null; }
+        public void Stop(string name) { if (currentClip == name) currentClip = null; }
+        public void Rewind() { }
+        public void Sample() { }
+        public void AddClip(AnimationClip clip, string newName) { State(newName); }
+        public int GetClipCount() { return states.Count; }
+        public System.Collections.IEnumerator GetEnumerator() { return new List<AnimationState>(states.Values).GetEnumerator(); }
+    }
+
+    public sealed class RuntimeAnimatorController : Object { }
+
+    /// <summary>An animator that keeps its parameters and the last state asked for; nothing moves.</summary>
+    public sealed class Animator : Behaviour
+    {
+        Dictionary<int, float> floats = new Dictionary<int, float>();
+        Dictionary<int, int> ints = new Dictionary<int, int>();
+        Dictionary<int, bool> bools = new Dictionary<int, bool>();
+        HashSet<int> triggers = new HashSet<int>();
+        float animSpeed = 1f;
+        RuntimeAnimatorController controller;
+        string stateName;
+
+        public static int StringToHash(string name)
+        {
+            // FNV-1a, so that a name always gives the same id.
+            unchecked
+            {
+                uint h = 2166136261;
+                foreach (char c in name ?? "") { h ^= c; h *= 16777619; }
+                return (int)h;
+            }
+        }
+
+        public float speed { get { return animSpeed; } set { animSpeed = value; } }
+        public RuntimeAnimatorController runtimeAnimatorController { get { return controller; } set { controller = value; } }
+        public bool applyRootMotion { get; set; }
+        /// <summary>The state last given to Play or CrossFade.</summary>
+        public string currentStateName { get { return stateName; } }
+
+        public void SetFloat(int id, float value) { floats[id] = value; }
+        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
+        public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0f; }
+        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
+
+        public void SetInteger(int id, int value) { ints[id] = value; }
+        public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
+        public int GetInteger(int id) { int v; return ints.TryGetValue(id, out v) ? v : 0; }
+        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
+
+        public void SetBool(int id, bool value) { bools[id] = value; }
+        public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
+        public bool GetBool(int id) { bool v; return bools.TryGetValue(id, out v) && v; }
+        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
+
+        public void SetTrigger(int id) { triggers.Add(id); }
+        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+        public void ResetTrigger(int id) { triggers.Remove(id); }
+        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
+
+        public void Play(string state) { stateName = state; }
+        public void Play(string state, int layer) { stateName = state; }
+        public void Play(string state, int layer, float normalizedTime) { stateName = state; }
+        public void CrossFade(string state, float transitionDuration) { stateName = state; }
+        public void Rebind() { floats.Clear(); ints.Clear(); bools.Clear(); triggers.Clear(); stateName = null; }
+    }
+
+    public struct Keyframe
+    {
+        public float time;
+        public float value;
+        public float inTangent;
+        public float outTangent;
+
+        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
+
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
+        }
+    }
+
+    /// <summary>A curve of keys, evaluated as Unity does: a cubic Hermite between neighbouring keys.</summary>
+    [Serializable]
+    public class AnimationCurve
+    {
+        List<Keyframe> keyList = new List<Keyframe>();
+
+        public AnimationCurve() { }
+
+        public AnimationCurve(params Keyframe[] keys)
+        {
+            foreach (Keyframe k in keys) AddKey(k);
+        }
+
+        public Keyframe[] keys
+        {
+            get { return keyList.ToArray(); }
+            set { keyList.Clear(); foreach (Keyframe k in value) AddKey(k); }
+        }
+
+        public int length { get { return keyList.Count; } }
+        public Keyframe this[int index] { get { return keyList[index]; } }
+        public WrapMode preWrapMode { get; set; }
+        public WrapMode postWrapMode { get; set; }
+
+        /// <summary>Adds a key in time order; returns its index, or -1 if a key at that time exists.</summary>
+        public int AddKey(Keyframe key)
+        {
+            int i = 0;
+            while (i < keyList.Count && keyList[i].time < key.time) i++;
+            if (i < keyList.Count && keyList[i].time == key.time) return -1;
+            keyList.Insert(i, key);
+            return i;
+        }
+
+        /// <summary>Adds a key whose tangents follow its neighbours (a smooth curve through it).</summary>
+        public int AddKey(float time, float value)
+        {
+            int i = AddKey(new Keyframe(time, value));
+            if (i < 0) return i;
+            for (int j = Math.Max(0, i - 1); j <= Math.Min(keyList.Count - 1, i + 1); j++) SmoothTangents(j, 0f);
+            return i;
+        }
+
+        public void RemoveKey(int index) { keyList.RemoveAt(index); }
+
+        public int MoveKey(int index, Keyframe key)
+        {
+            keyList.RemoveAt(index);
+            return AddKey(key);
+        }
+
+        public void SmoothTangents(int index, float weight)
+        {
+            Keyframe k = keyList[index];
+            float slope;
+            if (keyList.Count < 2) slope = 0f;
+            else if (index == 0) slope = Slope(keyList[0], keyList[1]);
+            else if (index == keyList.Count - 1) slope = Slope(keyList[index - 1], keyList[index]);
+            else slope = (Slope(keyList[index - 1], k) + Slope(k, keyList[index + 1])) * 0.5f;
+            k.inTangent = slope;
+            k.outTangent = slope;
+            keyList[index] = k;
+        }
+
+        static float Slope(Keyframe a, Keyframe b)
+        {
+            float dt = b.time - a.time;
+            return dt == 0f ? 0f : (b.value - a.value) / dt;
+        }
+
+        public float Evaluate(float time)
+        {
+            int n = keyList.Count;
+            if (n == 0) return 0f;
+            if (n == 1 || time <= keyList[0].time) return keyList[0].value;
+            if (time >= keyList[n - 1].time) return keyList[n - 1].value;
+            int i = 1;
+            while (keyList[i].time < time) i++;
+            Keyframe a = keyList[i - 1], b = keyList[i];
+            float dt = b.time - a.time;
+            if (dt <= 0f) return b.value;
+            if (float.IsInfinity(a.outTangent) || float.IsInfinity(b.inTangent)) return a.value;
+            float t = (time - a.time) / dt;
+            float t2 = t * t, t3 = t2 * t;
+            float h00 = 2f * t3 - 3f * t2 + 1f;
+            float h10 = t3 - 2f * t2 + t;
+            float h01 = -2f * t3 + 3f * t2;
+            float h11 = t3 - t2;
+            return h00 * a.value + h10 * dt * a.outTangent + h01 * b.value + h11 * dt * b.inTangent;
+        }
+
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            float s = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, s), new Keyframe(timeEnd, valueEnd, s, 0f));
+        }
+
+        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
+        }
+
+        public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
+        {
+            return new AnimationCurve(new Keyframe(timeStart, value, 0f, 0f), new Keyframe(timeEnd, value, 0f, 0f));
+        }
+    }
+
+    // --- audio ---
+    /// <summary>An audio source that knows what it is playing; nothing is heard.</summary>
+    public sealed class AudioSource : Behaviour
+    {
+        AudioClip current;
+        float vol = 1f, pitchValue = 1f;
+        bool loopFlag, muted, awakePlay = true;
+        bool playing;
+        float startedAt;
+
+        public AudioClip clip { get { return current; } set { current = value; } }
+        public float volume { get { return vol; } set { vol = Mathf.Clamp01(value); } }
+        public float pitch { get { return pitchValue; } set { pitchValue = value; } }
+        public bool loop { get { return loopFlag; } set { loopFlag = value; } }
+        public bool mute { get { return muted; } set { muted = value; } }
+        public bool playOnAwake { get { return awakePlay; } set { awakePlay = value; } }
+        public float time { get { return playing ? Time.time - startedAt : 0f; } set { } }
+
+        /// <summary>Playing until stopped, or, for a clip that does not loop, until its length has passed.</summary>
+        public bool isPlaying
+        {
+            get
+            {
+                if (!playing) return false;
+                if (loopFlag || current == null) return loopFlag && current != null;
+                return Time.time - startedAt < current.length;
+            }
+        }
+
+        public void Play() { playing = true; startedAt = Time.time; }
+        public void Play(ulong delay) { Play(); }
+        public void Stop() { playing = false; }
+        public void Pause() { playing = false; }
+        public void UnPause() { playing = current != null; }
+        public void PlayOneShot(AudioClip clip) { }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
+    }
+
+    public sealed class AudioListener : Behaviour
+    {
+        public static float volume { get; set; } = 1f;
+        public static bool pause { get; set; }
+    }
+}
