@@ -5,6 +5,9 @@ using UnityEngine;
 /// </summary>
 public class BagItem : MonoBehaviour
 {
+	//category of market goods: 99 a worker for hire, 103 clothes
+	public class ItemType { public const int labor = 99; public const int bodyPart = 103; }
+
 	public UISprite icon;
 
 	public UILabel itemName;

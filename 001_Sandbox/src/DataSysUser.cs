@@ -579,7 +579,7 @@ public class DataSysUser : DataSys
 
         if (shop.bPlayerOperatingNow)
         {
-            UpdateDailyTaskStatus((int)DailyTaskConfig.TaskTypes.gainPoint, 1);
+            UpdateDailyTaskStatus((int)GameConfig.DailyTaskType.dailyInstanceTaskDone, 1);
         }
     }
 
@@ -1144,7 +1144,7 @@ public class DataSysUser : DataSys
 
         if (bManagerChangedMenu && bNewDishAppeared)
         {
-            UpdateDailyTaskStatus((int)DailyTaskConfig.TaskTypes.manageHireChangeMenu, 1);
+            UpdateDailyTaskStatus((int)GameConfig.DailyTaskType.newDishOnMenu, 1);
         }
 
         return toReturn;
@@ -1994,7 +1994,7 @@ public class DataSysUser : DataSys
             UnlockConfig u2 = new UnlockConfig();
             DishConfig dc1 = App.Game.GDHolder.GetDishConfig(i);
 
-            u2.type = (int)GameConfig.UnlockType.dish;
+            u2.type = (int)UnlockType.dish;
             u2.name = dc1.Name;
             u2.functionId = i;
             UnlockNotificationFrame.Instance.unlockFunctions.Add(u2);
@@ -2018,7 +2018,7 @@ public class DataSysUser : DataSys
             UnlockConfig u2 = new UnlockConfig();
             DishConfig dc1 = App.Game.GDHolder.GetDishConfig(id);
 
-            u2.type = (int)GameConfig.UnlockType.dish;
+            u2.type = (int)UnlockType.dish;
             u2.name = dc1.Name;
             u2.functionId = id;
             UnlockNotificationFrame.Instance.unlockFunctions.Add(u2);
@@ -2028,7 +2028,7 @@ public class DataSysUser : DataSys
             App.Game.GUIFrameMgr.Active(GUIFrameID.UnlockNotification);
         }
 
-        UpdateDailyTaskStatus((int)DailyTaskConfig.TaskTypes.learnDish, 1);
+        UpdateDailyTaskStatus((int)GameConfig.DailyTaskType.newDishLearned, 1);
     }
 
     public void OnDishLearned(List<int> ids, bool bShowNotification = true)
@@ -2046,7 +2046,7 @@ public class DataSysUser : DataSys
                 UnlockConfig u2 = new UnlockConfig();
                 DishConfig dc1 = App.Game.GDHolder.GetDishConfig(id);
 
-                u2.type = (int)GameConfig.UnlockType.dish;
+                u2.type = (int)UnlockType.dish;
                 u2.name = dc1.Name;
                 u2.functionId = id;
                 UnlockNotificationFrame.Instance.unlockFunctions.Add(u2);
@@ -2057,7 +2057,7 @@ public class DataSysUser : DataSys
             App.Game.GUIFrameMgr.Active(GUIFrameID.UnlockNotification);
         }
 
-        UpdateDailyTaskStatus((int)DailyTaskConfig.TaskTypes.learnDish, ids.Count);
+        UpdateDailyTaskStatus((int)GameConfig.DailyTaskType.newDishLearned, ids.Count);
     }
 
     #endregion
@@ -2068,7 +2068,7 @@ public class DataSysUser : DataSys
     {
         UnlockConfig u2 = new UnlockConfig();
 
-        u2.type = (int)GameConfig.UnlockType.baggageItem;
+        u2.type = (int)UnlockType.item;
         BagItemConfig bic = App.Game.GDHolder.GetBagItemConfig(id);
         if (bic != null)
         {
@@ -2131,7 +2131,7 @@ public class DataSysUser : DataSys
         }
         if (newLevel > old)
         {
-            Check2ShowNewAchievementNotification((int)GameConfig.AchievementType.improveCookSkill, 1);
+            Check2ShowNewAchievementNotification((int)GameConfig.AchievementType.maxProficencyLevel, 1);
         }
 
 
@@ -2145,7 +2145,7 @@ public class DataSysUser : DataSys
 
         if(after > before)
         {
-            UpdateDailyTaskStatus((int)DailyTaskConfig.TaskTypes.improveCookSkill, 1);
+            UpdateDailyTaskStatus((int)GameConfig.DailyTaskType.dishProficencyLevelUp, 1);
         }
     }
     #endregion
@@ -2380,7 +2380,7 @@ public class DataSysUser : DataSys
         }
         if (shop.reputation + delta > historicalHighestReputation)
         {
-            Check2ShowNewAchievementNotification((int)GameConfig.AchievementType.reputation, delta);
+            Check2ShowNewAchievementNotification((int)GameConfig.AchievementType.maxReputation, delta);
         }
 
 
@@ -2429,7 +2429,7 @@ public class DataSysUser : DataSys
 
         TryUseMoney(olc.upgradeCost);
 
-        UpdateDailyTaskStatus((int)DailyTaskConfig.TaskTypes.equipUpgrade, 1);
+        UpdateDailyTaskStatus((int)GameConfig.DailyTaskType.upgradeEquipment, 1);
         UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_buyDone"));
         return true;
     }
@@ -2511,7 +2511,7 @@ public class DataSysUser : DataSys
             }
         }
 
-        UpdateDailyTaskStatus((int)DailyTaskConfig.TaskTypes.equipUpgrade, 1);
+        UpdateDailyTaskStatus((int)GameConfig.DailyTaskType.upgradeEquipment, 1);
         return true;
     }
 
@@ -3015,110 +3015,110 @@ public class DataSysUser : DataSys
                 switch (u.functionId)
                 {
                     //就是说它可能会重复开很多次
-                    case (int)GameConfig.UnlockFunctions.baking:
+                    case (int)UnlockFunctions.cafe:
                         if (viewUser.bCafe == false)
                         {
                             viewUser.bCafe = true;
                         }
                         break;
-                    case (int)GameConfig.UnlockFunctions.tabelog:
+                    case (int)UnlockFunctions.city:
                         if (viewUser.bCity == false)
                         {
                             viewUser.bCity = true;
                         }
                         break;
-                    case (int)GameConfig.UnlockFunctions.diaryOfAlly:
+                    case (int)UnlockFunctions.pedia:
                         if (viewUser.bPedia == false)
                         {
                             viewUser.bPedia = true;
                         }
                         break;
-                    case (int)GameConfig.UnlockFunctions.takeOutOrder:
+                    case (int)UnlockFunctions.takeOut:
                         if (viewUser.bTakeoutOrder == false)
                         {
                             viewUser.bTakeoutOrder = true;
                         }
                         break;
-                    case (int)GameConfig.UnlockFunctions.getIncentives:
+                    case (int)UnlockFunctions.instanceTask:
                         if (viewUser.bGoalReward == false)
                         {
                             viewUser.bGoalReward = true;
                         }
                         break;
-                    case (int)GameConfig.UnlockFunctions.manageChangeDishCategory:
+                    case (int)UnlockFunctions.operation:
                         if (viewUser.bOperation == false)
                         {
                             viewUser.bOperation = true;
                         }
                         break;
-                    case (int)GameConfig.UnlockFunctions.customerBehavior:
+                    case (int)UnlockFunctions.behavior:
                         if (viewUser.bCustomerBehavior == false)
                         {
                             viewUser.bCustomerBehavior = true;
                         }
                         break;
-                    case (int)GameConfig.UnlockFunctions.callManager:
+                    case (int)UnlockFunctions.cellPhone:
                         if (viewUser.bCellPhone == false)
                         {
                             viewUser.bCellPhone = true;
                         }
                         break;
-                    case (int)GameConfig.UnlockFunctions.bargain:
+                    case (int)UnlockFunctions.bargin:
                         if (viewUser.bBargain == false)
                         {
                             viewUser.bBargain = true;
                         }
                         break;
-                    case (int)GameConfig.UnlockFunctions.endlessOrder:
+                    case (int)UnlockFunctions.combo:
                         if (viewUser.bCombo == false)
                         {
                             viewUser.bCombo = true;
                         }
                         break;
-                    case (int)GameConfig.UnlockFunctions.randomEvent:
+                    case (int)UnlockFunctions.events:
                         if (viewUser.bWorldEvent == false)
                         {
                             viewUser.bWorldEvent = true;
                         }
                         break;
-                    case (int)GameConfig.UnlockFunctions.popular:
+                    case (int)UnlockFunctions.popular:
                         if (viewUser.bPopular == false)
                         {
                             viewUser.bPopular = true;
                         }
                         break;
-                    case (int)GameConfig.UnlockFunctions.watchAd4GetDiamond:
+                    case (int)UnlockFunctions.adv2Mana:
                         if (viewUser.bAdv2Mana == false)
                         {
                             viewUser.bAdv2Mana = true;
                         }
                         break;
-                    case (int)GameConfig.UnlockFunctions.watchAd4LongerTigerTime:
+                    case (int)UnlockFunctions.bMana4MoreTime:
                         if (viewUser.bMana4MoreTime == false)
                         {
                             viewUser.bMana4MoreTime = true;
                         }
                         break;
-                    case (int)GameConfig.UnlockFunctions.arena:
+                    case (int)UnlockFunctions.beatCustomer:
                         if (viewUser.bBeatCustomer == false)
                         {
                             viewUser.bBeatCustomer = true;
                         }
                         break;
-                    case (int)GameConfig.UnlockFunctions.chefContest:
+                    case (int)UnlockFunctions.chefContest:
                         if (viewUser.bChefContest == false)
                         {
                             viewUser.bChefContest = true;
                         }
                         break;
 
-                    case (int)GameConfig.UnlockFunctions.recruit:
+                    case (int)UnlockFunctions.recruit:
                         if (viewUser.bRecruit == false)
                         {
                             viewUser.bRecruit = true;
                         }
                         break;
-                    case (int)GameConfig.UnlockFunctions.roomDeco:
+                    case (int)UnlockFunctions.roomDeco:
                         if (viewUser.bRoomDeco == false)
                         {
                             viewUser.bRoomDeco = true;
@@ -3126,7 +3126,7 @@ public class DataSysUser : DataSys
                         break;
 
                     //控制任务显示条是否显示
-                    case (int)GameConfig.UnlockFunctions.dailyTasks:
+                    case (int)UnlockFunctions.dailyTasks:
                         if (viewUser.bDailyTasks == false)
                         {
                             viewUser.bDailyTasks = true;
@@ -3134,7 +3134,7 @@ public class DataSysUser : DataSys
                         break;
 
                     //现在起，无法禁用CardItemFrame了。但是UI顶部右边那个按钮还需要这个权限
-                    case (int)GameConfig.UnlockFunctions.useCardItem:
+                    case (int)UnlockFunctions.useCardItem:
                         if (viewUser.bUseCardItem == false)
                         {
                             viewUser.bUseCardItem = true;
@@ -3215,7 +3215,7 @@ public class DataSysUser : DataSys
             {
                 UnlockConfig u2 = new UnlockConfig();
 
-                u2.type = (int)GameConfig.UnlockType.baggageItem;
+                u2.type = (int)UnlockType.item;
                 BagItemConfig bic = App.Game.GDHolder.GetBagItemConfig(r.rewardType);
                 if (bic != null)
                 {
@@ -3566,7 +3566,7 @@ public class DataSysUser : DataSys
     {
         int toRet = 0;
 
-        List<int> allDailyTask = App.Game.GDHolder.GetAllDailyTask();
+        List<DailyTaskConfig> allDailyTask = App.Game.GDHolder.GetAllDailyTask();
 
         foreach (int dt in viewUser.curDailyTasks)
         {
@@ -3669,15 +3669,15 @@ public class DataSysUser : DataSys
             DailyTaskConfig dtc = avaible[rd];
 
             //有限制的任务如果不符合条件就不允许添加
-            if (dtc.category == (int)DailyTaskConfig.TaskTypes.advBuffAndBag
-                || dtc.category == (int)DailyTaskConfig.TaskTypes.hireAny)
+            if (dtc.category == (int)GameConfig.DailyTaskType.advGiftBox
+                || dtc.category == (int)GameConfig.DailyTaskType.recuit)
             {
                 if (viewUser.myCompany.allEmployees.Count <= 1)
                 {
                     continue;
                 }
             }
-            if (dtc.category == (int)DailyTaskConfig.TaskTypes.foreignCookBatch && GetCafeLevel4FunctionalityOpen() >= 50)
+            if (dtc.category == (int)GameConfig.DailyTaskType.eatFood && GetCafeLevel4FunctionalityOpen() >= 50)
             {
                 continue;
             }
@@ -4224,7 +4224,7 @@ public class DataSysUser : DataSys
         if (viewUser.myCompany.allShops.Count == 1)
         {
             WorldEventConfig eventConfig = new WorldEventConfig();
-            eventConfig.effectType = (int)GameConfig.WorldEventEffectType.SubmitMission;
+            eventConfig.effectType = (int)GameConfig.WorldEventType.diaglog;
             eventConfig.effectParam1 = 6001;
             App.Game.World.currentWorldEvents.Add(eventConfig);
         }
@@ -4337,7 +4337,7 @@ public class DataSysUser : DataSys
         if(days2Now > 0 && World.Dice(30))
         {
             WorldEventConfig eventConfig = new WorldEventConfig();
-            eventConfig.effectType = (int)GameConfig.WorldEventEffectType.tourCityFood;
+            eventConfig.effectType = (int)GameConfig.WorldEventType.travelGift;
             int trCity = App.Game.GDHolder.GetRandomTravelCity();
             BagItemConfig bic = App.Game.GDHolder.GetRandomFoodForTravelCity(trCity);
             eventConfig.effectParam1 = 3103;

@@ -333,6 +333,18 @@ public class GameConfig
         public const int end = 21;
     }
 
+    //食材种类，即IngredientConfig.kind
+    public enum IngredientKind { Addition = 0, Stuffing = 1, Wrapper = 2, Mix = 3, SemiDish = 4 }
+    //道具卡（背包物品107）的effectParam1
+    public enum ItemCardFunction { FreeBuyIngredientCard = 7 }
+    //背包分类：食物是category小于100的全部物品
+    public const int bagItemCategory_Food = 1, bagItemCategory_Recipe = 102, bagItemCategory_Misc = 103, bagItemCategory_Jewelry = 104, bagItemCategory_Course = 105, bagItemCategory_Coupon = 106;
+    //角色特殊状态
+    public const int StatusNormal = 0, StatusTravel = 1, StatusSick = 2, StatusHospital = 3, StatusPrison = 4, statusTerroristAttack = 5, StatusTrainTraining = 6;
+    //技能条件：类型为PersonalityType的性格、魅力、立场；D大于，S小于
+    public const int ConditionTypeNone = 0, ConditionTypeDisposition = 1, ConditionTypeCharm = 2, ConditionTypeGoodness = 3;
+    public const int ConditionOperatorD = 1, ConditionOperatorS = 2;
+
     public class FAQItem
     {
         public int id;

@@ -18,6 +18,9 @@ public class IngredientConfig
     }
 
     public int kind;
+    //kind的取值：0 无需进货，1-3 进货的食材（占货架），4 半成品
+    public class IngredientKind { public const int kind_none = 0; public const int kind_semi = 4; }
+    public const int TYPE_MEAT = 1, TYPE_SEAFOOD = 2, TYPE_OTHER = 3;
     public int slotID;
     public bool bStarter;
     public int starterEquipment;

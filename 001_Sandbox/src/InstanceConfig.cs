@@ -51,6 +51,7 @@ public class InstanceConfig
     public int checkerValue1Coef;
     public int failureChecker;
     public int endStandard;//0是标准目标，1是周末关
+    public enum EndStandard { EndStandard_Time = 0 }
     public string popularInfo;
 
     public int checkerHardnessCoef = -1;//指定checker的难度，为-1表示不指定，会进行随机
@@ -923,7 +924,7 @@ public class InstanceConfig
                         if (pstep.equipmentID == value1)
                             xrequire++;
 
-                        if (pstep.ingredientID > 0 && App.Game.GDHolder.GetIngredientConfig(pstep.ingredientID).kind == (int)IngredientKind.Halfway)
+                        if (pstep.ingredientID > 0 && App.Game.GDHolder.GetIngredientConfig(pstep.ingredientID).kind == IngredientConfig.IngredientKind.kind_semi)
                         {
                             var semidishCfg = App.Game.GDHolder.GetSemiDishConfig(pstep.ingredientID);
                             for (int o = 0; o < semidishCfg.steps.Count; o++)

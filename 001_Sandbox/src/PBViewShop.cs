@@ -25,6 +25,8 @@ public class PBShopEffect
     public byte effectType;
     public float param1;
     public byte daysLeft;
+    //effectType 2: param1 more customers a day
+    public enum EffectType { FlowRate = 2 }
 
     public PBShopEffect()
     {

@@ -918,13 +918,13 @@ public class PlayerCharacterWrapper : MonoBehaviour
             rolePartsNew.BodyPartParam param = role.bodyParam;
             // Clothes show no "None" text when no config is found, unlike glasses, hats and
             // earrings, which show "无".
-            BagItemConfig bodyPartCfg = App.Game.GDHolder.GetDressItem(role.gender, GameConfig.bagItemDressType_Clothes, param.body);
+            BagItemConfig bodyPartCfg = App.Game.GDHolder.GetDressItem(role.gender, (int)rolePartsNew.EBodyPart.body, param.body);
             if (bodyPartCfg != null)
             {
                 bodyPart.text = bodyPartCfg.Name;
             }
 
-            bodyPartCfg = App.Game.GDHolder.GetDressItem(role.gender, GameConfig.bagItemDressType_Glass, param.glass);
+            bodyPartCfg = App.Game.GDHolder.GetDressItem(role.gender, (int)rolePartsNew.EBodyPart.glass, param.glass);
             if (bodyPartCfg != null)
             {
                 glassPart.text = bodyPartCfg.Name;
@@ -934,7 +934,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
                 glassPart.text = "无";
             }
 
-            bodyPartCfg = App.Game.GDHolder.GetDressItem(role.gender, GameConfig.bagItemDressType_Hat, param.hat);
+            bodyPartCfg = App.Game.GDHolder.GetDressItem(role.gender, (int)rolePartsNew.EBodyPart.hat, param.hat);
             if (bodyPartCfg != null)
             {
                 hatPart.text = bodyPartCfg.Name;
@@ -944,7 +944,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
                 hatPart.text = "无";
             }
 
-            bodyPartCfg = App.Game.GDHolder.GetDressItem(role.gender, GameConfig.bagItemDressType_Earing, param.earing);
+            bodyPartCfg = App.Game.GDHolder.GetDressItem(role.gender, (int)rolePartsNew.EBodyPart.earing, param.earing);
             if (bodyPartCfg != null)
             {
                 earingPart.text = bodyPartCfg.Name;

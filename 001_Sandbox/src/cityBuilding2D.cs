@@ -378,7 +378,7 @@ public class cityBuilding2D : MonoBehaviour
 			}
 			else
 			{
-				if(buildingInfo.buildingType == CityBuildingType.metal2)
+				if(buildingInfo.buildingType == CityBuildingType.ingredientShop)
 				{
 					if(App.Game.NewbieGuideMgr.ActiveIndex == 4)
 					{

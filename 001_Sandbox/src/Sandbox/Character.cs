@@ -643,7 +643,7 @@ namespace Sandbox
                         w.wish -= 50;
                     }
                 }
-                else if (cmd.cmdID == GameConfig.nagativeInterActionId)
+                else if (cmd.cmdID == GameConfig.NPCInterativeCmdType.fight)
                 {
                     if (dislike.Contains(other.characterID))
                     {
@@ -658,7 +658,7 @@ namespace Sandbox
                         w.wish -= 50;
                     }
                 }
-                else if (cmd.cmdID == GameConfig.robInterActionId)
+                else if (cmd.cmdID == GameConfig.NPCInterativeCmdType.rob)
                 {
                     if (other.itemsInBag.Count == 0)
                     {
@@ -690,7 +690,7 @@ namespace Sandbox
                         }
                     }
                 }
-                else if (cmd.cmdID == GameConfig.datingInterActionId)
+                else if (cmd.cmdID == GameConfig.NPCInterativeCmdType.dating)
                 {
                     if (bWaitForDatingCompleted)
                     {
@@ -717,14 +717,14 @@ namespace Sandbox
                         w.wish -= 999;
                     }
                 }
-                else if (cmd.cmdID == GameConfig.studyDishInterActionId)
+                else if (cmd.cmdID == GameConfig.NPCInterativeCmdType.study)
                 {
                     if (!HasDish2Learn(other))
                     {
                         w.wish -= 100;
                     }
                 }
-                else if (cmd.cmdID == GameConfig.teachDishInterActionId)
+                else if (cmd.cmdID == GameConfig.NPCInterativeCmdType.teach)
                 {
                     if (!other.HasDish2Learn(this))
                     {
@@ -756,7 +756,7 @@ namespace Sandbox
                         w.wish -= 100;
                     }
                 }
-                else if (cmd.cmdID == GameConfig.travelGiftInteactionID)
+                else if (cmd.cmdID == GameConfig.NPCInterativeCmdType.traval)
                 {
                     //旅行中的特产优先赠送
                     if (specialStatusJustFinished && latestSpecialStatus == GameConfig.StatusTravel)
@@ -816,7 +816,7 @@ namespace Sandbox
 
                 // A teach command with a negative wish is dropped entirely rather than ranked low,
                 // so it can never be chosen.
-                if (cmd.cmdID == GameConfig.teachDishInterActionId)
+                if (cmd.cmdID == GameConfig.NPCInterativeCmdType.teach)
                 {
 					if (w.wish < 0)
 					{
@@ -1007,14 +1007,14 @@ namespace Sandbox
                         cmdDataBase = other.itemsInBag.Keys.ElementAt(r2);
                     }
                     break;
-                case GameConfig.robInterActionId:                                 //欺凌
+                case GameConfig.NPCInterativeCmdType.rob:                                 //欺凌
                     if (other.itemsInBag.Keys.Count > 0)
                     {
                         var r2 = UnityEngine.Random.Range(0, other.itemsInBag.Keys.Count);
                         cmdDataBase = other.itemsInBag.Keys.ElementAt(r2);
                     }
                     break;
-                case GameConfig.datingInterActionId:                             //约会
+                case GameConfig.NPCInterativeCmdType.dating:                             //约会
                     {
                         List<CityBuilding> allDatingHouses = new List<CityBuilding>();
                         if (bPlayer)
@@ -1044,7 +1044,7 @@ namespace Sandbox
                         cmdDataBase = allDatingHouses[rr].houseId;
                     }
                     break;
-                case GameConfig.studyDishInterActionId:
+                case GameConfig.NPCInterativeCmdType.study:
                     cmdDataBase = GetRandomDish2Learn(other);
                     // A result of 0 means nothing was available to learn. The second attempt can
                     // only return the same kind of result.
@@ -1054,7 +1054,7 @@ namespace Sandbox
                         Debug.LogError("求教错误！");
                     }
                     break;
-                case GameConfig.teachDishInterActionId:
+                case GameConfig.NPCInterativeCmdType.teach:
                     cmdDataBase = other.GetRandomDish2Learn(this);
                     if (cmdDataBase == 0)
                     {
@@ -1062,7 +1062,7 @@ namespace Sandbox
                         Debug.LogError("指点错误！");
                     }
                     break;
-                case GameConfig.travelGiftInteactionID:
+                case GameConfig.NPCInterativeCmdType.traval:
                     {
                         var itemCfg = App.Game.GDHolder.GetRandomFoodForTravelCity(specialStatusParam1);
                         if (itemCfg != null)
@@ -1157,13 +1157,13 @@ namespace Sandbox
                     case 6:                                                            //结识 认识
                         ret = PerformInteractCmdBecomeFriend(cmd, other, data, buildingInfo);
                         break;
-                    case GameConfig.robInterActionId:                                 //欺凌
+                    case GameConfig.NPCInterativeCmdType.rob:                                 //欺凌
                         ret = PerformInteractCmdRob(cmd, other, data, buildingInfo);
                         break;
-                    case GameConfig.nagativeInterActionId:                            //刁难
+                    case GameConfig.NPCInterativeCmdType.fight:                            //刁难
                         ret = PerformInteractCmdFight(cmd, other, data, buildingInfo);
                         break;
-                    case GameConfig.datingInterActionId:                              //约会
+                    case GameConfig.NPCInterativeCmdType.dating:                              //约会
                         ret = PerformInteractCmdDating(cmd, other, data, buildingInfo);
                         break;
                     case 8:                                                           //表白
@@ -1196,10 +1196,10 @@ namespace Sandbox
                             AddLog("在 " + GameConfig.buildingNameColorCode + buildingInfo.name + "[-]对" + GameConfig.peoleNameColorCode + other.GetFullName() + "[-]" + cmd.cmdName);
                         }
                         break;
-                    case GameConfig.studyDishInterActionId:                          //学习菜肴
+                    case GameConfig.NPCInterativeCmdType.study:                          //学习菜肴
                         ret = PerformInteractCmdStudyDish(cmd, other, data, buildingInfo);
                         break;
-                    case GameConfig.teachDishInterActionId:                          //指点菜肴
+                    case GameConfig.NPCInterativeCmdType.teach:                          //指点菜肴
                         if (data > 0)
                         {
                             realValue = (int)(((App.Game.GDHolder.GetDishConfig(data).rareness + 1) * cmd.baseValueDelta));
@@ -1214,7 +1214,7 @@ namespace Sandbox
                         other.AddLog("被" + GameConfig.peoleNameColorCode + this.GetFullName() + "[-]" + cmd.cmdName);
 
                         break;
-                    case GameConfig.travelGiftInteactionID:                             //旅途礼品
+                    case GameConfig.NPCInterativeCmdType.traval:                             //旅途礼品
                         ret = PerformInteractCmdTravelGift(cmd, other, data, buildingInfo);
                         break;
                     default:
