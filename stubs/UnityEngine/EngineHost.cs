@@ -47,6 +47,8 @@ namespace UnityEngine
             pendingScene = null;
             QuitRequested = false;
             Time.ResetClock();
+            PlayerPrefs.ResetCache();
+            Resources.ClearCache();
             ActiveScene = new Scene(firstSceneName);
         }
 
