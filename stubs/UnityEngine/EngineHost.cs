@@ -49,6 +49,7 @@ namespace UnityEngine
             Time.ResetClock();
             PlayerPrefs.ResetCache();
             Resources.ClearCache();
+            MouseEvents.Reset();
             ActiveScene = new Scene(firstSceneName);
         }
 
@@ -207,6 +208,7 @@ namespace UnityEngine
 
             CallAll("FixedUpdate");
             ResumeCoroutines(CoroutinePhase.Fixed);
+            MouseEvents.Dispatch();
             CallAll("Update");
             RunInvokes();
             ResumeCoroutines(CoroutinePhase.Update);
