@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's input (mouse, touches, keys, gyroscope), the immediate-mode GUI
-// (GUI, GUILayout, GUISkin, GUIStyle: OnGUI is never called here, so they draw nothing), the
+// (GUI, GUISkin, GUIStyle: OnGUI is never called here, so they draw nothing), the
 // clipboard (GUIUtility.systemCopyBuffer), and the Android bridge (AndroidJavaObject/Class: there is
 // no Java here, so a call only logs).
 using System;
@@ -213,14 +213,6 @@ namespace UnityEngine
         public Font font { get; set; }
     }
 
-    public class GUIContent
-    {
-        public GUIContent() { }
-        public GUIContent(string text) { this.text = text; }
-        public string text { get; set; }
-        public Texture image { get; set; }
-    }
-
     /// <summary>Drawing happens only inside OnGUI, which this engine never calls: nothing is drawn or clicked.</summary>
     public static class GUI
     {
@@ -250,24 +242,6 @@ namespace UnityEngine
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return value; }
     }
 
-    public sealed class GUILayoutOption { }
-
-    public static class GUILayout
-    {
-        public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-        public static void Label(string text, params GUILayoutOption[] options) { }
-        public static string TextField(string text, params GUILayoutOption[] options) { return text; }
-        public static void BeginHorizontal(params GUILayoutOption[] options) { }
-        public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] options) { }
-        public static void EndVertical() { }
-        public static void BeginArea(Rect screenRect) { }
-        public static void EndArea() { }
-        public static void Space(float pixels) { }
-        public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
-        public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
-    }
-
     public static class GUIUtility
     {
         static string clipboard = "";
@@ -281,16 +255,6 @@ namespace UnityEngine
 
         public static int hotControl { get; set; }
         public static int keyboardControl { get; set; }
-    }
-
-    // --- device ---
-    public static class Handheld
-    {
-        /// <summary>How many times the device was asked to vibrate.</summary>
-        public static int vibrations { get; private set; }
-
-        public static void Vibrate() { vibrations++; }
-        public static void PlayFullScreenMovie(string path) { Debug.Log("PlayFullScreenMovie " + path); }
     }
 
     /// <summary>A Java object: there is no Java virtual machine here, so calls do nothing and log.</summary>

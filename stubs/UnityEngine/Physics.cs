@@ -60,23 +60,6 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        Vector3 c = Vector3.zero;
-        float r = 0.5f;
-
-        public Vector3 center { get { return c; } set { c = value; } }
-        public float radius { get { return r; } set { r = value; } }
-    }
-
-    public class BoxCollider2D : Collider
-    {
-        Vector2 off = Vector2.zero;
-        Vector2 s = Vector2.one;
-        public Vector2 offset { get { return off; } set { off = value; } }
-        public Vector2 size { get { return s; } set { s = value; } }
-    }
-
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
     /// <summary>A rigidbody that keeps its velocities and the forces given to it; nothing is simulated.</summary>

@@ -68,9 +68,7 @@ namespace UnityEngine
         {
             try
             {
-                JObject o = JToken.Parse(json) as JObject;
-                if (o == null) throw Fail(ctx, "", "the description is not a JSON object");
-                return o;
+                return JObject.Parse(json, new JsonLoadSettings { CommentHandling = CommentHandling.Ignore });
             }
             catch (Newtonsoft.Json.JsonException ex)
             {
@@ -177,6 +175,8 @@ namespace UnityEngine
                 if (f.GetCustomAttribute<HideInInspector>() != null) continue;
                 Type ft = f.FieldType;
                 if (!Fillable(ft)) continue;
+                // A field of a type being filled above it points back up: the code sets it.
+                if (chain.Contains(ft)) continue;
                 Object current = f.GetValue(comp) as Object;
                 if (current != null) continue;
                 GameObject child = NewChild(f.Name, comp.transform);
@@ -184,7 +184,7 @@ namespace UnityEngine
                 if (ft == typeof(Transform)) { f.SetValue(comp, child.transform); continue; }
                 Component added = child.AddComponent(ft);
                 f.SetValue(comp, added);
-                if (IsGameType(ft) && depth + 1 <= AutofillDepth && !chain.Contains(ft))
+                if (IsGameType(ft) && depth + 1 <= AutofillDepth)
                 {
                     List<Type> deeper = new List<Type>(chain);
                     deeper.Add(ft);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's renderers, animation, particles, lights and audio: components
+// Stand-in for the Unity engine's renderers, animation, particles and audio: components
 // that keep the state the code gives them and draw, animate or play nothing. Graphics.Blit copies
 // nothing. AnimationCurve evaluates its keys for real.
 using System;
@@ -95,57 +95,12 @@ namespace UnityEngine
         public Transform[] bones { get { return bonesArr; } set { bonesArr = value ?? new Transform[0]; } }
     }
 
-    public class LineRenderer : Renderer { }
-
-    public class TrailRenderer : Renderer
-    {
-        float trailTime = 5f;
-        public float time { get { return trailTime; } set { trailTime = value; } }
-        public void Clear() { }
-    }
-
-    public sealed class MeshFilter : Component
-    {
-        Mesh m;
-        public Mesh mesh { get { return m; } set { m = value; } }
-        public Mesh sharedMesh { get { return m; } set { m = value; } }
-    }
-
     public static class Graphics
     {
         /// <summary>Nothing is drawn, so a blit only checks its arguments.</summary>
         public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
-    }
-
-    public static class GL
-    {
-        public static void PushMatrix() { }
-        public static void PopMatrix() { }
-        public static void LoadOrtho() { }
-        public static void Begin(int mode) { }
-        public static void End() { }
-        public static void Vertex3(float x, float y, float z) { }
-        public static void TexCoord2(float x, float y) { }
-        public static void MultiTexCoord2(int unit, float x, float y) { }
-        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
-        public const int QUADS = 7;
-        public const int LINES = 1;
-        public const int TRIANGLES = 4;
-    }
-
-    public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
-
-    public sealed class Light : Behaviour
-    {
-        Color col = Color.white;
-        float inten = 1f, rng = 10f;
-        LightType kind = LightType.Point;
-        public Color color { get { return col; } set { col = value; } }
-        public float intensity { get { return inten; } set { inten = value; } }
-        public float range { get { return rng; } set { rng = value; } }
-        public LightType type { get { return kind; } set { kind = value; } }
     }
 
     // --- particles ---

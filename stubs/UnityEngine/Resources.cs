@@ -64,8 +64,9 @@
 //   new blank child named after the field, under the component's object: a GameObject field gets
 //   the child, a Transform field its transform, a component field a new component of that type on
 //   it. A component so added gets the same autofill when it is one of the game's own types (not a
-//   Unity or NGUI stand-in), down to three levels, never for a type already being filled above it.
-//   Arrays and lists are not filled.
+//   Unity or NGUI stand-in), down to three levels. A field whose type is one of the components being
+//   filled above it (a link back up), a [HideInInspector] field (the code sets those), arrays and
+//   lists are not filled; to keep a field null, name it in "fields" with null.
 using System;
 using System.Collections.Generic;
 using System.IO;
