@@ -17,7 +17,7 @@ public class AchievementFrame : GUIFrame
         base.Active();
 
         // Records an opening of the achievements window, stamped with the in-game date.
-        UserLogMgr.Instance.CreateLog(App.Game.World.Year,App.Game.World.Month,App.Game.World.Day,UserLogInfoConfig.EUserAction.FrameAchievement,0);
+        UserLogMgr.Instance.CreateLog(App.Game.World.Year,App.Game.World.Month,App.Game.World.Day,UserLogMgr.LogType.FrameAchievement,0);
     }
 
     internal override void RegisterHandlers(GUIMsgMgr mgr)

@@ -96,7 +96,7 @@ public class BagFrame : GUIFrame
     // An id with no config, such as the reset value 0, makes Use do nothing.
     if (config != null)
     {
-      UserLogMgr.Instance.CreateLog(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day, UserLogInfoConfig.EUserAction.ItemUse, 0);
+      UserLogMgr.Instance.CreateLog(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day, UserLogMgr.LogType.ItemUse, 0);
       DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
       // 使用菜谱
       if (config.category == 102)

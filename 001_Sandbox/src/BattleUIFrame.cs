@@ -336,7 +336,7 @@ public class BattleUIFrame : GUIFrame
         //埋点记录-队列变化
         UserLogMgr.Instance.CreateLog(
             App.Game.World.Year, App.Game.World.Month, App.Game.World.Day,
-            UserLogID.QueueChange);
+            UserLogMgr.LogType.QueueChange);
     }
 
 	public void StartShowTakeOutComplete()
@@ -389,7 +389,7 @@ public class BattleUIFrame : GUIFrame
         //埋点记录
         UserLogMgr.Instance.CreateLog(
             App.Game.World.Year, App.Game.World.Month, App.Game.World.Day,
-            UserLogID.BeatClick);
+            UserLogMgr.LogType.BeatClick);
     }
 
     private void ShowSpecialMsg (GUIMsg _msg)

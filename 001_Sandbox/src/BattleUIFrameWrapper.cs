@@ -776,7 +776,7 @@ public class BattleUIFrameWrapper : GUIFrameWrapper
             topBarGroup.gameObject.SetActive(false);
             queueContainer.gameObject.SetActive(false);
 
-            UserLogMgr.Instance.CreateLog(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day, (int)UserLogMgr.OperationType.Battle_MenuForCustomer, 0);
+            UserLogMgr.Instance.CreateLog(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day, (int)UserLogMgr.LogType.Battle_MenuForCustomer, 0);
 
             BattleState curStateInGame = App.Game.GameStateMgr.ActiveState as BattleState;
             if (curStateInGame != null)

@@ -33,8 +33,10 @@ public class Game
     {
         GameStateFactory.Build(gameStMgr);
 
-        // The first state opened is ViewOthers.
-        gameStMgr.SwitchTo(GameStateID.ViewOthers, new ViewOthersStateParam());
+        // The first state opened is the login, through the loading screen, as every way back to
+        // the title goes.
+        gameStMgr.PushWaitingState(GameStateID.CharSelect, new LoginStateParam());
+        gameStMgr.SwitchTo(GameStateID.Loading, new LoadingStateParam("loading", GameStateID.CharSelect, true));
     }
 
     /// <summary>

@@ -153,7 +153,7 @@ public class LaborMarketFrame : GUIFrame {
 		Sandbox.Character character = App.Game.World.GetCharacterByID(qmsg._int);
 		// The temp-labour log is written on every hire request, even when the checks below fail
 		// and no dialog appears.
-		UserLogMgr.Instance.CreateLog(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day, UserLog.TYPE.TEMP_LABOUR, 0);
+		UserLogMgr.Instance.CreateLog(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day, UserLogMgr.LogType.TEMP_LABOUR, 0);
 		// The dialog opens only when the clicked character is the selected applicant; otherwise
 		// the click does nothing.
 		if(character != null && selectedApplicant != null && character.characterID == selectedApplicant.type) {
@@ -173,7 +173,7 @@ public class LaborMarketFrame : GUIFrame {
 			tempLabors.Remove(selectedApplicant);
 			selectedApplicant = null;
 			CallWapperFunction("RefreshEmployees", null);
-			UserLogMgr.Instance.CreateLog(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day, UserLog.TYPE.TEMP_LABOUR_HIRE, 0);
+			UserLogMgr.Instance.CreateLog(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day, UserLogMgr.LogType.TEMP_LABOUR_HIRE, 0);
 		}
 	}
 	// 培训师傅们

@@ -269,7 +269,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
                 this.tagPages[2].gameObject.SetActive(false);
                 this.tagPages[3].gameObject.SetActive(false);
                 this.tagPages[4].gameObject.SetActive(false);
-                UserLogMgr.Instance.CreateLog(App.Game.World.Year,App.Game.World.Month,App.Game.World.Day,(int)UserAction.ViewPlayerPersonalInfo,0);
+                UserLogMgr.Instance.CreateLog(App.Game.World.Year,App.Game.World.Month,App.Game.World.Day,(int)UserLogMgr.LogType.ViewPlayerPersonalInfo,0);
                 InitInfo();
                 break;
             case (int)Define.InfoType.Skill:
@@ -278,7 +278,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
                 this.tagPages[2].gameObject.SetActive(false);
                 this.tagPages[3].gameObject.SetActive(false);
                 this.tagPages[4].gameObject.SetActive(false);
-                UserLogMgr.Instance.CreateLog(App.Game.World.Year,App.Game.World.Month,App.Game.World.Day,(int)UserAction.ViewPlayerSkill,0);
+                UserLogMgr.Instance.CreateLog(App.Game.World.Year,App.Game.World.Month,App.Game.World.Day,(int)UserLogMgr.LogType.ViewPlayerSkill,0);
                 InitDishesLearned();
                 break;
             case (int)Define.InfoType.Bag:
@@ -287,7 +287,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
                 this.tagPages[2].gameObject.SetActive(true);
                 this.tagPages[3].gameObject.SetActive(false);
                 this.tagPages[4].gameObject.SetActive(false);
-                UserLogMgr.Instance.CreateLog(App.Game.World.Year,App.Game.World.Month,App.Game.World.Day,(int)UserAction.ViewPlayerBag,0);
+                UserLogMgr.Instance.CreateLog(App.Game.World.Year,App.Game.World.Month,App.Game.World.Day,(int)UserLogMgr.LogType.ViewPlayerBag,0);
                 InitBag();
                 break;
             case (int)Define.InfoType.Relation:
@@ -296,7 +296,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
                 this.tagPages[2].gameObject.SetActive(false);
                 this.tagPages[3].gameObject.SetActive(true);
                 this.tagPages[4].gameObject.SetActive(false);
-                UserLogMgr.Instance.CreateLog(App.Game.World.Year,App.Game.World.Month,App.Game.World.Day,(int)UserAction.ViewPlayerRelation,0);
+                UserLogMgr.Instance.CreateLog(App.Game.World.Year,App.Game.World.Month,App.Game.World.Day,(int)UserLogMgr.LogType.ViewPlayerRelation,0);
                 InitRelations();
                 break;
             case (int)Define.InfoType.Company:
@@ -305,7 +305,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
                 this.tagPages[2].gameObject.SetActive(false);
                 this.tagPages[3].gameObject.SetActive(false);
                 this.tagPages[4].gameObject.SetActive(true);
-                UserLogMgr.Instance.CreateLog(App.Game.World.Year,App.Game.World.Month,App.Game.World.Day,(int)UserAction.ViewCompany,0);
+                UserLogMgr.Instance.CreateLog(App.Game.World.Year,App.Game.World.Month,App.Game.World.Day,(int)UserLogMgr.LogType.ViewCompany,0);
                 InitCompany();
                 break;
         }

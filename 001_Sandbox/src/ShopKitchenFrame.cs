@@ -77,7 +77,7 @@ public class ShopKitchenFrame : GUIFrame
         {
             return;
         }
-        App.Game.GUIFrameMgr.DeActive(GUIFrameID.ShopKitchenFrame);
+        App.Game.GUIFrameMgr.DeActive(GUIFrameID.ShopKitchenFrame40003);
 
     }
 

@@ -1,0 +1,94 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The home scene: the shop the player runs (currentShop), the main screen, and the way into a
+/// business day (SwitchToBattleState).
+/// </summary>
+public class BuildState : GameState
+{
+    public PBViewShop currentShop;
+    public Camera cam4Cafe;
+    public bool bShouldUpdateServerDateTime;
+    public DateTime serverDt;
+
+    public BuildState(int id) : base(id)
+    {
+    }
+
+    public override void Enter(GameStateParam param)
+    {
+        RefreshShopView();
+        App.Game.LogicSceneMgr.Camera.CameraAI.CameraSurroundState = NormalCamAI.SurroundState.Head;
+        App.Game.LogicSceneMgr.SetOpMgr(new BuildOperationMgr());
+        App.Game.GUIFrameMgr.Active(GUIFrameID.MainUIFrame);
+        if (!App.Game.bOfflineMode)
+        {
+            HttpSender.SendGetUnixTime();
+        }
+        SwitchingState loading = App.Game.GameStateMgr.GetState(GameStateID.Loading) as SwitchingState;
+        loading.ManulCloseDone();
+    }
+
+    public override void Update()
+    {
+        if (bShouldUpdateServerDateTime)
+        {
+            bShouldUpdateServerDateTime = false;
+            DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
+            userData.UpdateServerDateTime(serverDt);
+        }
+    }
+
+    public override void Exit()
+    {
+        App.Game.GUIFrameMgr.DeActive(GUIFrameID.MainUIFrame, false);
+        App.Game.LogicSceneMgr.SetOpMgr(null);
+    }
+
+    /// <summary>
+    /// Points currentShop at the shop the player runs now, or the first shop.
+    /// </summary>
+    public void RefreshShopView()
+    {
+        DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
+        currentShop = null;
+        foreach (PBViewShop shop in userData.viewUser.myCompany.allShops)
+        {
+            if (shop.bPlayerOperatingNow)
+            {
+                currentShop = shop;
+            }
+        }
+        if (currentShop == null && userData.viewUser.myCompany.allShops.Count > 0)
+        {
+            currentShop = userData.viewUser.myCompany.allShops[0];
+        }
+    }
+
+    /// <summary>
+    /// Uses the café camera for positions on screen while the café is shown.
+    /// </summary>
+    public void SetCurrentCam(bool bCafe)
+    {
+        cam4Cafe = bCafe ? Camera.main : null;
+    }
+
+    /// <summary>
+    /// Lets go of the scene's input before leaving for the title.
+    /// </summary>
+    public void Release()
+    {
+        App.Game.LogicSceneMgr.SetOpMgr(null);
+    }
+
+    /// <summary>
+    /// Starts the battle its caller set up (BattleState.currentBattleType and currentShop), through
+    /// the loading screen.
+    /// </summary>
+    public void SwitchToBattleState()
+    {
+        App.Game.GameStateMgr.PushWaitingState(GameStateID.Battle, new BattleStateParam());
+        App.Game.GameStateMgr.SwitchTo(GameStateID.Loading, new LoadingStateParam("battle", GameStateID.Battle, true));
+    }
+}
