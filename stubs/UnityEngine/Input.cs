@@ -98,10 +98,14 @@ namespace UnityEngine
         }
 
         // --- what the host feeds in ---
-        public static void SetMousePosition(Vector3 position) { mouse = position; }
+        /// <summary>Whether the host has given any mouse input yet (until then no mouse messages are sent).</summary>
+        internal static bool mouseUsed;
+
+        public static void SetMousePosition(Vector3 position) { mouse = position; mouseUsed = true; }
 
         public static void SetMouseButton(int button, bool down)
         {
+            mouseUsed = true;
             if (GetMouseButton(button) != down) buttonEdge[button] = Time.frameCount + 1;
             buttons[button] = down;
         }

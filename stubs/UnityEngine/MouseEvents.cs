@@ -46,6 +46,7 @@ namespace UnityEngine
 
         internal static void Dispatch()
         {
+            if (!Input.mouseUsed) return;
             GameObject hover = UnderMouse();
             if (Input.GetMouseButtonDown(0))
             {
