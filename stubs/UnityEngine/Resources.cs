@@ -15,7 +15,8 @@
 //               sprite over such a texture, an empty material. Never null.
 //   a ScriptableObject (or other Object) type -> <path>.asset.json if there is one: {"type": "X",
 //               "fields": {...}} with fields set by the rules below; else a fresh instance of the
-//               type, named after the path's last part.
+//               type, named after the path's last part. A ScriptableObject gets Awake and OnEnable
+//               when loaded, as in Unity.
 //   untyped Load(path) -> a prefab description, an .asset.json or a text file when one exists;
 //               else a blank Texture2D for the art folders that the game reads as textures
 //               (Textures/, City/, Sprites/, createRolePart/), else a blank prefab asset.
