@@ -252,7 +252,8 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public float time { get; set; }
         public float normalizedTime { get; set; }
-        public float length { get { return 1f; } }
+        /// <summary>The clip's length; clips have no data here, so it is 0 unless set.</summary>
+        public float length { get; set; }
         public WrapMode wrapMode { get; set; }
         public bool enabled { get; set; }
         public float weight { get; set; }
@@ -260,10 +261,15 @@ namespace UnityEngine
 
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
-    /// <summary>The legacy animation component: it knows which clip is current; nothing moves.</summary>
+    /// <summary>
+    /// The legacy animation component: it knows which clip is current and plays it for the clip's
+    /// length (0 unless set, so a clip ends on the next frame) or for ever when it loops; nothing
+    /// moves.
+    /// </summary>
     public sealed class Animation : Behaviour, System.Collections.IEnumerable
     {
         string currentClip;
+        float playStart;
         string defaultClip;
         bool playAuto = true;
         WrapMode mode;
@@ -277,7 +283,7 @@ namespace UnityEngine
 
         public bool playAutomatically { get { return playAuto; } set { playAuto = value; } }
         public WrapMode wrapMode { get { return mode; } set { mode = value; } }
-        public bool isPlaying { get { return currentClip != null; } }
+        public bool isPlaying { get { return currentClip != null && IsPlaying(currentClip); } }
 
         public AnimationState this[string name] { get { return State(name); } }
 
@@ -289,14 +295,20 @@ namespace UnityEngine
         }
 
         public bool Play() { return defaultClip != null && Play(defaultClip); }
-        public bool Play(string animation) { currentClip = animation; State(animation).enabled = true; return true; }
+        public bool Play(string animation) { currentClip = animation; playStart = Time.time; State(animation).enabled = true; return true; }
         public bool Play(string animation, PlayMode mode) { return Play(animation); }
         public bool Play(PlayMode mode) { return Play(); }
         public void CrossFade(string animation) { Play(animation); }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
         public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation); }
         public AnimationState PlayQueued(string animation) { if (currentClip == null) Play(animation); return State(animation); }
-        public bool IsPlaying(string name) { return currentClip == name; }
+        public bool IsPlaying(string name)
+        {
+            if (currentClip != name) return false;
+            AnimationState st = State(name);
+            WrapMode w = st.wrapMode != WrapMode.Default ? st.wrapMode : mode;
+            return w == WrapMode.Loop || w == WrapMode.PingPong || Time.time < playStart + st.length;
+        }
         public void Stop() { currentClip = null; }
         public void Stop(string name) { if (currentClip == name) currentClip = null; }
         public void Rewind() { }

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// The view of the title screen: its save slots.
+/// </summary>
+public class LoginFrameWrapper : MonoBehaviour
+{
+    public SaveSlotItem[] slots;
+
+    private void RefreshSlots()
+    {
+        foreach (SaveSlotItem slot in slots)
+        {
+            slot.Refresh();
+        }
+    }
+}
