@@ -1306,7 +1306,8 @@ namespace Sandbox
                 foreach (Character c in here)
                 {
                     Character other = here[UnityEngine.Random.Range(0, here.Count)];
-                    if (other == c)
+                    // Someone a fight of the day sent to hospital or prison does nothing more.
+                    if (other == c || !c.CanMove())
                     {
                         continue;
                     }
