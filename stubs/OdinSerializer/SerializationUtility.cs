@@ -1,7 +1,7 @@
 // Stand-in for OdinSerializer's SerializationUtility and DataFormat: turns an object graph into bytes
 // and back by handing on to Newtonsoft.Json, with OdinSerializer's choice of members (see
-// Utilities/SerializedMembers.cs), shared references and cycles kept, and dictionaries with any
-// key type.
+// Utilities/SerializedMembers.cs), shared references and cycles kept, and dictionaries keyed by
+// numbers or strings.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,7 +30,6 @@ namespace OdinSerializer
             ContractResolver = new FieldContractResolver(),
             PreserveReferencesHandling = PreserveReferencesHandling.Objects,
             ReferenceLoopHandling = ReferenceLoopHandling.Serialize,
-            TypeNameHandling = TypeNameHandling.Auto,
             ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
             ObjectCreationHandling = ObjectCreationHandling.Replace,
             MetadataPropertyHandling = MetadataPropertyHandling.ReadAhead,
