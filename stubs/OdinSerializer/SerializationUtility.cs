@@ -1,6 +1,6 @@
 // Stand-in for OdinSerializer's SerializationUtility and DataFormat: turns an object graph into bytes
-// and back by handing on to Newtonsoft.Json, with OdinSerializer's choice of members (see
-// Utilities/SerializedMembers.cs), shared references and cycles kept, and dictionaries keyed by
+// and back by handing on to Newtonsoft.Json, writing the fields Utilities/SerializedMembers.cs
+// chooses, with shared references and cycles kept, and dictionaries keyed by
 // numbers or strings.
 using System;
 using System.Collections.Generic;
