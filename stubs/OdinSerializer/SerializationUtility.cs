@@ -34,6 +34,7 @@ namespace OdinSerializer
             ObjectCreationHandling = ObjectCreationHandling.Replace,
             MetadataPropertyHandling = MetadataPropertyHandling.ReadAhead,
             Formatting = Formatting.None,
+            MaxDepth = null,
         };
 
         public static byte[] SerializeValue<T>(T value, DataFormat format)
