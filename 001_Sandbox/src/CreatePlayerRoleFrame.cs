@@ -628,7 +628,7 @@ public class CreatePlayerRoleFrame : GUIFrame
 		if (IsActive)
 		{
 			SaveLoadMgr.SaveWorld(App.Game.currentSaveSlotId, true);
-			PlayerPrefs.SetInt("latestSaveSlot", App.Game.currentSaveSlotId);
+			PlayerPrefs.SetInt("latestSaveSlot" + ThirdPartyLoginMgr.GetInstance().currentChannel, App.Game.currentSaveSlotId);
 			SaveLoadMgr.SaveUserData(App.Game.currentSaveSlotId);
 			App.Game.GUIFrameMgr.DeActive(GUIFrameID.CreatePlayerAvatarFrame);
 			(App.Game.GameStateMgr.ActiveState as LoginState).SwitchToMainFrame();
