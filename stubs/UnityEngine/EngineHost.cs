@@ -47,6 +47,9 @@ namespace UnityEngine
             pendingScene = null;
             QuitRequested = false;
             Time.ResetClock();
+            PlayerPrefs.ResetCache();
+            Resources.ClearCache();
+            MouseEvents.Reset();
             ActiveScene = new Scene(firstSceneName);
         }
 
@@ -205,6 +208,7 @@ namespace UnityEngine
 
             CallAll("FixedUpdate");
             ResumeCoroutines(CoroutinePhase.Fixed);
+            MouseEvents.Dispatch();
             CallAll("Update");
             RunInvokes();
             ResumeCoroutines(CoroutinePhase.Update);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's renderers, animation, particles, lights and audio: components
+// Stand-in for the Unity engine's renderers, animation, particles and audio: components
 // that keep the state the code gives them and draw, animate or play nothing. Graphics.Blit copies
 // nothing. AnimationCurve evaluates its keys for real.
 using System;
@@ -95,57 +95,12 @@ namespace UnityEngine
         public Transform[] bones { get { return bonesArr; } set { bonesArr = value ?? new Transform[0]; } }
     }
 
-    public class LineRenderer : Renderer { }
-
-    public class TrailRenderer : Renderer
-    {
-        float trailTime = 5f;
-        public float time { get { return trailTime; } set { trailTime = value; } }
-        public void Clear() { }
-    }
-
-    public sealed class MeshFilter : Component
-    {
-        Mesh m;
-        public Mesh mesh { get { return m; } set { m = value; } }
-        public Mesh sharedMesh { get { return m; } set { m = value; } }
-    }
-
     public static class Graphics
     {
         /// <summary>Nothing is drawn, so a blit only checks its arguments.</summary>
         public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
-    }
-
-    public static class GL
-    {
-        public static void PushMatrix() { }
-        public static void PopMatrix() { }
-        public static void LoadOrtho() { }
-        public static void Begin(int mode) { }
-        public static void End() { }
-        public static void Vertex3(float x, float y, float z) { }
-        public static void TexCoord2(float x, float y) { }
-        public static void MultiTexCoord2(int unit, float x, float y) { }
-        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
-        public const int QUADS = 7;
-        public const int LINES = 1;
-        public const int TRIANGLES = 4;
-    }
-
-    public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
-
-    public sealed class Light : Behaviour
-    {
-        Color col = Color.white;
-        float inten = 1f, rng = 10f;
-        LightType kind = LightType.Point;
-        public Color color { get { return col; } set { col = value; } }
-        public float intensity { get { return inten; } set { inten = value; } }
-        public float range { get { return rng; } set { rng = value; } }
-        public LightType type { get { return kind; } set { kind = value; } }
     }
 
     // --- particles ---
@@ -297,7 +252,8 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         public float time { get; set; }
         public float normalizedTime { get; set; }
-        public float length { get { return 1f; } }
+        /// <summary>The clip's length; clips have no data here, so it is 0 unless set.</summary>
+        public float length { get; set; }
         public WrapMode wrapMode { get; set; }
         public bool enabled { get; set; }
         public float weight { get; set; }
@@ -305,10 +261,15 @@ namespace UnityEngine
 
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
-    /// <summary>The legacy animation component: it knows which clip is current; nothing moves.</summary>
+    /// <summary>
+    /// The legacy animation component: it knows which clip is current and plays it for the clip's
+    /// length (0 unless set, so a clip ends on the next frame) or for ever when it loops; nothing
+    /// moves.
+    /// </summary>
     public sealed class Animation : Behaviour, System.Collections.IEnumerable
     {
         string currentClip;
+        float playStart;
         string defaultClip;
         bool playAuto = true;
         WrapMode mode;
@@ -322,7 +283,7 @@ namespace UnityEngine
 
         public bool playAutomatically { get { return playAuto; } set { playAuto = value; } }
         public WrapMode wrapMode { get { return mode; } set { mode = value; } }
-        public bool isPlaying { get { return currentClip != null; } }
+        public bool isPlaying { get { return currentClip != null && IsPlaying(currentClip); } }
 
         public AnimationState this[string name] { get { return State(name); } }
 
@@ -334,14 +295,20 @@ namespace UnityEngine
         }
 
         public bool Play() { return defaultClip != null && Play(defaultClip); }
-        public bool Play(string animation) { currentClip = animation; State(animation).enabled = true; return true; }
+        public bool Play(string animation) { currentClip = animation; playStart = Time.time; State(animation).enabled = true; return true; }
         public bool Play(string animation, PlayMode mode) { return Play(animation); }
         public bool Play(PlayMode mode) { return Play(); }
         public void CrossFade(string animation) { Play(animation); }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
         public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation); }
         public AnimationState PlayQueued(string animation) { if (currentClip == null) Play(animation); return State(animation); }
-        public bool IsPlaying(string name) { return currentClip == name; }
+        public bool IsPlaying(string name)
+        {
+            if (currentClip != name) return false;
+            AnimationState st = State(name);
+            WrapMode w = st.wrapMode != WrapMode.Default ? st.wrapMode : mode;
+            return w == WrapMode.Loop || w == WrapMode.PingPong || Time.time < playStart + st.length;
+        }
         public void Stop() { currentClip = null; }
         public void Stop(string name) { if (currentClip == name) currentClip = null; }
         public void Rewind() { }
