@@ -647,6 +647,22 @@ public class GameDesignHolder
         return gender == 0 ? GetRandomMaleFirstName() : GetRandomFemaleFirstName();
     }
 
+    /// <summary>
+    /// A name row for a building of the type (CityBuildingType), null when the table has none.
+    /// </summary>
+    public cityBuildingNameConfig GetRandomBuildingName(int buildingType)
+    {
+        List<cityBuildingNameConfig> names = new List<cityBuildingNameConfig>();
+        foreach (cityBuildingNameConfig bn in conf.buildingNames)
+        {
+            if (bn.category == buildingType)
+            {
+                names.Add(bn);
+            }
+        }
+        return GetRandom(names);
+    }
+
     public CareerConfig GetCareerConfig(int category, int level)
     {
         foreach (CareerConfig cc in conf.careers)

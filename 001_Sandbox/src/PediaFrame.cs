@@ -1,6 +1,5 @@
 using UnityEngine;
 using PopularIsland;
-using DataSys;
 using Sound;
 using Robot;
 
