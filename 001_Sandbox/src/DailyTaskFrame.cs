@@ -60,7 +60,7 @@ public class DailyTaskFrame : GUIFrame
         var ud = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (!ud.viewUser.bDailyTasks)
         {
-            UnlockConfig tipText = App.Game.GDHolder.GetFunctionUnlock((int)EFunctionUnlock.DailyTask);
+            UnlockConfig tipText = App.Game.GDHolder.GetFunctionUnlock(UnlockFunctions.dailyTasks);
             UIUtil.ShowToast(string.Format(App.StringResCtrl.GetMutiText("sys_hint_functionUnlock4Level"), tipText.level));
             return;
         }
@@ -106,7 +106,7 @@ public class DailyTaskFrame : GUIFrame
                 UnlockNotificationFrame.Instance.unlockFunctions.Clear();
 
                 UnlockConfig Exclusiveskillbook = new UnlockConfig();
-                Exclusiveskillbook.type = (int)eFunctionUnlockType.UnlockBagItem;
+                Exclusiveskillbook.type = UnlockType.item;
 
 
                 BagItemConfig bgc = App.Game.GDHolder.GetBagItemConfig(grandRewardType);

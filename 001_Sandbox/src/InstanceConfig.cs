@@ -1127,7 +1127,7 @@ public class InstanceConfig
                 if (
                     ingredientsUsedForDish.Count > 1
                     && dishIndex == 0 //work around，在食材列表中，第一个总是toast（32038），并且进入的时候已经经过一个流程了，所以顾客订单需要的食材应该剔除掉toast
-                    && ingredientsUsedForDish[dishIndex] == (int)IngredientID.toast
+                    && ingredientsUsedForDish[dishIndex] == 32038
                 )
                     dishIndex = 1;
                 if(ingredientsUsedForDish.Count > 0)
@@ -1287,9 +1287,9 @@ public class InstanceConfig
                         {
                             randomAmenityAmount += (int)skillCfg.effectParam2;
                             if (randomAmenityAmount > 0)
-                                customer.dishWishType = (int)WishReason.TreatmentGood;
+                                customer.dishWishType = GameConfig.CustomerTalkOnOrder.orderMore;
                             else
-                                customer.dishWishType = (int)WishReason.TreatmentBad;
+                                customer.dishWishType = GameConfig.CustomerTalkOnOrder.orderLess;
                         }
                     }
                     else if (skillCfg.effectType == GameConfig.ManageSkillEffectType.dishOrderIntension)
@@ -1307,7 +1307,7 @@ public class InstanceConfig
                                     // again, but index 0 is taken first anyway.
                                     dishWishes[0].dishID = dish;
                                     dishWishes[0].wish = 999;
-                                    customer.dishWishType = (int)WishReason.SeasonDelicious;
+                                    customer.dishWishType = GameConfig.CustomerTalkOnOrder.orderExpensive;
                                 }
                             }
                             else//最低价格
@@ -1317,7 +1317,7 @@ public class InstanceConfig
                                 {
                                     dishWishes[0].dishID = dish;
                                     dishWishes[0].wish = 999;
-                                    customer.dishWishType = (int)WishReason.SeasonDelicious;
+                                    customer.dishWishType = GameConfig.CustomerTalkOnOrder.orderExpensive;
                                 }
                             }
                         }
