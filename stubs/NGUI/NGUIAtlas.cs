@@ -1,0 +1,123 @@
+// Stand-in for NGUI's atlases: INGUIAtlas, the NGUIAtlas asset and the older UIAtlas component, and
+// UISpriteData, one sprite's rectangle in the atlas. The art is a blank placeholder, so an atlas
+// knows every sprite name asked of it: each is a DefaultSize square in a blank texture of that
+// size, unless the atlas's sprite list (set by an asset description) says otherwise.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class UISpriteData
+{
+    public string name = "Sprite";
+    public int x = 0;
+    public int y = 0;
+    public int width = 0;
+    public int height = 0;
+
+    public int borderLeft = 0;
+    public int borderRight = 0;
+    public int borderTop = 0;
+    public int borderBottom = 0;
+
+    public int paddingLeft = 0;
+    public int paddingRight = 0;
+    public int paddingTop = 0;
+    public int paddingBottom = 0;
+
+    public bool hasBorder { get { return (borderLeft | borderRight | borderTop | borderBottom) != 0; } }
+}
+
+public interface INGUIAtlas
+{
+    Material spriteMaterial { get; set; }
+    Texture texture { get; }
+    List<UISpriteData> spriteList { get; set; }
+    UISpriteData GetSprite(string name);
+}
+
+/// <summary>The sprite list and blank art that both kinds of atlas share.</summary>
+internal static class PlaceholderAtlas
+{
+    public const int DefaultSize = 64;
+
+    public static UISpriteData GetSprite(List<UISpriteData> sprites, string name)
+    {
+        if (string.IsNullOrEmpty(name)) return null;
+        foreach (UISpriteData s in sprites)
+            if (s != null && s.name == name) return s;
+        UISpriteData sp = new UISpriteData();
+        sp.name = name;
+        sp.width = DefaultSize;
+        sp.height = DefaultSize;
+        sprites.Add(sp);
+        return sp;
+    }
+
+    public static Texture2D MakeTexture(string atlasName)
+    {
+        Texture2D tex = new Texture2D(DefaultSize, DefaultSize);
+        tex.name = atlasName;
+        return tex;
+    }
+
+    public static Material MakeMaterial(string atlasName, Texture tex)
+    {
+        Material mat = new Material(Shader.Find("Unlit/Transparent Colored"));
+        mat.name = atlasName;
+        mat.mainTexture = tex;
+        return mat;
+    }
+}
+
+public class NGUIAtlas : ScriptableObject, INGUIAtlas
+{
+    [SerializeField] Material material;
+    [SerializeField] List<UISpriteData> mSprites = new List<UISpriteData>();
+
+    public Material spriteMaterial
+    {
+        get
+        {
+            if (material == null) material = PlaceholderAtlas.MakeMaterial(name, PlaceholderAtlas.MakeTexture(name));
+            return material;
+        }
+        set { material = value; }
+    }
+
+    public Texture texture { get { return spriteMaterial.mainTexture; } }
+
+    public List<UISpriteData> spriteList
+    {
+        get { return mSprites; }
+        set { mSprites = value ?? new List<UISpriteData>(); }
+    }
+
+    public UISpriteData GetSprite(string name) { return PlaceholderAtlas.GetSprite(mSprites, name); }
+}
+
+public class UIAtlas : MonoBehaviour, INGUIAtlas
+{
+    [SerializeField] Material material;
+    [SerializeField] List<UISpriteData> mSprites = new List<UISpriteData>();
+
+    public Material spriteMaterial
+    {
+        get
+        {
+            if (material == null) material = PlaceholderAtlas.MakeMaterial(name, PlaceholderAtlas.MakeTexture(name));
+            return material;
+        }
+        set { material = value; }
+    }
+
+    public Texture texture { get { return spriteMaterial.mainTexture; } }
+
+    public List<UISpriteData> spriteList
+    {
+        get { return mSprites; }
+        set { mSprites = value ?? new List<UISpriteData>(); }
+    }
+
+    public UISpriteData GetSprite(string name) { return PlaceholderAtlas.GetSprite(mSprites, name); }
+}

@@ -1,0 +1,109 @@
+// Stand-ins for NGUI's tweens: TweenPosition (local position), TweenScale (local scale), TweenAlpha
+// (the alpha of the widget or panel on the object, else of the first one below it) and TweenColor
+// (the colour of the widget on the object, else of the first one below it). Positions and scales
+// are blended without clamping, so a curve that overshoots 1 overshoots `to`.
+using UnityEngine;
+
+public class TweenPosition : UITweener
+{
+    public Vector3 from;
+    public Vector3 to;
+    public bool worldSpace = false;
+
+    public Vector3 value
+    {
+        get { return worldSpace ? transform.position : transform.localPosition; }
+        set
+        {
+            if (worldSpace) transform.position = value;
+            else transform.localPosition = value;
+        }
+    }
+
+    protected override void OnUpdate(float factor, bool isFinished) { value = from * (1f - factor) + to * factor; }
+
+    public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
+    {
+        TweenPosition comp = UITweener.Begin<TweenPosition>(go, duration);
+        comp.from = comp.value;
+        comp.to = pos;
+        if (duration <= 0f)
+        {
+            comp.Sample(1f, true);
+            comp.enabled = false;
+        }
+        return comp;
+    }
+}
+
+public class TweenScale : UITweener
+{
+    public Vector3 from = Vector3.one;
+    public Vector3 to = Vector3.one;
+
+    public Vector3 value
+    {
+        get { return transform.localScale; }
+        set { transform.localScale = value; }
+    }
+
+    protected override void OnUpdate(float factor, bool isFinished) { value = from * (1f - factor) + to * factor; }
+}
+
+public class TweenAlpha : UITweener
+{
+    [Range(0f, 1f)] public float from = 1f;
+    [Range(0f, 1f)] public float to = 1f;
+
+    UIRect mRect;
+
+    UIRect cachedRect
+    {
+        get
+        {
+            if (mRect == null)
+            {
+                mRect = GetComponent<UIRect>();
+                if (mRect == null) mRect = GetComponentInChildren<UIRect>();
+            }
+            return mRect;
+        }
+    }
+
+    public float value
+    {
+        get { return cachedRect != null ? cachedRect.alpha : 1f; }
+        set { if (cachedRect != null) cachedRect.alpha = value; }
+    }
+
+    protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.Lerp(from, to, factor); }
+}
+
+public class TweenColor : UITweener
+{
+    public Color from = Color.white;
+    public Color to = Color.white;
+
+    UIWidget mWidget;
+
+    UIWidget cachedWidget
+    {
+        get
+        {
+            if (mWidget == null)
+            {
+                mWidget = GetComponent<UIWidget>();
+                if (mWidget == null) mWidget = GetComponentInChildren<UIWidget>();
+            }
+            return mWidget;
+        }
+    }
+
+    public Color value
+    {
+        get { return cachedWidget != null ? cachedWidget.color : Color.white; }
+        set { if (cachedWidget != null) cachedWidget.color = value; }
+    }
+
+    protected override void OnUpdate(float factor, bool isFinished) { value = Color.Lerp(from, to, factor); }
+}
