@@ -427,7 +427,7 @@ namespace UnityEngine
     [Serializable]
     public class AnimationCurve
     {
-        List<Keyframe> keyList = new List<Keyframe>();
+        [SerializeField] List<Keyframe> keyList = new List<Keyframe>();
 
         public AnimationCurve() { }
 
