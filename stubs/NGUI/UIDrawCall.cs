@@ -46,8 +46,6 @@ public class UIDrawCall
         }
     }
 
-    public int widgetCount { get { return widgets.Count; } }
-
     internal bool Contains(UIWidget w) { return widgets.Contains(w); }
 
     internal void Add(UIWidget w)

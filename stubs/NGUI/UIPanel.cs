@@ -10,10 +10,8 @@ public class UIPanel : UIRect
 
     [SerializeField] float mAlpha = 1f;
     [SerializeField] int mDepth = 0;
-    [SerializeField] int mSortingOrder = 0;
     [SerializeField] UIDrawCall.Clipping mClipping = UIDrawCall.Clipping.None;
     [SerializeField] Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
-    [SerializeField] Vector2 mClipSoftness = new Vector2(4f, 4f);
     [SerializeField] Vector2 mClipOffset = Vector2.zero;
 
     readonly List<UIDrawCall> drawCalls = new List<UIDrawCall>();
@@ -28,12 +26,6 @@ public class UIPanel : UIRect
     {
         get { return mDepth; }
         set { mDepth = value; }
-    }
-
-    public int sortingOrder
-    {
-        get { return mSortingOrder; }
-        set { mSortingOrder = value; }
     }
 
     public UIDrawCall.Clipping clipping
@@ -53,12 +45,6 @@ public class UIPanel : UIRect
     {
         get { return mClipOffset; }
         set { mClipOffset = value; }
-    }
-
-    public Vector2 clipSoftness
-    {
-        get { return mClipSoftness; }
-        set { mClipSoftness = value; }
     }
 
     /// <summary>The visible area in the panel's space: centre moved by clipOffset, and the view size.</summary>

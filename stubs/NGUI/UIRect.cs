@@ -15,12 +15,6 @@ public abstract class UIRect : MonoBehaviour
 
         public AnchorPoint() { }
         public AnchorPoint(float relative) { this.relative = relative; }
-
-        public void Set(float relative, float absolute)
-        {
-            this.relative = relative;
-            this.absolute = Mathf.FloorToInt(absolute + 0.5f);
-        }
     }
 
     public AnchorPoint leftAnchor = new AnchorPoint();
@@ -29,15 +23,4 @@ public abstract class UIRect : MonoBehaviour
     public AnchorPoint topAnchor = new AnchorPoint(1f);
 
     public abstract float alpha { get; set; }
-
-    public bool isAnchored
-    {
-        get
-        {
-            return leftAnchor.target != null || rightAnchor.target != null || bottomAnchor.target != null || topAnchor.target != null;
-        }
-    }
-
-    public Transform cachedTransform { get { return transform; } }
-    public GameObject cachedGameObject { get { return gameObject; } }
 }

@@ -78,8 +78,6 @@ public class UIWidget : UIRect
         }
     }
 
-    public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
-
     public int depth
     {
         get { return mDepth; }
@@ -129,12 +127,6 @@ public class UIWidget : UIRect
     }
 
     public void MarkAsChanged() { mChanged = true; }
-
-    public void SetDimensions(int w, int h)
-    {
-        width = w;
-        height = h;
-    }
 
     protected virtual void OnEnable()
     {

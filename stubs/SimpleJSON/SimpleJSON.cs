@@ -11,12 +11,8 @@ using System.Text.Json;
 
 namespace SimpleJSON
 {
-    public enum JSONNodeType { Array = 1, Object = 2, String = 3, Number = 4, NullValue = 5, Boolean = 6, None = 7 }
-
     public abstract class JSONNode : IEnumerable<KeyValuePair<string, JSONNode>>
     {
-        public abstract JSONNodeType Tag { get; }
-
         public virtual JSONNode this[int aIndex] { get { return null; } set { } }
 
         public virtual JSONNode this[string aKey] { get { return null; } set { } }
@@ -24,8 +20,6 @@ namespace SimpleJSON
         public virtual string Value { get { return ""; } set { } }
 
         public virtual int Count { get { return 0; } }
-
-        public virtual bool IsNull { get { return false; } }
 
         public virtual void Add(string aKey, JSONNode aItem) { }
 
@@ -70,10 +64,6 @@ namespace SimpleJSON
                 return !string.IsNullOrEmpty(Value);
             }
         }
-
-        public JSONArray AsArray { get { return this as JSONArray; } }
-
-        public JSONObject AsObject { get { return this as JSONObject; } }
 
         public override string ToString()
         {
@@ -158,8 +148,6 @@ namespace SimpleJSON
     {
         readonly List<JSONNode> m_List = new List<JSONNode>();
 
-        public override JSONNodeType Tag { get { return JSONNodeType.Array; } }
-
         public override JSONNode this[int aIndex]
         {
             get
@@ -213,8 +201,6 @@ namespace SimpleJSON
         readonly Dictionary<string, JSONNode> m_Dict = new Dictionary<string, JSONNode>();
         readonly List<string> m_Order = new List<string>();
 
-        public override JSONNodeType Tag { get { return JSONNodeType.Object; } }
-
         public override JSONNode this[string aKey]
         {
             get
@@ -242,8 +228,6 @@ namespace SimpleJSON
         }
 
         public override int Count { get { return m_Dict.Count; } }
-
-        public bool HasKey(string aKey) { return m_Dict.ContainsKey(aKey); }
 
         public override void Add(string aKey, JSONNode aItem)
         {
@@ -283,8 +267,6 @@ namespace SimpleJSON
 
         public JSONString(string aData) { m_Data = aData ?? ""; }
 
-        public override JSONNodeType Tag { get { return JSONNodeType.String; } }
-
         public override string Value { get { return m_Data; } set { m_Data = value ?? ""; } }
 
         internal override void WriteTo(StringBuilder sb) { WriteString(sb, m_Data); }
@@ -300,8 +282,6 @@ namespace SimpleJSON
 
         public JSONNumber(string aText) { m_Text = aText; }
 
-        public override JSONNodeType Tag { get { return JSONNodeType.Number; } }
-
         public override string Value { get { return m_Text; } set { m_Text = value; } }
 
         internal override void WriteTo(StringBuilder sb) { sb.Append(m_Text); }
@@ -312,8 +292,6 @@ namespace SimpleJSON
         bool m_Data;
 
         public JSONBool(bool aData) { m_Data = aData; }
-
-        public override JSONNodeType Tag { get { return JSONNodeType.Boolean; } }
 
         public override string Value { get { return m_Data ? "true" : "false"; } set { bool.TryParse(value, out m_Data); } }
 
@@ -327,10 +305,6 @@ namespace SimpleJSON
         static readonly JSONNull instance = new JSONNull();
 
         public static JSONNull CreateOrGet() { return instance; }
-
-        public override JSONNodeType Tag { get { return JSONNodeType.NullValue; } }
-
-        public override bool IsNull { get { return true; } }
 
         public override string Value { get { return "null"; } set { } }
 
@@ -352,8 +326,6 @@ namespace SimpleJSON
             m_Node = aNode;
             m_Key = aKey;
         }
-
-        public override JSONNodeType Tag { get { return JSONNodeType.None; } }
 
         public override JSONNode this[string aKey] { get { return new JSONLazyCreator(this, aKey); } set { } }
 
