@@ -30,9 +30,8 @@ public class UISpriteData
 
 public interface INGUIAtlas
 {
-    Material spriteMaterial { get; set; }
+    Material spriteMaterial { get; }
     Texture texture { get; }
-    List<UISpriteData> spriteList { get; set; }
     UISpriteData GetSprite(string name);
 }
 
@@ -82,16 +81,9 @@ public class NGUIAtlas : ScriptableObject, INGUIAtlas
             if (material == null) material = PlaceholderAtlas.MakeMaterial(name, PlaceholderAtlas.MakeTexture(name));
             return material;
         }
-        set { material = value; }
     }
 
     public Texture texture { get { return spriteMaterial.mainTexture; } }
-
-    public List<UISpriteData> spriteList
-    {
-        get { return mSprites; }
-        set { mSprites = value ?? new List<UISpriteData>(); }
-    }
 
     public UISpriteData GetSprite(string name) { return PlaceholderAtlas.GetSprite(mSprites, name); }
 }
@@ -108,16 +100,9 @@ public class UIAtlas : MonoBehaviour, INGUIAtlas
             if (material == null) material = PlaceholderAtlas.MakeMaterial(name, PlaceholderAtlas.MakeTexture(name));
             return material;
         }
-        set { material = value; }
     }
 
     public Texture texture { get { return spriteMaterial.mainTexture; } }
-
-    public List<UISpriteData> spriteList
-    {
-        get { return mSprites; }
-        set { mSprites = value ?? new List<UISpriteData>(); }
-    }
 
     public UISpriteData GetSprite(string name) { return PlaceholderAtlas.GetSprite(mSprites, name); }
 }
