@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using Sandbox.Shop;
 using Sandbox;
 using System;
 using Debug = UnityEngine.Debug;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 
-using GamePlay.UI;
 
 /// <summary>
 /// Drives the battle HUD. Most methods have no callers here and are reached by name (Invoke, iTween

@@ -1,4 +1,3 @@
-using Telos.Gameplay;
 using UnityEngine;
 
 //MVC GUIFrame

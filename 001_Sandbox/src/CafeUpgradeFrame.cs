@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Telos.Gameplay;
 
 //MVC GUIFrame
 public class CafeUpgradeFrame : GUIFrame

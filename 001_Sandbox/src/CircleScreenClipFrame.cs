@@ -1,4 +1,3 @@
-using Data;
 
 /// <summary>
 /// Full-screen circular wipe used between scenes. The last constructed instance is kept as the

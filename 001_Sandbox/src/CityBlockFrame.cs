@@ -1,7 +1,5 @@
 using Sandbox;
-using Sandbox.View.Map;
 using UnityEngine;
-using DG.Tweening;
 
 public class CityBlockFrame : GUIFrame
 {

@@ -1,3 +1,4 @@
+using TelveZa.Basis.Misc;
 using UnityEngine;
 
 /// <summary>

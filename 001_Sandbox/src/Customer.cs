@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using App;
-using ElvaRa;
 using UnityEngine;
 
 public class Customer

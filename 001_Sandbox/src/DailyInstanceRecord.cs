@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using rolePartsNew;
 
 /// <summary>
 /// Summary of one finished business day. Narrow integer types keep each record small, so income is
@@ -18,7 +17,7 @@ public class DailyInstanceRecord
     public short income;
     public byte slotId;
     public string charName;
-    public BodyPartParam body;
+    public rolePartsNew.BodyPartParam body;
     public byte gender;
     public byte strength;
     public byte stars;

@@ -6,13 +6,13 @@ using UnityEngine;
 public class DebugToolWrapper : MonoBehaviour
 {
 
-    public MyUIInput input_money;
-    public MyUIInput input_addSkill;
-    public MyUIInput input_customerBasicWaitDuration;
-    public MyUIInput input_totalTimeForDailyMode;
-    public MyUIInput input_customerBasicWaitDurationInQueue;
-    public MyUIInput input_WEAdditionalCustomerFlow;
-    public MyUIInput input_WECustomerBehavior;
+    public UIInput input_money;
+    public UIInput input_addSkill;
+    public UIInput input_customerBasicWaitDuration;
+    public UIInput input_totalTimeForDailyMode;
+    public UIInput input_customerBasicWaitDurationInQueue;
+    public UIInput input_WEAdditionalCustomerFlow;
+    public UIInput input_WECustomerBehavior;
     DataSysUser ds_user;
     void Start()
     {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using SimpleJson;
 using UnityEngine;
-using Spine;
 
 public class DishConfig
 {

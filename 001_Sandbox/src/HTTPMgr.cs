@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Runtime.Serialization.Json;
-using Pathfinding.Serialization.JsonFx;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
-using ICSharpCode.SharpZipLib.GZip;
-using Json3;
 
 /// <summary>
 /// Start, Update and ShutDown are empty. App calls Start and ShutDown but never Update.

@@ -1,4 +1,3 @@
-using RapidGUI;
 using UnityEngine;
 using Sandbox;
 

@@ -1,4 +1,3 @@
-using rolePartsNew;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Sandbox;
-using Sandbox.Definition;
 using System;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Sandbox.Define;
-using Sandbox.Definition;
 using Sandbox;
 
 /// <summary>

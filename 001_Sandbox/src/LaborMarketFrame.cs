@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Sandbox;
-using Market;
 
 /// <summary>
 /// Labor market screen. Tab 0 hires temporary applicants; tab 1 trains existing staff, where train

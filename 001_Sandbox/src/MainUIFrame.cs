@@ -1,5 +1,3 @@
-using GameDesignData;
-using Market;
 using Sandbox;
 using System;
 using System.Collections.Generic;
@@ -42,7 +40,7 @@ public class MainUIFrame : GUIFrame
 
         this.needResBarType = ENeedResBarType.eNeed;
 
-        purchaseItems = new List<goodsItem>();
+        purchaseItems = new List<Market.goodsItem>();
     }
 
     public override void Active()
@@ -1941,7 +1939,7 @@ public class MainUIFrame : GUIFrame
 
         curNonIngredientShop = App.Game.Market.GetShop(selectedMarketType);
 
-        goods2Sell = new List<goodsItem>();
+        goods2Sell = new List<Market.goodsItem>();
         // The ingredient goods are copied into a new list. Book and dress goods are replaced by
         // the list each refresh returns.
         if(IsIngredientShop)
@@ -2022,7 +2020,7 @@ public class MainUIFrame : GUIFrame
         // This local hides the field of the same name. Only the assignment below makes the sum
         // visible to the callbacks.
         int totalPrice = 0;
-        foreach (goodsItem item in purchaseItems)
+        foreach (Market.goodsItem item in purchaseItems)
         {
             // Each line of the cart counts its real price times its quantity. For example, two
             // items at 30 and one at 15 come to 75.
@@ -2397,7 +2395,7 @@ public class MainUIFrame : GUIFrame
 
         int totalPrice = 0;
         int totalDiamonds = 0;
-        foreach (goodsItem item in purchaseItems)
+        foreach (Market.goodsItem item in purchaseItems)
         {
             int realPrice = item.GetRealPrice();
             totalPrice += (realPrice * item.count);

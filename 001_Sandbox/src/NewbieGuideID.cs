@@ -1,6 +1,5 @@
 using UnityEngine;
 using LitJson;
-using GameDataTable;
 
 /// <summary>
 /// These are fixed data-table keys, so changing a value detaches the constant from its row. The

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using StoryGame;
-using StoryGameView;
 using UnityEngine;
-using UnityEngine.UI;
 using OdinSerializer;
 
 public class NewbieGuideMgr

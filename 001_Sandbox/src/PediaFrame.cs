@@ -1,8 +1,4 @@
 using UnityEngine;
-using PopularIsland;
-using DataSys;
-using Sound;
-using Robot;
 
 
 public class PediaFrame : GUIFrame

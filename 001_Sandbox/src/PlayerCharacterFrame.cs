@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class PlayerCharacterFrame : GUIFrame
 {

@@ -9,8 +9,8 @@ public class PlayerInBattle {
 	private System.Collections.Generic.List<Dish> dishesOnDesk = new System.Collections.Generic.List<Dish>();
 	private System.Collections.Generic.List<Equipment> equipments = new System.Collections.Generic.List<Equipment>();
 
-	private BattleField myTerritory;
-	public BattleField MyTerritory {
+	private Sandbox.BattleField myTerritory;
+	public Sandbox.BattleField MyTerritory {
 		get {
 			return myTerritory;
 		}
@@ -36,7 +36,7 @@ public class PlayerInBattle {
 	}
 
 	public void InitTerritory(int startRow, int startCol, int rows, int cols, int gravity) {
-		myTerritory = new BattleField();
+		myTerritory = new Sandbox.BattleField();
 	}
 	public void Clear(){
 		dishesInProduction.Clear();

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using SimpleJSON;
-using Spine;
-using LuaInterface;
 
 /// <summary>
 /// Modal preview shown before a shop purchase; it copies the item chosen in BuyItemFrame, charges

@@ -1,8 +1,4 @@
 using UnityEngine;
-using LuaInterface;
-using ObviLia;
-using ObviLia.Storage;
-using ObviLia.Asset;
 
 /// <summary>
 /// Progress ring that always faces the camera. Ratios from 0 to 1 fill green; ratios above 1 show

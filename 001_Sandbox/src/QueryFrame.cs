@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using SimpleJSON;
-using Spine;
-using LuaInterface;
 
 public class QueryFrame : GUIFrame
 {

@@ -1,12 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using LuaInterface;
-using ObviLia;
-using ObviLia.Network.API.Define;
-using ObviLia.Network.API.ILProtocol;
-using ObviLia.Storage;
-using ObviLia.Asset;
 using SimpleJSON;
 using MiniJSON;
 using UnityEngine.Networking;

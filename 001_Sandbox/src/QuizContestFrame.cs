@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using SimpleJSON;
-using Spine;
-using LuaInterface;
 
 /// <summary>
 /// A three-question quiz run as a chain of NPC dialogs. procedureIdx moves the flow forward, and

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Sandbox;
 using UnityEngine;
-using SandboxRPG;
 
 /// <summary>
 /// Drives the kitchen screen for shop 40003. The bottom area shows exactly one of three panels

@@ -1,6 +1,5 @@
 using Sandbox;
 using UnityEngine;
-using XLua;
 
 public class ShopKitchenFrame : GUIFrame
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Sandbox;
-using XLua;
 
 
 public class ShopMenuFrame : GUIFrame

@@ -1,6 +1,5 @@
 using UnityEngine;
 using LitJson;
-using GameDataTable;
 
 public class StringUnit
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Dreamteck.Splines;
 
 /// <summary>
 /// Modal test list frame that closes when it receives ClostTestMsg.

@@ -1,7 +1,5 @@
 using System.Security.Cryptography;
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
 
 public class UIDynamicPoster : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Static helpers shared by the interface. The common dialog, countdown dialog, toast and network

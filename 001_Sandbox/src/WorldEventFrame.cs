@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Hosts the world-event dialogue and hides the main UI buttons while it is open.

@@ -2,7 +2,6 @@ using Sandbox;
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Plays queued world events one at a time; each event is removed from the queue and saved as soon

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using Random = UnityEngine.Random;
-using UnityEngine.EventSystems;
 
 [Serializable]
 public class rolePartsNew

@@ -1,5 +1,4 @@
 using System;
-using Table;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -1,4 +1,3 @@
-using rolePartsNew;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -17,7 +16,7 @@ namespace Sandbox
         public int birthCity;
         public int birthBlock;
 
-        public BodyPartParam bodyParam;  //外观
+        public rolePartsNew.BodyPartParam bodyParam;  //外观
 
         public bool bPlayer = false;
         //基础属性（影响评分）
