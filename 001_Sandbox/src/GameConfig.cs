@@ -422,13 +422,15 @@ public class GameConfig
     }
 
     /// <summary>
-    /// Always returns the official URL. The isTW flag is read from App.Game but does not affect the
-    /// result.
+    /// Returns the SANDBOX_SERVER_URL environment variable when it is set (e.g.
+    /// "http://127.0.0.1:5123/", ending in a slash), else the official URL. The isTW flag is read
+    /// from App.Game but does not affect the result.
     /// </summary>
     public static string GetServerURL()
     {
         bool isTW = App.Game.IsIAPEnabled;
-        return officalServerURL;
+        string sandboxServerURL = System.Environment.GetEnvironmentVariable("SANDBOX_SERVER_URL");
+        return string.IsNullOrEmpty(sandboxServerURL) ? officalServerURL : sandboxServerURL;
     }
 
     /// <summary>

@@ -104,7 +104,14 @@ public class QueryWrapper : MonoBehaviour {
         // form field named "list".
         string arrayStr = Json.Serialize(QueryFrame.answers);
         form.AddField("list", arrayStr);
-        string url = "http://survey.example/server/cooksubmit";
+        // SANDBOX_SURVEY_URL, or else SANDBOX_SERVER_URL + "cooksubmit", points the upload at the
+        // run's own server; with neither set it goes to the address written here.
+        string url = System.Environment.GetEnvironmentVariable("SANDBOX_SURVEY_URL");
+        string serverUrl = System.Environment.GetEnvironmentVariable("SANDBOX_SERVER_URL");
+        if (string.IsNullOrEmpty(url))
+        {
+            url = string.IsNullOrEmpty(serverUrl) ? "http://survey.example/server/cooksubmit" : serverUrl + "cooksubmit";
+        }
         UnityWebRequest www = UnityWebRequest.Post(url, form);
         yield return www.SendWebRequest();
 
