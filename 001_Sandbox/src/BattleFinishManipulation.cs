@@ -17,7 +17,7 @@ public class BattleFinishManipulation : Manipulation
 
 	public override void Execute(BattleMgr mgr)
 	{
-		LocalPlayer localPlayer = mgr.LocalPlayer();
+		PlayerInBattle localPlayer = mgr.LocalPlayer();
 		bool win = localPlayerWin > 0;
 		mgr.Finish(win, false, win ? 1 : 0, false);
 	}
