@@ -1,7 +1,4 @@
 using UnityEngine;
-using PopularIsland;
-using Sound;
-using Robot;
 
 
 public class PediaFrame : GUIFrame
