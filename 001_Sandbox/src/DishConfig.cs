@@ -912,7 +912,7 @@ public class DishConfig
                 // to its section base. Only the first eight such steps fit in the 32-char buffer,
                 // and a ninth throws IndexOutOfRange. Steps with neither an ingredient nor
                 // equipment write nothing.
-                char[] chs = SysUtil.GetFourDigitsString(ps.ingredientID - (int)eSectionIdIndex.INGREDIENT).ToCharArray();
+                char[] chs = SysUtil.GetFourDigitsString(ps.ingredientID - 30000).ToCharArray();
                 for (int j = 0; j < 4; j++)
                 {
                     semiID[j + writePos] = chs[j];
@@ -922,7 +922,7 @@ public class DishConfig
             }
             else if (ps.equipmentID > 0)
             {
-                char[] chs = SysUtil.GetFourDigitsString(ps.equipmentID - (int)eSectionIdIndex.EQUIPMENT).ToCharArray();
+                char[] chs = SysUtil.GetFourDigitsString(ps.equipmentID - 20000).ToCharArray();
                 for (int j = 0; j < 4; j++)
                 {
                     semiID[j + writePos] = chs[j];

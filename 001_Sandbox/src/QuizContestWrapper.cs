@@ -200,7 +200,7 @@ public class QuizContestWrapper : MonoBehaviour
 		if (score == 1)
 		{
 			int randomTravelCity = App.Game.GDHolder.GetRandomTravelCity();
-			Food randomFoodForTravelCity = App.Game.GDHolder.GetRandomFoodForTravelCity(randomTravelCity);
+			BagItemConfig randomFoodForTravelCity = App.Game.GDHolder.GetRandomFoodForTravelCity(randomTravelCity);
 			result = randomFoodForTravelCity.id;
 		}
 		else if (score == 2)
