@@ -109,7 +109,7 @@ public class BattleUIFrameWrapper : GUIFrameWrapper
     public TweenPosition tp_dragHint;
 
     List<LevelConditionItem> conditionItems = new List<LevelConditionItem>();
-    List<CustomerQueueItem> queues = new List<CustomerQueueItem>();
+    List<CustomerInQueueItem> queues = new List<CustomerInQueueItem>();
 
     private GameObject shineFxPrefab;
     private GameObject shineFxGo;
@@ -897,7 +897,7 @@ public class BattleUIFrameWrapper : GUIFrameWrapper
 
             for (int i = 0; i < oneQueueTrans.childCount; ++i)
             {
-                CustomerQueueItem queueItem = oneQueueTrans.GetChild(i).gameObject.GetComponent<CustomerQueueItem>();
+                CustomerInQueueItem queueItem = oneQueueTrans.GetChild(i).gameObject.GetComponent<CustomerInQueueItem>();
 
                 queues.Add(queueItem);
             }
@@ -913,7 +913,7 @@ public class BattleUIFrameWrapper : GUIFrameWrapper
 
             for (int i = 0; i < twoQueueTrans.childCount; ++i)
             {
-                CustomerQueueItem queueItem = twoQueueTrans.GetChild(i).gameObject.GetComponent<CustomerQueueItem>();
+                CustomerInQueueItem queueItem = twoQueueTrans.GetChild(i).gameObject.GetComponent<CustomerInQueueItem>();
 
                 queues.Add(queueItem);
             }
@@ -929,7 +929,7 @@ public class BattleUIFrameWrapper : GUIFrameWrapper
 
             for (int i = 0; i < threeQueueTrans.childCount; ++i)
             {
-                CustomerQueueItem queueItem = threeQueueTrans.GetChild(i).gameObject.GetComponent<CustomerQueueItem>();
+                CustomerInQueueItem queueItem = threeQueueTrans.GetChild(i).gameObject.GetComponent<CustomerInQueueItem>();
 
                 queues.Add(queueItem);
             }

@@ -26,7 +26,7 @@ public class DishSoldItem : MonoBehaviour {
 	private bool bPlayPercentAnim = false;
 
 	private float destPercent = 0f;
-	public NumberDeltaItem anim_exp;
+	public EffectForNumberChange anim_exp;
 
 	void Awake()
 	{
@@ -106,7 +106,7 @@ public class DishSoldItem : MonoBehaviour {
 		if (anim_exp != null)
 		{
 			// Counts the experience figure up from 0 to the number sold.
-			anim_exp.Initialize(0, count);
+			anim_exp.Init(0, count);
 		}
 		
 		// A level-up posts the same phone message as the proficiency card.

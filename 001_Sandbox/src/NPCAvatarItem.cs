@@ -20,7 +20,7 @@ public class NPCAvatarItem : MonoBehaviour
     /// This shows a PeopleConfig instead of a character. The relation bar is hidden and the salary
     /// goes in the relation label.
     /// </summary>
-    public void Init(PeopleConfig role, int mood = (int)Sandbox.ExpressionType.Neutral)
+    public void Init(PeopleConfig role, int mood = (int)CharAnim2D.ExpressionType.Exp_Normal)
     {
         this.people = role;
         RefreshUsePeople(mood);
@@ -47,7 +47,7 @@ public class NPCAvatarItem : MonoBehaviour
         roleName.text = c.GetFullName();
     }
 
-    public void RefreshUsePeople(int mood = (int)Sandbox.ExpressionType.Neutral)
+    public void RefreshUsePeople(int mood = (int)CharAnim2D.ExpressionType.Exp_Normal)
     {
 
         if (people == null)
