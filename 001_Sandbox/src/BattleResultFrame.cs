@@ -129,7 +129,7 @@ public class BattleResultFrame : GUIFrame
             {
                 var checker = instanceConfig.SuccessCheckers[i];
                 bool bIsPass = false;
-                UI_ProgressBar.ProgressData progressData = UIUtil.ConvertLevelConditionWithCurrentValue(checker, out bIsPass);
+                string progressData = UIUtil.ConvertLevelConditionWithCurrentValue(checker, out bIsPass);
                 if (bIsPass)
                 {
 
@@ -143,7 +143,7 @@ public class BattleResultFrame : GUIFrame
             {
                 var checker = instanceConfig.FailureCheckers[i];
                 bool bIsPass = false;
-                UI_ProgressBar.ProgressData progressData = UIUtil.ConvertLevelConditionWithCurrentValue(checker, out bIsPass);
+                string progressData = UIUtil.ConvertLevelConditionWithCurrentValue(checker, out bIsPass);
                 if (!bIsPass)
                 {
 

@@ -496,8 +496,8 @@ public class BattleResultFrameWrapper : GUIFrameWrapper
                     }
                 }
 
-                du.UpdateDailyTaskStatus(PreDefDailyTaskID.LAST_DAY_TOTAL_MONEY, destIncome);
-                du.UpdateDailyTaskStatus(PreDefDailyTaskID.FINISH_BATTLE, 1);
+                du.UpdateDailyTaskStatus(GameConfig.DailyTaskType.coinsEarndInShop, destIncome);
+                du.UpdateDailyTaskStatus(GameConfig.DailyTaskType.dailyInstancePlayed, 1);
 
 
             }

@@ -1078,7 +1078,7 @@ public class BattleUIFrameWrapper : GUIFrameWrapper
         if (BattleMgr.Instance.CurrentShop.level > 3)
             return;
 
-        if (BattleMgr.Instance.CurrentShop.type != (int)ShopType.Shop_tempVisit)
+        if (BattleMgr.Instance.CurrentShop.type != 40003)
             return;
 
         if (BattleMgr.Instance.Customers == null || BattleMgr.Instance.Customers.Count == 0)

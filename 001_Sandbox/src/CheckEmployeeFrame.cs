@@ -221,7 +221,7 @@ public class CheckEmployeeFrame : GUIFrame
         // 由于这里屏幕上无需直接刷新金币，这里直接取数据
         DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
-        dataUser.UpdateDailyTaskStatus((int)TaskDesc.ParamType.LearnJob, 1);
+        dataUser.UpdateDailyTaskStatus(GameConfig.DailyTaskType.employeeTranined, 1);
 
         // The level is read again from the stored skill id, and the employee's skill at
         // currentSkillIdxOfPeople is set to that level plus one.
@@ -393,7 +393,7 @@ public class CheckEmployeeFrame : GUIFrame
         else if (currentCmd == 3)
         {
             // The travel vacation adds mood only if the vacation actually starts.
-            if (currentEmployee.StartVocation(PBVacationType.Travel))
+            if (currentEmployee.StartVocation(GameConfig.StatusTravel))
             {
                 currentEmployee.ChangeMood(20);
                 UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("ui_ve_cmd_resultDlg_3"), currentEmployee.characterId, CmdDone3);
@@ -440,7 +440,7 @@ public class CheckEmployeeFrame : GUIFrame
         }
 
         // 需求3.7：雇佣员工一位，与他对话。
-        dataUser.UpdateDailyTaskStatus((int)TaskDesc.ParamType.TalkToPeople, 1);
+        dataUser.UpdateDailyTaskStatus(GameConfig.DailyTaskType.employeeCmd, 1);
 
         SaveLoadMgr.SaveUserData(App.Game.currentSaveSlotId);
         CallWapperFunction("RefreshEmployeeDetail");

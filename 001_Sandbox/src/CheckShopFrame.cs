@@ -171,7 +171,7 @@ public class CheckShopFrame : GUIFrame
         // The shop with id 0 can never be closed; the NPC dialog explains this instead.
         if (SelectedShop.id == 0)
         {
-            UIUtil.ShowNPCDialog("sys_hint_wontEndCafe");
+            UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("sys_hint_wontEndCafe"));
             return;
         }
 

@@ -47,7 +47,7 @@ public class CityBlockFrame : GUIFrame
 		{
 			Logger.Log("---------");
 			int characterId = blockToShowDetail.residentList[i];
-			Character character = App.Game.World.GetCharacterByID(characterId);
+			Sandbox.Character character = App.Game.World.GetCharacterByID(characterId);
 			Logger.Log(character.GetFullName() + " live at house " + character.homeLocation.buildingID);
 			if(character.Mother != null)
 			{
@@ -64,21 +64,21 @@ public class CityBlockFrame : GUIFrame
 			if (character.children != null)
 			{
 				foreach (int it in character.children) {
-					Character child = App.Game.World.GetCharacterByID (it);
+					Sandbox.Character child = App.Game.World.GetCharacterByID (it);
 					Logger.Log ("子女： " + child.GetFullName ());
 				}
 			}
 			if (character.siblings != null)
 			{
 				foreach (int it in character.siblings) {
-					Character sibling = App.Game.World.GetCharacterByID (it);
+					Sandbox.Character sibling = App.Game.World.GetCharacterByID (it);
 					Logger.Log ("手足： " + sibling.GetFullName ());
 				}
 			}
 			if (character.lovers != null)
 			{
 				foreach (int it in character.lovers) {
-					Character lover = App.Game.World.GetCharacterByID (it);
+					Sandbox.Character lover = App.Game.World.GetCharacterByID (it);
 					Logger.Log ("情人： " + lover.GetFullName ());
 				}
 			}

@@ -323,7 +323,7 @@ public class CityBlockFrameWrapper : MonoBehaviour
                 }
                 else
                 {
-                    Character charInFirstBlock = App.Game.World.GetCharacterByID(building.owner);
+                    Sandbox.Character charInFirstBlock = App.Game.World.GetCharacterByID(building.owner);
                     if (charInFirstBlock != null)
                     {
                         if (!roleList.activeSelf)
@@ -349,7 +349,7 @@ public class CityBlockFrameWrapper : MonoBehaviour
             }
             else
             {
-                Character charInFirstBlock = App.Game.World.GetCharacterByID(building.owner);
+                Sandbox.Character charInFirstBlock = App.Game.World.GetCharacterByID(building.owner);
                 if (charInFirstBlock != null)
                 {
                     if (!roleList.activeSelf)
@@ -393,13 +393,13 @@ public class CityBlockFrameWrapper : MonoBehaviour
         // The label is shown when any resident of any city-0 block is standing in the building
         // picked in CityBlockFrame.currentBuildingIdToShowDetail.
         peopleHereLabel.enabled = false;
-        Character player = App.Game.World.GetCharacterByID(196);
+        Sandbox.Character player = App.Game.World.GetCharacterByID(196);
         City cityMain = App.Game.World.GetCityByID(0);
         for (int j = 0; j < cityMain.blockList.Count; j++)
         {
             foreach (int npcId in cityMain.blockList[j].residentList)
             {
-                Character residentNPC = App.Game.World.GetCharacterByID(npcId);
+                Sandbox.Character residentNPC = App.Game.World.GetCharacterByID(npcId);
                 if (residentNPC.currentLocation.blockID == CityBlockFrame.blockToShowDetail.blockID &&
                     residentNPC.currentLocation.buildingID == CityBlockFrame.currentBuildingIdToShowDetail)
                 {
@@ -418,7 +418,7 @@ public class CityBlockFrameWrapper : MonoBehaviour
         {
             foreach (int npcId in cityMain.blockList[j].residentList)
             {
-                Character residentNPC = App.Game.World.GetCharacterByID(npcId);
+                Sandbox.Character residentNPC = App.Game.World.GetCharacterByID(npcId);
                 if (residentNPC.currentLocation.blockID == CityBlockFrame.blockToShowDetail.blockID
                     && residentNPC.currentLocation.buildingID == CityBlockFrame.currentBuildingIdToShowDetail)
                 {
@@ -453,13 +453,13 @@ public class CityBlockFrameWrapper : MonoBehaviour
             for (int i = 0; i < CityBlockFrame.blockToShowDetail.residentList.Count; i++)
             {
                 int npcId = CityBlockFrame.blockToShowDetail.residentList[i];
-                Character residentNPC = App.Game.World.GetCharacterByID(npcId);
+                Sandbox.Character residentNPC = App.Game.World.GetCharacterByID(npcId);
                 AddNPCBaiscInfoItem(residentNPC);
             }
         }
     }
 
-    void AddNPCBaiscInfoItem(Character npc)
+    void AddNPCBaiscInfoItem(Sandbox.Character npc)
     {
         GameObject npcItemGO = GameObject.Instantiate(roleBasicInfoItem) as GameObject;
         CityBlockNPCBasicInfoItem npcDetail = npcItemGO.GetComponent<CityBlockNPCBasicInfoItem>();

@@ -9,14 +9,14 @@ public class CityBlockNPCBasicInfoItem : MonoBehaviour
 {
     public NPCAvatarItem avatar;
     public GameObject[] stars;
-    public Character charInfo;
+    public Sandbox.Character charInfo;
     public PeopleConfig people;
     public UISprite sp_banner;
     public UILabel lb_bannerText;
     public UISprite sp_moodBar;
     public UISprite sp_moodIcon;
 
-    public void Init(Character c)
+    public void Init(Sandbox.Character c)
     {
         this.charInfo = c;
         this.avatar.Init(c);

@@ -537,10 +537,10 @@ public class CityBlockNPCDetailWrapper : MonoBehaviour {
 
         // Each trait is passed as a fraction of its maximum, for example charm 30 with a maximum
         // of 100 gives 0.3.
-        charmItem.Init(2, 1.0f * CityBlockNPCDetailFrame.info.charm / Character.max_charm);
-        dispositionItem.Init(1, 1.0f * CityBlockNPCDetailFrame.info.disposition / Character.max_disposition);
-        goodnessItem.Init(3, 1.0f * CityBlockNPCDetailFrame.info.goodness / Character.max_goodness);
-        strengthItem.Init(4, 1.0f * CityBlockNPCDetailFrame.info.strength / Character.max_strenght);
+        charmItem.Init(2, 1.0f * CityBlockNPCDetailFrame.info.charm / Sandbox.Character.max_charm);
+        dispositionItem.Init(1, 1.0f * CityBlockNPCDetailFrame.info.disposition / Sandbox.Character.max_disposition);
+        goodnessItem.Init(3, 1.0f * CityBlockNPCDetailFrame.info.goodness / Sandbox.Character.max_goodness);
+        strengthItem.Init(4, 1.0f * CityBlockNPCDetailFrame.info.strength / Sandbox.Character.max_strenght);
 
         status.text = UIUtil.GetCharacterStatusString(CityBlockNPCDetailFrame.info, true);
         // The array length is the monthly gift limit. Example: 3 slots with 1 left gives 2, shown

@@ -10,7 +10,7 @@ public class CityMapsFrame : GUIFrame {
 
         needBlurScene = false;
         haveShowAnimation = false;
-        needResBarType = GUIFrame.ENeedResBarType.eNeed;
+        needResBarType = ENeedResBarType.eNeed;
     }
 
     #region message and handler

@@ -175,3 +175,12 @@ public class MainTaskConfig {
 
     }
 }
+
+/// <summary>
+/// The tabs of the achievement list (AchievementConfig.tab).
+/// </summary>
+public static class AchievementTab
+{
+    public const int Daily = 1;
+    public const int Tasks = 2;
+}

@@ -690,7 +690,7 @@ public class CreatePlayerRoleFrame : GUIFrame
 		shop.bPlayerOperatingNow = true;
 		dataSysUser.viewUser.myCompany.currentShopIdx = 0;
 		// Employee 0, hired just above, is assigned to the new shop.
-		dataSysUser.EmploySomeone(0);
+		dataSysUser.EmploySomeone(0, 0);
 		dataSysUser.AssignEmployee2Shop(0, shop.id, 1);
 		// Without the guide, every feature is unlocked at once, because the guide would otherwise
 		// unlock them step by step.

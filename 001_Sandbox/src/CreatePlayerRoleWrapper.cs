@@ -510,7 +510,7 @@ public class CreatePlayerRoleWrapper : MonoBehaviour
                 newDish.transform.parent = dishRegion.transform;
                 newDish.transform.localScale = new Vector3(1, 1, 1);
                 newDish.transform.localPosition = new Vector3(0, 0, 0);
-                newDish.GetComponent<DishSkillTypeItem>().Init(name, key, false);
+                newDish.GetComponent<DishSkillTypeItem>().Init(name, key, 0);
             }
 
             var view = NGUITools.FindInParents<UIPanel>(dishRegion.gameObject);
@@ -543,7 +543,7 @@ public class CreatePlayerRoleWrapper : MonoBehaviour
         selectedFoodRegion = regionType;
         for (int i = 0; i < dishRegion.transform.childCount; i++)
         {
-            dishRegion.transform.GetChild(i).GetComponent<DishSkillTypeItem>().Refresh(regionType, false);
+            dishRegion.transform.GetChild(i).GetComponent<DishSkillTypeItem>().Refresh(regionType, 0);
         }
 
         // The grid is disabled while children are replaced so it does not lay out half-destroyed

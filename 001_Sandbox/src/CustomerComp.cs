@@ -478,7 +478,7 @@ public class CustomerComp : MonoBehaviour
 
             BezierVFX2D vfx = go.AddComponent<BezierVFX2D>();
             vfx.startPosition = startPos;
-            NGUITools.SetLayer(go, (int)LayerName.Dialog);
+            NGUITools.SetLayer(go, LayerMask.NameToLayer("Dialog"));
 
             vfx.anchorPoint = vfx.startPosition;
             // Random.Range with reversed int bounds still returns values between them, so the

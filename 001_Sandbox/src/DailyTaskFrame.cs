@@ -119,7 +119,7 @@ public class DailyTaskFrame : GUIFrame
                 UnlockNotificationFrame.Instance.bPendingReturn = false;
                 App.Game.GUIFrameMgr.Active(GUIFrameID.UnlockNotification);
 
-                ud.AddBagItem(grandRewardType);
+                ud.AddBagItem(grandRewardType, 1);
                 SaveLoadMgr.SaveUserData(App.Game.currentSaveSlotId);
 
                 CallWapperFunction("RefreshGrandReward");

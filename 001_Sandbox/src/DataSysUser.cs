@@ -1496,7 +1496,7 @@ public class DataSysUser : DataSys
     public int CalcSalaryWhenEmploy(int id)
     {
         int theSalary = 300;
-        Character c = App.Game.World.GetCharacterByID(id);
+        Sandbox.Character c = App.Game.World.GetCharacterByID(id);
         if (c != null)
         {
             theSalary = 300 + (c.occupation_level - 1) * 200;
@@ -1519,7 +1519,7 @@ public class DataSysUser : DataSys
     {
         int retValue = 0;
 
-        Character c = App.Game.World.GetCharacterByID(id);
+        Sandbox.Character c = App.Game.World.GetCharacterByID(id);
         if (c != null)
         {
             int goodnessLevel = c.GetGoodnessLevel();
@@ -2196,7 +2196,7 @@ public class DataSysUser : DataSys
     }
     public void OnChangeMoneyDone(int totalMoney)
     {
-        int beforeMoney = viewUser.myCompany.cash;
+        int beforeMoney = (int)viewUser.myCompany.cash;
         int delta = viewUser.moneyDelta2Confirm;
 
         viewUser.myCompany.cash = totalMoney;
@@ -2222,7 +2222,7 @@ public class DataSysUser : DataSys
     }
     public void OnChangeMoneyAndDiamondDone(int totalMoney,int totalDiamond)
     {
-        int beforeMoney = viewUser.myCompany.cash;
+        int beforeMoney = (int)viewUser.myCompany.cash;
         int deltaMoney = viewUser.moneyDelta2Confirm;
 
         int beforeDiamond = viewUser.mana;

@@ -43,7 +43,7 @@ public class DebugToolWrapper : MonoBehaviour
     public void OnInputAddSkill()
     {
         int newId = int.Parse(this.input_addSkill.value);
-        CateringCompanySkillConfig skillConfig = App.Game.GDHolder.GetSkillConfig(newId);
+        SkillConfig skillConfig = App.Game.GDHolder.GetSkillConfig(newId);
         if (skillConfig == null)
         {
             UIUtil.ShowToast("无效的技能ID");

@@ -539,7 +539,7 @@ public class EquipmentComp : MonoBehaviour
                 {
                     // Equipment that outputs into itself refuses to act when there is no free
                     // output slot.
-                    Transform output = BattleMgr.Instance.CurLevelInfo.FindEmptyOutputSlotByEquip(owner);
+                    SceneSlot output = BattleMgr.Instance.CurLevelInfo.FindEmptyOutputSlotByEquip(owner);
                     if (output == null)
                     {
                         Logger.LogYellow("没有空闲的产出点");

@@ -88,6 +88,7 @@ public class GUIFrameMgr
         Add(GUIFrameID.JoinChefContestFrame, id => new JoinChefContestFrame(id), "JoinChefContestFrame");
         Add(GUIFrameID.KitchenItemUpgradeFrame, id => new KitchenItemUpgradeFrame(id), "KitchenItemUpgradeFrame");
         Add(GUIFrameID.LaborMarketFrame, id => new LaborMarketFrame(id), "LaborMarketFrame");
+        Add(GUIFrameID.LearnedDishesFrame, id => new LearnedDishesFrame(id), "LearnedDishesFrame");
         Add(GUIFrameID.LoadingFrame, id => new LoadingFrame(id), "LoadingFrame");
         Add(GUIFrameID.loginFrame, id => new LoginFrame(id), "loginFrame");
         Add(GUIFrameID.MainUIFrame, id => new MainUIFrame(id), "HomePage_new");
@@ -95,6 +96,7 @@ public class GUIFrameMgr
         Add(GUIFrameID.MonthReportFrame, id => new MonthReportFrame(id), "MonthReportFrame");
         Add(GUIFrameID.MsgBoxFrame, id => new MsgBoxFrame(id), "MsgBoxFrame");
         Add(GUIFrameID.NBGuideFrame, id => new NBGuideFrame(id), "NBGuideFrame");
+        Add(GUIFrameID.NPCDialogFrame, id => new NPCDialogFrame(id), "ScenarioFrame");
         Add(GUIFrameID.PediaFrame, id => new PediaFrame(id), "PediaFrame");
         Add(GUIFrameID.PlayerCharacterFrame, id => new PlayerCharacterFrame(id), "PlayerCharacterFrame");
         Add(GUIFrameID.PreviewBeforeBuyFrame, id => new PreviewBeforeBuyFrame(id), "PreviewBeforeBuyFrame");
@@ -106,6 +108,7 @@ public class GUIFrameMgr
         Add(GUIFrameID.ShopBrowserFrame, id => new ShopBrowserFrame(id), "ShopBrowserFrame");
         Add(GUIFrameID.ShopCheckDishDetail, id => new CheckDishDetailFrame(id), "ShopCheckDishDetail");
         Add(GUIFrameID.ShopCheckSkillDetail, id => new CheckSkillDetailFrame(id), "ShopCheckSkillDetail");
+        Add(GUIFrameID.ShopInstanceDetailFrame, id => new ShopInstanceDetailFrame(id), "ShopInstanceDetailFrame");
         Add(GUIFrameID.ShopKitchenFrame40003, id => new ShopKitchenFrame(id), "ShopKitchenFrame40003");
         Add(GUIFrameID.ShopKitchenFrame40004, id => new ShopKitchen40004Frame(id), "ShopKitchenFrame40004");
         Add(GUIFrameID.ShopMenuFrame, id => new ShopMenuFrame(id), "ShopMenuFrame");

@@ -169,7 +169,7 @@ public class InstanceDetailWrapper : MonoBehaviour
 
         // Until guide step Guide_52112 is done, item 117007 is granted once if missing, so the
         // guided step always has that item to use.
-        if (!App.Game.NewbieGuideMgr.IsGuideDone((int)GuideStep.Guide_52112))
+        if (!App.Game.NewbieGuideMgr.IsGuideDone(52112))
         {
             if( !userSys.HasBagItem(117007))
             {

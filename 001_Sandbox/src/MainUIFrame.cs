@@ -81,7 +81,7 @@ public class MainUIFrame : GUIFrame
         }
         else
         {
-            LevelUpConfig config = App.Game.GDHolder.GetShopLevelConfig(buildState.currentShop.type, buildState.currentShop.level + 1);
+            ShopLevelConfig config = App.Game.GDHolder.GetShopLevelConfig(buildState.currentShop.type, buildState.currentShop.level + 1);
             if (config == null)
             {
                 CheckStatusWhenInitialized();
@@ -1540,7 +1540,7 @@ public class MainUIFrame : GUIFrame
         DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
         foreach (PBViewEmployee employee in user.viewUser.myCompany.allEmployees)
         {
-            Character employeeDetail = App.Game.World.GetCharacterByID(employee.characterId);
+            Sandbox.Character employeeDetail = App.Game.World.GetCharacterByID(employee.characterId);
 
             if (employeeDetail != null)
             {
@@ -1692,8 +1692,8 @@ public class MainUIFrame : GUIFrame
                     {
                         // Type 7 resets disposition and goodness to half their maximums, using
                         // integer division, and clears every management skill.
-                        employeeDetail.disposition = Character.max_disposition / 2;
-                        employeeDetail.goodness = Character.max_goodness / 2;
+                        employeeDetail.disposition = Sandbox.Character.max_disposition / 2;
+                        employeeDetail.goodness = Sandbox.Character.max_goodness / 2;
                         employeeDetail.manageSkills.Clear();
 
                         text = employeeDetail.GetFullName() + "完成了培训，性格、立场与特征都发生了重大变化";

@@ -435,7 +435,7 @@ public class MarketFrameWrapper : MonoBehaviour
 	private void AddShopItem(PBViewShop shop)
 	{
 		ShopItem component = Object.Instantiate(shopListItemPrefab).GetComponent<ShopItem>();
-		component.Initialize(shop, bSelectable: true);
+		component.Initialize(shop, bDetail: true);
 		component.transform.parent = shopListGrid.transform;
 		component.transform.localScale = new Vector3(1f, 1f, 1f);
 		component.transform.localPosition = Vector3.zero;

@@ -51,7 +51,7 @@ public class MonthReportFrame : GUIFrame
 				{
 					// Either way OnAllTalkFinished must run, or the frame stays open with the main
 					// buttons hidden.
-					UIUtil.ShowNPCDialog(9008, characterId, new CommonDlg.ProcessConfirm(this.OnAllTalkFinished), 0, true, null);
+					UIUtil.ShowNPCDialog(9008, characterId, new CommonDlg.ProcessConfirm(this.OnAllTalkFinished), 0, true);
 				}
 				else
 				{
@@ -99,7 +99,7 @@ public class MonthReportFrame : GUIFrame
 		{
 			text = App.StringResCtrl.GetMutiText("mrp_dlg_6");
 		}
-		UIUtil.ShowNPCDialog(text, dataSysUser.viewUser.myRole.id, new CommonDlg.ProcessConfirm(this.OnAllTalkFinished), 0, true, null);
+		UIUtil.ShowNPCDialog(text, dataSysUser.viewUser.myRole.id, new CommonDlg.ProcessConfirm(this.OnAllTalkFinished), 0, true);
 	}
 
 	private void OnAllTalkFinished()

@@ -468,7 +468,7 @@ public class PediaFrameWrapper : MonoBehaviour
 		// hidden.
 		if (category > 0)
 		{
-			possibleDishes.text = UIUtil.GetDishCategoryName(category, addDevideSymble: false);
+			possibleDishes.text = UIUtil.GetDishCategoryName(category, bDash: false);
 			dishHardnessHint.gameObject.SetActive(value: true);
 		}
 		else
@@ -545,7 +545,7 @@ public class PediaFrameWrapper : MonoBehaviour
 			CityMapBlockItem component = obj.GetComponent<CityMapBlockItem>();
 			if (selectedShopTypeDishCategory > 0)
 			{
-				component.SetNameText(UIUtil.GetDishCategoryName(selectedShopTypeDishCategory, addDevideSymble: false));
+				component.SetNameText(UIUtil.GetDishCategoryName(selectedShopTypeDishCategory, bDash: false));
 			}
 			else
 			{

@@ -18,7 +18,7 @@ public class PlayerCharacterFrame : GUIFrame
         this.isModal = false;
         this.haveShowAnimation = false;
         this.bFadeBeforeActive = false;
-        this.needResBarType = GUIFrame.ENeedResBarType.eNeed;
+        this.needResBarType = ENeedResBarType.eNeed;
         this.needHelpBtn = false;
     }
 

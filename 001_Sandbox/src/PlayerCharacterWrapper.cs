@@ -79,7 +79,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
 
     private bool bMakeupMode = false;
     /// <summary>
-    /// Holds a rolePartsNew.bodyPartType value set by ShowBodyPart and read by SelectBodyPart.
+    /// Holds a rolePartsNew.EBodyPart value set by ShowBodyPart and read by SelectBodyPart.
     /// </summary>
     private int bodyPartType2Change = 0;
 
@@ -600,7 +600,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
                 go.transform.localPosition = new Vector3(0, 0, 0);
                 go.name = "bagCategory" + cat;
                 DishSkillTypeItem item = go.GetComponent<DishSkillTypeItem>();
-                item.Init(catName,cat);
+                item.Init(catName,cat,0);
             }
 
             UIPanel p = NGUITools.FindInParents<UIPanel>(bagItemTypeGrid.gameObject);
@@ -984,19 +984,19 @@ public class PlayerCharacterWrapper : MonoBehaviour
         }
         // Stays 0 if type matches none of the known part types.
         int curModelID = 0;
-        if (bodyPartType2Change == (int)rolePartsNew.bodyPartType.body)
+        if (bodyPartType2Change == (int)rolePartsNew.EBodyPart.body)
         {
             curModelID = role.bodyParam.body;
         }
-        else if (bodyPartType2Change == (int)rolePartsNew.bodyPartType.glass)
+        else if (bodyPartType2Change == (int)rolePartsNew.EBodyPart.glass)
         {
             curModelID = role.bodyParam.glass;
         }
-        else if (bodyPartType2Change == (int)rolePartsNew.bodyPartType.hat)
+        else if (bodyPartType2Change == (int)rolePartsNew.EBodyPart.hat)
         {
             curModelID = role.bodyParam.hat;
         }
-        else if (bodyPartType2Change == (int)rolePartsNew.bodyPartType.earing)
+        else if (bodyPartType2Change == (int)rolePartsNew.EBodyPart.earing)
         {
             curModelID = role.bodyParam.earing;
         }
@@ -1070,21 +1070,21 @@ public class PlayerCharacterWrapper : MonoBehaviour
          newBodyParam.glass = role.bodyParam.glass;
          newBodyParam.hat = role.bodyParam.hat;
          newBodyParam.earing = role.bodyParam.earing;
-         if (bodyPartType2Change == (int)rolePartsNew.bodyPartType.body)
+         if (bodyPartType2Change == (int)rolePartsNew.EBodyPart.body)
          {
              // If itemId has no bag config, the part falls back to the default model id; otherwise
              // the item's effectParam2 is cast to short, so model ids must fit in a short.
              newBodyParam.body = bodyPartCfg == null ? (short)PlayerCharacter.DefaultBodyPartsType : (short)bodyPartCfg.effectParam2;
          }
-         else if (bodyPartType2Change == (int)rolePartsNew.bodyPartType.glass)
+         else if (bodyPartType2Change == (int)rolePartsNew.EBodyPart.glass)
          {
              newBodyParam.glass = bodyPartCfg == null ? (short)PlayerCharacter.DefaultBodyPartsType : (short)bodyPartCfg.effectParam2;
          }
-         else if (bodyPartType2Change == (int)rolePartsNew.bodyPartType.hat)
+         else if (bodyPartType2Change == (int)rolePartsNew.EBodyPart.hat)
          {
              newBodyParam.hat = bodyPartCfg == null ? (short)PlayerCharacter.DefaultBodyPartsType : (short)bodyPartCfg.effectParam2;
          }
-         else if (bodyPartType2Change == (int)rolePartsNew.bodyPartType.earing)
+         else if (bodyPartType2Change == (int)rolePartsNew.EBodyPart.earing)
          {
              newBodyParam.earing = bodyPartCfg == null ? (short)PlayerCharacter.DefaultBodyPartsType : (short)bodyPartCfg.effectParam2;
          }

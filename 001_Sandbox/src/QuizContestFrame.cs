@@ -85,7 +85,7 @@ public class QuizContestFrame : GUIFrame
     public override void DeActive()
     {
         base.DeActive();
-        Season season = App.Game.World.GetCurrentSeason();
+        int season = App.Game.World.GetCurrentSeason();
         App.SndMgr.PlayBkMusic("snd_bgm_1");
     }
 

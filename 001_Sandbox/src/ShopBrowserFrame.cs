@@ -598,7 +598,7 @@ public class ShopBrowserFrame : GUIFrame
                     if (bag.count < storageNow)
                     {
                         int needCount = storageNow - bag.count;
-                        ObjectLeveInfo foodLevelCfg = App.Game.GDHolder.GetObjectLevelConfig(bag.type, bag.level);
+                        ObjectLevelConfig foodLevelCfg = App.Game.GDHolder.GetObjectLevelConfig(bag.type, bag.level);
                         Market.goodsItem foodItemDataByQualityIncrease = App.Game.Market.GetIngredientItem(bag.type, bag.level);
                         int oneFoodPrice = foodItemDataByQualityIncrease.GetRealPrice();
                         int totalFoodPrice = needCount * oneFoodPrice;

@@ -45,7 +45,7 @@ public class UIPosterMgr : MonoBehaviour
 		}
 	}
 
-	public void AddPoster( int type, string info, string msgName, int msgData )
+	public void AddPoster( int type, string info, string msgName, int msgData = 0 )
 	{
 		if (type == (int)PosterType.none)
 		{

@@ -122,7 +122,7 @@ public class UIUtil
 		}
 	}
 
-	public static void ShowNPCDialog(string msg, int npcRoleID, CommonDlg.ProcessConfirm onConfirm, int param1 = 0, bool bShowMainUIWhenDone = true)
+	public static void ShowNPCDialog(string msg, int npcRoleID = 0, CommonDlg.ProcessConfirm onConfirm = null, int param1 = 0, bool bShowMainUIWhenDone = true)
 	{
 		// This overload sets scenarioId to 0 and supplies messageStr, mirroring the scenario
 		// overload, which clears messageStr.
@@ -189,7 +189,7 @@ public class UIUtil
         }
     }
 
-    public static void ShowCommonDialog(string message, CommonDlg.ProcessConfirm onConfirm)
+    public static void ShowCommonDialog(string message, CommonDlg.ProcessConfirm onConfirm = null)
     {
         // Only one common or cost dialog exists at a time, tracked by cmnDlgWrapper. A second
         // request while one is open is logged and dropped, so its callbacks never run.
@@ -254,7 +254,7 @@ public class UIUtil
         cmnDlgWrapper.Initialized("[333333]"+message+"[-]", App.StringResCtrl.GetMutiText("sys_hint"), strConfirm, strCancel, onConfirm, onCancel);
     }
     
-    public static void ShowCostDialog(string message,string caption, int coin, int mana, string strConfirm, string strCancel, CommonDlg.ProcessConfirm onConfirm, CommonDlg.ProcessCancel onCancel)
+    public static void ShowCostDialog(string message,string caption, int coin, int mana, string strConfirm, string strCancel, CommonDlg.ProcessConfirm onConfirm, CommonDlg.ProcessCancel onCancel = null)
     {
         if(cmnDlgWrapper != null)
         {
@@ -397,7 +397,7 @@ public class UIUtil
 		clone.transform.parent = GameObject.Find("UI Root").transform;
 		clone.transform.localScale = new UnityEngine.Vector3(1.0f, 1.0f, 1.0f);
 		clone.transform.localPosition = UnityEngine.Vector3.zero;
-		var view = clone.GetComponent<CompleteToastView>();
+		var view = clone.GetComponent<ToastView>();
 		view.ShowMessage(message);
 		App.SndMgr.Play("snd_goal_completed");
 	}

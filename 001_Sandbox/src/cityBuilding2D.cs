@@ -103,7 +103,7 @@ public class cityBuilding2D : MonoBehaviour
 			// flag again.
 			foreach(int charID in city.blockList[i].residentList)
 			{
-				Character ch = App.Game.World.GetCharacterByID(charID);
+				Sandbox.Character ch = App.Game.World.GetCharacterByID(charID);
 				if(ch.currentLocation.blockID == CityBlockFrame.blockToShowDetail.blockID
 					&& ch.currentLocation.buildingID == this.buildingIndex)
 				{
@@ -111,12 +111,12 @@ public class cityBuilding2D : MonoBehaviour
 					// police building.
 					if (ch.CanMove() == false)
 					{
-						if (buildingInfo.buildingType == CityBuildingType.hospital && ch.specialStatus == Character.CheckCharacterSpecialStatus.hospChecking)
+						if (buildingInfo.buildingType == CityBuildingType.hospital && ch.specialStatus == GameConfig.StatusHospital)
 						{
 							bChatting	= true;
 							break;
 						}
-						if (buildingInfo.buildingType == CityBuildingType.police && ch.specialStatus == Character.CheckCharacterSpecialStatus.policeChecking)
+						if (buildingInfo.buildingType == CityBuildingType.police && ch.specialStatus == GameConfig.StatusPrison)
 						{
 							bChatting	= true;
 							break;

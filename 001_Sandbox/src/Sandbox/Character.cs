@@ -1951,7 +1951,7 @@ namespace Sandbox
                 var itemId = App.Game.GDHolder.GetDishBookId(dishId);
                 if (itemId > 0)
                 {
-                    (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).AddBagItem(itemId);
+                    (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).AddBagItem(itemId, 1);
                     (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).OnGetNewItem(itemId);
                 }
                 
