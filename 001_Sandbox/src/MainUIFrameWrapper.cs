@@ -2302,6 +2302,45 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 		roomBarGO.SetActive(bShow);
 	}
 
+	void HideRoomBar()
+	{
+		roomBarGO.SetActive(false);
+	}
+
+	/// <summary>
+	/// Shows the gift boxes, which are sold in the bank of the market page.
+	/// </summary>
+	void ShowBoxes()
+	{
+		MainUIFrame.Instance.startPageIndex = 0;
+		MainUIFrame.Instance.startMarketIndex = Market.ShopType.bank;
+		ChangeFrame();
+	}
+
+	/// <summary>
+	/// Opens the page of the tab left of the current one; nothing happens at the first tab or when
+	/// that tab is disabled.
+	/// </summary>
+	void SlideToLeftPage()
+	{
+		if(openType > 0 && choosetoggles[openType - 1].enabled)
+		{
+			choosetoggles[openType - 1].value = true;
+		}
+	}
+
+	/// <summary>
+	/// Opens the page of the tab right of the current one; nothing happens at the last tab or when
+	/// that tab is disabled.
+	/// </summary>
+	void SlideToRightPage()
+	{
+		if(openType < choosetoggles.Count - 1 && choosetoggles[openType + 1].enabled)
+		{
+			choosetoggles[openType + 1].value = true;
+		}
+	}
+
 	void clickDecoEffect()
 	{
 		bDecoHelpVisible = !bDecoHelpVisible;

@@ -211,24 +211,29 @@ namespace UnityEngine
 
         // --- find ---
         /// <summary>
-        /// Finds an active GameObject by name, or by a path "A/B/C" whose first part is a root
-        /// (a leading '/' is allowed), as Unity does.
+        /// Finds an active GameObject by name, or by a path "A/B/C", as Unity does: with a leading
+        /// '/' the first part is a root, without one it may be any object ("TopArea/ResBar(Clone)").
         /// </summary>
         public static GameObject Find(string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
             if (name.IndexOf('/') >= 0)
             {
+                bool rootOnly = name[0] == '/';
                 string path = name.TrimStart('/');
                 int slash = path.IndexOf('/');
                 string first = slash < 0 ? path : path.Substring(0, slash);
                 string rest = slash < 0 ? null : path.Substring(slash + 1);
                 foreach (GameObject root in EngineHost.SceneRoots())
                 {
-                    if (root.name != first || !root.activeInHierarchy) continue;
-                    if (rest == null) return root;
-                    Transform t = root.transform.Find(rest);
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                    if (!root.activeInHierarchy) continue;
+                    foreach (Transform start in rootOnly ? new Transform[] { root.transform } : root.GetComponentsInChildren<Transform>(false))
+                    {
+                        if (start.name != first) continue;
+                        if (rest == null) return start.gameObject;
+                        Transform t = start.Find(rest);
+                        if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                    }
                 }
                 return null;
             }
