@@ -2258,7 +2258,9 @@ namespace Sandbox
                 }
             }
             skillsAdded = 0;
-            while (skillsAdded < mcount)
+            // Tries are capped, as in ShowManageTrainResult, for when no new skill can come.
+            int totalTryCount = 0;
+            while (skillsAdded < mcount && totalTryCount++ <= 20)
             {
                 int mid = GenerateManangeSkillIDByAttributes(npc.disposition, npc.charm, npc.goodness, mcount);
                 if (!npc.manageSkills.Contains(mid) && mid > 0)
@@ -2353,7 +2355,7 @@ namespace Sandbox
             int ranIndex = 0;
             if (qualifiedConfigsR.Count > 0)
             {
-                while (qualifiedConfigsR.Count < maxCount)
+                while (qualifiedConfigsR.Count < maxCount && qualifiedConfigs.Exists(cfg => !qualifiedConfigsR.Contains(cfg)))
                 {
                     ranIndex = UnityEngine.Random.Range(0, qualifiedConfigs.Count);
                     var cfgg = qualifiedConfigs[ranIndex];
