@@ -1349,10 +1349,9 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 			
 			float curValue = cafeExpBarChangeStart + cafeExpBarChange;
 			
-			// The exp counter uses a different formula from the bar, so the number shown
-			// mid-animation need not track the bar fill. At the end both snap to the target values
-			// set just below.
-			int exp = cafeExpChangeStart + Mathf.FloorToInt(cafeExpBarChange / diff * cafeExpChangeEnd - cafeExpChangeStart);
+			// The exp counter moves from the start value to the end value as the bar fills. At the
+			// end both snap to the target values set just below.
+			int exp = cafeExpChangeStart + Mathf.FloorToInt(cafeExpBarChange / diff * (cafeExpChangeEnd - cafeExpChangeStart));
 			
 			if(curValue >= cafeExpBarChangeEnd)
 			{
