@@ -18,9 +18,13 @@ namespace SandboxHost
             }
             try
             {
+                // What the game writes to the console goes to stderr, as Unity keeps it off the
+                // screen; stdout carries only the answers to the commands.
+                TextWriter stdout = Console.Out;
+                Console.SetOut(Console.Error);
                 GameHost host = new GameHost();
                 host.Start();
-                return Run(host, Console.In, Console.Out);
+                return Run(host, Console.In, stdout);
             }
             finally
             {

@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using System.Net.Http;
+using SimpleJSON;
+using Xunit;
+
+namespace SandboxTests
+{
+    /// <summary>
+    /// Coins and diamonds: every change goes to the game server (HttpSender), and the balance
+    /// changes when its answer comes back (HttpHandler).
+    /// </summary>
+    public class EconomyTests : GameTestBase
+    {
+        /// <summary>A logged-in game whose new character "Ann" the server made in slot 1.</summary>
+        void StartWithServerCharacter()
+        {
+            StartGame();
+            DataSysFact.Build(App.Game.DataMgr);
+            App.Game.World.Create();
+            User.viewUser.myRole = App.Game.GDHolder.CreateRandomPeopleBody(true, false);
+            User.viewUser.myRole.name = "Ann";
+            User.CreateNewShop(40003, true, "Tea").bPlayerOperatingNow = true;
+            App.Game.currentSaveSlotId = 1;
+            HttpSender.SendCreateChar(1, "Ann");
+            Host.Wait(1f);
+        }
+
+        static JSONNode ServerCharacter()
+        {
+            using (HttpClient http = new HttpClient())
+            {
+                FormUrlEncodedContent form = new FormUrlEncodedContent(new Dictionary<string, string> { { "sessionId", HttpSender.sessionId }, { "serverId", "1" } });
+                string reply = http.PostAsync(Server.BaseUrl + "getAllChars", form).Result.Content.ReadAsStringAsync().Result;
+                return JSON.Parse(reply)["chars"][0];
+            }
+        }
+
+        [Fact]
+        public void ACoinGainAndADiamondSpendChangeTheBalancesOnTheServerAndInTheGame()
+        {
+            StartWithServerCharacter();
+            Assert.Equal(1000, User.viewUser.myCompany.cash);
+            Assert.Equal(0, User.viewUser.mana);
+
+            User.TryAddMoney(250, 312);
+            Assert.Equal(1000, User.viewUser.myCompany.cash);
+            Host.Wait(0.2f);
+            Assert.Equal(1250, User.viewUser.myCompany.cash);
+
+            User.TryAddMana(20, 212);
+            Host.Wait(0.2f);
+            bool changed = false;
+            User.dataChanged += () => changed = true;
+            User.TryUseMana(5);
+            Host.Wait(0.2f);
+            Assert.True(changed);
+            Assert.Equal(15, User.viewUser.mana);
+
+            JSONNode server = ServerCharacter();
+            Assert.Equal(1250, (int)server["coinData"]["c"]);
+            Assert.Equal(15, (int)server["coinData"]["d"]);
+        }
+
+        [Fact]
+        public void ASpendPastTheBalanceIsRefusedAndChangesNothing()
+        {
+            StartWithServerCharacter();
+            bool changed = false;
+            User.dataChanged += () => changed = true;
+            User.TryUseMana(5);
+            Host.Wait(0.2f);
+            Assert.False(changed);
+            Assert.Equal(0, User.viewUser.mana);
+            Assert.Equal(0, (int)ServerCharacter()["coinData"]["d"]);
+            Assert.Contains("402", Show());
+        }
+    }
+}
