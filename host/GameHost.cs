@@ -85,7 +85,7 @@ namespace SandboxHost
 
         /// <summary>
         /// What the screen shows: the active objects under "UI Root", one a line, indented by depth,
-        /// with each enabled label's text and each sprite's name.
+        /// with each enabled label's text, each sprite's name and each texture's name.
         /// </summary>
         public string Show()
         {
@@ -104,6 +104,8 @@ namespace SandboxHost
                 if (label.enabled && !string.IsNullOrEmpty(label.text)) sb.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
             foreach (UISprite sprite in go.GetComponents<UISprite>())
                 if (sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) sb.Append(" <").Append(sprite.spriteName).Append('>');
+            foreach (UITexture texture in go.GetComponents<UITexture>())
+                if (texture.enabled && texture.mainTexture != null) sb.Append(" {").Append(texture.mainTexture.name).Append('}');
             foreach (UIInput input in go.GetComponents<UIInput>())
                 sb.Append(" [input: ").Append(input.value).Append(']');
             sb.Append('\n');

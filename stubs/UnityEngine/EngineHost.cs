@@ -274,7 +274,7 @@ namespace UnityEngine
                 if (e.owner.destroyed) { invokes.Remove(e); continue; }
                 if (e.repeat > 0f) e.time += e.repeat;
                 else invokes.Remove(e);
-                if (!e.owner.isActiveAndEnabled && !e.owner.gameObject.activeInHierarchy) continue;
+                // As in Unity, an Invoke is called even while its object is inactive.
                 MethodInfo m = MessageCache.Find(e.owner.GetType(), e.method);
                 if (m != null) Invoke(e.owner, m, null);
                 else Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");

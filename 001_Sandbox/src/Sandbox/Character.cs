@@ -2317,7 +2317,7 @@ namespace Sandbox
         /// The skills are sorted into pools. Skills with no condition are the fallback. Skills
         /// whose conditions are met and that are not yet too common form the normal pool. Skills
         /// with three conditions, all met, form the rare pool, whatever their count. A non-empty
-        /// rare pool takes priority and is padded from the normal pool up to maxCount.
+        /// rare pool takes priority and is padded from the normal and no-condition pools up to maxCount.
         /// </summary>
         public int GenerateManangeSkillIDByAttributes(int disposition, int charm, int goodness, int maxCount = 1)
         {
@@ -2353,6 +2353,7 @@ namespace Sandbox
             int ranIndex = 0;
             if (qualifiedConfigsR.Count > 0)
             {
+                qualifiedConfigs.AddRange(qualifiedConfigs0);
                 while (qualifiedConfigsR.Count < maxCount)
                 {
                     ranIndex = UnityEngine.Random.Range(0, qualifiedConfigs.Count);
