@@ -50,7 +50,9 @@ namespace SandboxHost
                             host.Click(rest);
                             break;
                         case "type":
-                            // A path may hold spaces ("UI Root/..."), so " = " separates the text.
+                            // A path may hold spaces ("UI Root/..."), so " = " separates the text;
+                            // "type PATH =" empties the field.
+                            if (rest.EndsWith(" =", StringComparison.Ordinal)) rest += " ";
                             int eq = rest.IndexOf(" = ", StringComparison.Ordinal);
                             if (eq < 0) throw new ArgumentException("type PATH = TEXT");
                             host.Type(rest.Substring(0, eq), rest.Substring(eq + 3));
