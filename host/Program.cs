@@ -8,10 +8,19 @@ namespace SandboxHost
 {
     public static class Program
     {
+        /// <summary>
+        /// Options: --offline (no network: no server is started and the game plays offline).
+        /// </summary>
         public static int Main(string[] args)
         {
             GameServer server = null;
-            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("SANDBOX_SERVER_URL")))
+            bool offline = Array.IndexOf(args, "--offline") >= 0;
+            if (offline)
+            {
+                // A device without a network: the game finds none and plays from its local saves.
+                UnityEngine.Application.internetReachability = UnityEngine.NetworkReachability.NotReachable;
+            }
+            else if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("SANDBOX_SERVER_URL")))
             {
                 server = GameServer.Start(0);
                 Environment.SetEnvironmentVariable("SANDBOX_SERVER_URL", server.BaseUrl);

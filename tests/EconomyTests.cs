@@ -11,18 +11,12 @@ namespace SandboxTests
     /// </summary>
     public class EconomyTests : GameTestBase
     {
-        /// <summary>A logged-in game whose new character "Ann" the server made in slot 1.</summary>
+        /// <summary>A new player made on the title screen, whose character the server holds in slot 1.</summary>
         void StartWithServerCharacter()
         {
             StartGame();
-            DataSysFact.Build(App.Game.DataMgr);
-            App.Game.World.Create();
-            User.viewUser.myRole = App.Game.GDHolder.CreateRandomPeopleBody(true, false);
-            User.viewUser.myRole.name = "Ann";
-            User.CreateNewShop(40003, true, "Tea").bPlayerOperatingNow = true;
-            App.Game.currentSaveSlotId = 1;
-            HttpSender.SendCreateChar(1, "Ann");
-            Host.Wait(1f);
+            CreatePlayer("Li", "Na");
+            Host.Wait(3f);
         }
 
         static JSONNode ServerCharacter()

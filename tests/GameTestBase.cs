@@ -2,6 +2,7 @@
 // and starts the game through Main and the host's frame loop, as the program does.
 using System;
 using System.IO;
+using System.Reflection;
 using GameServerStub;
 using SandboxHost;
 using UnityEngine;
@@ -31,12 +32,46 @@ namespace SandboxTests
         protected void StartGame()
         {
             App.Destroy();
+            ForgetFrameInstances();
             Host.Start();
+        }
+
+        /// <summary>
+        /// Many frames keep the first instance made in their static field, as a process does only
+        /// once; a new start in the same test process begins with those fields empty again.
+        /// </summary>
+        static void ForgetFrameInstances()
+        {
+            foreach (Type t in typeof(GUIFrame).Assembly.GetTypes())
+            {
+                if (!typeof(GUIFrame).IsAssignableFrom(t)) continue;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (f.FieldType == t && !f.IsInitOnly) f.SetValue(null, null);
+            }
         }
 
         protected static DataSysUser User
         {
             get { return App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser; }
+        }
+
+        const string CreateFrame = "UI Root/CreatePlayerAvatarFrame(Clone)";
+
+        /// <summary>From the title: an empty slot, a name, two body parts, a favourite food, start.</summary>
+        protected void CreatePlayer(string surName, string givenName)
+        {
+            Host.Click("UI Root/loginFrame(Clone)/slot1");
+            Host.Click(CreateFrame + "/playerRoleGroup/name/btnEdit");
+            Host.Type(CreateFrame + "/editNameGroup/surName", surName);
+            Host.Type(CreateFrame + "/editNameGroup/givenName", givenName);
+            Host.Click(CreateFrame + "/editNameGroup/btnConfirm");
+            Host.Click(CreateFrame + "/playerRoleGroup/parts/hair/next");
+            Host.Click(CreateFrame + "/playerRoleGroup/parts/body/next");
+            Host.Click(CreateFrame + "/playerRoleGroup/favoriteFood/btnChoose");
+            Host.Click(CreateFrame + "/chooseFavoriteGroup/dishes/grid/foodItem(Clone)");
+            Host.Click(CreateFrame + "/chooseFavoriteGroup/foodDetail/btnConfirm");
+            Host.Click(CreateFrame + "/decide");
+            Host.Click("UI Root/commonDlg(Clone)/Container/oneBtnGrp/btnConfirm");
         }
 
         protected string Show()

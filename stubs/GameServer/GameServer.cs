@@ -489,6 +489,10 @@ namespace GameServerStub
         {
             int index = SlotIndex(form);
             string name = Text(form, "charName");
+            if (name.Trim().Length == 0)
+            {
+                throw new Refusal(CodeBadRequest, "a character needs a name");
+            }
             string force;
             form.TryGetValue("force", out force);
             Character old = account.slots[index];

@@ -1,0 +1,52 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace SandboxTests
+{
+    public class CreatePlayerTests : GameTestBase
+    {
+        const string F = "UI Root/CreatePlayerAvatarFrame(Clone)";
+
+        static string Part(string screen, string part)
+        {
+            return Regex.Match(screen, "\n      " + part + " \\{([^}]*)\\}").Groups[1].Value;
+        }
+
+        [Fact]
+        public void APlayerCreatedInAnEmptySlotStartsWithTheTeaShopAndStartingMoney()
+        {
+            StartGame();
+            Host.Click("UI Root/loginFrame(Clone)/slot1");
+            string before = Show();
+            Host.Click(F + "/playerRoleGroup/parts/hair/next");
+            string after = Show();
+            Assert.NotEqual(Part(before, "hair"), Part(after, "hair"));
+            Assert.StartsWith("hair_", Part(after, "hair"));
+
+            App.Destroy();
+            StartGame();
+            CreatePlayer("Li", "Na");
+            Host.Wait(3f);
+
+            Assert.IsType<BuildState>(App.Game.GameStateMgr.ActiveState);
+            Assert.Equal("LiNa", User.viewUser.myRole.name);
+            Assert.Equal(1000, User.viewUser.myCompany.cash);
+            Assert.Equal(40003, (App.Game.GameStateMgr.ActiveState as BuildState).currentShop.type);
+            Assert.Contains("HomePage_new(Clone)", Show());
+
+            StartGame();
+            Assert.Contains("slot1\n    name \"LiNa", Show());
+        }
+
+        [Fact]
+        public void AnEmptyNameIsRefused()
+        {
+            StartGame();
+            CreatePlayer("", "");
+            Assert.Contains("400", Show());
+            Host.Wait(3f);
+            Assert.IsType<LoginState>(App.Game.GameStateMgr.ActiveState);
+            Assert.Contains("CreatePlayerAvatarFrame(Clone)", Show());
+        }
+    }
+}
