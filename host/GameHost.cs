@@ -5,6 +5,7 @@
 using System;
 using System.Diagnostics;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace SandboxHost
@@ -96,12 +97,18 @@ namespace SandboxHost
             return sb.ToString();
         }
 
+        /// <summary>A label's text as NGUI draws it: colour codes such as [333333] and [-] are not shown.</summary>
+        static string Plain(string text)
+        {
+            return Regex.Replace(text, @"\[([0-9a-fA-F]{6}([0-9a-fA-F]{2})?|-)\]", "").Replace("\n", "\\n");
+        }
+
         static void Describe(GameObject go, int depth, StringBuilder sb)
         {
             if (!go.activeInHierarchy) return;
             sb.Append(' ', depth * 2).Append(go.name);
             foreach (UILabel label in go.GetComponents<UILabel>())
-                if (label.enabled && !string.IsNullOrEmpty(label.text)) sb.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+                if (label.enabled && !string.IsNullOrEmpty(label.text)) sb.Append(" \"").Append(Plain(label.text)).Append('"');
             foreach (UISprite sprite in go.GetComponents<UISprite>())
                 if (sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) sb.Append(" <").Append(sprite.spriteName).Append('>');
             foreach (UITexture texture in go.GetComponents<UITexture>())

@@ -1,0 +1,58 @@
+using UnityEngine;
+using Xunit;
+
+namespace SandboxTests
+{
+    public class LoginTests : GameTestBase
+    {
+        /// <summary>A game made in slot 1, with 250 coins gained and one day passed, then left.</summary>
+        void PlayAndLeave()
+        {
+            StartGame();
+            CreatePlayer("Li", "Na");
+            Host.Wait(3f);
+            User.TryAddMoney(250, 312);
+            App.Game.World.TimeElipse();
+            SaveLoadMgr.SaveWorld(1, true);
+            Host.Wait(0.5f);
+        }
+
+        void AssertSlotOneIsLatestAndLoads()
+        {
+            string title = Show();
+            Assert.Contains("slot1\n    name \"LiNa", title);
+            Assert.Contains("slot1\n    name \"LiNa  第1年 1月2日\"\n    latest <latest_slot>", title);
+            Assert.Contains("slot2\n    name \"Empty slot\"\n    latest\n", title);
+
+            Host.Click("UI Root/loginFrame(Clone)/slot1");
+            Host.Wait(3f);
+            Assert.IsType<BuildState>(App.Game.GameStateMgr.ActiveState);
+            Assert.Equal("LiNa", User.viewUser.myRole.name);
+            Assert.Equal(1250, User.viewUser.myCompany.cash);
+            Assert.Equal(2, App.Game.World.Day);
+            Assert.Contains("HomePage_new(Clone)", Show());
+        }
+
+        [Fact]
+        public void OnlineTheSavedSlotIsTheLatestAndLoadsThatGame()
+        {
+            PlayAndLeave();
+            StartGame();
+            Assert.False(App.Game.bOfflineMode);
+            AssertSlotOneIsLatestAndLoads();
+        }
+
+        [Fact]
+        public void WithoutTheServerTheOfflinePathShowsTheLocalSlots()
+        {
+            PlayAndLeave();
+            Application.internetReachability = NetworkReachability.NotReachable;
+            System.Environment.SetEnvironmentVariable("SANDBOX_SERVER_URL", "http://127.0.0.1:9/");
+            StartGame();
+            Assert.Contains("No network. Play offline?", Show());
+            Host.Click("UI Root/commonDlg(Clone)/Container/oneBtnGrp/btnConfirm");
+            Assert.True(App.Game.bOfflineMode);
+            AssertSlotOneIsLatestAndLoads();
+        }
+    }
+}
