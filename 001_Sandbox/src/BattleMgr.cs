@@ -39,7 +39,7 @@ public class BattleMgr {
 	public class customerInqueue
 	{
 		public PeopleConfig role;
-		public Character character;
+		public Sandbox.Character character;
 		public float timeInQueue;
 	}
 

@@ -30,9 +30,9 @@ public class WorldEventWrapper : MonoBehaviour {
   ScenarioConfig scCfg = null;
   bool bCompletedDialog = false;
 
-  Character dialogRoleC1;
+  Sandbox.Character dialogRoleC1;
 
-  Character dialogRoleC2;
+  Sandbox.Character dialogRoleC2;
 
 
   WorldEventConfig currentEvt = null;
