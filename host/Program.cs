@@ -8,19 +8,32 @@ namespace SandboxHost
 {
     public static class Program
     {
+        /// <summary>
+        /// Options: --offline (no network: no server is started and the game plays offline).
+        /// </summary>
         public static int Main(string[] args)
         {
             GameServer server = null;
-            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("SANDBOX_SERVER_URL")))
+            bool offline = Array.IndexOf(args, "--offline") >= 0;
+            if (offline)
+            {
+                // A device without a network: the game finds none and plays from its local saves.
+                UnityEngine.Application.internetReachability = UnityEngine.NetworkReachability.NotReachable;
+            }
+            else if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("SANDBOX_SERVER_URL")))
             {
                 server = GameServer.Start(0);
                 Environment.SetEnvironmentVariable("SANDBOX_SERVER_URL", server.BaseUrl);
             }
             try
             {
+                // What the game writes to the console goes to stderr, as Unity keeps it off the
+                // screen; stdout carries only the answers to the commands.
+                TextWriter stdout = Console.Out;
+                Console.SetOut(Console.Error);
                 GameHost host = new GameHost();
                 host.Start();
-                return Run(host, Console.In, Console.Out);
+                return Run(host, Console.In, stdout);
             }
             finally
             {
@@ -50,7 +63,9 @@ namespace SandboxHost
                             host.Click(rest);
                             break;
                         case "type":
-                            // A path may hold spaces ("UI Root/..."), so " = " separates the text.
+                            // A path may hold spaces ("UI Root/..."), so " = " separates the text;
+                            // "type PATH =" empties the field.
+                            if (rest.EndsWith(" =", StringComparison.Ordinal)) rest += " ";
                             int eq = rest.IndexOf(" = ", StringComparison.Ordinal);
                             if (eq < 0) throw new ArgumentException("type PATH = TEXT");
                             host.Type(rest.Substring(0, eq), rest.Substring(eq + 3));

@@ -2258,9 +2258,7 @@ namespace Sandbox
                 }
             }
             skillsAdded = 0;
-            // Tries are capped, as in ShowManageTrainResult, for when no new skill can come.
-            int totalTryCount = 0;
-            while (skillsAdded < mcount && totalTryCount++ <= 20)
+            while (skillsAdded < mcount)
             {
                 int mid = GenerateManangeSkillIDByAttributes(npc.disposition, npc.charm, npc.goodness, mcount);
                 if (!npc.manageSkills.Contains(mid) && mid > 0)
@@ -2319,7 +2317,7 @@ namespace Sandbox
         /// The skills are sorted into pools. Skills with no condition are the fallback. Skills
         /// whose conditions are met and that are not yet too common form the normal pool. Skills
         /// with three conditions, all met, form the rare pool, whatever their count. A non-empty
-        /// rare pool takes priority and is padded from the normal pool up to maxCount.
+        /// rare pool takes priority and is padded from the normal and no-condition pools up to maxCount.
         /// </summary>
         public int GenerateManangeSkillIDByAttributes(int disposition, int charm, int goodness, int maxCount = 1)
         {
@@ -2355,7 +2353,8 @@ namespace Sandbox
             int ranIndex = 0;
             if (qualifiedConfigsR.Count > 0)
             {
-                while (qualifiedConfigsR.Count < maxCount && qualifiedConfigs.Exists(cfg => !qualifiedConfigsR.Contains(cfg)))
+                qualifiedConfigs.AddRange(qualifiedConfigs0);
+                while (qualifiedConfigsR.Count < maxCount)
                 {
                     ranIndex = UnityEngine.Random.Range(0, qualifiedConfigs.Count);
                     var cfgg = qualifiedConfigs[ranIndex];
