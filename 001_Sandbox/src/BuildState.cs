@@ -67,11 +67,13 @@ public class BuildState : GameState
     }
 
     /// <summary>
-    /// Uses the café camera for positions on screen while the café is shown.
+    /// The home page shows the café (false) or the player's rooms (true, MainUIFrameWrapper's room
+    /// tab); both are views of the scene's one camera, which stays the café camera that turns scene
+    /// positions into screen positions (UIUtil.ShowGetRewardVfx).
     /// </summary>
-    public void SetCurrentCam(bool bCafe)
+    public void SetCurrentCam(bool bRoom)
     {
-        cam4Cafe = bCafe ? Camera.main : null;
+        cam4Cafe = Camera.main;
     }
 
     /// <summary>
