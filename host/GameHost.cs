@@ -48,12 +48,15 @@ namespace SandboxHost
             Settle();
         }
 
-        /// <summary>Runs frames while web requests are in flight (at most 15 s of real time).</summary>
+        /// <summary>
+        /// Runs frames while web requests are in flight (at most 15 s of real time), and a third of a
+        /// second more once the last answer has come, so what it starts is on screen.
+        /// </summary>
         public void Settle()
         {
             Stopwatch watch = Stopwatch.StartNew();
             int extra = 0;
-            while (!EngineHost.QuitRequested && watch.Elapsed.TotalSeconds < 15 && (EngineHost.PendingOperations > 0 || extra < 3))
+            while (!EngineHost.QuitRequested && watch.Elapsed.TotalSeconds < 15 && (EngineHost.PendingOperations > 0 || extra < 10))
             {
                 if (EngineHost.PendingOperations > 0) { System.Threading.Thread.Sleep(2); extra = 0; }
                 else extra++;

@@ -29,10 +29,13 @@ namespace SandboxTests
             Host.Wait(3f);
 
             Assert.IsType<BuildState>(App.Game.GameStateMgr.ActiveState);
-            Assert.Equal("LiNa", User.viewUser.myRole.name);
-            Assert.Equal(1000, User.viewUser.myCompany.cash);
             Assert.Equal(40003, (App.Game.GameStateMgr.ActiveState as BuildState).currentShop.type);
-            Assert.Contains("HomePage_new(Clone)", Show());
+            string home = Show();
+            Assert.Contains("coinGroup\n            icon <coin>\n            value \"1000\"", home);
+            Assert.Contains("shopName \"茶饮店\"", home);
+            Host.Click("UI Root/HomePage_new(Clone)/tabBar/mf_tab4");
+            Assert.Contains("playerName \"LiNa\"", Show());
+            Assert.Empty(UnityEngine.EngineHost.Errors);
 
             StartGame();
             Assert.Contains("slot1\n    name \"LiNa", Show());

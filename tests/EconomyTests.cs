@@ -50,6 +50,11 @@ namespace SandboxTests
             Assert.True(changed);
             Assert.Equal(15, User.viewUser.mana);
 
+            Host.Wait(2f);
+            string bar = Show();
+            Assert.Contains("coinGroup\n            icon <coin>\n            value \"1250\"", bar);
+            Assert.Contains("manaGroup\n            icon <mana>\n            value \"15\"", bar);
+
             JSONNode server = ServerCharacter();
             Assert.Equal(1250, (int)server["coinData"]["c"]);
             Assert.Equal(15, (int)server["coinData"]["d"]);

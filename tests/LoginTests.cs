@@ -28,9 +28,9 @@ namespace SandboxTests
             Host.Wait(3f);
             Assert.IsType<BuildState>(App.Game.GameStateMgr.ActiveState);
             Assert.Equal("LiNa", User.viewUser.myRole.name);
-            Assert.Equal(1250, User.viewUser.myCompany.cash);
-            Assert.Equal(2, App.Game.World.Day);
-            Assert.Contains("HomePage_new(Clone)", Show());
+            string home = Show();
+            Assert.Contains("day \"1月2日\"", home);
+            Assert.Contains("value \"1250\"", home);
         }
 
         [Fact]
