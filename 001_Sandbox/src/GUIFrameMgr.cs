@@ -108,6 +108,8 @@ public class GUIFrameMgr
         Add(GUIFrameID.ShopBrowserFrame, id => new ShopBrowserFrame(id), "ShopBrowserFrame");
         Add(GUIFrameID.ShopCheckDishDetail, id => new CheckDishDetailFrame(id), "ShopCheckDishDetail");
         Add(GUIFrameID.ShopCheckSkillDetail, id => new CheckSkillDetailFrame(id), "ShopCheckSkillDetail");
+        Add(GUIFrameID.ShopCreateItemFrame, id => new ShopCreateItemFrame(id), "ShopCreateItemFrame");
+        Add(GUIFrameID.ShopHistoryFrame, id => new ShopHistoryFrame(id), "ShopHistoryFrame");
         Add(GUIFrameID.ShopInstanceDetailFrame, id => new ShopInstanceDetailFrame(id), "ShopInstanceDetailFrame");
         Add(GUIFrameID.ShopKitchenFrame40003, id => new ShopKitchenFrame(id), "ShopKitchenFrame40003");
         Add(GUIFrameID.ShopKitchenFrame40004, id => new ShopKitchen40004Frame(id), "ShopKitchenFrame40004");
