@@ -209,6 +209,7 @@ public class ShopKitchen40003Wrapper : MonoBehaviour {
 			equipmentId = 22006; // 冰激凌机
 		}
 		else if (slotID == 7) {
+			currentSelectedSlot = glassesSlot;
 			equipmentId = 22005; // 高脚杯
 		}
 

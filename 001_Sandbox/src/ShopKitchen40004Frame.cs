@@ -26,7 +26,8 @@ public class ShopKitchen40004Frame : ShopKitchenFrame
         }
 
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.ShopKitchenFrame40004, false);
-        App.Game.GUIFrameMgr.Active(GUIFrameID.MainUIFrame);
+        if (!App.Game.GUIFrameMgr.IsActive(GUIFrameID.ShopBrowserFrame))
+            App.Game.GUIFrameMgr.Active(GUIFrameID.MainUIFrame);
     }
 
     protected override void HandleUpgradeKitchenItemMsg(GUIMsg msg)

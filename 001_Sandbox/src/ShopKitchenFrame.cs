@@ -77,7 +77,8 @@ public class ShopKitchenFrame : GUIFrame
             return;
         }
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.ShopKitchenFrame40003);
-
+        if (!App.Game.GUIFrameMgr.IsActive(GUIFrameID.ShopBrowserFrame))
+            App.Game.GUIFrameMgr.Active(GUIFrameID.MainUIFrame);
     }
 
     protected virtual void HandleViewLearnedDishesMsg(GUIMsg msg)
