@@ -25,6 +25,7 @@ public class AvailableDishItem : MonoBehaviour
 	public void Init(DishConfig dc, bool bOnMenu)
 	{
 		DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(11);
+		this.sp_banner.gameObject.SetActive(bOnMenu);
 		if (bOnMenu)
 		{
 			this.sp_banner.gameObject.SetActive(true);

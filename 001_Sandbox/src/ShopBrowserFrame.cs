@@ -780,7 +780,7 @@ public class ShopBrowserFrame : GUIFrame
                             if (IsIngredientUsedUp(step.ingredientID))
                             {
                                 needFail = true;
-                                failIngredId = oriIngred.ingredientID;
+                                failIngredId = step.ingredientID;
                             }
                         }
 
