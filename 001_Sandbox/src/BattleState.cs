@@ -26,8 +26,8 @@ public class BattleState : GameState
     public static string dailyReEnterInstance_name;
     public static bool IsPlayingPlayBack;
     public static int CurSeed;
-    public static bool[] currentCardItemId = new bool[4];
-    public static int[] currentCardItemTarget = new int[4];
+    public static bool[] currentCardItemId = new bool[5];
+    public static int[] currentCardItemTarget = new int[5];
 
     BattleMgr battleMgr;
     LevelStatics statics;

@@ -137,6 +137,7 @@ public class CafeUpgradeFrame : GUIFrame
             return;
         }
 
+        CallWapperFunction("PlayNewRecipeItemsFly");
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.CafeUpgradeFrame);
 
         // Assumes the build state is active; if it is not, bs is null and this throws.
@@ -167,6 +168,5 @@ public class CafeUpgradeFrame : GUIFrame
 		{
 			App.Game.GUIFrameMgr.Active(GUIFrameID.MainUIFrame);
 		}
-		CallWapperFunction("PlayNewRecipeItemsFly");
     }
 }

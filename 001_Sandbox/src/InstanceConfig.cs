@@ -442,6 +442,9 @@ public class InstanceConfig
         int randomRange = 6;
         // The bounds passed to RandomInt are 0 and randomRange-1.
         newInstance.checkerRandomCoef = newInstance.curRandom.RandomInt(0, randomRange - 1);
+        // The first day has no special customers, so standard 5 falls back to the coin goal.
+        if (newInstance.checkerRandomCoef == 5 && newInstance.specialCustomerBehevoirs.Keys.Count == 0)
+            newInstance.checkerRandomCoef = 0;
         newInstance.CalcCheckerForDailyInstance(newInstance.checkerRandomCoef);   
 
         newInstance.InitCheckers();

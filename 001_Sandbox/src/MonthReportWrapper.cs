@@ -61,9 +61,9 @@ public class MonthReportWrapper : MonoBehaviour
 			num2 += shop.rent;
 		}
 		int companyTotalSalary = dataSysUser.GetCompanyTotalSalary();
-		// Net profit subtracts salary but not rent. For example, a net income of 1000 and salary
-		// of 300 gives 700.
-		int num4 = num - companyTotalSalary;
+		// Net profit subtracts salary and rent, the bills paid besides the ingredients. For example,
+		// a net income of 1000, salary of 300 and rent of 100 give 600.
+		int num4 = num - companyTotalSalary - num2;
 		this.totalSalaryLabel.text = App.StringResCtrl.GetMutiText("mr_totalSalary") + companyTotalSalary;
 		this.totalIncomeLabel.text = App.StringResCtrl.GetMutiText("mr_totalMargain") + num;
 		this.totalRent.text = App.StringResCtrl.GetMutiText("mr_totalRent") + num2;

@@ -85,13 +85,14 @@ public class UnlockNotificationFrame : GUIFrame {
       UIUtil.ShowCommonDialog("Excetpion:" + e.Message + " " + e.StackTrace);
     }
 
-    App.Game.GUIFrameMgr.DeActive(GUIFrameID.UnlockNotification, false);
-
-    // Set by the wrapper for type 5 unlocks; the fly animation starts after the frame is told to
-    // close.
+    // Set by the wrapper for type 5 unlocks; the items fly off before the frame closes, and the
+    // flag is cleared for the next notice.
     if (bFlyItemWhenClose) {
+      bFlyItemWhenClose = false;
       this.CallWapperFunction("PlayNewRecipeItemsFly");
     }
+
+    App.Game.GUIFrameMgr.DeActive(GUIFrameID.UnlockNotification, false);
   }
 
   /// <summary>
