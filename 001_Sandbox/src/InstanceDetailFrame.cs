@@ -462,6 +462,7 @@ public class InstanceDetailFrame : GUIFrame
 		}
 		
 		CallWapperFunction("ShowCardTarget", null);
+		this.cardTargetId = this.selectedNotConfirmedItemTargetId;
 		
 		// The target is stored in the slot that matches the card id. If the id is not among
 		// itemCards, nothing is stored.

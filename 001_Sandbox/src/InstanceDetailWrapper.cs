@@ -543,7 +543,7 @@ public class InstanceDetailWrapper : MonoBehaviour
                     EquipmentConfig ec = App.Game.GDHolder.GetEquipConfig(InstanceDetailFrame.instance.cardTargetId);
                     if(ec != null && ec != null)
                     {
-                        txt = string.Format(txt, ec.name);
+                        txt = string.Format(txt, ec.Name);
                     }
                 }
             }
@@ -783,7 +783,7 @@ public class InstanceDetailWrapper : MonoBehaviour
                     EquipmentConfig ec = App.Game.GDHolder.GetEquipConfig(id);
                     if(ec != null && ec != null)
                     {
-                        txt = string.Format(txt, ec.name);
+                        txt = string.Format(txt, ec.Name);
                     }
                 }
             }

@@ -1,0 +1,212 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace SandboxTests
+{
+    /// <summary>
+    /// Days passing (month report, café stars, the café's level-up), the business day's briefing,
+    /// the events hub with the daily sign-in, and tasks and achievements.
+    /// </summary>
+    public class DaysTests : GameTestBase
+    {
+        const string Home = "UI Root/HomePage_new(Clone)";
+        const string Briefing = "UI Root/InstanceDetail(Clone)";
+        const string Dialogue = "UI Root/ScenarioFrame(Clone)/Container/collider";
+
+        /// <summary>A new player on the home screen, past the opening dialogue, at the home tour's last step.</summary>
+        void StartOnTheHomeScreen()
+        {
+            StartGame();
+            CreatePlayer("Li", "Na");
+            Host.Wait(3f);
+            Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
+            Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
+            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
+            Host.Click(Home + "/tabBar/mf_tab4");
+            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
+            Host.Click(Home + "/tabBar/mf_tab3");
+            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
+        }
+
+        /// <summary>
+        /// A day passes and the home screen loads again, as after a business day. The home screen's
+        /// own way to the next day, OnConfirmSleep, has no button: its only caller is behind
+        /// CheckCanAct, which never refuses.
+        /// </summary>
+        void NextDay()
+        {
+            typeof(MainUIFrame).GetMethod("OnConfirmSleep", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(MainUIFrame.Instance, null);
+            Host.Wait(3f);
+        }
+
+        /// <summary>The café has the reputation of level 2 (as its business days bring) and levels up.</summary>
+        void ReachCafeLevel2()
+        {
+            User.viewUser.myCompany.allShops[0].reputation = 150;
+            NextDay();
+            Host.Wait(5f);
+            Host.Click("UI Root/CafeUpgradeFrame(Clone)/Container/itemGrid/UnlockRecipe2Learn(Clone)");
+            Host.Wait(2f);
+            Host.Click("UI Root/UnlockNotification(Clone)/Container/collider");
+            Host.Click("UI Root/CafeUpgradeFrame(Clone)/Container/btn_close");
+            Host.Wait(5f);
+            Host.Click("UI Root/TutorialFrame(Clone)/Container/collider");
+            Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
+            Host.Wait(2f);
+        }
+
+        [Fact]
+        public void TheMonthEndsWithItsReportAndTheCafeStarsAndTheCafeLevelsUpWhenItsReputationIsDue()
+        {
+            StartOnTheHomeScreen();
+            while (App.Game.World.Day != GameConfig.maxDaysPerMonth) App.Game.World.TimeElipse();
+            NextDay();
+            string report = Show();
+            Assert.Contains("day \"2月1日\"", report);
+            Assert.Contains("title \"Year 1, month 1 report\"", report);
+            Assert.Contains("ShopReportItem(Clone)\n          bg <item_bg>\n          name \"茶饮店\"", report);
+            Assert.Contains("profit \"Net profit: 0\"", report);
+
+            Host.Click("UI Root/MonthReportFrame(Clone)/Container/btn_close");
+            Assert.Contains("name \"LiNa\"", Show());
+            Host.Click(Dialogue);
+            Assert.Contains("text \"The month is over. Let us see how your shops did.\"", Show());
+            Host.Click("UI Root/CafeStarResultFrame(Clone)/Container/collider");
+            Host.Wait(2f);
+            string stars = Show();
+            Assert.Contains("name \"茶饮店 (yours) Run by you\"", stars);
+            Assert.Contains("name \"Corner Coffee\"", stars);
+            Host.Click("UI Root/CafeStarResultFrame(Clone)/Container/bottom/btn_close");
+            Assert.Contains("text \"No points this month. Keep trying!\"", Show());
+            Host.Click(Dialogue);
+            Assert.DoesNotContain("CafeStarResultFrame", Show());
+
+            User.viewUser.myCompany.allShops[0].reputation = 150;
+            NextDay();
+            Host.Wait(5f);
+            string upgrade = Show();
+            Assert.Contains("caption \"茶饮店 levelled up!\"", upgrade);
+            Assert.Contains("value \"2\"", upgrade);
+            Host.Click("UI Root/CafeUpgradeFrame(Clone)/Container/itemGrid/UnlockRecipe2Learn(Clone)");
+            Host.Wait(2f);
+            Assert.Contains("caption \"New dish\"", Show());
+            Assert.True(User.viewUser.IsDishLearned(52004));
+            Host.Click("UI Root/UnlockNotification(Clone)/Container/collider");
+            Host.Click("UI Root/CafeUpgradeFrame(Clone)/Container/btn_close");
+            Assert.Contains("caption \"Your café grew!\"", Show());
+            Host.Wait(5f);
+            Host.Click("UI Root/TutorialFrame(Clone)/Container/collider");
+            Assert.Contains("text \"Your shop has grown! New recipes are waiting.\"", Show());
+            Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
+            Host.Wait(2f);
+            string home = Show();
+            Assert.DoesNotContain("WorldEventFrame", home);
+            Assert.Contains("levelBg <level_bg>\n        level \"2\"", home);
+            Assert.Contains("day \"2月2日\"", home);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void TheDaysBriefingShowsTheDayAndItsGoalAndOpeningTheShopCostsStaminaAndStartsTheBusinessDay()
+        {
+            StartOnTheHomeScreen();
+            User.viewUser.bUseCardItem = true;
+            User.AddBagItem(117004, 2);
+            Host.Click(Home + "/page3_cafe/btn_start");
+            string briefing = Show();
+            Assert.Contains("title \"第1年 1月1日 周一\"", briefing);
+            Assert.Contains("caption \"Customers\"\n        value \"5\"", briefing);
+            Assert.Contains("caption \"Opening time\"\n        value \"45 s\"", briefing);
+            Assert.Contains("LevelConditionItem(Clone)", briefing);
+            Assert.Contains("value \"20/20\"", briefing);
+
+            Host.Click(Briefing + "/Container/itemCards/card3");
+            Assert.Contains("name \"Tea Brewer\"", Show());
+            Host.Click(Briefing + "/cardTarget/targetView/targetGrid/CardTargetItem(Clone)");
+            Host.Click(Briefing + "/cardTarget/btn_confirm");
+            Assert.Contains("chosenEffect \"Tea Brewer works twice as fast today.\"", Show());
+
+            Host.Click(Briefing + "/Container/btn_start");
+            Assert.Equal(19, User.viewUser.stemina);
+            Assert.Equal(1, User.viewUser.GetItemInBagCount(117004));
+            Assert.True(BattleState.currentCardItemId[3]);
+            Assert.Equal(22001, BattleState.currentCardItemTarget[3]);
+            Assert.Equal(BattleState.BattleType.BattleType_Daily, BattleState.currentBattleType);
+            Host.Wait(3f);
+            Assert.IsType<BattleState>(App.Game.GameStateMgr.ActiveState);
+            Assert.Equal(2, App.Game.World.Day);
+        }
+
+        [Fact]
+        public void TheEventsHubOpensAtCafeLevel2AndTheFirstDaysSignInPaysFiftyDiamondsOnce()
+        {
+            StartOnTheHomeScreen();
+            Host.Click(Home + "/tabBar/mf_tab2");
+            Host.Click(Home + "/page2_company/topBtns/btn_signIn");
+            Assert.Contains("msg \"Unlocks at shop level 2\"", Show());
+
+            Host.Click(Home + "/tabBar/mf_tab3");
+            ReachCafeLevel2();
+            Host.Click(Home + "/tabBar/mf_tab2");
+            Host.Click(Home + "/page2_company/topBtns/btn_signIn");
+            string hub = Show();
+            Assert.Contains("caption \"Signed in 1 days in a row\"", hub);
+            Assert.Contains("count \"DiamondsX50\"\n        day \"Day 1\"", hub);
+            Assert.Contains("count \"Energy Drink\"\n        day \"Day 2\"", hub);
+            Host.Click("UI Root/EventEntranceFrame(Clone)/page1_signIn/btn_signIn");
+            Host.Wait(1f);
+            Assert.Equal(50, User.viewUser.mana);
+            Assert.Contains("manaGroup\n            icon <mana>\n            value \"50\"", Show());
+
+            Host.Click(Home + "/page2_company/topBtns/btn_signIn");
+            Assert.Contains("day \"Day 1\"\n        banner <item_banner>\n          text \"Claimed\"", Show());
+            Host.Click("UI Root/EventEntranceFrame(Clone)/page1_signIn/btn_signIn");
+            Assert.Contains("msg \"Already claimed\"", Show());
+            Host.Click("UI Root/EventEntranceFrame(Clone)/tabs/tab2");
+            Assert.Contains("caption \"Tickets\"\n      value \"1\"", Show());
+            Host.Click("UI Root/EventEntranceFrame(Clone)/tabs/tab3");
+            Assert.Contains("name \"Aunt Plum\"", Show());
+            Host.Click("UI Root/EventEntranceFrame(Clone)/btn_back");
+            Assert.DoesNotContain("EventEntranceFrame", Show());
+            Assert.Equal(50, User.viewUser.mana);
+        }
+
+        [Fact]
+        public void TheTaskBarOpensTheTasksWhereADoneGoalPaysItsRewardAndAchievementsOpenAtCafeLevel2()
+        {
+            StartOnTheHomeScreen();
+            Host.Click(Home + "/taskBar");
+            string tasks = Show();
+            Assert.Contains("name \"Learn a tea dish\"", tasks);
+            Assert.Contains("btn_go <btn_bg>\n            label \"Claim\"", tasks);
+            Host.Click("UI Root/DailyTaskFrame(Clone)/tabs/tab1");
+            Assert.Contains("msg \"Unlocks at shop level 2\"", Show());
+            Host.Click("UI Root/DailyTaskFrame(Clone)/page2_main/view/taskGrid/MainTaskItem(Clone)/btn_go");
+            Host.Wait(1f);
+            Assert.Equal(1100, User.viewUser.myCompany.cash);
+            Assert.Contains("name \"Earn 200 coins\"", Show());
+            Host.Click("UI Root/DailyTaskFrame(Clone)/btn_close");
+            Host.Click(Home + "/tabBar/mf_tab2");
+            Host.Click(Home + "/page2_company/topBtns/btn_achieve");
+            Assert.DoesNotContain("AchievementFrame", Show());
+
+            Host.Click(Home + "/tabBar/mf_tab3");
+            ReachCafeLevel2();
+            Host.Click(Home + "/tabBar/mf_tab2");
+            Host.Click(Home + "/page2_company/topBtns/btn_achieve");
+            string achievements = Show();
+            Assert.Contains("name \"First Earnings\"\n          desc \"Earn 500 coins in your shops\"", achievements);
+            Assert.Contains("count \"0/500\"", achievements);
+            Host.Click("UI Root/AchievementFrame(Clone)/page1/view/achieveGrid/AchievementItem(Clone)/btn_get");
+            Assert.Contains("msg \"Not done yet.\"", Show());
+            Host.Click("UI Root/AchievementFrame(Clone)/btn_close");
+            Host.Click(Home + "/page2_company/topBtns/btn_dailyTask");
+            Host.Click("UI Root/DailyTaskFrame(Clone)/tabs/tab1");
+            string daily = Show();
+            Assert.Contains("DailyTaskItem(Clone)", daily);
+            Assert.Contains("caption \"Finish every task today for the weekly prize\"", daily);
+            Assert.Empty(EngineHost.Errors);
+        }
+    }
+}
