@@ -169,6 +169,22 @@ namespace SandboxTests
             Assert.Contains("name \"Aunt Plum\"", Show());
             Host.Click("UI Root/EventEntranceFrame(Clone)/btn_back");
             Assert.DoesNotContain("EventEntranceFrame", Show());
+
+            // The next login is a day later: the server's date makes it sign-in day 2, and the
+            // home screen opens the events hub by itself.
+            System.DateTime yesterday = System.DateTime.Now.AddDays(-1);
+            User.viewUser.signInYear = User.viewUser.lastCheckYear = yesterday.Year;
+            User.viewUser.signInMonth = User.viewUser.lastCheckMonth = yesterday.Month;
+            User.viewUser.signInDay = User.viewUser.lastCheckDay = yesterday.Day;
+            NextDay();
+            NextDay();
+            Assert.Contains("caption \"Signed in 2 days in a row\"", Show());
+            Host.Click("UI Root/EventEntranceFrame(Clone)/page1_signIn/btn_signIn");
+            string notice = Show();
+            Assert.Contains("caption \"New item\"", notice);
+            Assert.Contains("name \"Energy Drink\"", notice);
+            Assert.DoesNotContain("EventEntranceFrame", notice);
+            Assert.True(User.HasBagItem(114003));
             Assert.Equal(50, User.viewUser.mana);
         }
 

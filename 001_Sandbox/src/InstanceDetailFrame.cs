@@ -686,6 +686,13 @@ public class InstanceDetailFrame : GUIFrame
 			return;
 		}
 		
+		// Without stamina for the day, no food or card is used up below.
+		if (!dataSys.IsAnyStemina())
+		{
+			UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_notEnoughtEnergy"));
+			return;
+		}
+		
 		if (this.selectedItem != null)
 		{
 			var addedTime = selectedItem.GetRegionalFoodEffectValue();
@@ -734,16 +741,15 @@ public class InstanceDetailFrame : GUIFrame
 			}
 		}
 		
-		// Card choices are copied into BattleState before the stamina check. If stamina is short
-		// they are still written, but no round starts.
+		// Card choices are copied into BattleState for the round the stamina check above allows.
 		for (int i = 0; i < itemCards.Length; ++i )
 		{
 				BattleState.currentCardItemId[i] = useItemCard[i];
 				BattleState.currentCardItemTarget[i] = itemCardsTarget[i];
 		}
 
-		// Everything above has already been applied and the items removed before this point. If
-		// CostStemina fails, the round does not start, yet those changes remain.
+		// Everything above has already been applied and the items removed before this point; the
+		// stamina for it was checked first.
 		if (dataSys.CostStemina(1))
 		{
 			BattleState.currentBattleType = BattleState.BattleType.BattleType_Daily;
