@@ -171,13 +171,14 @@ namespace SandboxTests
             Assert.DoesNotContain("EventEntranceFrame", Show());
 
             // The next login is a day later: the server's date makes it sign-in day 2, and the
-            // home screen opens the events hub by itself.
+            // home screen opens the events hub by itself, at once when the server's answer comes
+            // before the home screen's first check, else when the home screen loads next.
             System.DateTime yesterday = System.DateTime.Now.AddDays(-1);
             User.viewUser.signInYear = User.viewUser.lastCheckYear = yesterday.Year;
             User.viewUser.signInMonth = User.viewUser.lastCheckMonth = yesterday.Month;
             User.viewUser.signInDay = User.viewUser.lastCheckDay = yesterday.Day;
             NextDay();
-            NextDay();
+            if (!Show().Contains("EventEntranceFrame")) NextDay();
             Assert.Contains("caption \"Signed in 2 days in a row\"", Show());
             Host.Click("UI Root/EventEntranceFrame(Clone)/page1_signIn/btn_signIn");
             string notice = Show();
