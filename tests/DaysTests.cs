@@ -60,29 +60,43 @@ namespace SandboxTests
         public void TheMonthEndsWithItsReportAndTheCafeStarsAndTheCafeLevelsUpWhenItsReputationIsDue()
         {
             StartOnTheHomeScreen();
+            // The month's business as the shop's days leave it: takings, ingredient bills, points.
+            PBViewShop shop = User.viewUser.myCompany.allShops[0];
+            shop.thisMonthIncome = 800;
+            shop.thisMonthDebt = 200;
+            shop.rent = 100;
+            shop.pointsCurMonth = 30;
             while (App.Game.World.Day != GameConfig.maxDaysPerMonth) App.Game.World.TimeElipse();
             NextDay();
             string report = Show();
             Assert.Contains("day \"2月1日\"", report);
             Assert.Contains("title \"Year 1, month 1 report\"", report);
-            Assert.Contains("ShopReportItem(Clone)\n          bg <item_bg>\n          name \"茶饮店\"", report);
-            Assert.Contains("profit \"Net profit: 0\"", report);
+            Assert.Contains("name \"茶饮店\"", report);
+            Assert.Contains("profit \"Profit: 600\"", report);
+            Assert.Contains("profit \"Net profit: 500\"", report);
+            Assert.Contains("total \"All bills: 300\"", report);
 
             Host.Click("UI Root/MonthReportFrame(Clone)/Container/btn_close");
             Assert.Contains("name \"LiNa\"", Show());
             Host.Click(Dialogue);
+            Host.Wait(0.5f);
+            Assert.Equal(700, User.viewUser.myCompany.cash);
             Assert.Contains("text \"The month is over. Let us see how your shops did.\"", Show());
             Host.Click("UI Root/CafeStarResultFrame(Clone)/Container/collider");
-            Host.Wait(2f);
+            Host.Wait(4f);
             string stars = Show();
             Assert.Contains("name \"茶饮店 (yours) Run by you\"", stars);
+            Assert.Contains("pointNumber \"30\"\n            stars \"1 stars\"\n            delta \"Star gained!\"", stars);
             Assert.Contains("name \"Corner Coffee\"", stars);
             Host.Click("UI Root/CafeStarResultFrame(Clone)/Container/bottom/btn_close");
-            Assert.Contains("text \"No points this month. Keep trying!\"", Show());
+            Assert.Contains("text \"Not bad this month.\"", Show());
+            Host.Click(Dialogue);
+            Assert.Contains("text \"One star! Customers start to notice you.\"", Show());
             Host.Click(Dialogue);
             Assert.DoesNotContain("CafeStarResultFrame", Show());
+            Assert.Equal(1, shop.stars);
 
-            User.viewUser.myCompany.allShops[0].reputation = 150;
+            shop.reputation = 150;
             NextDay();
             Host.Wait(5f);
             string upgrade = Show();
