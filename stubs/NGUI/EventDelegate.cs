@@ -1,6 +1,7 @@
 // Stand-in for NGUI's EventDelegate: a call that a button, toggle, tween or input fires. It is
 // either a C# callback, or a target MonoBehaviour and the name of one of its methods (public or
-// not), which is how a prefab description wires a button to a script.
+// not), which is how a prefab description wires a button to a script. A method whose parameters
+// all have default values is called with those values.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -62,7 +63,8 @@ public class EventDelegate
         }
         try
         {
-            object r = m.Invoke(target, null);
+            object[] args = Array.ConvertAll(m.GetParameters(), p => p.DefaultValue);
+            object r = m.Invoke(target, args.Length == 0 ? null : args);
             System.Collections.IEnumerator e = r as System.Collections.IEnumerator;
             if (e != null) target.StartCoroutine(e);
         }
@@ -79,6 +81,8 @@ public class EventDelegate
         {
             MethodInfo m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
             if (m != null) return m;
+            foreach (MethodInfo o in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (o.Name == name && Array.TrueForAll(o.GetParameters(), p => p.IsOptional)) return o;
         }
         return null;
     }
