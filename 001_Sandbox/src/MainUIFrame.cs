@@ -93,7 +93,7 @@ public class MainUIFrame : GUIFrame
     /// <summary>
     /// Prompts are checked in a fixed order and each branch returns, so at most one runs per
     /// activation: shop upgrade, month report, negative cash guide, bad-mood guide, the day check,
-    /// daily login, and then world events.
+    /// daily login, and then world events, or a cooking training offer when there are none.
     /// </summary>
     public void CheckStatusWhenInitialized()
     {
@@ -203,6 +203,10 @@ public class MainUIFrame : GUIFrame
             {
                 App.Game.GUIFrameMgr.Active(GUIFrameID.WorldEventFrame);
             }
+        }
+        else
+        {
+            ShowNewCookTrain();
         }
     }
 
@@ -1838,6 +1842,7 @@ public class MainUIFrame : GUIFrame
                     // The flag is set when the offer is shown, so only one offer is made per day
                     // even if the player declines it.
                     user.viewUser.bTrainOrAdvAskedToday = true;
+                    this.CallWapperFunction("RefreshNewCookTrain", null);
                     UIUtil.ShowNPCDialog(text, 19998, OnTrainHintDialogDone);
                 }
             }

@@ -1080,11 +1080,11 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 			content = App.StringResCtrl.GetMutiText("mf_poster_newCafe");
 			posterMgr.AddPoster(6,content,"msg");
 
-			// The tip index is 1-based, so tip keys run from tip_1 to tip_N, where N is the length
-			// of GameConfig.tips.
+			// The tip keys are 1-based, tip_1 to tip_N, where N is the length of GameConfig.tips;
+			// the tips frame keeps the 0-based index of the same tip.
 			int tipID = Random.Range(0,GameConfig.tips.Length) + 1;
 			content = App.StringResCtrl.GetMutiText("tip_" + tipID);
-			TipsFrame.tipIdx = tipID;
+			TipsFrame.tipIdx = tipID - 1;
 
 			posterMgr.AddPoster(7,content,"msg");
 			
