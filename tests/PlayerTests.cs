@@ -180,6 +180,10 @@ namespace SandboxTests
             room = Show();
             Assert.Contains("decoProgress \"33.3%\"", room);
             Assert.Contains("cost \"400\"", room);
+
+            Host.Click(Home + "/page5_room/btn_rooms");
+            Host.Click(Home + "/page5_room/roomBar/btn_room1");
+            Assert.Contains("msg \"Finish Living room before Kitchen\"", Show());
         }
     }
 }

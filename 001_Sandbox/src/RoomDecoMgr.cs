@@ -9,8 +9,6 @@ public class RoomDecoMgr
 {
     static RoomDecoMgr instance = new RoomDecoMgr();
 
-    int currentRoomIdx;
-
     /// <summary>The decorations shown, by goIndex.</summary>
     public List<int> shownDecos = new List<int>();
 
@@ -19,9 +17,13 @@ public class RoomDecoMgr
         get { return instance; }
     }
 
+    /// <summary>
+    /// The room the player is in: the one kept in the player's data, so a loaded game is back in
+    /// its room.
+    /// </summary>
     public int CurrentRoomIdx
     {
-        get { return currentRoomIdx; }
+        get { return User.viewUser.currentRoomIdx; }
     }
 
     static DataSysUser User
@@ -90,8 +92,10 @@ public class RoomDecoMgr
         }
     }
 
+    /// <summary>
+    /// Turns the view to the room; the room itself is stored in the player's data by the caller.
+    /// </summary>
     public void SwitchRoom(int roomIdx)
     {
-        currentRoomIdx = roomIdx;
     }
 }
