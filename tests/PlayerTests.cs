@@ -75,24 +75,30 @@ namespace SandboxTests
         }
 
         [Fact]
-        public void ARecipeBookUsedFromTheBagTeachesItsDish()
+        public void NotesUsedFromTheBagRaiseADishsProficiency()
         {
             StartAtHome();
-            User.AddBagItem(112003, 1);
             Host.Click(Home + "/tabBar/mf_tab4");
             Host.Click(Home + "/page4_player/changeCloth/btn_bag");
-            Host.Click("UI Root/BagFrame(Clone)/Container/categoryView/categoryGrid/bagCategory102");
-            Assert.Contains("name \"Recipe: Green Tea\"", Show());
+            Host.Click("UI Root/BagFrame(Clone)/Container/categoryView/categoryGrid/bagCategory105");
+            Host.Click("UI Root/BagFrame(Clone)/Container/itemView/itemGrid/bagItem115001");
+            Assert.Contains("caption \"Tea Master Notes\"", Show());
 
-            Host.Click("UI Root/BagFrame(Clone)/Container/itemView/itemGrid/bagItem112003");
-            Assert.Contains("caption \"Recipe: Green Tea\"", Show());
             Host.Click("UI Root/BagItemDetailFrame(Clone)/Container/use/btn_use");
+            string learned = Show();
+            Assert.Contains("upgradeHint \"Pick a dish to improve it with your notes.\"", learned);
+            Assert.Contains("name \"Black Tea\"", learned);
 
-            Assert.True(User.IsDishLearned(52005));
-            Assert.False(User.viewUser.HasItemInBag(112003));
-            string bag = Show();
-            Assert.DoesNotContain("BagItemDetailFrame", bag);
-            Assert.DoesNotContain("bagItem112003", bag);
+            const string Detail = "UI Root/ShopCheckDishDetail(Clone)/Container";
+            Host.Click("UI Root/LearnedDishesFrame(Clone)/Container/dishView/dishGrid/dish52001");
+            Host.Click(Detail + "/learnedInfo/btn_levelUp");
+            Assert.Contains("count \"Use 1 of 1 notes for 30 proficiency?\"", Show());
+            Host.Click(Detail + "/useItem/btn_confirm");
+            Host.Click(Dialog + "/oneBtnGrp/btnConfirm");
+            Host.Click("UI Root/ScenarioFrame(Clone)/Container/collider");
+
+            Assert.Contains("value \"30/50\"", Show());
+            Assert.False(User.viewUser.HasItemInBag(115001));
         }
 
         [Fact]

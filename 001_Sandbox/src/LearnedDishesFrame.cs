@@ -21,6 +21,27 @@ public class LearnedDishesFrame : GUIFrame
         bShowUpgradeHint = false;
     }
 
+    internal override void RegisterHandlers(GUIMsgMgr mgr)
+    {
+        base.RegisterHandlers(mgr);
+        mgr.RegisterHandler(SysUtil.StringToHash("BtnCloseLearnedDishesMsg"), HandleBtnCloseMsg);
+    }
+
+    internal override void UnRegisterHandlers(GUIMsgMgr mgr)
+    {
+        base.UnRegisterHandlers(mgr);
+        mgr.UnRegisterHandler(SysUtil.StringToHash("BtnCloseLearnedDishesMsg"), HandleBtnCloseMsg);
+    }
+
+    void HandleBtnCloseMsg(GUIMsg msg)
+    {
+        if (!IsActive)
+        {
+            return;
+        }
+        App.Game.GUIFrameMgr.DeActive(GUIFrameID.LearnedDishesFrame);
+    }
+
     public void Refresh()
     {
         if (IsActive)
