@@ -141,7 +141,7 @@ namespace SandboxTests
         }
 
         [Fact]
-        public void TheEncyclopediaShowsTheFAQAndARegionalFood()
+        public void TheEncyclopediaShowsTheFAQARegionalFoodAndItsHelp()
         {
             StartAtHome();
             GrowCafeTo(2);
@@ -155,6 +155,9 @@ namespace SandboxTests
             string food = Show();
             Assert.Contains("CheckFoodFrame(Clone)", food);
             Assert.Contains("caption \"Lamb Skewer Noodles\"", food);
+
+            Host.Click("UI Root/PediaFrame(Clone)/help/btn_help");
+            Assert.Contains("text \"Every dish and ingredient you have met is listed here.\"", Show());
         }
 
         [Fact]
