@@ -29,7 +29,8 @@ public class BuyItemFrame : GUIFrame
     {
         App.Game.DataMgr.GetDataSys(11);
 
-        curShop = MainUIFrame.Instance.curShop;
+        // A city store (MarketFrame) fills its own cart; the market tab fills MainUIFrame's.
+        curShop = App.Game.GUIFrameMgr.IsActive(GUIFrameID.MarketFrame) ? MarketFrame.Instance.curShop : MainUIFrame.Instance.curShop;
 
 
         // For ingredients the storage-left result is discarded, so countToBuy keeps its value from
@@ -118,16 +119,18 @@ public class BuyItemFrame : GUIFrame
         try
         {
             bool bIngredient = item.IsIngredients();
+            System.Collections.Generic.List<Market.goodsItem> purchaseItems = App.Game.GUIFrameMgr.IsActive(GUIFrameID.MarketFrame) ? MarketFrame.Instance.purchaseItems : MainUIFrame.Instance.purchaseItems;
+            System.Collections.Generic.List<Market.goodsItem> goods2Sell = App.Game.GUIFrameMgr.IsActive(GUIFrameID.MarketFrame) ? MarketFrame.Instance.Goods2Sell : MainUIFrame.Instance.Goods2Sell;
             //检查一下临时购物车里是否有相同的商品，同类合并，方便操作
             bool foundSameItemsInCart = false;
-            foreach (Market.goodsItem g in MainUIFrame.Instance.purchaseItems)
+            foreach (Market.goodsItem g in purchaseItems)
             {
                 // Cart entries match on category, type and level together. A match is merged into
                 // that entry instead of adding a new row.
                 if (g.category == item.category && g.type == item.type && g.level == item.level)
                 {
                     int _countAvailableInStock = 0;
-                    foreach (Market.goodsItem pro in MainUIFrame.Instance.Goods2Sell)
+                    foreach (Market.goodsItem pro in goods2Sell)
                     {
                         if (pro.type == item.type && pro.category == item.category && pro.level == item.level)
                         {
@@ -152,7 +155,8 @@ public class BuyItemFrame : GUIFrame
                             }
                         }
                         //已有的 + 购物车里总和不超过咖啡馆最大
-                        g.count = Mathf.Min((curShop.storageCapacity - alreadyIngredientsCount), item.count);
+                        // The dialog started at the count in the cart, so countToBuy is the new total.
+                        g.count = Mathf.Min(countToBuy, curShop.storageCapacity - alreadyIngredientsCount);
                     }
 
                     foundSameItemsInCart = true;
@@ -171,7 +175,7 @@ public class BuyItemFrame : GUIFrame
                 if (!foundSameItemsInCart&&!DataSysShop.ShopGotIngredient(item.type,curShop))
                     hopeToUseNew++;
                 //购物车里所有没有的
-                foreach (var goods in MainUIFrame.Instance.purchaseItems)
+                foreach (var goods in purchaseItems)
                 {
                     if (!DataSysShop.ShopGotIngredient(goods.type, curShop))
                         hopeToUseNew++;
@@ -201,7 +205,7 @@ public class BuyItemFrame : GUIFrame
                 item1.costType2 = item.costType2;
                 item1.price2 = item.price2;
                 item1.count = countToBuy;
-                MainUIFrame.Instance.purchaseItems.Add(item1);
+                purchaseItems.Add(item1);
             }
 
             // The frame closes before the cart message is sent, so listeners see the updated
@@ -260,7 +264,7 @@ public class BuyItemFrame : GUIFrame
             int leftTmp = 0;
             // Non-ingredient max is the stock of the matching entry in the non-ingredient shop. If
             // there is no match, it is 0.
-            foreach (var goods in MainUIFrame.Instance.curNonIngredientShop.goods)
+            foreach (var goods in (App.Game.GUIFrameMgr.IsActive(GUIFrameID.MarketFrame) ? MarketFrame.Instance.curNonIngredientShop : MainUIFrame.Instance.curNonIngredientShop).goods)
             {
                 if(goods.type == item.type&&goods.category==item.category&&goods.level==item.level)
                 {
@@ -294,7 +298,6 @@ public class BuyItemFrame : GUIFrame
         int _countCanBuy = Mathf.Min(countToBuy + 1, item.count);     //数量不能超过库存
 
         App.Game.DataMgr.GetDataSys(11);
-        PBViewShop curShop = MainUIFrame.Instance.curShop;
         if (item.IsIngredients()&&curShop!=null)
         {
             int storageLeftNow = DataSysShop.GetShopStorageLeftForIngridient(curShop, item.type);

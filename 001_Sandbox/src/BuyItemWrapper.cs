@@ -139,7 +139,7 @@ public class BuyItemWrapper : MonoBehaviour
       {
         //计算咖啡馆中已经有的
         App.Game.DataMgr.GetDataSys(11);
-        PBViewShop curShop = MainUIFrame.Instance.curShop;
+        PBViewShop curShop = BuyItemFrame.instance.curShop;
         if (curShop != null)
         {
           foreach (var ingdient in curShop.ingredients)

@@ -63,7 +63,7 @@ public class CartItem : MonoBehaviour
 	public void OnClick()
 	{
         // Stores the clicked entry so the main UI knows which cart item to change.
-        MainUIFrame.Instance.itemInCartToModify = this.item;
+        MainUIFrame.Instance.itemInCartToModify = MarketFrame.Instance.itemInCartToModify = this.item;
         Logger.LogYellow("cart item " + itemName.text + " clicked");
 	}
 }

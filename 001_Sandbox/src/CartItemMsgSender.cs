@@ -11,7 +11,7 @@ public class CartItemMsgSender : MonoBehaviour
 
     void OnClick()
     {
-        MainUIFrame.Instance.itemInCartToModify = item.item;
+        MainUIFrame.Instance.itemInCartToModify = MarketFrame.Instance.itemInCartToModify = item.item;
         
         QuickParamMsg msg = new QuickParamMsg(msgName);
         App.Game.GUIFrameMgr.GUIMsgMgr.SendMsg(msg);

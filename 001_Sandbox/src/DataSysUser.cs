@@ -2522,7 +2522,7 @@ public class DataSysUser : DataSys
         {
             foreach (Market.goodsItem item in items)
             {
-                foreach (Market.goodsItem goods in MainUIFrame.Instance.Goods2Sell)
+                foreach (Market.goodsItem goods in (App.Game.GUIFrameMgr.IsActive(GUIFrameID.MarketFrame) ? MarketFrame.Instance.Goods2Sell : MainUIFrame.Instance.Goods2Sell))
                 {
                     if (goods.category == item.category
                         && goods.type == item.type

@@ -148,7 +148,8 @@ public class IAPShopWrapper : MonoBehaviour
 	
     void RefreshIAP ()
     {
-        if (!App.Game.PurchaseMgr.Initialized)
+        // With in-app purchase off (Game.bIAPEnabled) there is no store: the page stays empty.
+        if (App.Game.PurchaseMgr == null || !App.Game.PurchaseMgr.Initialized)
         {
             iapItemGroup.SetActive(false);
             return;

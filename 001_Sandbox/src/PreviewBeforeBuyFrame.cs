@@ -45,9 +45,8 @@ public class PreviewBeforeBuyFrame : GUIFrame
         if (!IsActive)
             return;
 
-        // Purchases only go through while the main UI is open, because the completion step reads
-        // the current shop from MainUIFrame.
-        if (App.Game.GUIFrameMgr.IsActive(GUIFrameID.MainUIFrame))
+        // Purchases go through from the market tab or from a city store (MarketFrame).
+        if (App.Game.GUIFrameMgr.IsActive(GUIFrameID.MainUIFrame) || App.Game.GUIFrameMgr.IsActive(GUIFrameID.MarketFrame))
         {
             item = new Market.goodsItem();
             item.category = BuyItemFrame.instance.item.category;
@@ -94,7 +93,10 @@ public class PreviewBeforeBuyFrame : GUIFrame
         UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_buyDone"));
         App.SndMgr.Play("snd_buyItem", false, 1.0f, false);
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.PreviewBeforeBuyFrame, false);
-        MainUIFrame.Instance.RefreshMarketUI();
+        if (App.Game.GUIFrameMgr.IsActive(GUIFrameID.MarketFrame))
+            MarketFrame.Instance.CallWapperFunction("RefreshUI", true);
+        else
+            MainUIFrame.Instance.RefreshMarketUI();
         SaveLoadMgr.SaveWorld(App.Game.currentSaveSlotId, true);
         SaveLoadMgr.SaveUserData(App.Game.currentSaveSlotId);
     }

@@ -26,13 +26,8 @@ public class PreviewBeforeBuyWrapper : MonoBehaviour {
         sp_categoryIcon.enabled = true;
         sp_categoryIcon.spriteName = cfg.IconSpriteName;
 
-        int totalCost1 = cfg.CostCount1;
-        // Category 102 items teach a dish, so the first price is derived from that dish's rareness
-        // rather than taken from the config. For example, rareness 3 gives 3 * 200 = 600.
-        if(cfg.category == 102)
-        {
-            totalCost1 = App.Game.GDHolder.GetDishConfig(cfg.effectParam1).rareness * 200;
-        }
+        // The price shown is the one the shop asks and PreviewBeforeBuyFrame charges.
+        int totalCost1 = BuyItemFrame.instance.item.price1;
 
         lb_totalCost1.text = GameConfig.highLightColorCode + totalCost1 + "[-]";
 
