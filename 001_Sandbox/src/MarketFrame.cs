@@ -173,7 +173,13 @@ public class MarketFrame : GUIFrame
 		{
 			return;
 		}
+		// The stock is rerolled once the server has taken the diamonds, as on the market tab.
+		dataSysUser.dataChanged += this.OnUseManaDone4RefreshMarket;
 		dataSysUser.TryUseMana(GameConfig.manaCostForRefreshTempLabor);
+	}
+
+	private void OnUseManaDone4RefreshMarket()
+	{
 		// Only book and dress stores reroll their stock here. For any other shop type the mana is
 		// still spent, and the goods list is left unchanged before the UI refreshes.
 		if (this.IsbookStore)
