@@ -75,8 +75,8 @@ namespace SandboxTests
         }
 
         /// <summary>
-        /// The home tour ends with "Open for the day"; the day's briefing is then closed (its
-        /// BtnCloseInstanceMsg), which brings the home screen back with the tour done.
+        /// The home tour (guide 53103) ends on "Open for the day", whose business day is another
+        /// job's; the tour is finished here as that click finishes it.
         /// </summary>
         void FinishHomeTour()
         {
@@ -85,11 +85,8 @@ namespace SandboxTests
             Host.Click(Home + "/tabBar/mf_tab4");
             Host.Click(Home + "/tabBar/mf_tab3");
             Host.Click("UI Root/NBGuideFrame(Clone)/talk");
-            Host.Click(Home + "/page3_cafe/btn_start");
-            App.Game.GUIFrameMgr.GUIMsgMgr.SendMsg(new QuickParamMsg("BtnCloseInstanceMsg"));
+            App.Game.NewbieGuideMgr.FinishWholeGuides();
             Host.Wait(0.5f);
-            // The briefing's own view is another job's; what it reported is not this test's concern.
-            UnityEngine.EngineHost.Errors.Clear();
         }
 
         [Fact]
