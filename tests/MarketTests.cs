@@ -30,7 +30,7 @@ namespace SandboxTests
         }
 
         [Fact]
-        public void IngredientsBoughtAtTheMarketTabAndBooksAtACityStoreArePaidThroughTheServer()
+        public void IngredientsFromTheMarketTabCartAndAnItemFromACityStoreArePaidThroughTheServer()
         {
             StartWithNewPlayer();
             Host.Click(Home + "/tabBar/mf_tab1");
