@@ -93,6 +93,9 @@ namespace SandboxTests
             Assert.Contains("coinGroup\n            icon <coin>\n            value \"600\"", Show());
             Assert.Contains(TeaHouse.equipments, e => e.type == 22003 && e.level == 1);
 
+            Host.Click(Kitchen + "/btn_learnedDishes");
+            Assert.Contains("dish52002", Show());
+            Host.Click("UI Root/LearnedDishesFrame(Clone)/Container/btn_close");
             Host.Click(Kitchen + "/btn_back");
             Assert.Contains("HomePage_new(Clone)", Show());
             Assert.Empty(UnityEngine.EngineHost.Errors);
