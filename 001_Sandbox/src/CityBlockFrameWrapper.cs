@@ -59,8 +59,7 @@ public class CityBlockFrameWrapper : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        // cityMap may stay null when no "cityMap" object exists; RefreshMapTiles checks for that,
-        // but ShowBuildingName and RefreshBuildingName do not.
+        // cityMap may stay null when no "cityMap" object exists; the map's functions check for that.
         GameObject obj = GameObject.Find("cityMap");
         if (obj != null)
         {
@@ -142,11 +141,17 @@ public class CityBlockFrameWrapper : MonoBehaviour
 
     void ShowBuildingName(int option)
     {
-        cityMap.ShowBuildingNames(option);
+        if (cityMap != null)
+        {
+            cityMap.ShowBuildingNames(option);
+        }
     }
     void RefreshBuildingName(CityBuilding building)
     {
-        cityMap.RefreshBuildingName(building);
+        if (cityMap != null)
+        {
+            cityMap.RefreshBuildingName(building);
+        }
     }
 
 

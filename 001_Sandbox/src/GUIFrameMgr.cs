@@ -78,6 +78,7 @@ public class GUIFrameMgr
         Add(GUIFrameID.CookMatchFrame, id => new CookMatchFrame(id), "CookMatchFrame");
         Add(GUIFrameID.CreatePlayerAvatarFrame, id => new CreatePlayerRoleFrame(id), "CreatePlayerAvatarFrame");
         Add(GUIFrameID.DailyTaskFrame, id => new DailyTaskFrame(id), "DailyTaskFrame");
+        Add(GUIFrameID.DatingAtBuildingFrame, id => new DatingAtBuildingFrame(id), "DatingAtBuildingFrame");
         Add(GUIFrameID.DebugTool, id => new DebugToolFrame(id), "DebugTool");
         Add(GUIFrameID.EventEntranceFrame, id => new EventEntranceFrame(id), "EventEntranceFrame");
         Add(GUIFrameID.IAPShopFrame, id => new IAPShopFrame(id), "IAPShopFrame");
@@ -97,6 +98,7 @@ public class GUIFrameMgr
         Add(GUIFrameID.MsgBoxFrame, id => new MsgBoxFrame(id), "MsgBoxFrame");
         Add(GUIFrameID.NBGuideFrame, id => new NBGuideFrame(id), "NBGuideFrame");
         Add(GUIFrameID.NPCDialogFrame, id => new NPCDialogFrame(id), "ScenarioFrame");
+        Add(GUIFrameID.NPCLogFrame, id => new NPCLogFrame(id), "NPCLogFrame");
         Add(GUIFrameID.PediaFrame, id => new PediaFrame(id), "PediaFrame");
         Add(GUIFrameID.PlayerCharacterFrame, id => new PlayerCharacterFrame(id), "PlayerCharacterFrame");
         Add(GUIFrameID.PreviewBeforeBuyFrame, id => new PreviewBeforeBuyFrame(id), "PreviewBeforeBuyFrame");

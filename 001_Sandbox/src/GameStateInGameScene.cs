@@ -197,7 +197,8 @@ public class ViewOtherState : GameState
 
         var taget = GameObject.Find("Main Camera");
         weatherMgr = taget.GetComponent<weatherController>();
-        weatherMgr.SetWeather(App.Game.World.currentWeatherType);
+        RefreshWeather();
+        (App.Game.GameStateMgr.GetState(GameStateID.Loading) as SwitchingState).ManulCloseDone();
 
         bool bSaveNow = false;
         // Saving is skipped only while the newbie guide is on and the world is still in year 1,
