@@ -113,15 +113,14 @@ public class SettingFrame : GUIFrame
 		{
 			return;
 		}
-		GameConfig.bAutoCloudSave = !GameConfig.bAutoCloudSave;
-		this.CallWapperFunction("RefreshUI", null);
-		// The flag is flipped and redrawn even on channel 1; the toast only tells the user cloud
-		// saving is unavailable there.
+		// On channel 1 cloud saving is unavailable, so the flag stays as it is.
 		if (ThirdPartyLoginMgr.GetInstance().currentChannel == 1)
 		{
 			UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_CloudSaveNotAvailableForQuest"));
 			return;
 		}
+		GameConfig.bAutoCloudSave = !GameConfig.bAutoCloudSave;
+		this.CallWapperFunction("RefreshUI", null);
 	}
 
 	private void HandleLogout(GUIMsg msg)

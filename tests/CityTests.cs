@@ -1,0 +1,95 @@
+using Sandbox;
+using UnityEngine;
+using Xunit;
+
+namespace SandboxTests
+{
+    /// <summary>
+    /// The city (its districts, buildings and people), the mall's slot machine, and the settings.
+    /// </summary>
+    public class CityTests : GameTestBase
+    {
+        const string Home = "UI Root/HomePage_new(Clone)";
+        const string City = "UI Root/CityBlockFrame(Clone)";
+
+        /// <summary>
+        /// A new player past the opening dialogue, at home with the home tour ended. The city opens
+        /// when the café reaches level 2 (unlocks.json), which takes business days, and those
+        /// cannot run here: the café gets the reputation of level 2 and levels up as after a day.
+        /// </summary>
+        void StartAtHome(bool bCafeLevel2)
+        {
+            StartGame();
+            CreatePlayer("Li", "Na");
+            Host.Wait(3f);
+            Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
+            Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
+            App.Game.NewbieGuideMgr.FinishWholeGuides();
+            if (bCafeLevel2)
+            {
+                PBViewShop shop = User.viewUser.myCompany.allShops[0];
+                shop.reputation = App.Game.GDHolder.GetShopLevelConfig(shop.type, 2).exp;
+                Assert.True(shop.CheckUpgrade());
+            }
+            Host.Wait(0.5f);
+        }
+
+        /// <summary>
+        /// A tap on a building of the city map, as the map's building sends it (cityBuilding2D);
+        /// the map is part of the city's scene, which is not written.
+        /// </summary>
+        void TapBuilding(int buildingId)
+        {
+            QuickParamMsg msg = new QuickParamMsg("SelectBuildingMsg");
+            msg._int = buildingId;
+            App.Game.GUIFrameMgr.GUIMsgMgr.SendMsg(msg);
+            Host.Wait(0.5f);
+        }
+
+        [Fact]
+        public void TheCityShowsItsDistrictsBuildingsAndPeopleAndLeadsBackHome()
+        {
+            StartAtHome(true);
+            Host.Click(Home + "/page3_cafe/buttons/btn_city");
+            Host.Wait(3f);
+            Assert.IsType<ViewOtherState>(App.Game.GameStateMgr.ActiveState);
+            string screen = Show();
+            Assert.Contains("  blockName \"第1街区\"", screen);
+            Assert.DoesNotContain("LoadingFrame", screen);
+            Assert.DoesNotContain("HomePage_new", screen);
+
+            Host.Click(City + "/bottomBtns/btn_blocks");
+            Host.Click(City + "/mapGroup/mapGrid/block3");
+            Host.Wait(3f);
+            Assert.Contains("  blockName \"第3街区\"", Show());
+
+            // The first villa of the district: a family lives there, at home on the first day.
+            CityBlock block = App.Game.World.GetCityByID(0).GetBlockByID(3);
+            int villa = App.Game.World.GetBuildingIdOfType(0, 3, CityBuildingType.villa);
+            Sandbox.Character owner = App.Game.World.GetCharacterByID(block.GetBuilding(villa).owner);
+            TapBuilding(villa);
+            screen = Show();
+            Assert.Contains("    name \"别墅\"", screen);
+            Assert.Contains("        name \"" + owner.GetFullName() + "\"", screen);
+
+            Host.Click(City + "/building/owner");
+            Assert.Contains("    fullName \"" + owner.GetFullName() + "\"", Show());
+            Host.Click("UI Root/CityBlockNPCDetailFrame(Clone)/btn_close");
+
+            Host.Click(City + "/building/btn_goto");
+            string inside = "UI Root/DatingAtBuildingFrame(Clone)";
+            Host.Click(inside + "/people/peopleGrid/person" + owner.characterID);
+            Host.Click(inside + "/cmds/cmdGrid/cmd" + GameConfig.NPCInterativeCmdType.chat);
+            Sandbox.Character player = App.Game.World.GetCharacterByID(0);
+            Assert.NotNull(App.Game.World.GetRelationOf2Char(player, owner));
+            Assert.Matches("msg \".*" + owner.GetFullName(), Show());
+            Host.Click(inside + "/btn_leave");
+
+            Host.Click(City + "/bottomBtns/btn_home");
+            Host.Wait(3f);
+            Assert.IsType<BuildState>(App.Game.GameStateMgr.ActiveState);
+            Assert.Contains("HomePage_new(Clone)", Show());
+            Assert.Empty(EngineHost.Errors);
+        }
+    }
+}
