@@ -91,5 +91,37 @@ namespace SandboxTests
             Assert.Contains("HomePage_new(Clone)", Show());
             Assert.Empty(EngineHost.Errors);
         }
+
+        [Fact]
+        public void SettingsSwitchOptionsAndLoggingOutLeadsToTheTitle()
+        {
+            StartAtHome(false);
+            Host.Click(Home + "/page3_cafe/buttons/btn_setting");
+            string settings = "UI Root/SettingsUIFrame(Clone)/Container";
+            Assert.Contains("    music\n      label \"Music\"\n      check <check>", Show());
+
+            Host.Click(settings + "/music");
+            Host.Click(settings + "/energyMode");
+            Host.Type(settings + "/autoCloudSaveDays/input", "40");
+            string screen = Show();
+            Assert.Contains("    music\n      label \"Music\"\n      check\n", screen);
+            Assert.Contains("    energyMode\n      label \"Power saving (30 fps)\"\n      check <check>", screen);
+            Assert.Contains("input [input: 15]", screen);
+            Assert.True(User.viewUser.bMusicOff);
+            Assert.True(User.viewUser.bEnegryMode);
+            Assert.Equal(30, Application.targetFrameRate);
+            Assert.Equal(15, User.viewUser.autoCloudSaveDays);
+            Host.Click(settings + "/energyMode");
+            Assert.Contains("    energyMode\n      label \"Power saving (30 fps)\"\n      check\n", Show());
+            Assert.Equal(60, Application.targetFrameRate);
+
+            Host.Click(settings + "/btn_logout");
+            Host.Wait(3f);
+            Assert.IsType<LoginState>(App.Game.GameStateMgr.ActiveState);
+            screen = Show();
+            Assert.Contains("loginFrame(Clone)", screen);
+            Assert.DoesNotContain("HomePage_new", screen);
+            Assert.Empty(EngineHost.Errors);
+        }
     }
 }
