@@ -437,7 +437,7 @@ public class CityBlockFrame : GUIFrame
 			return;
 		}
 		// Ignored while a building is selected.
-		if (currentBuildingIdToShowDetail > 0)
+		if (currentBuildingIdToShowDetail >= 0)
 		{
 			return;
 		}
@@ -479,7 +479,7 @@ public class CityBlockFrame : GUIFrame
 			return;
 		}
 		// Ignored while a building is selected.
-		if (currentBuildingIdToShowDetail > 0)
+		if (currentBuildingIdToShowDetail >= 0)
 		{
 			return;
 		}

@@ -444,6 +444,7 @@ public class CityBlockNPCDetailWrapper : MonoBehaviour {
             go.transform.localScale = new Vector3(relationNPCScale, relationNPCScale, 1);
             go.GetComponent<NPCAvatarItem>().Init(r);
         }
+        siblings.Reposition();
 
         foreach (var f in CityBlockNPCDetailFrame.info.lovelorn) {
             var r = App.Game.World.GetCharacterByID(f);
