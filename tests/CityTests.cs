@@ -13,7 +13,7 @@ namespace SandboxTests
         const string City = "UI Root/CityBlockFrame(Clone)";
 
         /// <summary>
-        /// A new player past the opening dialogue, at home with the home tour ended. The city opens
+        /// A new player past the opening dialogue and the home tour, at home. The city opens
         /// when the café reaches level 2 (unlocks.json), which takes business days, and those
         /// cannot run here: the café gets the reputation of level 2 and levels up as after a day.
         /// </summary>
@@ -24,6 +24,13 @@ namespace SandboxTests
             Host.Wait(3f);
             Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
             Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
+            // The home tour ends on "Open for the day", whose business day is another job's; the
+            // tour is finished here as that click finishes it.
+            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
+            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
+            Host.Click(Home + "/tabBar/mf_tab4");
+            Host.Click(Home + "/tabBar/mf_tab3");
+            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
             App.Game.NewbieGuideMgr.FinishWholeGuides();
             if (bCafeLevel2)
             {
@@ -89,6 +96,43 @@ namespace SandboxTests
             Host.Wait(3f);
             Assert.IsType<BuildState>(App.Game.GameStateMgr.ActiveState);
             Assert.Contains("HomePage_new(Clone)", Show());
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void TheMallsSlotMachineTakesATicketAndACoinStakeAndPaysByTheReels()
+        {
+            StartAtHome(true);
+            // A day has passed since the start (the café's level 2 took days): the day's ticket.
+            App.Game.World.TimeElipse();
+            Host.Click(Home + "/page3_cafe/buttons/btn_city");
+            Host.Wait(3f);
+            TapBuilding(App.Game.World.GetBuildingIdOfType(0, 1, CityBuildingType.mall));
+            Host.Click(City + "/building/btn_shopping");
+            string tiger = "UI Root/TigerMachineFrame(Clone)/Container";
+            Assert.Contains("      caption \"Tickets\"\n      value \"1\"", Show());
+
+            Host.Click(tiger + "/btn_start");
+            Host.Click("UI Root/commonDlg(Clone)/Container/twoBtnGrp/btnConfirm");
+            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
+            string reels = "UI Root/BargainFrame(Clone)/Container/btn_start";
+            Host.Click(reels);
+            Host.Click(reels);
+            Host.Click(reels);
+            Host.Click(reels);
+            Host.Wait(2f);
+
+            int result = TigerMachineFrame.Instance.bargainResult;
+            string[] lines = { "Nothing this time.", "A small win!", "A nice win!", "Jackpot!" };
+            string screen = Show();
+            Assert.DoesNotContain("BargainFrame", screen);
+            Assert.Contains("text \"" + lines[result] + "\"", screen);
+            Assert.Contains("      caption \"Won today\"\n      value \"$" + 100 * result + "\"", screen);
+            Assert.Contains("      caption \"Tickets\"\n      value \"0\"", screen);
+            Assert.Equal(1000 - 100 + 100 * result, User.viewUser.myCompany.cash);
+            Host.Click("UI Root/ScenarioFrame(Clone)/Container/collider");
+            Host.Click(tiger + "/btn_close");
+            Assert.DoesNotContain("TigerMachineFrame", Show());
             Assert.Empty(EngineHost.Errors);
         }
 
