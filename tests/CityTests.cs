@@ -87,7 +87,7 @@ namespace SandboxTests
             string inside = "UI Root/DatingAtBuildingFrame(Clone)";
             Host.Click(inside + "/people/peopleGrid/person" + owner.characterID);
             Host.Click(inside + "/cmds/cmdGrid/cmd" + GameConfig.NPCInterativeCmdType.chat);
-            Sandbox.Character player = App.Game.World.GetCharacterByID(0);
+            Sandbox.Character player = App.Game.World.GetCharacterByID(App.Game.World.playerCharacterID);
             Assert.NotNull(App.Game.World.GetRelationOf2Char(player, owner));
             Assert.Matches("msg \".*" + owner.GetFullName(), Show());
             Host.Click(inside + "/btn_leave");

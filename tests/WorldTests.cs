@@ -47,7 +47,7 @@ namespace SandboxTests
             User.AddBagItem(115001, 2);
             for (int i = 0; i < 7; i++) world.TimeElipse();
             int year = world.Year, month = world.Month, day = world.Day;
-            string ann = world.GetCharacterByID(0).GetFullName();
+            string ann = world.GetCharacterByID(world.playerCharacterID).GetFullName();
 
             App.Game.currentSaveSlotId = 1;
             SaveLoadMgr.SaveWorld(1, true);
@@ -67,7 +67,7 @@ namespace SandboxTests
             Assert.Equal(year, App.Game.World.Year);
             Assert.Equal(month, App.Game.World.Month);
             Assert.Equal(day, App.Game.World.Day);
-            Assert.Equal(ann, App.Game.World.GetCharacterByID(0).GetFullName());
+            Assert.Equal(ann, App.Game.World.GetCharacterByID(App.Game.World.playerCharacterID).GetFullName());
             SaveLoadMgr.LoadSlotNames();
             Assert.Contains("Ann", SaveLoadMgr.slotName1);
         }

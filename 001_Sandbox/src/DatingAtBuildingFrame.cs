@@ -36,7 +36,7 @@ public class DatingAtBuildingFrame : GUIFrame
         base.Active();
         building = CityBlockFrame.blockToShowDetail.GetBuilding(CityBlockFrame.currentBuildingIdToShowDetail);
         selectedNPC = null;
-        Sandbox.Character player = App.Game.World.GetCharacterByID(0);
+        Sandbox.Character player = App.Game.World.GetCharacterByID(App.Game.World.playerCharacterID);
         player.currentLocation.cityID = building.cityID;
         player.currentLocation.blockID = building.blockID;
         player.currentLocation.buildingID = (short)building.houseId;
@@ -98,7 +98,7 @@ public class DatingAtBuildingFrame : GUIFrame
 
     void ShowCmds()
     {
-        Sandbox.Character player = App.Game.World.GetCharacterByID(0);
+        Sandbox.Character player = App.Game.World.GetCharacterByID(App.Game.World.playerCharacterID);
         CallWapperFunction("ShowCmds", selectedNPC, player.FindAvailableCmd(selectedNPC));
     }
 
@@ -113,7 +113,7 @@ public class DatingAtBuildingFrame : GUIFrame
             return;
         }
         World.InteractCmd cmd = App.Game.World.GetInteractCmd((msg as QuickParamMsg)._int);
-        Sandbox.Character player = App.Game.World.GetCharacterByID(0);
+        Sandbox.Character player = App.Game.World.GetCharacterByID(App.Game.World.playerCharacterID);
         Relation relation = App.Game.World.GetRelationOf2Char(player, selectedNPC);
         if (relation == null)
         {

@@ -61,9 +61,15 @@ namespace Sandbox
         public RandomND randomND = new RandomND();
 
         /// <summary>
-        /// Last id handed out by GenCharacterID. 0 is the player.
+        /// Last id handed out by GenCharacterID. 0 is no one (a spouse, mother or father of 0 is
+        /// none), so the first id handed out is 1.
         /// </summary>
         short lastCharacterID = 0;
+
+        /// <summary>
+        /// The id of the player's own character in the city.
+        /// </summary>
+        public int playerCharacterID;
 
         public static int blockCount = 6;
         public static int blockWidth = 6;
@@ -131,7 +137,7 @@ namespace Sandbox
 
         /// <summary>
         /// Builds a new world on day 1 of month 1 of year 1: the interaction commands, city 0 with
-        /// its blocks and buildings, the player's character (id 0), the residents with their
+        /// its blocks and buildings, the player's character (playerCharacterID), the residents with their
         /// homes, work places, skills, dishes, families and neighbours, the rival cafes, the
         /// market's shops, the weather and the season's ingredients.
         /// </summary>
@@ -303,7 +309,8 @@ namespace Sandbox
         {
             Character player = new Character();
             player.Create();
-            player.characterID = 0;
+            player.characterID = GenCharacterID();
+            playerCharacterID = player.characterID;
             player.bPlayer = true;
             player.surName = "";
             player.name = "我";
