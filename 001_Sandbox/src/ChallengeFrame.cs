@@ -99,8 +99,8 @@ public class ChallengeFrame : GUIFrame
             return;
         }
 
-        // The handler is subscribed before the call and removes itself on the first dataChanged,
-        // so the ticket is granted once, after the mana is actually used.
+        // The handler is subscribed before the call and DataSysUser clears the handlers after the
+        // first dataChanged, so the ticket is granted once, after the mana is actually used.
         dataSys.dataChanged += OnUseManaDone4AddMoreTime;
         dataSys.TryUseMana(manaCost);
     }
@@ -108,7 +108,6 @@ public class ChallengeFrame : GUIFrame
     void OnUseManaDone4AddMoreTime()
     {
         DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
-        dataSys.dataChanged -= OnUseManaDone4AddMoreTime;
         ++dataSys.viewUser.challengeTickets;
         CallWapperFunction("RefreshUI");
     }
@@ -171,10 +170,6 @@ public class ChallengeFrame : GUIFrame
             return;
         }
 
-        // The ticket is spent before the player's shop of the challenge type is looked up, so it
-        // is consumed even when no shop matches.
-        dataSys.CostChallengeTicket(1);
-
         BattleState.currentBattleType = BattleState.BattleType.BattleType_Challenge;
         PBViewShop currentShop = null;
         foreach (PBViewShop pbshop in dataSys.viewUser.myCompany.allShops)
@@ -187,6 +182,7 @@ public class ChallengeFrame : GUIFrame
         }
         if (currentShop != null)
         {
+            dataSys.CostChallengeTicket(1);
             BattleState.currentShop = currentShop;
             BattleState.challengeInstanceID = App.Game.World.currentWorldEffect.challengeLevels[0];
             App.Game.GUIFrameMgr.DeActive(GUIFrameID.ChallengeFrame);

@@ -31,6 +31,15 @@ public class ChallengeWrapper : MonoBehaviour
         InitDishList();
 	}
 
+    /// <summary>
+    /// Shows the tickets again after one is bought (ChallengeFrame).
+    /// </summary>
+    void RefreshUI()
+    {
+        DataSysUser mine = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
+        lb_ticket.text = "" + mine.viewUser.challengeTickets;
+    }
+
     void InitDishList()
     {
         List<int> displayedDishIds = new List<int>();

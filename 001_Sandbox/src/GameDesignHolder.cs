@@ -984,6 +984,11 @@ public class GameDesignHolder
         return conf.unlocks;
     }
 
+    public List<WorldEventConfig> GetAllWorldEvents()
+    {
+        return conf.worldEvents;
+    }
+
     public List<AchievementConfig> GetAllAchievement()
     {
         return conf.achievements;

@@ -1185,7 +1185,8 @@ namespace Sandbox
         /// <summary>
         /// Closes the current day and opens the next one: the date moves on, the weather changes,
         /// popular things wear off (and new ones come with a new month), a new season changes the
-        /// ingredients on sale, Sunday is quiz-contest day, the market prices move, and every
+        /// ingredients on sale, Sunday is quiz-contest day, the day's world events happen once the
+        /// player has the events function (HappenWorldEvents), the market prices move, and every
         /// character lives the day. A new month asks for the month report and the cafe star
         /// ranking. Last, the player's data is brought to the new day
         /// (DataSysUser.OnUpdateWorld). Saving is left to the caller.
@@ -1216,12 +1217,18 @@ namespace Sandbox
                 StartMonthlyPopularity();
             }
             currentWorldEffect.quizContest = WeekDay == 0;
+            currentWorldEffect.additionalCustomerFlow = new WorldEffect().additionalCustomerFlow;
+
+            DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
+            if (user.viewUser.bWorldEvent)
+            {
+                HappenWorldEvents();
+            }
 
             MarketPlace.RefreshIngredientGoods(GetCurrentSeason());
 
             UpdateCharacters(bNewMonth);
 
-            DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
             if (bNewMonth)
             {
                 user.viewUser.bShouldPlayMonthReport = true;
@@ -1230,6 +1237,79 @@ namespace Sandbox
                 currentWorldEvents.Add(starEvent);
             }
             user.OnUpdateWorld(bNewMonth);
+        }
+
+        /// <summary>
+        /// The events of the world-event table whose trigger holds today happen. triggerCondition 1
+        /// is any day, with a chance of triggerConditionParam1 percent; 2 is one date, year, month
+        /// and day in triggerConditionParam1 to 3. An event changes the world effect as its
+        /// effectType says and is queued for WorldEventFrame, which plays the dialogue its params
+        /// name; a change of customer flow or takeout share has no dialogue and is not queued.
+        /// Ingredient: effectParam1 1 makes effectParam2 (and effectParam3 when set) available, 0
+        /// takes them off the market. Popularity: effectParam1 is the dish, ingredient or dish
+        /// category as effectParam2 says (Popularity.category), effectParam4 the price rise in
+        /// percent, for the day. Customer flow: effectParam1 percent more customers for the day.
+        /// Challenge: effectParam1 is the instance. Weather: effectParam1 (currentWeatherType).
+        /// Takeout: effectParam1 is the new share of takeout orders in percent.
+        /// </summary>
+        void HappenWorldEvents()
+        {
+            foreach (WorldEventConfig e in App.Game.GDHolder.GetAllWorldEvents())
+            {
+                bool bHappens = e.triggerCondition == 1 ? Dice(e.triggerConditionParam1)
+                    : e.triggerCondition == 2 && Year == e.triggerConditionParam1 && Month == e.triggerConditionParam2 && Day == e.triggerConditionParam3;
+                if (!bHappens)
+                {
+                    continue;
+                }
+                switch (e.effectType)
+                {
+                    case GameConfig.WorldEventType.ingredientAvailable:
+                        foreach (int id in new int[] { e.effectParam2, e.effectParam3 })
+                        {
+                            if (id <= 0)
+                            {
+                                continue;
+                            }
+                            currentWorldEffect.availableIngredients.Remove(id);
+                            if (e.effectParam1 == 1)
+                            {
+                                currentWorldEffect.availableIngredients.Add(id);
+                            }
+                            else if (!currentWorldEffect.ingredientsJustRemoved.Contains(id))
+                            {
+                                currentWorldEffect.ingredientsJustRemoved.Add(id);
+                            }
+                        }
+                        break;
+                    case GameConfig.WorldEventType.popularity:
+                        Popularity p = new Popularity();
+                        p.category = e.effectParam2;
+                        p.id = e.effectParam1;
+                        p.priceModifier = e.effectParam4 * 0.01f;
+                        p.dayzLeft = 1;
+                        p.bTakeEffect = true;
+                        currentWorldEffect.popularElements.Add(p);
+                        break;
+                    case GameConfig.WorldEventType.customerFlow:
+                        currentWorldEffect.additionalCustomerFlow = e.effectParam1 * 0.01f;
+                        continue;
+                    case GameConfig.WorldEventType.challengeAvailable:
+                        currentWorldEffect.challengeLevels.Remove(e.effectParam1);
+                        currentWorldEffect.challengeLevels.Add(e.effectParam1);
+                        break;
+                    case GameConfig.WorldEventType.challengeUnavailable:
+                        currentWorldEffect.challengeLevels.Remove(e.effectParam1);
+                        break;
+                    case GameConfig.WorldEventType.weather:
+                        currentWeatherType = e.effectParam1;
+                        break;
+                    case GameConfig.WorldEventType.takeoutPossibility:
+                        currentWorldEffect.customerIsTakeOutOrderPossibility = (byte)e.effectParam1;
+                        continue;
+                }
+                currentWorldEvents.Add(e);
+            }
         }
 
         /// <summary>
