@@ -1,4 +1,4 @@
-// Stand-in for the InfiniteListPopulator list add-on for NGUI: fills a table with one row per data
+// Stand-in for the InfiniteListPopulator list add-on for NGUI: fills a grid with one row per data
 // item (a copy of itemPrefab whose first label shows the item), lays it out and scrolls the list
 // back to its start. Every row is made at once; rows are not recycled while scrolling.
 using System.Collections;
@@ -10,8 +10,8 @@ public class InfiniteListPopulator : MonoBehaviour
     /// <summary>A row; its first UILabel (on it or below it) shows the data item.</summary>
     public GameObject itemPrefab;
 
-    /// <summary>The rows' parent.</summary>
-    public UITable table;
+    /// <summary>The rows' parent, which lays them out (the add-on's is a UITable).</summary>
+    public UIGrid table;
 
     public UIScrollView draggablePanel;
 

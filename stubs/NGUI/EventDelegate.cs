@@ -18,20 +18,11 @@ public class EventDelegate
     /// <summary>The name of the method called on target; it takes no arguments.</summary>
     public string methodName;
 
-    /// <summary>A one-shot delegate is removed from its list once it has run.</summary>
-    public bool oneShot;
-
     [NonSerialized] Callback mCachedCallback;
 
     public EventDelegate() { }
 
     public EventDelegate(Callback call) { Set(call); }
-
-    public EventDelegate(MonoBehaviour target, string methodName)
-    {
-        this.target = target;
-        this.methodName = methodName;
-    }
 
     public bool isValid
     {
@@ -107,11 +98,6 @@ public class EventDelegate
                 catch (Exception ex) { EngineHost.Report(ex); }
                 if (i >= list.Count) break;
                 if (list[i] != del) continue;
-                if (del.oneShot)
-                {
-                    list.RemoveAt(i);
-                    continue;
-                }
             }
             ++i;
         }
@@ -135,58 +121,24 @@ public class EventDelegate
         return del;
     }
 
-    public static void Set(List<EventDelegate> list, EventDelegate del)
-    {
-        if (list == null) return;
-        list.Clear();
-        list.Add(del);
-    }
-
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
-
     /// <summary>Adds the callback unless the list already holds it.</summary>
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
     {
         if (list == null) return null;
         foreach (EventDelegate d in list)
             if (d != null && d.Same(callback)) return d;
         EventDelegate del = new EventDelegate(callback);
-        del.oneShot = oneShot;
         list.Add(del);
         return del;
     }
 
-    public static void Add(List<EventDelegate> list, EventDelegate ev) { Add(list, ev, ev != null && ev.oneShot); }
-
-    public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
+    /// <summary>Adds the delegate unless the list already holds it or one calling the same method of the same target.</summary>
+    public static void Add(List<EventDelegate> list, EventDelegate ev)
     {
         if (list == null || ev == null) return;
         if (list.Contains(ev)) return;
         foreach (EventDelegate d in list)
             if (d != null && d.mCachedCallback == null && ev.mCachedCallback == null && ReferenceEquals(d.target, ev.target) && d.methodName == ev.methodName) return;
-        ev.oneShot = oneShot;
         list.Add(ev);
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return false;
-        for (int i = 0; i < list.Count; ++i)
-        {
-            if (list[i] != null && list[i].Same(callback))
-            {
-                list.RemoveAt(i);
-                return true;
-            }
-        }
-        return false;
-    }
-
-    public static bool Remove(List<EventDelegate> list, EventDelegate ev) { return list != null && list.Remove(ev); }
-
-    public override string ToString()
-    {
-        if (target == null) return mCachedCallback != null ? "[delegate]" : "[none]";
-        return target.GetType().Name + "/" + methodName;
     }
 }

@@ -19,13 +19,6 @@ public class UISpriteData
     public int borderRight = 0;
     public int borderTop = 0;
     public int borderBottom = 0;
-
-    public int paddingLeft = 0;
-    public int paddingRight = 0;
-    public int paddingTop = 0;
-    public int paddingBottom = 0;
-
-    public bool hasBorder { get { return (borderLeft | borderRight | borderTop | borderBottom) != 0; } }
 }
 
 public interface INGUIAtlas
@@ -53,19 +46,18 @@ internal static class PlaceholderAtlas
         return sp;
     }
 
-    public static Texture2D MakeTexture(string atlasName)
+    /// <summary>The atlas's material, made on first use around a blank DefaultSize texture.</summary>
+    public static Material GetMaterial(ref Material material, string atlasName)
     {
-        Texture2D tex = new Texture2D(DefaultSize, DefaultSize);
-        tex.name = atlasName;
-        return tex;
-    }
-
-    public static Material MakeMaterial(string atlasName, Texture tex)
-    {
-        Material mat = new Material(Shader.Find("Unlit/Transparent Colored"));
-        mat.name = atlasName;
-        mat.mainTexture = tex;
-        return mat;
+        if (material == null)
+        {
+            Texture2D tex = new Texture2D(DefaultSize, DefaultSize);
+            tex.name = atlasName;
+            material = new Material(Shader.Find("Unlit/Transparent Colored"));
+            material.name = atlasName;
+            material.mainTexture = tex;
+        }
+        return material;
     }
 }
 
@@ -74,14 +66,7 @@ public class NGUIAtlas : ScriptableObject, INGUIAtlas
     [SerializeField] Material material;
     [SerializeField] List<UISpriteData> mSprites = new List<UISpriteData>();
 
-    public Material spriteMaterial
-    {
-        get
-        {
-            if (material == null) material = PlaceholderAtlas.MakeMaterial(name, PlaceholderAtlas.MakeTexture(name));
-            return material;
-        }
-    }
+    public Material spriteMaterial { get { return PlaceholderAtlas.GetMaterial(ref material, name); } }
 
     public Texture texture { get { return spriteMaterial.mainTexture; } }
 
@@ -93,14 +78,7 @@ public class UIAtlas : MonoBehaviour, INGUIAtlas
     [SerializeField] Material material;
     [SerializeField] List<UISpriteData> mSprites = new List<UISpriteData>();
 
-    public Material spriteMaterial
-    {
-        get
-        {
-            if (material == null) material = PlaceholderAtlas.MakeMaterial(name, PlaceholderAtlas.MakeTexture(name));
-            return material;
-        }
-    }
+    public Material spriteMaterial { get { return PlaceholderAtlas.GetMaterial(ref material, name); } }
 
     public Texture texture { get { return spriteMaterial.mainTexture; } }
 

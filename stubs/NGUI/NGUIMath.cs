@@ -58,21 +58,15 @@ public static class NGUIMath
         return offset;
     }
 
-    public static Bounds CalculateRelativeWidgetBounds(Transform trans) { return CalculateRelativeWidgetBounds(trans, trans, false); }
-
-    public static Bounds CalculateRelativeWidgetBounds(Transform trans, bool considerInactive) { return CalculateRelativeWidgetBounds(trans, trans, considerInactive); }
-
-    public static Bounds CalculateRelativeWidgetBounds(Transform relativeTo, Transform content) { return CalculateRelativeWidgetBounds(relativeTo, content, false); }
-
-    /// <summary>The box, in relativeTo's space, around every widget on content and below it.</summary>
-    public static Bounds CalculateRelativeWidgetBounds(Transform relativeTo, Transform content, bool considerInactive)
+    /// <summary>The box, in relativeTo's space, around every enabled widget on content and below it.</summary>
+    public static Bounds CalculateRelativeWidgetBounds(Transform relativeTo, Transform content)
     {
         if (content == null || relativeTo == null) return new Bounds(Vector3.zero, Vector3.zero);
         bool found = false;
         Vector3 vMin = Vector3.zero, vMax = Vector3.zero;
-        foreach (UIWidget w in content.GetComponentsInChildren<UIWidget>(considerInactive))
+        foreach (UIWidget w in content.GetComponentsInChildren<UIWidget>())
         {
-            if (!considerInactive && !w.enabled) continue;
+            if (!w.enabled) continue;
             foreach (Vector3 corner in w.worldCorners)
             {
                 Vector3 v = relativeTo.InverseTransformPoint(corner);

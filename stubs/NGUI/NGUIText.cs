@@ -9,15 +9,9 @@ public static class NGUIText
     public enum Alignment { Automatic, Left, Center, Right, Justified }
 
     public static int fontSize = 16;
-    public static float spacingX = 0f;
-    public static float spacingY = 0f;
-    public static bool encoding = true;
     public static int rectWidth = 1000000;
-    public static int rectHeight = 1000000;
-    public static int maxLines = 0;
-    public static Alignment alignment = Alignment.Left;
 
-    public static float CharWidth(char c)
+    static float CharWidth(char c)
     {
         if (c >= 0x2E80) return fontSize;
         return fontSize * 0.5f;
@@ -67,7 +61,7 @@ public static class NGUIText
     public static Vector2 CalculatePrintedSize(string text)
     {
         if (string.IsNullOrEmpty(text)) return Vector2.zero;
-        if (encoding) text = StripSymbols(text);
+        text = StripSymbols(text);
         float widest = 0f;
         float line = 0f;
         int lines = 1;
@@ -80,7 +74,7 @@ public static class NGUIText
                 ++lines;
                 continue;
             }
-            float w = CharWidth(c) + spacingX;
+            float w = CharWidth(c);
             if (line > 0f && line + w > rectWidth)
             {
                 widest = Mathf.Max(widest, line);
@@ -90,7 +84,6 @@ public static class NGUIText
             line += w;
         }
         widest = Mathf.Max(widest, line);
-        if (maxLines > 0 && lines > maxLines) lines = maxLines;
-        return new Vector2(Mathf.Ceil(widest), lines * fontSize + (lines - 1) * spacingY);
+        return new Vector2(Mathf.Ceil(widest), lines * fontSize);
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for NGUI's NGUITools: adding children, active checks, layers, finding a component above
-// an object, the UI root, and this project's addition GetLocalPositionRelavtiveToPanel. Sounds are
-// not played.
+// an object, the UI root, and this project's addition GetLocalPositionRelavtiveToPanel.
 using UnityEngine;
 
 public static class NGUITools
@@ -22,30 +21,6 @@ public static class NGUITools
         return go;
     }
 
-    /// <summary>A new empty child of the parent, on the parent's layer.</summary>
-    public static GameObject AddChild(GameObject parent)
-    {
-        GameObject go = new GameObject();
-        if (parent != null)
-        {
-            Transform t = go.transform;
-            t.SetParent(parent.transform, false);
-            t.localPosition = Vector3.zero;
-            t.localRotation = Quaternion.identity;
-            t.localScale = Vector3.one;
-            go.layer = parent.layer;
-        }
-        return go;
-    }
-
-    /// <summary>A new child carrying a T, named after T.</summary>
-    public static T AddChild<T>(GameObject parent) where T : Component
-    {
-        GameObject go = AddChild(parent);
-        go.name = typeof(T).Name;
-        return go.AddComponent<T>();
-    }
-
     public static bool GetActive(Behaviour mb)
     {
         return mb != null && mb.enabled && mb.gameObject.activeInHierarchy;
@@ -54,11 +29,6 @@ public static class NGUITools
     public static bool GetActive(GameObject go)
     {
         return go != null && go.activeInHierarchy;
-    }
-
-    public static void SetActive(GameObject go, bool state)
-    {
-        if (go != null) go.SetActive(state);
     }
 
     /// <summary>Puts the object and everything below it on the layer.</summary>
@@ -111,15 +81,4 @@ public static class NGUITools
         }
         return space.InverseTransformPoint(widget.transform.position);
     }
-
-    public static void Destroy(Object obj)
-    {
-        if (obj == null) return;
-        GameObject go = obj as GameObject;
-        if (go != null) go.transform.parent = null;
-        Object.Destroy(obj);
-    }
-
-    /// <summary>Sounds are not played; the call is accepted and nothing happens.</summary>
-    public static AudioSource PlaySound(AudioClip clip, float volume = 1f, float pitch = 1f) { return null; }
 }

@@ -17,14 +17,12 @@ public class UIDrawCall
     readonly List<UIWidget> widgets = new List<UIWidget>();
     Material mDynamicMat;
 
-    public UIPanel panel;
     public Material baseMaterial;
     public Texture mainTexture;
     public Shader shader;
 
-    public UIDrawCall(UIPanel panel, Material baseMaterial, Texture mainTexture, Shader shader)
+    public UIDrawCall(Material baseMaterial, Texture mainTexture, Shader shader)
     {
-        this.panel = panel;
         this.baseMaterial = baseMaterial;
         this.mainTexture = mainTexture;
         this.shader = shader;

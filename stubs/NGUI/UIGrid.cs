@@ -1,10 +1,9 @@
 // Stand-in for NGUI's UIGrid: lays its children out in cells of cellWidth x cellHeight, in rows
 // (Horizontal) or columns (Vertical) of maxPerLine (0: one line), offset so the block sits on the
-// pivot. Children whose object is inactive are skipped (hideInactive); sorting is off by default,
-// so the order is the children's order. As in NGUI it lays out at Start and in the next Update
-// after it is enabled (or repositionNow is set), then switches itself off; Reposition() lays out
-// at once. ECeilTweenType and CeilTweenInfo are this project's additions (appear effects of
-// cells).
+// pivot. Children whose object is inactive are skipped; the order is the children's order. As in
+// NGUI it lays out at Start and in the next Update after it is enabled, then switches itself off;
+// Reposition() lays out at once. ECeilTweenType and CeilTweenInfo are this project's additions
+// (appear effects of cells).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,7 +11,6 @@ using UnityEngine;
 public class UIGrid : MonoBehaviour
 {
     public enum Arrangement { Horizontal, Vertical }
-    public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
 
     /// <summary>This project's addition: how cells appear.</summary>
     public enum ECeilTweenType { None, ScaleFadeIn, FadeIn, ScaleIn, MoveTwoStepIn, MoveInHorizentally, MoveInVertically }
@@ -26,32 +24,11 @@ public class UIGrid : MonoBehaviour
         public float ceilTweenInterval = 0.2f;
     }
 
-    public delegate void OnReposition();
-
     public Arrangement arrangement = Arrangement.Horizontal;
-    public Sorting sorting = Sorting.None;
     public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
     public int maxPerLine = 0;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
-    public bool hideInactive = true;
-
-    public OnReposition onReposition;
-    public Comparison<Transform> onCustomSort;
-
-    protected bool mReposition = false;
-
-    public bool repositionNow
-    {
-        set
-        {
-            if (value)
-            {
-                mReposition = true;
-                enabled = true;
-            }
-        }
-    }
 
     protected virtual void Start()
     {
@@ -65,37 +42,13 @@ public class UIGrid : MonoBehaviour
         enabled = false;
     }
 
-    /// <summary>The children to lay out, in layout order.</summary>
-    public List<Transform> GetChildList()
-    {
-        Transform myTrans = transform;
-        List<Transform> list = new List<Transform>();
-        for (int i = 0; i < myTrans.childCount; ++i)
-        {
-            Transform t = myTrans.GetChild(i);
-            if (!hideInactive || (t != null && t.gameObject.activeSelf)) list.Add(t);
-        }
-        if (sorting == Sorting.Alphabetic) list.Sort(SortByName);
-        else if (sorting == Sorting.Horizontal) list.Sort(SortHorizontal);
-        else if (sorting == Sorting.Vertical) list.Sort(SortVertical);
-        else if (sorting == Sorting.Custom && onCustomSort != null) list.Sort(onCustomSort);
-        return list;
-    }
-
-    public static int SortByName(Transform a, Transform b) { return string.CompareOrdinal(a.name, b.name); }
-    public static int SortHorizontal(Transform a, Transform b) { return a.localPosition.x.CompareTo(b.localPosition.x); }
-    public static int SortVertical(Transform a, Transform b) { return b.localPosition.y.CompareTo(a.localPosition.y); }
-
     /// <summary>Lays the children out now.</summary>
-    public virtual void Reposition()
+    public void Reposition()
     {
-        ResetPosition(GetChildList());
-        if (onReposition != null) onReposition();
-    }
+        List<Transform> list = new List<Transform>();
+        foreach (Transform t in transform)
+            if (t.gameObject.activeSelf) list.Add(t);
 
-    protected virtual void ResetPosition(List<Transform> list)
-    {
-        mReposition = false;
         int x = 0;
         int y = 0;
         int maxX = 0;

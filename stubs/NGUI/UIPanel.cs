@@ -6,8 +6,6 @@ using UnityEngine;
 
 public class UIPanel : UIRect
 {
-    public static List<UIPanel> list = new List<UIPanel>();
-
     [SerializeField] float mAlpha = 1f;
     [SerializeField] int mDepth = 0;
     [SerializeField] UIDrawCall.Clipping mClipping = UIDrawCall.Clipping.None;
@@ -115,31 +113,10 @@ public class UIPanel : UIRect
             if (d.baseMaterial == mat && d.mainTexture == tex && (mat != null || d.shader == sh)) { dc = d; break; }
         if (dc == null)
         {
-            dc = new UIDrawCall(this, mat, tex, sh);
+            dc = new UIDrawCall(mat, tex, sh);
             drawCalls.Add(dc);
         }
         dc.Add(w);
         return dc;
-    }
-
-    /// <summary>The nearest panel on this transform or above it.</summary>
-    public static UIPanel Find(Transform trans)
-    {
-        for (Transform t = trans; t != null; t = t.parent)
-        {
-            UIPanel p = t.GetComponent<UIPanel>();
-            if (p != null) return p;
-        }
-        return null;
-    }
-
-    void OnEnable()
-    {
-        if (!list.Contains(this)) list.Add(this);
-    }
-
-    void OnDisable()
-    {
-        list.Remove(this);
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIProgressBar and UISlider: a value from 0 to 1. A change runs onChange with
-// UIProgressBar.current set, and fills the foreground widget when it is a Filled sprite.
+// UIProgressBar.current set, and shows the value as the foreground sprite's fill amount.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,7 +10,6 @@ public class UIProgressBar : MonoBehaviour
 
     public UIWidget foregroundWidget;
     public UIWidget backgroundWidget;
-    public int numberOfSteps = 0;
 
     [SerializeField] protected float mValue = 1f;
 
@@ -18,34 +17,27 @@ public class UIProgressBar : MonoBehaviour
 
     public float value
     {
-        get
+        get { return mValue; }
+        set
         {
-            if (numberOfSteps > 1) return Mathf.Round(mValue * (numberOfSteps - 1)) / (numberOfSteps - 1);
-            return mValue;
-        }
-        set { Set(value, true); }
-    }
-
-    protected void Set(float input, bool notify)
-    {
-        float val = Mathf.Clamp01(input);
-        if (mValue == val) return;
-        float before = value;
-        mValue = val;
-        ForceUpdate();
-        if (notify && before != value && current == null && EventDelegate.IsValid(onChange))
-        {
-            current = this;
-            try { EventDelegate.Execute(onChange); }
-            finally { current = null; }
+            float val = Mathf.Clamp01(value);
+            if (mValue == val) return;
+            mValue = val;
+            ForceUpdate();
+            if (current == null && EventDelegate.IsValid(onChange))
+            {
+                current = this;
+                try { EventDelegate.Execute(onChange); }
+                finally { current = null; }
+            }
         }
     }
 
-    /// <summary>Shows the value on the foreground: a Filled sprite's fill amount.</summary>
-    public void ForceUpdate()
+    /// <summary>Shows the value on the foreground sprite.</summary>
+    void ForceUpdate()
     {
         UIBasicSprite sprite = foregroundWidget as UIBasicSprite;
-        if (sprite != null && sprite.type == UIBasicSprite.Type.Filled) sprite.fillAmount = value;
+        if (sprite != null) sprite.fillAmount = mValue;
     }
 
     protected virtual void Start()

@@ -1,41 +1,22 @@
 // Stand-in for NGUI's UIRoot: the top of the UI tree and the height, in UI units, that the screen
-// is taken to be.
+// is taken to be (manualHeight).
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIRoot : MonoBehaviour
 {
-    public enum Scaling { Flexible, Constrained, ConstrainedOnMobiles }
-
     public static List<UIRoot> list = new List<UIRoot>();
 
-    public Scaling scalingStyle = Scaling.Flexible;
-    public int manualWidth = 1280;
+    /// <summary>The screen's height in UI units, whatever its size in pixels (NGUI's constrained scaling, as the game's code takes it).</summary>
     public int manualHeight = 720;
-    public int minimumHeight = 320;
-    public int maximumHeight = 1536;
-    public bool fitWidth = false;
-    public bool fitHeight = true;
 
-    /// <summary>The screen's height in UI units.</summary>
-    public int activeHeight
-    {
-        get
-        {
-            if (scalingStyle == Scaling.Flexible) return Mathf.Clamp(Screen.height, minimumHeight, maximumHeight);
-            if (fitWidth && !fitHeight && Screen.width > 0) return Mathf.RoundToInt((float)manualWidth * Screen.height / Screen.width);
-            return manualHeight;
-        }
-    }
+    public int activeHeight { get { return manualHeight; } }
 
     /// <summary>The root above the transform, or the first root of the scene.</summary>
     public static UIRoot Find(Transform trans)
     {
-        for (Transform t = trans; t != null; t = t.parent)
-        {
-            UIRoot r = t.GetComponent<UIRoot>();
-            if (r != null) return r;
-        }
+        UIRoot root = NGUITools.FindInParents<UIRoot>(trans);
+        if (root != null) return root;
         foreach (UIRoot r in list)
             if (r != null) return r;
         return null;

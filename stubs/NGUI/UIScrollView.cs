@@ -7,51 +7,28 @@ using UnityEngine;
 [RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
-    public enum Movement { Horizontal, Vertical, Unrestricted, Custom }
+    public enum Movement { Horizontal, Vertical, Unrestricted }
     public enum DragEffect { None, Momentum, MomentumAndSpring }
-
-    public delegate void OnDragNotification();
 
     public Movement movement = Movement.Horizontal;
     public DragEffect dragEffect = DragEffect.MomentumAndSpring;
     public bool restrictWithinPanel = true;
     public float scrollWheelFactor = 0.25f;
     public float momentumAmount = 35f;
-    public Vector2 customMovement = new Vector2(1f, 0f);
-    public UIWidget.Pivot contentPivot = UIWidget.Pivot.TopLeft;
     public UIProgressBar horizontalScrollBar;
     public UIProgressBar verticalScrollBar;
 
-    public OnDragNotification onDragStarted;
-    public OnDragNotification onDragFinished;
-
     protected Transform mTrans;
     protected UIPanel mPanel;
-    protected bool mPressed = false;
-    protected bool mDragStarted = false;
 
     public UIPanel panel { get { return mPanel; } }
 
     /// <summary>The box around the content's widgets, in the panel's space.</summary>
     public virtual Bounds bounds { get { return NGUIMath.CalculateRelativeWidgetBounds(mTrans, mTrans); } }
 
-    public bool canMoveHorizontally
-    {
-        get
-        {
-            return movement == Movement.Horizontal || movement == Movement.Unrestricted ||
-                (movement == Movement.Custom && customMovement.x != 0f);
-        }
-    }
+    public bool canMoveHorizontally { get { return movement != Movement.Vertical; } }
 
-    public bool canMoveVertically
-    {
-        get
-        {
-            return movement == Movement.Vertical || movement == Movement.Unrestricted ||
-                (movement == Movement.Custom && customMovement.y != 0f);
-        }
-    }
+    public bool canMoveVertically { get { return movement != Movement.Horizontal; } }
 
     void Awake()
     {
@@ -83,17 +60,16 @@ public class UIScrollView : MonoBehaviour
         return false;
     }
 
-    /// <summary>Shows the content from its start (the contentPivot corner).</summary>
+    /// <summary>Shows the content from its start, the top-left corner.</summary>
     public void ResetPosition()
     {
         if (!NGUITools.GetActive(this)) return;
-        Vector2 pv = NGUIMath.GetPivotOffset(contentPivot);
-        SetDragAmount(pv.x, 1f - pv.y, false);
-        SetDragAmount(pv.x, 1f - pv.y, true);
+        SetDragAmount(0f, 0f, false);
+        SetDragAmount(0f, 0f, true);
     }
 
     /// <summary>Scrolls to a place in the content: x 0 left to 1 right, y 0 top to 1 bottom.</summary>
-    public virtual void SetDragAmount(float x, float y, bool updateScrollbars)
+    void SetDragAmount(float x, float y, bool updateScrollbars)
     {
         if (mPanel == null) mPanel = GetComponent<UIPanel>();
         Bounds b = bounds;
@@ -138,14 +114,6 @@ public class UIScrollView : MonoBehaviour
         UpdateScrollbars(false);
     }
 
-    /// <summary>Moves the content by a world-space offset.</summary>
-    public void MoveAbsolute(Vector3 absolute)
-    {
-        Vector3 a = mTrans.InverseTransformPoint(absolute);
-        Vector3 b = mTrans.InverseTransformPoint(Vector3.zero);
-        MoveRelative(a - b);
-    }
-
     /// <summary>Shows the content's place on the scroll bars.</summary>
     public virtual void UpdateScrollbars(bool recalculateBounds)
     {
@@ -166,24 +134,12 @@ public class UIScrollView : MonoBehaviour
         return Mathf.Clamp01(scrolled / extra);
     }
 
-    /// <summary>A press on the content starts a drag; the release ends it and keeps the content inside the panel.</summary>
+    /// <summary>The release of a press on the content keeps the content inside the panel.</summary>
     public void Press(bool pressed)
     {
-        if (!NGUITools.GetActive(this)) return;
-        if (pressed)
-        {
-            mPressed = true;
-            mDragStarted = false;
-            return;
-        }
-        mPressed = false;
+        if (pressed || !NGUITools.GetActive(this)) return;
         if (restrictWithinPanel && mPanel.clipping != UIDrawCall.Clipping.None)
             RestrictWithinBounds(dragEffect == DragEffect.None, canMoveHorizontally, canMoveVertically);
-        if (mDragStarted)
-        {
-            mDragStarted = false;
-            if (onDragFinished != null) onDragFinished();
-        }
     }
 
     /// <summary>Moves the content by the current touch's movement, along the directions it may move.</summary>
@@ -195,17 +151,6 @@ public class UIScrollView : MonoBehaviour
         Vector3 offset = touch.delta;
         if (movement == Movement.Horizontal) offset.y = 0f;
         else if (movement == Movement.Vertical) offset.x = 0f;
-        else if (movement == Movement.Custom)
-        {
-            offset.x *= customMovement.x;
-            offset.y *= customMovement.y;
-        }
-        offset.z = 0f;
-        if (!mDragStarted)
-        {
-            mDragStarted = true;
-            if (onDragStarted != null) onDragStarted();
-        }
         MoveRelative(offset);
         if (restrictWithinPanel && mPanel.clipping != UIDrawCall.Clipping.None && dragEffect != DragEffect.MomentumAndSpring)
             RestrictWithinBounds(true, canMoveHorizontally, canMoveVertically);

@@ -4,36 +4,13 @@ using UnityEngine;
 
 public abstract class UIBasicSprite : UIWidget
 {
-    public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
-    public enum FillDirection { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-
-    [SerializeField] protected Type mType = Type.Simple;
-    [SerializeField] protected FillDirection mFillDirection = FillDirection.Radial360;
     [SerializeField] protected float mFillAmount = 1f;
 
-    public virtual Type type
-    {
-        get { return mType; }
-        set { mType = value; mChanged = true; }
-    }
-
-    public FillDirection fillDirection
-    {
-        get { return mFillDirection; }
-        set { mFillDirection = value; mChanged = true; }
-    }
-
-    /// <summary>How much of a Filled sprite shows, 0 to 1.</summary>
+    /// <summary>How much of the sprite shows, 0 to 1.</summary>
     public float fillAmount
     {
         get { return mFillAmount; }
-        set
-        {
-            float val = Mathf.Clamp01(value);
-            if (mFillAmount == val) return;
-            mFillAmount = val;
-            mChanged = true;
-        }
+        set { mFillAmount = Mathf.Clamp01(value); }
     }
 }
 
@@ -41,8 +18,6 @@ public class UISprite : UIBasicSprite
 {
     [SerializeField] Object mAtlas;
     [SerializeField] string mSpriteName;
-
-    [System.NonSerialized] UISpriteData mSprite;
 
     /// <summary>The atlas the sprite comes from (an NGUIAtlas asset or a UIAtlas).</summary>
     public INGUIAtlas atlas
@@ -53,8 +28,6 @@ public class UISprite : UIBasicSprite
             Object o = value as Object;
             if (ReferenceEquals(mAtlas, o)) return;
             mAtlas = o;
-            mSprite = null;
-            mChanged = true;
             RefreshDrawCall();
         }
     }
@@ -62,22 +35,14 @@ public class UISprite : UIBasicSprite
     public string spriteName
     {
         get { return mSpriteName; }
-        set
-        {
-            if (mSpriteName == value) return;
-            mSpriteName = value;
-            mSprite = null;
-            mChanged = true;
-        }
+        set { mSpriteName = value; }
     }
 
     /// <summary>The atlas entry for spriteName, or null without an atlas or a name.</summary>
     public UISpriteData GetAtlasSprite()
     {
         INGUIAtlas a = atlas;
-        if (a == null || string.IsNullOrEmpty(mSpriteName)) return null;
-        if (mSprite == null || mSprite.name != mSpriteName) mSprite = a.GetSprite(mSpriteName);
-        return mSprite;
+        return a != null ? a.GetSprite(mSpriteName) : null;
     }
 
     public override Vector4 border

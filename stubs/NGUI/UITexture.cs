@@ -7,7 +7,6 @@ public class UITexture : UIBasicSprite
     [SerializeField] Texture mTexture;
     [SerializeField] Material mMat;
     [SerializeField] Shader mShader;
-    [SerializeField] Rect mRect = new Rect(0f, 0f, 1f, 1f);
 
     public override Texture mainTexture
     {
@@ -20,7 +19,6 @@ public class UITexture : UIBasicSprite
         {
             if (mTexture == value) return;
             mTexture = value;
-            mChanged = true;
             RefreshDrawCall();
         }
     }
@@ -32,7 +30,6 @@ public class UITexture : UIBasicSprite
         {
             if (mMat == value) return;
             mMat = value;
-            mChanged = true;
             RefreshDrawCall();
         }
     }
@@ -45,16 +42,5 @@ public class UITexture : UIBasicSprite
             if (mShader == null) mShader = Shader.Find("Unlit/Transparent Colored");
             return mShader;
         }
-        set
-        {
-            mShader = value;
-            mChanged = true;
-        }
-    }
-
-    public Rect uvRect
-    {
-        get { return mRect; }
-        set { mRect = value; mChanged = true; }
     }
 }

@@ -7,8 +7,6 @@ using UnityEngine;
 
 public class UIToggle : MonoBehaviour
 {
-    public delegate bool Validate(bool choice);
-
     public static List<UIToggle> list = new List<UIToggle>();
 
     /// <summary>The toggle whose onChange is running.</summary>
@@ -20,11 +18,8 @@ public class UIToggle : MonoBehaviour
     public UIWidget activeSprite;
 
     public bool startsActive = false;
-    public bool optionCanBeNone = false;
 
     public List<EventDelegate> onChange = new List<EventDelegate>();
-
-    public Validate validator;
 
     bool mIsActive = true;
     bool mStarted = false;
@@ -35,16 +30,8 @@ public class UIToggle : MonoBehaviour
         set
         {
             if (!mStarted) startsActive = value;
-            else if (group == 0 || value || optionCanBeNone) Set(value);
+            else if (group == 0 || value) Set(value);
         }
-    }
-
-    /// <summary>The toggle of the group that is on, if any.</summary>
-    public static UIToggle GetActiveToggle(int group)
-    {
-        foreach (UIToggle t in list)
-            if (t != null && t.group == group && t.mIsActive) return t;
-        return null;
     }
 
     void OnEnable()
@@ -70,10 +57,8 @@ public class UIToggle : MonoBehaviour
         if (enabled) value = !value;
     }
 
-    public void Set(bool state, bool notify = true)
+    void Set(bool state)
     {
-        if (validator != null && !validator(state)) return;
-
         if (!mStarted)
         {
             mIsActive = state;
@@ -100,12 +85,11 @@ public class UIToggle : MonoBehaviour
             mIsActive = state;
             if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
 
-            if (notify && current == null)
+            if (current == null)
             {
-                UIToggle tog = current;
                 current = this;
                 try { EventDelegate.Execute(onChange); }
-                finally { current = tog; }
+                finally { current = null; }
             }
         }
     }

@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UITooltip: the one tooltip of the UI. Show puts a text on it and fades it in
-// (its widgets' alpha follows mTarget); an empty text fades it out. SetText places it and may be
-// overridden, as ToolTipFood does. Show(title, text) is this project's two-part form.
+// (its widgets' alpha follows mTarget); an empty text fades it out. Sizing and placing it is left
+// to the subclass that overrides SetText, as ToolTipFood does. Show(title, text) is this
+// project's two-part form.
 using UnityEngine;
 
 public class UITooltip : MonoBehaviour
@@ -63,7 +64,7 @@ public class UITooltip : MonoBehaviour
         }
     }
 
-    /// <summary>Puts the text on the tooltip, sizes the background to it and places the tooltip at the last event's position.</summary>
+    /// <summary>Puts the text on the tooltip and fades it in, or fades it out when the text is empty.</summary>
     protected virtual void SetText(string tooltipText)
     {
         if (text != null && !string.IsNullOrEmpty(tooltipText))
@@ -71,30 +72,6 @@ public class UITooltip : MonoBehaviour
             mTarget = 1f;
             mTooltip = UICamera.tooltipObject;
             text.text = tooltipText;
-
-            mPos = UICamera.lastEventPosition;
-            Transform textTrans = text.transform;
-            Vector3 offset = textTrans.localPosition;
-            Vector3 textScale = textTrans.localScale;
-            mSize = text.printedSize;
-            mSize.x *= textScale.x;
-            mSize.y *= textScale.y;
-
-            if (background != null)
-            {
-                Vector4 border = background.border;
-                mSize.x += border.x + border.z + (offset.x - border.x) * 2f;
-                mSize.y += border.y + border.w + (-offset.y - border.y) * 2f;
-                background.width = Mathf.RoundToInt(mSize.x);
-                background.height = Mathf.RoundToInt(mSize.y);
-            }
-
-            if (mTrans == null) mTrans = transform;
-            if (mPos.x + mSize.x > Screen.width) mPos.x = Screen.width - mSize.x;
-            if (mPos.y - mSize.y < 0f) mPos.y = mSize.y;
-            mPos.x -= Screen.width * 0.5f;
-            mPos.y -= Screen.height * 0.5f;
-            mTrans.localPosition = mPos;
         }
         else
         {

@@ -1,26 +1,23 @@
 // Stand-in for NGUI's UITweener: a value run from `from` to `to` over `duration` seconds after
-// `delay`, shaped by animationCurve, advanced every Update by Time.deltaTime (unscaled time when
-// ignoreTimeScale). Style Once stops at the end, disables the tweener and fires onFinished (with
-// UITweener.current set); Loop starts over; PingPong runs back and forth.
+// `delay`, shaped by animationCurve, advanced every Update by the unscaled frame time (NGUI's
+// ignoreTimeScale). It plays once (style Once, the only one the project uses): at the end it
+// stops, disables the tweener and fires onFinished (with UITweener.current set).
 using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Style { Once, Loop, PingPong }
-    public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
+    public enum Style { Once }
 
     /// <summary>The tweener whose onFinished is running.</summary>
     public static UITweener current;
 
-    public Method method = Method.Linear;
     public Style style = Style.Once;
     public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
-    public bool ignoreTimeScale = true;
     public float delay = 0f;
     public float duration = 1f;
 
-    /// <summary>Called once each time the tween reaches its end (style Once).</summary>
+    /// <summary>Called once each time the tween reaches its end.</summary>
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     bool mStarted = false;
@@ -28,7 +25,6 @@ public abstract class UITweener : MonoBehaviour
     float mDuration = 0f;
     float mAmountPerDelta = 1000f;
     float mFactor = 0f;
-    List<EventDelegate> mTemp;
 
     /// <summary>Factor change per second: 1/duration, negative while playing in reverse.</summary>
     public float amountPerDelta
@@ -45,20 +41,14 @@ public abstract class UITweener : MonoBehaviour
         }
     }
 
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); }
-    }
-
     protected virtual void Start() { DoUpdate(); }
 
     protected virtual void Update() { DoUpdate(); }
 
     protected void DoUpdate()
     {
-        float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-        float time = ignoreTimeScale ? Time.unscaledTime : Time.time;
+        float delta = Time.unscaledDeltaTime;
+        float time = Time.unscaledTime;
 
         if (!mStarted)
         {
@@ -71,26 +61,7 @@ public abstract class UITweener : MonoBehaviour
 
         mFactor += (duration == 0f) ? 1f : amountPerDelta * delta;
 
-        if (style == Style.Loop)
-        {
-            if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-        }
-        else if (style == Style.PingPong)
-        {
-            if (mFactor > 1f)
-            {
-                mFactor = 1f - (mFactor - Mathf.Floor(mFactor));
-                mAmountPerDelta = -mAmountPerDelta;
-            }
-            else if (mFactor < 0f)
-            {
-                mFactor = -mFactor;
-                mFactor -= Mathf.Floor(mFactor);
-                mAmountPerDelta = -mAmountPerDelta;
-            }
-        }
-
-        if (style == Style.Once && (duration == 0f || mFactor > 1f || mFactor < 0f))
+        if (duration == 0f || mFactor > 1f || mFactor < 0f)
         {
             mFactor = Mathf.Clamp01(mFactor);
             Sample(mFactor, true);
@@ -100,18 +71,10 @@ public abstract class UITweener : MonoBehaviour
             {
                 UITweener before = current;
                 current = this;
-                if (onFinished != null)
-                {
-                    mTemp = onFinished;
-                    onFinished = new List<EventDelegate>();
-                    EventDelegate.Execute(mTemp);
-                    for (int i = 0; i < mTemp.Count; ++i)
-                    {
-                        EventDelegate ed = mTemp[i];
-                        if (ed != null && !ed.oneShot) EventDelegate.Add(onFinished, ed, ed.oneShot);
-                    }
-                    mTemp = null;
-                }
+                List<EventDelegate> finished = onFinished;
+                onFinished = new List<EventDelegate>();
+                EventDelegate.Execute(finished);
+                foreach (EventDelegate ed in finished) EventDelegate.Add(onFinished, ed);
                 current = before;
             }
         }
@@ -120,31 +83,12 @@ public abstract class UITweener : MonoBehaviour
 
     public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
 
-    public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished, del); }
-
     public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
 
-    public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
-
-    /// <summary>Applies the value at the factor (0 start, 1 end), shaped by the method and the curve.</summary>
+    /// <summary>Applies the value at the factor (0 start, 1 end), shaped by the curve.</summary>
     public void Sample(float factor, bool isFinished)
     {
         float val = Mathf.Clamp01(factor);
-
-        if (method == Method.EaseIn)
-        {
-            val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val));
-        }
-        else if (method == Method.EaseOut)
-        {
-            val = Mathf.Sin(0.5f * Mathf.PI * val);
-        }
-        else if (method == Method.EaseInOut)
-        {
-            const float pi2 = Mathf.PI * 2f;
-            val = val - Mathf.Sin(val * pi2) / pi2;
-        }
-
         OnUpdate(animationCurve != null ? animationCurve.Evaluate(val) : val, isFinished);
     }
 
@@ -204,7 +148,6 @@ public abstract class UITweener : MonoBehaviour
         comp.style = Style.Once;
         comp.animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
         comp.onFinished.Clear();
-        if (comp.mTemp != null) comp.mTemp.Clear();
         comp.enabled = true;
         return comp;
     }
