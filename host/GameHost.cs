@@ -5,7 +5,6 @@
 using System;
 using System.Diagnostics;
 using System.Text;
-using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace SandboxHost
@@ -13,8 +12,6 @@ namespace SandboxHost
     public sealed class GameHost
     {
         public const float FrameTime = 1f / 30f;
-
-        public GameObject MainObject { get; private set; }
 
         /// <summary>Makes the first scene and runs its first frames.</summary>
         public void Start()
@@ -34,9 +31,9 @@ namespace SandboxHost
             uiCam.AddComponent<Camera>().orthographic = true;
             uiCam.AddComponent<UICamera>();
 
-            MainObject = new GameObject("Main");
-            MainObject.AddComponent<Main>();
-            MainObject.AddComponent<GameTimer>();
+            GameObject main = new GameObject("Main");
+            main.AddComponent<Main>();
+            main.AddComponent<GameTimer>();
             Wait(1f);
         }
 
@@ -89,7 +86,8 @@ namespace SandboxHost
 
         /// <summary>
         /// What the screen shows: the active objects under "UI Root", one a line, indented by depth,
-        /// with each enabled label's text, each sprite's name and each texture's name.
+        /// with each enabled label's text as NGUI prints it (without colour and style tags), each
+        /// sprite's name and each texture's name.
         /// </summary>
         public string Show()
         {
@@ -100,18 +98,12 @@ namespace SandboxHost
             return sb.ToString();
         }
 
-        /// <summary>A label's text as NGUI draws it: colour codes such as [333333] and [-] are not shown.</summary>
-        static string Plain(string text)
-        {
-            return Regex.Replace(text, @"\[([0-9a-fA-F]{6}([0-9a-fA-F]{2})?|-)\]", "").Replace("\n", "\\n");
-        }
-
         static void Describe(GameObject go, int depth, StringBuilder sb)
         {
             if (!go.activeInHierarchy) return;
             sb.Append(' ', depth * 2).Append(go.name);
             foreach (UILabel label in go.GetComponents<UILabel>())
-                if (label.enabled && !string.IsNullOrEmpty(label.text)) sb.Append(" \"").Append(Plain(label.text)).Append('"');
+                if (label.enabled && !string.IsNullOrEmpty(label.text)) sb.Append(" \"").Append(label.processedText.Replace("\n", "\\n")).Append('"');
             foreach (UISprite sprite in go.GetComponents<UISprite>())
                 if (sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) sb.Append(" <").Append(sprite.spriteName).Append('>');
             foreach (UITexture texture in go.GetComponents<UITexture>())

@@ -60,11 +60,10 @@ namespace GameServerStub
         public const int CodeSlotTaken = 409;
 
         /// <summary>The version getVersion answers; the client's Application.version is "1.0.0".</summary>
-        public string Version = "1.0.0";
+        public const string Version = "1.0.0";
 
         /// <summary>"http://127.0.0.1:port/", ending in a slash: HttpSender appends the action name.</summary>
         public string BaseUrl;
-        public int Port;
 
         public class Account
         {
@@ -129,7 +128,6 @@ namespace GameServerStub
                 probe.Stop();
             }
             GameServer server = new GameServer();
-            server.Port = port;
             server.BaseUrl = "http://127.0.0.1:" + port + "/";
             server.listener = new HttpListener();
             server.listener.Prefixes.Add(server.BaseUrl);

@@ -1,9 +1,7 @@
-// Stand-in for MiniJSON: Json.Serialize writes lists, dictionaries, strings, numbers, booleans and
-// null as JSON; Json.Deserialize reads JSON into Dictionary<string, object>, List<object>, string,
-// long (whole numbers), double, bool and null. Reading hands on to System.Text.Json.
+// Stand-in for MiniJSON: Json.Serialize writes lists, strings, numbers and null as JSON (the game
+// sends lists of numbers); strings are escaped by System.Text.Json.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using System.Text.Json;
@@ -12,50 +10,6 @@ namespace MiniJSON
 {
     public static class Json
     {
-        /// <summary>The value as it was written in JSON, or null if the text is not JSON.</summary>
-        public static object Deserialize(string json)
-        {
-            if (json == null) return null;
-            try
-            {
-                using (JsonDocument doc = JsonDocument.Parse(json))
-                {
-                    return Read(doc.RootElement);
-                }
-            }
-            catch (JsonException)
-            {
-                return null;
-            }
-        }
-
-        static object Read(JsonElement e)
-        {
-            switch (e.ValueKind)
-            {
-                case JsonValueKind.Object:
-                    Dictionary<string, object> dict = new Dictionary<string, object>();
-                    foreach (JsonProperty p in e.EnumerateObject()) dict[p.Name] = Read(p.Value);
-                    return dict;
-                case JsonValueKind.Array:
-                    List<object> list = new List<object>();
-                    foreach (JsonElement item in e.EnumerateArray()) list.Add(Read(item));
-                    return list;
-                case JsonValueKind.String:
-                    return e.GetString();
-                case JsonValueKind.Number:
-                    long l;
-                    if (e.TryGetInt64(out l)) return l;
-                    return e.GetDouble();
-                case JsonValueKind.True:
-                    return true;
-                case JsonValueKind.False:
-                    return false;
-                default:
-                    return null;
-            }
-        }
-
         public static string Serialize(object obj)
         {
             StringBuilder sb = new StringBuilder();
@@ -65,32 +19,13 @@ namespace MiniJSON
 
         static void Write(StringBuilder sb, object value)
         {
-            if (value == null || value is DBNull)
+            if (value == null)
             {
                 sb.Append("null");
             }
-            else if (value is string || value is char)
+            else if (value is string)
             {
-                sb.Append(JsonSerializer.Serialize(value.ToString()));
-            }
-            else if (value is bool)
-            {
-                sb.Append((bool)value ? "true" : "false");
-            }
-            else if (value is IDictionary)
-            {
-                IDictionary dict = (IDictionary)value;
-                sb.Append('{');
-                bool first = true;
-                foreach (DictionaryEntry e in dict)
-                {
-                    if (!first) sb.Append(',');
-                    first = false;
-                    sb.Append(JsonSerializer.Serialize(e.Key.ToString()));
-                    sb.Append(':');
-                    Write(sb, e.Value);
-                }
-                sb.Append('}');
+                sb.Append(JsonSerializer.Serialize((string)value));
             }
             else if (value is IEnumerable)
             {
@@ -104,25 +39,9 @@ namespace MiniJSON
                 }
                 sb.Append(']');
             }
-            else if (value is float)
-            {
-                sb.Append(((float)value).ToString("R", CultureInfo.InvariantCulture));
-            }
-            else if (value is double || value is decimal)
-            {
-                sb.Append(Convert.ToDouble(value).ToString("R", CultureInfo.InvariantCulture));
-            }
-            else if (value is Enum)
-            {
-                sb.Append(Convert.ToInt64(value).ToString(CultureInfo.InvariantCulture));
-            }
-            else if (value is IConvertible)
-            {
-                sb.Append(Convert.ToString(value, CultureInfo.InvariantCulture));
-            }
             else
             {
-                sb.Append(JsonSerializer.Serialize(value.ToString()));
+                sb.Append(Convert.ToString(value, CultureInfo.InvariantCulture));
             }
         }
     }

@@ -1,20 +1,12 @@
-// Stand-in for OdinSerializer's formatter and serializer types that 002_OdinAOTSupport names: each
-// writes and reads values of its type through SerializationUtility.
+// Stand-in for OdinSerializer's formatter and serializer types that 002_OdinAOTSupport names. That
+// file only makes one of each, so that ahead-of-time compilation keeps their code; saving goes
+// through SerializationUtility, so they have no members.
 using System.Collections.Generic;
 
 namespace OdinSerializer
 {
     public abstract class BaseFormatter<T>
     {
-        public byte[] Serialize(T value, DataFormat format)
-        {
-            return SerializationUtility.SerializeValue<T>(value, format);
-        }
-
-        public T Deserialize(byte[] bytes, DataFormat format)
-        {
-            return SerializationUtility.DeserializeValue<T>(bytes, format);
-        }
     }
 
     public class ComplexTypeSerializer<T> : BaseFormatter<T> { }

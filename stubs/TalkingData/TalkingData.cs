@@ -21,13 +21,8 @@ public static class TalkingDataGA
 
     public static readonly List<Record> Events = new List<Record>();
 
-    public static string AppId;
-    public static string Channel;
-
     public static void OnStart(string appId, string channelId)
     {
-        AppId = appId;
-        Channel = channelId;
         Events.Add(new Record("start", appId, null));
     }
 

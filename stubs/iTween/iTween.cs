@@ -1,30 +1,23 @@
 // Stand-in for iTween: tweens started from a Hashtable of arguments (iTween.Hash), each run by an
 // iTween component added to the object. MoveTo (a position, x/y/z, or a Catmull-Rom path through
-// "path" points), ScaleTo, ScaleBy, RotateTo and ValueTo (float, Vector2, Vector3, Color or Rect,
-// handed to "onupdate") advance every Update by Time.deltaTime after "delay", shaped by
-// "easetype"; at the end "oncomplete" is sent to "oncompletetarget" (the object by default) with
-// "oncompleteparams", and the tween removes itself unless "looptype" is loop or pingPong. Keys
-// are not case-sensitive; ease and loop types may be given by name.
+// "path" points), ScaleTo, ScaleBy (x/y/z), RotateTo and ValueTo (a float or a Rect, handed to
+// "onupdate") advance every Update by Time.deltaTime after "delay", shaped by "easetype"; at the
+// end "oncomplete" is sent to "oncompletetarget" (the object by default) with "oncompleteparams",
+// and the tween removes itself unless "looptype" is loop or pingPong. Keys are not case-sensitive;
+// ease and loop types may be given by name. Only the ease types the project names are known.
 using System;
 using System.Collections;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType
-    {
-        easeInQuad, easeOutQuad, easeInOutQuad,
-        easeInCubic, easeOutCubic, easeInOutCubic,
-        easeInExpo, easeOutExpo, easeInOutExpo,
-        linear,
-    }
+    public enum EaseType { easeInOutCubic, easeInExpo, easeOutExpo, linear }
 
     public enum LoopType { none, loop, pingPong }
 
     public string type;
     public string method;
     public bool isRunning;
-    public bool isPaused;
 
     Hashtable args;
     float time = 1f;
@@ -33,7 +26,6 @@ public class iTween : MonoBehaviour
     EaseType easeType = EaseType.easeOutExpo;
     LoopType loopType = LoopType.none;
     bool isLocal;
-    bool ignoreTimeScale;
     float runningTime;
     float percentage;
     bool reverse;
@@ -43,7 +35,7 @@ public class iTween : MonoBehaviour
     Vector3 from3, to3;
     // move along a path: the spline's control points
     Vector3[] pathPoints;
-    // value: start and end, as up to four numbers, and the kind of value handed to onupdate
+    // value: start and end, as one number (a float) or four (a Rect), and the kind handed to onupdate
     float[] fromV, toV;
     Type valueType;
 
@@ -76,20 +68,12 @@ public class iTween : MonoBehaviour
     /// <summary>Stops the object's tweens where they are until Resume.</summary>
     public static void Pause(GameObject target)
     {
-        foreach (iTween item in target.GetComponents<iTween>())
-        {
-            item.isPaused = true;
-            item.enabled = false;
-        }
+        foreach (iTween item in target.GetComponents<iTween>()) item.enabled = false;
     }
 
     public static void Resume(GameObject target)
     {
-        foreach (iTween item in target.GetComponents<iTween>())
-        {
-            item.isPaused = false;
-            item.enabled = true;
-        }
+        foreach (iTween item in target.GetComponents<iTween>()) item.enabled = true;
     }
 
     static void Launch(GameObject target, Hashtable args, string type, string method)
@@ -121,7 +105,6 @@ public class iTween : MonoBehaviour
         if (args.Contains("time")) time = Convert.ToSingle(args["time"]);
         if (args.Contains("delay")) delay = Convert.ToSingle(args["delay"]);
         if (args.Contains("islocal")) isLocal = (bool)args["islocal"];
-        if (args.Contains("ignoretimescale")) ignoreTimeScale = (bool)args["ignoretimescale"];
         if (args.Contains("easetype"))
         {
             object e = args["easetype"];
@@ -143,7 +126,7 @@ public class iTween : MonoBehaviour
     {
         if (!delayDone)
         {
-            delay -= ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+            delay -= Time.deltaTime;
             if (delay > 0f) return;
             TweenStart();
         }
@@ -152,7 +135,7 @@ public class iTween : MonoBehaviour
         {
             Apply();
             CallBack("onupdate");
-            runningTime += ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+            runningTime += Time.deltaTime;
             percentage = time <= 0f ? 1f : runningTime / time;
             if (reverse) percentage = 1f - percentage;
         }
@@ -162,7 +145,6 @@ public class iTween : MonoBehaviour
     void TweenStart()
     {
         delayDone = true;
-        CallBack("onstart");
         if (!loop)
         {
             if (ConflictCheck()) return;
@@ -258,11 +240,7 @@ public class iTween : MonoBehaviour
             {
                 from3 = Position;
                 to3 = from3;
-                if (args.Contains("position"))
-                {
-                    object p = args["position"];
-                    to3 = p is Transform ? (isLocal ? ((Transform)p).localPosition : ((Transform)p).position) : (Vector3)p;
-                }
+                if (args.Contains("position")) to3 = (Vector3)args["position"];
                 else ReadXYZ(ref to3);
             }
         }
@@ -272,32 +250,16 @@ public class iTween : MonoBehaviour
             if (method == "by")
             {
                 Vector3 amount = Vector3.one;
-                if (args.Contains("amount")) amount = (Vector3)args["amount"];
-                else ReadXYZ(ref amount);
+                ReadXYZ(ref amount);
                 to3 = Vector3.Scale(from3, amount);
             }
-            else
-            {
-                to3 = from3;
-                if (args.Contains("scale"))
-                {
-                    object s = args["scale"];
-                    to3 = s is Transform ? ((Transform)s).localScale : (Vector3)s;
-                }
-                else ReadXYZ(ref to3);
-            }
+            else to3 = (Vector3)args["scale"];
         }
         else if (type == "rotate")
         {
             from3 = isLocal ? transform.localEulerAngles : transform.eulerAngles;
-            to3 = from3;
-            if (args.Contains("rotation"))
-            {
-                object r = args["rotation"];
-                to3 = r is Transform ? ((Transform)r).eulerAngles : (Vector3)r;
-            }
-            else ReadXYZ(ref to3);
-            to3 = new Vector3(ShortestAngle(from3.x, to3.x), ShortestAngle(from3.y, to3.y), ShortestAngle(from3.z, to3.z));
+            Vector3 r = (Vector3)args["rotation"];
+            to3 = new Vector3(ShortestAngle(from3.x, r.x), ShortestAngle(from3.y, r.y), ShortestAngle(from3.z, r.z));
         }
         else if (type == "value")
         {
@@ -324,18 +286,8 @@ public class iTween : MonoBehaviour
     /// <summary>The path's points, led by the current position, with the spline's two end control points.</summary>
     void GeneratePath()
     {
-        object p = args["path"];
-        Vector3[] supplied;
-        if (p is Transform[])
-        {
-            Transform[] ts = (Transform[])p;
-            supplied = new Vector3[ts.Length];
-            for (int i = 0; i < ts.Length; i++) supplied[i] = isLocal ? ts[i].localPosition : ts[i].position;
-        }
-        else supplied = (Vector3[])((Vector3[])p).Clone();
-
-        bool moveToPath = !args.Contains("movetopath") || (bool)args["movetopath"];
-        bool plotStart = supplied.Length > 0 && Position != supplied[0] && moveToPath;
+        Vector3[] supplied = (Vector3[])args["path"];
+        bool plotStart = supplied.Length > 0 && Position != supplied[0];
 
         Vector3[] pts = new Vector3[supplied.Length + (plotStart ? 3 : 2)];
         int offset = 1;
@@ -370,19 +322,12 @@ public class iTween : MonoBehaviour
 
     static float[] ToNumbers(object v)
     {
-        if (v is float) return new float[] { (float)v };
-        if (v is Vector2) { Vector2 a = (Vector2)v; return new float[] { a.x, a.y }; }
-        if (v is Vector3) { Vector3 a = (Vector3)v; return new float[] { a.x, a.y, a.z }; }
-        if (v is Color) { Color a = (Color)v; return new float[] { a.r, a.g, a.b, a.a }; }
         if (v is Rect) { Rect a = (Rect)v; return new float[] { a.x, a.y, a.width, a.height }; }
         return new float[] { Convert.ToSingle(v) };
     }
 
     object FromNumbers(float[] n)
     {
-        if (valueType == typeof(Vector2)) return new Vector2(n[0], n[1]);
-        if (valueType == typeof(Vector3)) return new Vector3(n[0], n[1], n[2]);
-        if (valueType == typeof(Color)) return new Color(n[0], n[1], n[2], n[3]);
         if (valueType == typeof(Rect)) return new Rect(n[0], n[1], n[2], n[3]);
         return n[0];
     }
@@ -410,7 +355,7 @@ public class iTween : MonoBehaviour
         else if (type == "value")
         {
             float[] n = new float[fromV.Length];
-            for (int i = 0; i < n.Length; i++) n[i] = Ease(fromV[i], i < toV.Length ? toV[i] : fromV[i], percentage);
+            for (int i = 0; i < n.Length; i++) n[i] = Ease(fromV[i], toV[i], percentage);
             args["onupdateparams"] = FromNumbers(n);
         }
     }
@@ -420,20 +365,6 @@ public class iTween : MonoBehaviour
         end -= start;
         switch (easeType)
         {
-            case EaseType.easeInQuad:
-                return end * value * value + start;
-            case EaseType.easeOutQuad:
-                return -end * value * (value - 2f) + start;
-            case EaseType.easeInOutQuad:
-                value /= 0.5f;
-                if (value < 1f) return end * 0.5f * value * value + start;
-                value--;
-                return -end * 0.5f * (value * (value - 2f) - 1f) + start;
-            case EaseType.easeInCubic:
-                return end * value * value * value + start;
-            case EaseType.easeOutCubic:
-                value--;
-                return end * (value * value * value + 1f) + start;
             case EaseType.easeInOutCubic:
                 value /= 0.5f;
                 if (value < 1f) return end * 0.5f * value * value * value + start;
@@ -443,11 +374,6 @@ public class iTween : MonoBehaviour
                 return end * Mathf.Pow(2f, 10f * (value - 1f)) + start;
             case EaseType.easeOutExpo:
                 return end * (-Mathf.Pow(2f, -10f * value) + 1f) + start;
-            case EaseType.easeInOutExpo:
-                value /= 0.5f;
-                if (value < 1f) return end * 0.5f * Mathf.Pow(2f, 10f * (value - 1f)) + start;
-                value--;
-                return end * 0.5f * (-Mathf.Pow(2f, -10f * value) + 2f) + start;
             default:
                 return start + end * value;
         }
