@@ -9,18 +9,12 @@ public class TweenPosition : UITweener
     public Vector3 from;
     public Vector3 to;
 
-    public Vector3 value
-    {
-        get { return transform.localPosition; }
-        set { transform.localPosition = value; }
-    }
-
-    protected override void OnUpdate(float factor, bool isFinished) { value = from * (1f - factor) + to * factor; }
+    protected override void OnUpdate(float factor, bool isFinished) { transform.localPosition = from * (1f - factor) + to * factor; }
 
     public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
     {
         TweenPosition comp = UITweener.Begin<TweenPosition>(go, duration);
-        comp.from = comp.value;
+        comp.from = go.transform.localPosition;
         comp.to = pos;
         if (duration <= 0f)
         {
@@ -36,13 +30,7 @@ public class TweenScale : UITweener
     public Vector3 from = Vector3.one;
     public Vector3 to = Vector3.one;
 
-    public Vector3 value
-    {
-        get { return transform.localScale; }
-        set { transform.localScale = value; }
-    }
-
-    protected override void OnUpdate(float factor, bool isFinished) { value = from * (1f - factor) + to * factor; }
+    protected override void OnUpdate(float factor, bool isFinished) { transform.localScale = from * (1f - factor) + to * factor; }
 }
 
 public class TweenAlpha : UITweener
@@ -65,13 +53,10 @@ public class TweenAlpha : UITweener
         }
     }
 
-    public float value
+    protected override void OnUpdate(float factor, bool isFinished)
     {
-        get { return cachedRect != null ? cachedRect.alpha : 1f; }
-        set { if (cachedRect != null) cachedRect.alpha = value; }
+        if (cachedRect != null) cachedRect.alpha = Mathf.Lerp(from, to, factor);
     }
-
-    protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.Lerp(from, to, factor); }
 }
 
 public class TweenColor : UITweener
@@ -94,11 +79,8 @@ public class TweenColor : UITweener
         }
     }
 
-    public Color value
+    protected override void OnUpdate(float factor, bool isFinished)
     {
-        get { return cachedWidget != null ? cachedWidget.color : Color.white; }
-        set { if (cachedWidget != null) cachedWidget.color = value; }
+        if (cachedWidget != null) cachedWidget.color = Color.Lerp(from, to, factor);
     }
-
-    protected override void OnUpdate(float factor, bool isFinished) { value = Color.Lerp(from, to, factor); }
 }

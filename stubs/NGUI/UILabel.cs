@@ -11,10 +11,10 @@ public class UILabel : UIWidget
 
     [SerializeField] string mText = "";
     [SerializeField] int mFontSize = 16;
-    [SerializeField] Effect mEffectStyle = Effect.None;
-    [SerializeField] Color mEffectColor = Color.black;
-    [SerializeField] NGUIText.Alignment mAlignment = NGUIText.Alignment.Automatic;
 
+    public Effect effectStyle = Effect.None;
+    public Color effectColor = Color.black;
+    public NGUIText.Alignment alignment = NGUIText.Alignment.Automatic;
     public AnimEffect animEffectStyle = AnimEffect.None;
 
     public string text
@@ -27,24 +27,6 @@ public class UILabel : UIWidget
     {
         get { return mFontSize; }
         set { mFontSize = Mathf.Clamp(value, 0, 256); }
-    }
-
-    public Effect effectStyle
-    {
-        get { return mEffectStyle; }
-        set { mEffectStyle = value; }
-    }
-
-    public Color effectColor
-    {
-        get { return mEffectColor; }
-        set { mEffectColor = value; }
-    }
-
-    public NGUIText.Alignment alignment
-    {
-        get { return mAlignment; }
-        set { mAlignment = value; }
     }
 
     /// <summary>The text as it would be printed: without colour and style tags.</summary>

@@ -7,10 +7,14 @@ using UnityEngine;
 public class UIPanel : UIRect
 {
     [SerializeField] float mAlpha = 1f;
-    [SerializeField] int mDepth = 0;
-    [SerializeField] UIDrawCall.Clipping mClipping = UIDrawCall.Clipping.None;
-    [SerializeField] Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
-    [SerializeField] Vector2 mClipOffset = Vector2.zero;
+
+    public int depth = 0;
+    public UIDrawCall.Clipping clipping = UIDrawCall.Clipping.None;
+
+    /// <summary>Centre (x, y) and size (z, w) of the clipped area in the panel's space, before clipOffset.</summary>
+    public Vector4 baseClipRegion = new Vector4(0f, 0f, 300f, 200f);
+
+    public Vector2 clipOffset = Vector2.zero;
 
     readonly List<UIDrawCall> drawCalls = new List<UIDrawCall>();
 
@@ -20,50 +24,24 @@ public class UIPanel : UIRect
         set { mAlpha = Mathf.Clamp01(value); }
     }
 
-    public int depth
-    {
-        get { return mDepth; }
-        set { mDepth = value; }
-    }
-
-    public UIDrawCall.Clipping clipping
-    {
-        get { return mClipping; }
-        set { mClipping = value; }
-    }
-
-    /// <summary>Centre (x, y) and size (z, w) of the clipped area in the panel's space, before clipOffset.</summary>
-    public Vector4 baseClipRegion
-    {
-        get { return mClipRange; }
-        set { mClipRange = value; }
-    }
-
-    public Vector2 clipOffset
-    {
-        get { return mClipOffset; }
-        set { mClipOffset = value; }
-    }
-
     /// <summary>The visible area in the panel's space: centre moved by clipOffset, and the view size.</summary>
     public Vector4 finalClipRegion
     {
         get
         {
             Vector2 size = GetViewSize();
-            if (mClipping != UIDrawCall.Clipping.None)
-                return new Vector4(mClipRange.x + mClipOffset.x, mClipRange.y + mClipOffset.y, size.x, size.y);
+            if (clipping != UIDrawCall.Clipping.None)
+                return new Vector4(baseClipRegion.x + clipOffset.x, baseClipRegion.y + clipOffset.y, size.x, size.y);
             return new Vector4(0f, 0f, size.x, size.y);
         }
     }
 
     public float width { get { return GetViewSize().x; } }
-    public float height { get { return GetViewSize().y; } }
 
     /// <summary>The clipped size, or the screen's size in UI units when the panel does not clip.</summary>
     public Vector2 GetViewSize()
     {
-        if (mClipping != UIDrawCall.Clipping.None) return new Vector2(mClipRange.z, mClipRange.w);
+        if (clipping != UIDrawCall.Clipping.None) return new Vector2(baseClipRegion.z, baseClipRegion.w);
         UIRoot root = UIRoot.Find(transform);
         float h = root != null ? root.activeHeight : Screen.height;
         float w = Screen.height == 0 ? h : h * Screen.width / Screen.height;
@@ -77,10 +55,10 @@ public class UIPanel : UIRect
     public void ResetClipOffset(float offsetY = 0f)
     {
         Vector2 target = new Vector2(0f, offsetY);
-        Vector2 delta = mClipOffset - target;
+        Vector2 delta = clipOffset - target;
         Transform t = transform;
         t.localPosition = t.localPosition + new Vector3(delta.x, delta.y, 0f);
-        mClipOffset = target;
+        clipOffset = target;
     }
 
     /// <summary>How far the rectangle (min, max), in the panel's space, must move to sit inside the visible area.</summary>

@@ -8,10 +8,11 @@ public class UIWidget : UIRect
 {
     public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
 
-    [SerializeField] protected Color mColor = Color.white;
     [SerializeField] protected int mWidth = 100;
     [SerializeField] protected int mHeight = 100;
-    [SerializeField] protected int mDepth = 0;
+
+    public Color color = Color.white;
+    public int depth = 0;
 
     /// <summary>The panel this widget belongs to (the nearest UIPanel above it), found when it is enabled.</summary>
     [NonSerialized] public UIPanel panel;
@@ -19,16 +20,10 @@ public class UIWidget : UIRect
     /// <summary>The draw call that would draw this widget, if it has a material or texture.</summary>
     [NonSerialized] public UIDrawCall drawCall;
 
-    public Color color
-    {
-        get { return mColor; }
-        set { mColor = value; }
-    }
-
     public override float alpha
     {
-        get { return mColor.a; }
-        set { mColor.a = value; }
+        get { return color.a; }
+        set { color.a = value; }
     }
 
     /// <summary>At least 2, as in NGUI.</summary>
@@ -42,12 +37,6 @@ public class UIWidget : UIRect
     {
         get { return mHeight; }
         set { mHeight = Mathf.Max(value, 2); }
-    }
-
-    public int depth
-    {
-        get { return mDepth; }
-        set { mDepth = value; }
     }
 
     /// <summary>The sprite border (left, bottom, right, top); plain widgets have none.</summary>
