@@ -43,8 +43,6 @@ public class UIScrollView : MonoBehaviour
     }
 
     /// <summary>Moves the content back inside the clip region; returns whether it had to move.</summary>
-    public bool RestrictWithinBounds(bool instant) { return RestrictWithinBounds(instant, true, true); }
-
     public bool RestrictWithinBounds(bool instant, bool horizontal, bool vertical)
     {
         if (mPanel == null) return false;

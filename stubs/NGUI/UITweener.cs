@@ -133,8 +133,8 @@ public abstract class UITweener : MonoBehaviour
 
     protected abstract void OnUpdate(float factor, bool isFinished);
 
-    /// <summary>Starts a tween of type T on the object (adding it if needed): style Once, a linear curve, no onFinished.</summary>
-    public static T Begin<T>(GameObject go, float duration, float delay = 0f) where T : UITweener
+    /// <summary>Starts a tween of type T on the object (adding it if needed): no delay, a linear curve, no onFinished.</summary>
+    public static T Begin<T>(GameObject go, float duration) where T : UITweener
     {
         T comp = go.GetComponent<T>();
         if (comp == null) comp = go.AddComponent<T>();
@@ -143,9 +143,8 @@ public abstract class UITweener : MonoBehaviour
         comp.mFactor = 0f;
         comp.duration = duration;
         comp.mDuration = duration;
-        comp.delay = delay;
+        comp.delay = 0f;
         comp.mAmountPerDelta = duration > 0f ? Mathf.Abs(1f / duration) : 1000f;
-        comp.style = Style.Once;
         comp.animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
         comp.onFinished.Clear();
         comp.enabled = true;
