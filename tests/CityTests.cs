@@ -19,18 +19,8 @@ namespace SandboxTests
         /// </summary>
         void StartAtHome(bool bCafeLevel2)
         {
-            StartGame();
-            CreatePlayer("Li", "Na");
-            Host.Wait(3f);
-            Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
-            Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
-            // The home tour ends on "Open for the day", whose business day is another job's; the
-            // tour is finished here as that click finishes it.
-            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
-            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
-            Host.Click(Home + "/tabBar/mf_tab4");
-            Host.Click(Home + "/tabBar/mf_tab3");
-            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
+            StartPastTheOpening();
+            TakeTheHomeTour();
             App.Game.NewbieGuideMgr.FinishWholeGuides();
             if (bCafeLevel2)
             {

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,52 +13,11 @@ namespace SandboxTests
         const string Briefing = "UI Root/InstanceDetail(Clone)";
         const string Dialogue = "UI Root/ScenarioFrame(Clone)/Container/collider";
 
-        /// <summary>A new player on the home screen, past the opening dialogue, at the home tour's last step.</summary>
-        void StartOnTheHomeScreen()
-        {
-            StartGame();
-            CreatePlayer("Li", "Na");
-            Host.Wait(3f);
-            Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
-            Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
-            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
-            Host.Click(Home + "/tabBar/mf_tab4");
-            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
-            Host.Click(Home + "/tabBar/mf_tab3");
-            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
-        }
-
-        /// <summary>
-        /// A day passes and the home screen loads again, as after a business day. The home screen's
-        /// own way to the next day, OnConfirmSleep, has no button: its only caller is behind
-        /// CheckCanAct, which never refuses.
-        /// </summary>
-        void NextDay()
-        {
-            typeof(MainUIFrame).GetMethod("OnConfirmSleep", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(MainUIFrame.Instance, null);
-            Host.Wait(3f);
-        }
-
-        /// <summary>The café has the reputation of level 2 (as its business days bring) and levels up.</summary>
-        void ReachCafeLevel2()
-        {
-            User.viewUser.myCompany.allShops[0].reputation = 150;
-            NextDay();
-            Host.Wait(5f);
-            Host.Click("UI Root/CafeUpgradeFrame(Clone)/Container/itemGrid/UnlockRecipe2Learn(Clone)");
-            Host.Wait(2f);
-            Host.Click("UI Root/UnlockNotification(Clone)/Container/collider");
-            Host.Click("UI Root/CafeUpgradeFrame(Clone)/Container/btn_close");
-            Host.Wait(5f);
-            Host.Click("UI Root/TutorialFrame(Clone)/Container/collider");
-            Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
-            Host.Wait(2f);
-        }
-
         [Fact]
         public void TheMonthEndsWithItsReportAndTheCafeStarsAndTheCafeLevelsUpWhenItsReputationIsDue()
         {
-            StartOnTheHomeScreen();
+            StartPastTheOpening();
+            TakeTheHomeTour();
             // The month's business as the shop's days leave it: takings, ingredient bills, points.
             PBViewShop shop = User.viewUser.myCompany.allShops[0];
             shop.thisMonthIncome = 800;
@@ -124,7 +82,8 @@ namespace SandboxTests
         [Fact]
         public void TheDaysBriefingShowsTheDayAndItsGoalAndOpeningTheShopCostsStaminaAndStartsTheBusinessDay()
         {
-            StartOnTheHomeScreen();
+            StartPastTheOpening();
+            TakeTheHomeTour();
             User.viewUser.bUseCardItem = true;
             User.AddBagItem(117004, 2);
             Host.Click(Home + "/page3_cafe/btn_start");
@@ -155,7 +114,8 @@ namespace SandboxTests
         [Fact]
         public void TheEventsHubOpensAtCafeLevel2AndTheFirstDaysSignInPaysFiftyDiamondsOnce()
         {
-            StartOnTheHomeScreen();
+            StartPastTheOpening();
+            TakeTheHomeTour();
             Host.Click(Home + "/tabBar/mf_tab2");
             Host.Click(Home + "/page2_company/topBtns/btn_signIn");
             Assert.Contains("msg \"Unlocks at shop level 2\"", Show());
@@ -206,7 +166,8 @@ namespace SandboxTests
         [Fact]
         public void TheTaskBarOpensTheTasksWhereADoneGoalPaysItsRewardAndAchievementsOpenAtCafeLevel2()
         {
-            StartOnTheHomeScreen();
+            StartPastTheOpening();
+            TakeTheHomeTour();
             Host.Click(Home + "/taskBar");
             string tasks = Show();
             Assert.Contains("name \"Learn a tea dish\"", tasks);

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,21 +13,6 @@ namespace SandboxTests
         const string Event = "UI Root/WorldEventFrame(Clone)/Container/collider";
         const string Challenge = "UI Root/ChallengeFrame(Clone)/Container";
 
-        /// <summary>A new player on the home screen, past the opening dialogue, at the home tour's last step.</summary>
-        void StartOnTheHomeScreen()
-        {
-            StartGame();
-            CreatePlayer("Li", "Na");
-            Host.Wait(3f);
-            Host.Click(Event);
-            Host.Click(Event);
-            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
-            Host.Click(Home + "/tabBar/mf_tab4");
-            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
-            Host.Click(Home + "/tabBar/mf_tab3");
-            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
-        }
-
         /// <summary>
         /// A night passes and the home screen loads again, with the day's chance events rolled from
         /// the given seed (they roll right after the weather). OnConfirmSleep has no button: its
@@ -37,30 +21,14 @@ namespace SandboxTests
         void NextDay(int seed)
         {
             UnityEngine.Random.InitState(seed);
-            typeof(MainUIFrame).GetMethod("OnConfirmSleep", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(MainUIFrame.Instance, null);
-            Host.Wait(3f);
-        }
-
-        /// <summary>The café has the reputation of level 2 (as its business days bring) and levels up overnight.</summary>
-        void ReachCafeLevel2()
-        {
-            User.viewUser.myCompany.allShops[0].reputation = 150;
-            NextDay(1);
-            Host.Wait(5f);
-            Host.Click("UI Root/CafeUpgradeFrame(Clone)/Container/itemGrid/UnlockRecipe2Learn(Clone)");
-            Host.Wait(2f);
-            Host.Click("UI Root/UnlockNotification(Clone)/Container/collider");
-            Host.Click("UI Root/CafeUpgradeFrame(Clone)/Container/btn_close");
-            Host.Wait(5f);
-            Host.Click("UI Root/TutorialFrame(Clone)/Container/collider");
-            Host.Click(Event);
-            Host.Wait(2f);
+            NextDay();
         }
 
         [Fact]
         public void OnANewDayAWorldEventChangesTheWorldAndTellsThePlayer()
         {
-            StartOnTheHomeScreen();
+            StartPastTheOpening();
+            TakeTheHomeTour();
             ReachCafeLevel2();
             // Seed 9 rolls the milk tea craze (6 percent a day) and no other chance event.
             NextDay(9);
@@ -83,7 +51,8 @@ namespace SandboxTests
         [Fact]
         public void TheMorningRushOpensOnItsDateAndItsPosterLeadsToTheChallengeWhichTakesATicketAndStartsTheBattle()
         {
-            StartOnTheHomeScreen();
+            StartPastTheOpening();
+            TakeTheHomeTour();
             while (App.Game.World.Day != 3) App.Game.World.TimeElipse();
             ReachCafeLevel2();
             NextDay(1);

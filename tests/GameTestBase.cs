@@ -74,6 +74,68 @@ namespace SandboxTests
             Host.Click("UI Root/commonDlg(Clone)/Container/oneBtnGrp/btnConfirm");
         }
 
+        const string HomeScreen = "UI Root/HomePage_new(Clone)";
+        const string OpeningDialogue = "UI Root/WorldEventFrame(Clone)/Container/collider";
+        const string GuideTalk = "UI Root/NBGuideFrame(Clone)/talk";
+
+        /// <summary>A new player "LiNa" on the home screen, past the opening dialogue.</summary>
+        protected void StartPastTheOpening()
+        {
+            StartGame();
+            CreatePlayer("Li", "Na");
+            Host.Wait(3f);
+            Host.Click(OpeningDialogue);
+            Host.Click(OpeningDialogue);
+        }
+
+        /// <summary>The home tour, up to its last step ("Open for the day").</summary>
+        protected void TakeTheHomeTour()
+        {
+            Host.Click(GuideTalk);
+            Host.Click(GuideTalk);
+            Host.Click(HomeScreen + "/tabBar/mf_tab4");
+            Host.Click(GuideTalk);
+            Host.Click(HomeScreen + "/tabBar/mf_tab3");
+            Host.Click(GuideTalk);
+        }
+
+        /// <summary>
+        /// The tour's last click opens the first business day, which cannot be played here (no
+        /// battle scene); the tour ends as that click ends it.
+        /// </summary>
+        protected void FinishTheHomeTour()
+        {
+            App.Game.NewbieGuideMgr.FinishWholeGuides();
+            Host.Wait(0.5f);
+        }
+
+        /// <summary>
+        /// A day passes and the home screen loads again, as after a business day. The home screen's
+        /// own way to the next day, OnConfirmSleep, has no button: its only caller is behind
+        /// CheckCanAct, which never refuses.
+        /// </summary>
+        protected void NextDay()
+        {
+            typeof(MainUIFrame).GetMethod("OnConfirmSleep", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(MainUIFrame.Instance, null);
+            Host.Wait(3f);
+        }
+
+        /// <summary>The café has the reputation of level 2 (as its business days bring) and levels up overnight.</summary>
+        protected void ReachCafeLevel2()
+        {
+            User.viewUser.myCompany.allShops[0].reputation = 150;
+            NextDay();
+            Host.Wait(5f);
+            Host.Click("UI Root/CafeUpgradeFrame(Clone)/Container/itemGrid/UnlockRecipe2Learn(Clone)");
+            Host.Wait(2f);
+            Host.Click("UI Root/UnlockNotification(Clone)/Container/collider");
+            Host.Click("UI Root/CafeUpgradeFrame(Clone)/Container/btn_close");
+            Host.Wait(5f);
+            Host.Click("UI Root/TutorialFrame(Clone)/Container/collider");
+            Host.Click(OpeningDialogue);
+            Host.Wait(2f);
+        }
+
         protected string Show()
         {
             return Host.Show();

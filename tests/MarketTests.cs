@@ -14,16 +14,6 @@ namespace SandboxTests
         const string Market = Home + "/page1_market/marketBg";
         const string Buy = "UI Root/BuyItemFrame(Clone)/Container";
 
-        /// <summary>A new player on the home screen, past the opening dialogue.</summary>
-        void StartWithNewPlayer()
-        {
-            StartGame();
-            CreatePlayer("Li", "Na");
-            Host.Wait(3f);
-            Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
-            Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
-        }
-
         static int Number(string screen, string pattern)
         {
             return int.Parse(Regex.Match(screen, pattern).Groups[1].Value);
@@ -32,7 +22,7 @@ namespace SandboxTests
         [Fact]
         public void IngredientsFromTheMarketTabCartAndAnItemFromACityStoreArePaidThroughTheServer()
         {
-            StartWithNewPlayer();
+            StartPastTheOpening();
             Host.Click(Home + "/tabBar/mf_tab1");
             int price = Number(Show(), "greenTeaLeaves\n(?:.*\n)*?\\s+price \"(\\d+)\"");
             Host.Click(Market + "/goods/goodsView/goodsGrid/greenTeaLeaves");
@@ -74,26 +64,12 @@ namespace SandboxTests
             Assert.Empty(UnityEngine.EngineHost.Errors);
         }
 
-        /// <summary>
-        /// The home tour (guide 53103) ends on "Open for the day", whose business day is another
-        /// job's; the tour is finished here as that click finishes it.
-        /// </summary>
-        void FinishHomeTour()
-        {
-            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
-            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
-            Host.Click(Home + "/tabBar/mf_tab4");
-            Host.Click(Home + "/tabBar/mf_tab3");
-            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
-            App.Game.NewbieGuideMgr.FinishWholeGuides();
-            Host.Wait(0.5f);
-        }
-
         [Fact]
         public void WithoutInAppPurchaseTheDiamondShopWaitsForAnAdAndTheBankTradesDiamondsForCoins()
         {
-            StartWithNewPlayer();
-            FinishHomeTour();
+            StartPastTheOpening();
+            TakeTheHomeTour();
+            FinishTheHomeTour();
             Host.Click(Home + "/TopArea/ResBar(Clone)/bar_bg/bg/manaGroup/btn_buyMana");
             string shop = Show();
             Assert.Contains("IAPShopFrame(Clone)", shop);
@@ -143,7 +119,7 @@ namespace SandboxTests
         [Fact]
         public void TheLeaderboardShowsTheServersBestDaysHighestIncomeFirst()
         {
-            StartWithNewPlayer();
+            StartPastTheOpening();
             PostRecord(HttpSender.sessionId, "LiNa", 321, 52001, 12);
             string rival = JSON.Parse(Post("tryLogin", new Dictionary<string, string> { { "channel", "1" }, { "platformUid", "another-phone" }, { "os", "test" } }))["sessionId"];
             Post("createChar", new Dictionary<string, string> { { "sessionId", rival }, { "serverId", "1" }, { "charName", "Wang" }, { "charIndex", "1" }, { "force", "0" } });

@@ -13,26 +13,6 @@ namespace SandboxTests
         const string Dialog = "UI Root/commonDlg(Clone)/Container";
 
         /// <summary>
-        /// A new game on the home screen, past the opening dialogue and the home tour. The tour's
-        /// last step leads into the first business day, which is not played here: the tour ends
-        /// there as the guide ends a finished tour.
-        /// </summary>
-        void StartAtHome()
-        {
-            StartGame();
-            CreatePlayer("Li", "Na");
-            Host.Wait(3f);
-            Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
-            Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
-            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
-            Host.Click("UI Root/NBGuideFrame(Clone)/talk");
-            Host.Click(Home + "/tabBar/mf_tab4");
-            Host.Click(Home + "/tabBar/mf_tab3");
-            App.Game.NewbieGuideMgr.FinishWholeGuides();
-            Host.Wait(0.5f);
-        }
-
-        /// <summary>
         /// The café reaches the given level (business days, which raise it, are not played here),
         /// the functions of that level open as the game opens them, and the home screen is opened
         /// again from the profile.
@@ -49,7 +29,9 @@ namespace SandboxTests
         [Fact]
         public void TheProfileListsTheLearnedDishesAndADishLeadsToItsPracticeRun()
         {
-            StartAtHome();
+            StartPastTheOpening();
+            TakeTheHomeTour();
+            FinishTheHomeTour();
             Host.Click(Home + "/tabBar/mf_tab4");
             Host.Click(Home + "/page4_player/changeCloth/btn_detail");
             Assert.Contains("fullName \"LiNa\"", Show());
@@ -77,7 +59,9 @@ namespace SandboxTests
         [Fact]
         public void NotesUsedFromTheBagRaiseADishsProficiency()
         {
-            StartAtHome();
+            StartPastTheOpening();
+            TakeTheHomeTour();
+            FinishTheHomeTour();
             Host.Click(Home + "/tabBar/mf_tab4");
             Host.Click(Home + "/page4_player/changeCloth/btn_bag");
             Host.Click("UI Root/BagFrame(Clone)/Container/categoryView/categoryGrid/bagCategory105");
@@ -104,7 +88,9 @@ namespace SandboxTests
         [Fact]
         public void TheWardrobeTakesTheHatOff()
         {
-            StartAtHome();
+            StartPastTheOpening();
+            TakeTheHomeTour();
+            FinishTheHomeTour();
             Host.Click(Home + "/tabBar/mf_tab4");
             Host.Click(Home + "/page4_player/changeCloth/btn_hat");
             string parts = Show();
@@ -121,7 +107,9 @@ namespace SandboxTests
         [Fact]
         public void OnTheFifthDayTheCompanyOffersACookTrainingThatTeachesADishAnHourLater()
         {
-            StartAtHome();
+            StartPastTheOpening();
+            TakeTheHomeTour();
+            FinishTheHomeTour();
             for (int i = 0; i < 4; i++) App.Game.World.TimeElipse();
             Host.Click(Home + "/tabBar/mf_tab4");
             Host.Click(Home + "/page4_player/changeCloth/btn_detail");
@@ -143,7 +131,9 @@ namespace SandboxTests
         [Fact]
         public void TheEncyclopediaShowsTheFAQARegionalFoodAndItsHelp()
         {
-            StartAtHome();
+            StartPastTheOpening();
+            TakeTheHomeTour();
+            FinishTheHomeTour();
             GrowCafeTo(2);
             Host.Click(Home + "/page3_cafe/buttons/btn_pedia");
             Host.Click("UI Root/PediaFrame(Clone)/tabBar/tab_faq");
@@ -163,7 +153,9 @@ namespace SandboxTests
         [Fact]
         public void TheTipPosterOpensTheSameTip()
         {
-            StartAtHome();
+            StartPastTheOpening();
+            TakeTheHomeTour();
+            FinishTheHomeTour();
             string poster = System.Text.RegularExpressions.Regex.Match(Show(), "poster7\\(Clone\\)\n.*\n.*\n *info \"([^\"]*)\"").Groups[1].Value;
             Assert.NotEqual("", poster);
             Host.Click(Home + "/page3_cafe/posters/posterView/poster7(Clone)");
@@ -173,7 +165,9 @@ namespace SandboxTests
         [Fact]
         public void ADecorationBoughtForTheLivingRoomCostsItsPrice()
         {
-            StartAtHome();
+            StartPastTheOpening();
+            TakeTheHomeTour();
+            FinishTheHomeTour();
             GrowCafeTo(3);
             Host.Click(Home + "/tabBar/mf_tab5");
             string room = Show();

@@ -23,12 +23,8 @@ namespace SandboxTests
         /// </summary>
         void StartAtHome(int cafeLevel)
         {
-            StartGame();
-            CreatePlayer("Li", "Na");
-            Host.Wait(3f);
-            Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
-            Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
-            Host.Wait(1f);
+            StartPastTheOpening();
+            TakeTheHomeTour();
             App.Game.NewbieGuideMgr.FinishWholeGuides();
             User.ChangeReputation(TeaHouse, App.Game.GDHolder.GetShopLevelConfig(40003, cafeLevel).exp);
             while (TeaHouse.CheckUpgrade()) { }
