@@ -61,9 +61,28 @@ namespace SandboxHost
             }
         }
 
+        /// <summary>
+        /// The active object at that path. A step "name#n" is the n-th active child of that name,
+        /// counted from 1 in the order show prints them.
+        /// </summary>
         public static GameObject Find(string path)
         {
-            GameObject go = GameObject.Find(path);
+            int hash = path.IndexOf('#');
+            int slash = hash < 0 ? -1 : path.LastIndexOf('/', hash);
+            GameObject go = GameObject.Find(hash < 0 ? path : path.Substring(0, Math.Max(slash, 0)));
+            if (hash >= 0 && go != null)
+                foreach (string step in path.Substring(slash + 1).Split('/'))
+                {
+                    int mark = step.LastIndexOf('#');
+                    string name = mark < 0 ? step : step.Substring(0, mark);
+                    int n = 1;
+                    if (mark >= 0 && !int.TryParse(step.Substring(mark + 1), out n)) n = 0;
+                    GameObject next = null;
+                    foreach (Transform child in go.transform)
+                        if (child.name == name && child.gameObject.activeInHierarchy && --n == 0) { next = child.gameObject; break; }
+                    go = next;
+                    if (go == null) break;
+                }
             if (go == null) throw new ArgumentException("nothing active at " + path);
             return go;
         }

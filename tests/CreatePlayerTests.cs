@@ -25,7 +25,7 @@ namespace SandboxTests
 
             App.Destroy();
             StartGame();
-            CreatePlayer("Li", "Na");
+            CreatePlayer("Li", "Na", 2, 3);
             Host.Wait(3f);
 
             Assert.IsType<BuildState>(App.Game.GameStateMgr.ActiveState);
@@ -35,6 +35,7 @@ namespace SandboxTests
             Assert.Contains("shopName \"茶饮店\"", home);
             Host.Click("UI Root/HomePage_new(Clone)/tabBar/mf_tab4");
             Assert.Contains("playerName \"LiNa\"", Show());
+            Assert.Contains("favoriteFood \"Favourite food: Sesame Pancake\"", Show());
             Assert.Empty(UnityEngine.EngineHost.Errors);
 
             StartGame();

@@ -57,8 +57,8 @@ namespace SandboxTests
 
         const string CreateFrame = "UI Root/CreatePlayerAvatarFrame(Clone)";
 
-        /// <summary>From the title: an empty slot, a name, two body parts, a favourite food, start.</summary>
-        protected void CreatePlayer(string surName, string givenName)
+        /// <summary>From the title: an empty slot, a name, two body parts, a favourite food (the n-th dish of the n-th region), start.</summary>
+        protected void CreatePlayer(string surName, string givenName, int region = 1, int dish = 1)
         {
             Host.Click("UI Root/loginFrame(Clone)/slot1");
             Host.Click(CreateFrame + "/playerRoleGroup/name/btnEdit");
@@ -68,7 +68,8 @@ namespace SandboxTests
             Host.Click(CreateFrame + "/playerRoleGroup/parts/hair/next");
             Host.Click(CreateFrame + "/playerRoleGroup/parts/body/next");
             Host.Click(CreateFrame + "/playerRoleGroup/favoriteFood/btnChoose");
-            Host.Click(CreateFrame + "/chooseFavoriteGroup/dishes/grid/foodItem(Clone)");
+            Host.Click(CreateFrame + "/chooseFavoriteGroup/regions/grid/foodRegionItem(Clone)#" + region);
+            Host.Click(CreateFrame + "/chooseFavoriteGroup/dishes/grid/foodItem(Clone)#" + dish);
             Host.Click(CreateFrame + "/chooseFavoriteGroup/foodDetail/btnConfirm");
             Host.Click(CreateFrame + "/decide");
             Host.Click("UI Root/commonDlg(Clone)/Container/oneBtnGrp/btnConfirm");
