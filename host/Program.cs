@@ -1,5 +1,6 @@
-// The host's command line: starts the game server stand-in (unless SANDBOX_SERVER_URL points at
-// one), starts the game through Main, then reads one command a line from standard input.
+// The host's command line: starts the game server stand-in with its file in the data folder
+// (unless SANDBOX_SERVER_URL points at one), starts the game through Main, then reads one command
+// a line from standard input.
 using System;
 using System.IO;
 using GameServerStub;
@@ -9,7 +10,8 @@ namespace SandboxHost
     public static class Program
     {
         /// <summary>
-        /// Options: --offline (no network: no server is started and the game plays offline).
+        /// Options: --offline (no network: no server is started, the server URL is a loopback port
+        /// where nothing listens, and the game plays offline).
         /// </summary>
         public static int Main(string[] args)
         {
@@ -19,10 +21,11 @@ namespace SandboxHost
             {
                 // A device without a network: the game finds none and plays from its local saves.
                 UnityEngine.Application.internetReachability = UnityEngine.NetworkReachability.NotReachable;
+                Environment.SetEnvironmentVariable("SANDBOX_SERVER_URL", "http://127.0.0.1:" + GameServer.FreePort() + "/");
             }
             else if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("SANDBOX_SERVER_URL")))
             {
-                server = GameServer.Start(0);
+                server = GameServer.Start(0, UnityEngine.Application.persistentDataPath);
                 Environment.SetEnvironmentVariable("SANDBOX_SERVER_URL", server.BaseUrl);
             }
             try

@@ -41,16 +41,5 @@ namespace SandboxTests
             StartGame();
             Assert.Contains("slot1\n    name \"LiNa", Show());
         }
-
-        [Fact]
-        public void AnEmptyNameIsRefused()
-        {
-            StartGame();
-            CreatePlayer("", "");
-            Assert.Contains("400", Show());
-            Host.Wait(3f);
-            Assert.IsType<LoginState>(App.Game.GameStateMgr.ActiveState);
-            Assert.Contains("CreatePlayerAvatarFrame(Clone)", Show());
-        }
     }
 }

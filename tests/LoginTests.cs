@@ -1,3 +1,4 @@
+using GameServerStub;
 using UnityEngine;
 using Xunit;
 
@@ -40,6 +41,35 @@ namespace SandboxTests
             StartGame();
             Assert.False(App.Game.bOfflineMode);
             AssertSlotOneIsLatestAndLoads();
+        }
+
+        /// <summary>A server started anew from its file in the data folder, as each run of the host starts it.</summary>
+        GameServer StartServerFromItsFile()
+        {
+            GameServer server = GameServer.Start(0, DataDir);
+            System.Environment.SetEnvironmentVariable("SANDBOX_SERVER_URL", server.BaseUrl);
+            return server;
+        }
+
+        [Fact]
+        public void AServerStartedAgainFromItsFileKnowsTheSlotAndTakesItsSpends()
+        {
+            using (StartServerFromItsFile()) PlayAndLeave();
+            using (StartServerFromItsFile())
+            {
+                StartGame();
+                AssertSlotOneIsLatestAndLoads();
+                User.TryUseMoney(200);
+                Host.Wait(0.2f);
+                Assert.Equal(1050, User.viewUser.myCompany.cash);
+            }
+            using (StartServerFromItsFile())
+            {
+                StartGame();
+                Host.Click("UI Root/loginFrame(Clone)/slot1");
+                Host.Wait(3f);
+                Assert.Contains("coinGroup\n            icon <coin>\n            value \"1050\"", Show());
+            }
         }
 
         [Fact]

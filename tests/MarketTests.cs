@@ -81,17 +81,17 @@ namespace SandboxTests
             Host.Click("UI Root/IAPShopFrame(Clone)/btn_close");
             Assert.DoesNotContain("IAPShopFrame(Clone)", Show());
 
-            User.TryAddMana(30, 212);
+            User.TryAddMana(60, 212);
             Host.Wait(0.2f);
             Host.Click(Home + "/tabBar/mf_tab1");
             Host.Click(Home + "/page1_market/marketsBtns/marketsGrid/market_4");
-            Host.Click(Market + "/goods/goodsView/goodsGrid/IAPItem(Clone)");
-            Assert.Contains("message \"Spend 10 diamonds for 1000 coins?\"", Show());
+            Host.Click(Market + "/goods/goodsView/goodsGrid/IAPItem(Clone)#2");
+            Assert.Contains("message \"Spend 50 diamonds for 5500 coins?\"", Show());
             Host.Click("UI Root/commonDlg(Clone)/Container/twoBtnGrp/btnConfirm");
             Host.Wait(0.5f);
             string bank = Show();
-            Assert.Contains("coinGroup\n            icon <coin>\n            value \"2000\"", bank);
-            Assert.Contains("manaGroup\n            icon <mana>\n            value \"20\"", bank);
+            Assert.Contains("coinGroup\n            icon <coin>\n            value \"6500\"", bank);
+            Assert.Contains("manaGroup\n            icon <mana>\n            value \"10\"", bank);
             Assert.Empty(UnityEngine.EngineHost.Errors);
         }
 

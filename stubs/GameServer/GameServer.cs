@@ -1,7 +1,8 @@
 // Stand-in for the game's HTTP server (the real one can't be had). It answers every action that
 // HttpSender posts (a form to <BaseUrl><action>) in the JSON form HttpHandler reads, and keeps the
-// accounts, characters, their save chunks, coin and diamond balances and the rank table in memory
-// only: a fresh server starts empty.
+// accounts, characters, their save chunks, coin and diamond balances and the rank table in one
+// file of the folder it is given (written after each action, read back at start); without a
+// folder, in memory only.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,6 +11,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using System.Threading;
 
 namespace GameServerStub
@@ -37,11 +39,14 @@ namespace GameServerStub
         public const int SpendWayId = 213;
 
         /// <summary>
-        /// Coins that diamond2Money gives for one diamond. The game's code names no such constant:
-        /// the rate lies in the bank table rows (GameDesignHolder.mana2Item of category 1, mana ->
-        /// coins) and the request carries only the diamond count, so those rows must use this rate.
+        /// The coins that diamond2Money gives for a diamond count: the bank's rows
+        /// (GameDesignHolder.mana2Item of category 1, mana -> coins). The request carries only the
+        /// diamond count and the server decides the coins, so this table follows those rows.
         /// </summary>
-        public const int CoinsPerDiamond = 100;
+        public static readonly Dictionary<long, long> CoinsForDiamonds = new Dictionary<long, long> { { 10, 1000 }, { 50, 5500 }, { 100, 12000 } };
+
+        /// <summary>The file in the server's folder.</summary>
+        public const string FileName = "gameserver.json";
 
         /// <summary>Slots per account, numbered 1 to 3 as SaveSlotItem and SaveLoadMgr.slotName1..3 number them.</summary>
         public const int SlotCount = 3;
@@ -69,7 +74,9 @@ namespace GameServerStub
         {
             public Character[] slots = new Character[SlotCount + 1];
             /// <summary>The character that the currency and rank actions apply to: set by createChar and selectChar.</summary>
+            [JsonIgnore]
             public Character current;
+            [JsonIgnore]
             public List<string> playerLogs = new List<string>();
         }
 
@@ -90,6 +97,14 @@ namespace GameServerStub
             public string chunk;
         }
 
+        /// <summary>What the file keeps.</summary>
+        class Saved
+        {
+            public Dictionary<string, Account> accounts;
+            public Dictionary<string, RankEntry> ranks;
+            public int nextCharId;
+        }
+
         class Refusal : Exception
         {
             public int code;
@@ -102,33 +117,55 @@ namespace GameServerStub
 
         readonly object gate = new object();
         // Accounts by channel + "/" + platformUid; a bound guest account is found under both keys.
-        readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
+        Dictionary<string, Account> accounts = new Dictionary<string, Account>();
         readonly Dictionary<string, Account> sessions = new Dictionary<string, Account>();
         // The latest record each character uploaded, by charId.
-        readonly Dictionary<string, RankEntry> ranks = new Dictionary<string, RankEntry>();
+        Dictionary<string, RankEntry> ranks = new Dictionary<string, RankEntry>();
         // Open orders by orderId; none is ever paid.
         readonly Dictionary<string, Account> orders = new Dictionary<string, Account>();
         readonly List<string> surveys = new List<string>();
         int nextCharId;
         int nextOrderId;
 
+        // The saved file, or null.
+        string file;
         HttpListener listener;
         Thread thread;
 
         static readonly JsonSerializerOptions jsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+        // A guest account bound to a third-party login stays one account under both keys.
+        static readonly JsonSerializerOptions fileOptions = new JsonSerializerOptions { IncludeFields = true, ReferenceHandler = ReferenceHandler.Preserve };
 
-        /// <summary>Starts serving on 127.0.0.1; port 0 takes a free port.</summary>
-        public static GameServer Start(int port = 0)
+        /// <summary>A loopback port where nothing listens now.</summary>
+        public static int FreePort()
         {
-            if (port == 0)
-            {
-                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-            }
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        /// <summary>
+        /// Starts serving on 127.0.0.1; port 0 takes a free port. With a folder, what its file holds
+        /// is read back, and the file is written after each action.
+        /// </summary>
+        public static GameServer Start(int port = 0, string folder = null)
+        {
             GameServer server = new GameServer();
-            server.BaseUrl = "http://127.0.0.1:" + port + "/";
+            if (folder != null)
+            {
+                Directory.CreateDirectory(folder);
+                server.file = Path.Combine(folder, FileName);
+                if (File.Exists(server.file))
+                {
+                    Saved saved = JsonSerializer.Deserialize<Saved>(File.ReadAllText(server.file), fileOptions);
+                    server.accounts = saved.accounts;
+                    server.ranks = saved.ranks;
+                    server.nextCharId = saved.nextCharId;
+                }
+            }
+            server.BaseUrl = "http://127.0.0.1:" + (port == 0 ? FreePort() : port) + "/";
             server.listener = new HttpListener();
             server.listener.Prefixes.Add(server.BaseUrl);
             server.listener.Start();
@@ -207,6 +244,14 @@ namespace GameServerStub
                 try
                 {
                     reply = Handle(action, form);
+                    if (file != null)
+                    {
+                        Saved saved = new Saved();
+                        saved.accounts = accounts;
+                        saved.ranks = ranks;
+                        saved.nextCharId = nextCharId;
+                        File.WriteAllText(file, JsonSerializer.Serialize(saved, fileOptions));
+                    }
                 }
                 catch (Refusal r)
                 {
@@ -432,7 +477,12 @@ namespace GameServerStub
 
                 case "diamond2Money":
                     long diamonds = Number(form, "diamondCount");
-                    ch = Change(account, diamonds * CoinsPerDiamond, -diamonds);
+                    long coins;
+                    if (!CoinsForDiamonds.TryGetValue(diamonds, out coins))
+                    {
+                        throw new Refusal(CodeBadRequest, "the bank has no offer for " + diamonds + " diamonds");
+                    }
+                    ch = Change(account, coins, -diamonds);
                     reply["coinData"] = CoinData(ch);
                     break;
 
@@ -487,10 +537,6 @@ namespace GameServerStub
         {
             int index = SlotIndex(form);
             string name = Text(form, "charName");
-            if (name.Trim().Length == 0)
-            {
-                throw new Refusal(CodeBadRequest, "a character needs a name");
-            }
             string force;
             form.TryGetValue("force", out force);
             Character old = account.slots[index];

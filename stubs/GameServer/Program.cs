@@ -1,6 +1,7 @@
 // Stand-in for the game's HTTP server, run on its own:
-//   dotnet run --project stubs/GameServer -- --port 5123
-// prints the base URL (the value for SANDBOX_SERVER_URL) and serves until Ctrl+C.
+//   dotnet run --project stubs/GameServer -- --port 5123 --data DIR
+// prints the base URL (the value for SANDBOX_SERVER_URL) and serves until Ctrl+C; with --data it
+// keeps what it holds in DIR/gameserver.json and reads it back at start.
 using System;
 using System.Threading;
 
@@ -11,6 +12,7 @@ namespace GameServerStub
         public static int Main(string[] args)
         {
             int port = 0;
+            string folder = null;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--port" && i + 1 < args.Length)
@@ -18,9 +20,14 @@ namespace GameServerStub
                     port = int.Parse(args[i + 1]);
                     i++;
                 }
+                else if (args[i] == "--data" && i + 1 < args.Length)
+                {
+                    folder = args[i + 1];
+                    i++;
+                }
                 else
                 {
-                    Console.Error.WriteLine("usage: GameServer [--port N]");
+                    Console.Error.WriteLine("usage: GameServer [--port N] [--data DIR]");
                     return 2;
                 }
             }
@@ -31,7 +38,7 @@ namespace GameServerStub
                 e.Cancel = true;
                 stop.Set();
             };
-            using (GameServer server = GameServer.Start(port))
+            using (GameServer server = GameServer.Start(port, folder))
             {
                 Console.WriteLine(server.BaseUrl);
                 Console.Out.Flush();

@@ -181,13 +181,13 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) { return m.mask; }
         public static implicit operator LayerMask(int i) { LayerMask m = new LayerMask(); m.mask = i; return m; }
 
-        static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        // Unity's built-in layers, then the user layers (from 8) that the game's code names.
+        static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Dialog", "BuildingMenu" };
 
+        /// <summary>The layer's number; -1 for a name that is no layer, as in Unity.</summary>
         public static int NameToLayer(string layerName)
         {
-            int i = Array.IndexOf(builtIn, layerName);
-            if (i >= 0) return i;
-            return layerName == null ? -1 : 8 + (Math.Abs(layerName.GetHashCode()) % 24);
+            return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(builtIn, layerName);
         }
 
         public static string LayerToName(int layer) { return layer >= 0 && layer < builtIn.Length ? builtIn[layer] : ""; }
