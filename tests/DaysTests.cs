@@ -112,6 +112,30 @@ namespace SandboxTests
         }
 
         [Fact]
+        public void TheBriefingsMenuListsTheShopsDishesWithTheirPricesOnceAtEachOpening()
+        {
+            StartPastTheOpening();
+            TakeTheHomeTour();
+            Host.Click(Home + "/page3_cafe/btn_start");
+            PBViewShop shop = User.viewUser.myCompany.allShops[0];
+            Assert.True(shop.dishesOnMenu.Count > 1);
+            for (int opening = 0; opening < 2; opening++)
+            {
+                Host.Click(Briefing + "/Container/btn_menu");
+                string menu = Show();
+                Assert.Contains("title \"Today's menu\"", menu);
+                foreach (PBViewDish dish in shop.dishesOnMenu)
+                {
+                    string row = "name \"" + App.Game.GDHolder.GetDishConfig(dish.type).Name + "\"\n          dash \"-\"\n          price \"$" + dish.price + "\"";
+                    Assert.Equal(2, menu.Split(row).Length); // listed once
+                }
+                Host.Click("UI Root/ShopMenuFrame(Clone)/Container/btn_close");
+                Assert.DoesNotContain("ShopMenuFrame", Show());
+            }
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
         public void TheEventsHubOpensAtCafeLevel2AndTheFirstDaysSignInPaysFiftyDiamondsOnce()
         {
             StartPastTheOpening();

@@ -73,5 +73,23 @@ namespace SandboxTests
             Assert.Equal(0, (int)ServerCharacter()["coinData"]["d"]);
             Assert.Contains("402", Show());
         }
+
+        [Fact]
+        public void TheDebugToolOpenedFromTheHomeScreenGivesCoinsThroughTheServer()
+        {
+            const string Tool = "UI Root/DebugTool(Clone)/Container";
+            StartPastTheOpening();
+            TakeTheHomeTour();
+            Host.Click("UI Root/HomePage_new(Clone)/page3_cafe/buttons/btn_debug");
+            Assert.Contains("caption \"Give coins\"\n      input [input: 100]", Show());
+            Host.Type(Tool + "/money/input", "500");
+            Host.Click(Tool + "/money/btn_ok");
+            Host.Click(Tool + "/btn_close");
+            Host.Wait(2f);
+            string home = Show();
+            Assert.DoesNotContain("DebugTool", home);
+            Assert.Contains("coinGroup\n            icon <coin>\n            value \"1500\"", home);
+            Assert.Equal(1500, (int)ServerCharacter()["coinData"]["c"]);
+        }
     }
 }

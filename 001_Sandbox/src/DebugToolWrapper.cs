@@ -34,7 +34,9 @@ public class DebugToolWrapper : MonoBehaviour
         Logger.Log("new money: "+this.input_money.value);
 
         // int.Parse throws on empty or non-numeric input, and so do the other handlers below.
-        this.ds_user.viewUser.myCompany.cash = int.Parse(this.input_money.value);
+        // The coins go through the server, as every change of the balance does; no coin way is
+        // named for this tool.
+        this.ds_user.TryAddMoney(int.Parse(this.input_money.value), 0);
     }
 
     /// <summary>

@@ -594,6 +594,9 @@ public class InstanceDetailFrame : GUIFrame
 		{
 			return;
 		}
+		// The menu lists the shop that ShopBrowserFrame has selected: the shop of this day.
+		ShopBrowserFrame.Instance.SelectedShop = (App.Game.GameStateMgr.ActiveState as BuildState).currentShop;
+		App.Game.GUIFrameMgr.Active(GUIFrameID.ShopMenuFrame);
 	}
 
 	private void HandleRefreshStorageMsg(GUIMsg msg)

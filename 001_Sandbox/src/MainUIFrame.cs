@@ -1176,6 +1176,7 @@ public class MainUIFrame : GUIFrame
 
     private void HandleOpenDebugToolMsg(GUIMsg msg)
     {
+        App.Game.GUIFrameMgr.Active(GUIFrameID.DebugTool);
     }
 
     private void HandleShowPediaMsg(GUIMsg msg)
