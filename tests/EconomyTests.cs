@@ -75,14 +75,14 @@ namespace SandboxTests
         }
 
         [Fact]
-        public void TheDebugToolOpenedFromTheHomeScreenGivesCoinsThroughTheServer()
+        public void TheDebugToolOpenedFromTheHomeScreenSetsTheCoinsThroughTheServer()
         {
             const string Tool = "UI Root/DebugTool(Clone)/Container";
             StartPastTheOpening();
             TakeTheHomeTour();
             Host.Click("UI Root/HomePage_new(Clone)/page3_cafe/buttons/btn_debug");
-            Assert.Contains("caption \"Give coins\"\n      input [input: 100]", Show());
-            Host.Type(Tool + "/money/input", "500");
+            Assert.Contains("caption \"Set coins to\"\n      input [input: 100]", Show());
+            Host.Type(Tool + "/money/input", "1500");
             Host.Click(Tool + "/money/btn_ok");
             Host.Click(Tool + "/btn_close");
             Host.Wait(2f);

@@ -34,9 +34,9 @@ public class DebugToolWrapper : MonoBehaviour
         Logger.Log("new money: "+this.input_money.value);
 
         // int.Parse throws on empty or non-numeric input, and so do the other handlers below.
-        // The coins go through the server, as every change of the balance does; no coin way is
-        // named for this tool.
-        this.ds_user.TryAddMoney(int.Parse(this.input_money.value), 0);
+        // The balance is set through the server, as every change of it goes; no coin way is named
+        // for this tool.
+        this.ds_user.TryAddMoney(int.Parse(this.input_money.value) - (int)this.ds_user.viewUser.myCompany.cash, 0);
     }
 
     /// <summary>
