@@ -443,7 +443,10 @@ public class BattleMgr {
 		}
 		customers.Clear ();
 		
-		currentLevelInfo.Clear ();
+		// A day whose preparation stopped before its level was set up (PrepareBattle shows the
+		// exception and goes on) has no level to clear.
+		if (currentLevelInfo != null)
+			currentLevelInfo.Clear ();
 		currentLevelInfo = null;
 		
 		curBattleField = null;

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// A business day, or another kind of battle (currentBattleType), of the shop currentShop. Enter
 /// makes the battle manager and its statistics, and hands the scene's input to a
-/// BattleOperationMgr; each frame moves the battle on unless it is paused.
+/// BattleOperationMgr; each frame moves the battle on unless it is paused. Exit clears the day's
+/// objects and handlers (BattleMgr.Exit).
 /// </summary>
 public class BattleState : GameState
 {
@@ -73,6 +74,7 @@ public class BattleState : GameState
 
     public override void Exit()
     {
+        battleMgr.Exit();
         App.Game.LogicSceneMgr.SetOpMgr(null);
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.BattleUIFrame, false);
         App.Game.GUIFrameMgr.DeActive(GUIFrameID.BattleResultFrame, false);
