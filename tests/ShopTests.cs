@@ -26,7 +26,13 @@ namespace SandboxTests
             StartPastTheOpening();
             TakeTheHomeTour();
             App.Game.NewbieGuideMgr.FinishWholeGuides();
-            User.ChangeReputation(TeaHouse, App.Game.GDHolder.GetShopLevelConfig(40003, cafeLevel).exp);
+            ReachCafeLevel(cafeLevel);
+        }
+
+        /// <summary>The tea house reaches the given level, from the reputation it has.</summary>
+        void ReachCafeLevel(int cafeLevel)
+        {
+            User.ChangeReputation(TeaHouse, App.Game.GDHolder.GetShopLevelConfig(40003, cafeLevel).exp - TeaHouse.reputation);
             while (TeaHouse.CheckUpgrade()) { }
             Host.Wait(0.5f);
         }
@@ -39,13 +45,18 @@ namespace SandboxTests
         }
 
         [Fact]
-        public void TheShopBrowserUpgradesTheStorageAndReplaysAPastDayUpToTheBattle()
+        public void TheShopBrowserPromotesTheShopUpgradesTheStorageAndReplaysAPastDayUpToTheBattle()
         {
             StartAtHome(2);
             InstanceConfig day = InstanceConfig.CreateDailyInstance(TeaHouse);
+            User.TryAddMana(20, 212);
 
             Host.Click(Home + "/page3_cafe/buttons/btn_shop");
             Assert.Contains("runBy \"Run by you\"", Show());
+            Host.Click(Browser + "/page1_info/operations/op1");
+            Host.Click("UI Root/commonDlg(Clone)/Container/twoBtnGrp/btnConfirm");
+            Host.Wait(1f);
+            Assert.Contains("name \"Street Banner1 days left: customer flow +20%\"", Show());
             Host.Click(Browser + "/tabBar/tab3");
             Assert.Contains("level \"Storage Lv.1\"", Show());
             Host.Click(Browser + "/page3_storage/btn_upgrade");
@@ -70,15 +81,30 @@ namespace SandboxTests
         }
 
         [Fact]
-        public void TheKitchenSetsTheMenuFromItsSlotsAndBuysEquipment()
+        public void TheKitchenOpensQuietlySetsTheMenuFromItsSlotsAndBuysEquipment()
         {
-            StartAtHome(2);
+            StartAtHome(1);
+            System.Func<string> kit = () => Newtonsoft.Json.JsonConvert.SerializeObject(new object[] { TeaHouse.equipments, TeaHouse.ingredients, User.viewUser.myCompany.cash });
+            string before = kit();
             Host.Click(Home + "/page3_cafe/buttons/btn_kitchen");
-            Assert.Contains("dish52002\n          name \"Milk Tea\"", Show());
+            string opened = Show();
+            Assert.DoesNotContain("ToastUI", opened);
+            Assert.Contains("glasses\n      icon <glasses>\n      name \"Tall Glass\"\n      idle \"Lv.1\"", opened);
+            Assert.Equal(before, kit());
+            Host.Click(Kitchen + "/equipments/blender");
+            Host.Click(Kitchen + "/bottom/equipInfo/btn_upgrade");
+            Assert.Contains("msg \"Needs shop level 2.\"", Show());
+            Host.Click(Kitchen + "/btn_back");
+
+            ReachCafeLevel(2);
+            Host.Click(Home + "/page3_cafe/buttons/btn_kitchen");
+            string screen = Show();
+            Assert.Contains("dish52002\n          name \"Milk Tea\"", screen);
+            Assert.Contains("name \"Tall Glass\"\n      idle \"Upgrade\"", screen);
 
             Host.Click(Kitchen + "/slots/misc1");
             Host.Click(Kitchen + "/bottom/ingredients/ingredientView/ingredientGrid/None");
-            string screen = Show();
+            screen = Show();
             Assert.DoesNotContain("dish52002", screen);
             Assert.Contains("dish52001\n          name \"Black Tea\"", screen);
             Assert.Contains("misc1\n      icon <Ingredient_0>\n      idle \"Tap to choose\"", screen);

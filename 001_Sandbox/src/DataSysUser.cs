@@ -2451,7 +2451,6 @@ public class DataSysUser : DataSys
         }
         if (shop.level < olc.shopLevel)
         {
-            UIUtil.ShowToast(string.Format(App.StringResCtrl.GetMutiText("sys_hint_needCafeLevel"), olc.shopLevel));
             return false;
         }
         if (viewUser.myCompany.cash < olc.upgradeCost)

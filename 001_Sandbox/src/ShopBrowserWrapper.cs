@@ -686,6 +686,12 @@ public class ShopBrowserWrapper : MonoBehaviour
 		go.transform.localScale = new Vector3(1,1,1);
 	}
 	
+	/**A promotion has begun: the info page is drawn again, the new promotion among its rows.*/
+	void ShowAdvEffect(int effectType)
+	{
+		RefreshShopDetail();
+	}
+	
 	private void ShowStarsHelp()
 	{
 		starsHelpGroup.SetActive(!starsHelpGroup.activeSelf);

@@ -80,7 +80,7 @@ public class ShopKitchen40003Wrapper : MonoBehaviour {
 
 	/// <summary>
 	/// Pushes the current shop's slot assignments and equipment levels into the UI. With bStart
-	/// true it first resets four equipment slots to not-bought, so a level applied afterwards wins.
+	/// true it first resets five equipment slots to not-bought, so a level applied afterwards wins.
 	/// Callers after a purchase pass false so that reset is skipped.
 	/// </summary>
 	public void InitIngredients(bool bStart = true)
@@ -104,8 +104,8 @@ public class ShopKitchen40003Wrapper : MonoBehaviour {
 			}
 		}
 
-		// Only four equipment types are reset here; oven, ice-cream maker and glasses keep
-		// whatever state the slots already have.
+		// Only five equipment types are reset here; oven and ice-cream maker keep whatever state
+		// the slots already have.
 		if (bStart) {
 			EquipmentConfig config;
 			config = App.Game.GDHolder.GetEquipConfig (22001);
@@ -116,6 +116,8 @@ public class ShopKitchen40003Wrapper : MonoBehaviour {
 			blenderSlot.ResetEquipToNotBought (config.Name, config.id);
 			config = App.Game.GDHolder.GetEquipConfig (22004);
 			iceMakerSlot.ResetEquipToNotBought (config.Name, config.id);
+			config = App.Game.GDHolder.GetEquipConfig (22005);
+			glassesSlot.ResetEquipToNotBought (config.Name, config.id);
 		}
 
 		// Only types 22001 and 22002 switch the level 1-3 sprite groups. A level outside 1-3
