@@ -39,6 +39,27 @@ namespace SandboxTests
         }
 
         [Fact]
+        public void TheCafesDetailsShowTheReputationStillNeededAndTheNextLevelsDishesUntilTappedAgain()
+        {
+            const string Details = Home + "/page3_cafe/cafeInfo/btn_nextLevel";
+            StartAtHome(2);
+            User.ChangeReputation(TeaHouse, 100);
+            Host.Click(Home + "/tabBar/mf_tab4");
+            Host.Click(Home + "/tabBar/mf_tab3");
+            Host.Click(Details);
+            Assert.Matches("text \"200 more reputation to the next level\"\n +unlockGrid\n(.*\n)+ +name \"Honey Green Tea\"\n(.*\n)+ +name \"Pearl Milk Tea\"", Show());
+
+            Host.Click(Details);
+            Assert.DoesNotContain("nextLevelInfo", Show());
+            // Leaving the page hides the panel, and the next tap shows it again.
+            Host.Click(Details);
+            Host.Click(Home + "/tabBar/mf_tab4");
+            Host.Click(Home + "/tabBar/mf_tab3");
+            Host.Click(Details);
+            Assert.Contains("nextLevelInfo", Show());
+        }
+
+        [Fact]
         public void TheShopBrowserUpgradesTheStorageAndReplaysAPastDayUpToTheBattle()
         {
             StartAtHome(2);

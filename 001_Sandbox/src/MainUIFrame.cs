@@ -1908,6 +1908,9 @@ public class MainUIFrame : GUIFrame
         {
             return;
         }
+
+        bCafeBarVisible = !bCafeBarVisible;
+        this.CallWapperFunction("ShowCafeNextLevelInfo", bCafeBarVisible);
     }
 
     private void HandleViewLearnedDishesMsg(GUIMsg msg)

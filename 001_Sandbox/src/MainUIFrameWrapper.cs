@@ -1229,6 +1229,7 @@ public class MainUIFrameWrapper : GUIFrameWrapper
 
 	void InitCafeNextLevelInfo()
 	{
+		MainUIFrame.Instance.bCafeBarVisible = false;
 		nextCafeLevelUnlockItemGrid.enabled = false;
 		
 		for(int i = 0; i < nextCafeLevelUnlockItemGrid.transform.childCount; i++)
