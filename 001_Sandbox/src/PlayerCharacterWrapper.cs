@@ -572,6 +572,31 @@ public class PlayerCharacterWrapper : MonoBehaviour
     private void InitRelations()
     {
         if (npcInfoPrefab == null || bRelationInitialized) return;
+        bRelationInitialized = true;
+
+        Sandbox.Character player = App.Game.World.GetCharacterByID(App.Game.World.playerCharacterID);
+        AddRelationItem(player.Father, parents);
+        AddRelationItem(player.Mother, parents);
+        foreach (int id in player.children)
+            AddRelationItem(App.Game.World.GetCharacterByID(id), children);
+        AddRelationItem(player.Spouse, spouse);
+        foreach (int id in player.friends)
+            AddRelationItem(App.Game.World.GetCharacterByID(id), friends);
+        parents.Reposition();
+        children.Reposition();
+        spouse.Reposition();
+        friends.Reposition();
+    }
+
+    private void AddRelationItem(Sandbox.Character npc, UIGrid grid)
+    {
+        // Father, Mother and Spouse are null when the player has none.
+        if (npc == null)
+            return;
+        GameObject go = (GameObject)GameObject.Instantiate(npcInfoPrefab);
+        go.transform.parent = grid.transform;
+        go.transform.localScale = new Vector3(relationNPCScale, relationNPCScale, 1);
+        go.GetComponent<NPCAvatarItem>().Init(npc);
     }
 
     private void InitBag()
