@@ -65,6 +65,57 @@ namespace SandboxTests
         }
 
         [Fact]
+        public void ASpendTheServerRefusesHandsNothingOverAndTheNextPurchaseGivesOnlyWhatItBought()
+        {
+            StartPastTheOpening();
+            // With no diamonds the bank's gift box (three foods and an energy drink) is refused.
+            Host.Click(Home + "/tabBar/mf_tab1");
+            Host.Click(Home + "/page1_market/marketsBtns/marketsGrid/market_4");
+            Host.Click(Market + "/giftBoxes/btn_diamondBox");
+            Host.Click("UI Root/commonDlg(Clone)/Container/twoBtnGrp/btnConfirm");
+            Host.Wait(0.5f);
+            Assert.Contains("msg \"Server error 402: not enough diamond: 0 < 200\"", Show());
+
+            // Two yoga mats (300) and two large energy drinks (180) from the grocery leave 40 coins.
+            Host.Click(Home + "/page1_market/marketsBtns/marketsGrid/market_3");
+            foreach (string item in new[] { "Yoga Mat", "Yoga Mat", "Large Energy Drink", "Large Energy Drink" })
+            {
+                Host.Click(Market + "/goods/goodsView/goodsGrid/" + item);
+                Host.Click("UI Root/PreviewBeforeBuyFrame(Clone)/Container/btn_buy");
+                Host.Wait(0.5f);
+            }
+            Host.Click(Home + "/page1_market/marketsBtns/marketsGrid/market_0");
+            int price = Number(Show(), "strawberry\n(?:.*\n)*?\\s+price \"(\\d+)\"");
+            int count = 40 / price;
+            Host.Click(Market + "/goods/goodsView/goodsGrid/strawberry");
+            Host.Click(Buy + "/count/btn_max_bg");
+            Host.Click(Buy + "/btn_add2cart_bg");
+            Host.Click(Market + "/marketBottom/btn_confirmBuy_bg");
+            Host.Wait(0.5f);
+            string refused = Show();
+            Assert.Contains("msg \"Server error 402: not enough coin: 40 < " + 30 * price + "\"", refused);
+            Assert.Contains("coinGroup\n            icon <coin>\n            value \"40\"", refused);
+            Host.Click(Market + "/goods/goodsView/goodsGrid/strawberry");
+            Assert.Contains("storage \"In storage: 0/30\"", Show());
+
+            // The dialog opens at the 30 still in the cart; as many as 40 coins pay for are bought.
+            for (int i = count; i < 30; i++)
+                Host.Click(Buy + "/count/btn_minus_bg");
+            Host.Click(Buy + "/btn_add2cart_bg");
+            Host.Click(Market + "/marketBottom/btn_confirmBuy_bg");
+            Host.Wait(0.5f);
+            string bought = Show();
+            Assert.Contains("msg \"Bought!\"", bought);
+            Assert.Contains("coinGroup\n            icon <coin>\n            value \"" + (40 - count * price) + "\"", bought);
+            Assert.Contains("manaGroup\n            icon <mana>\n            value \"0\"", bought);
+            Assert.DoesNotContain("UnlockNotification", bought);
+            Host.Click(Market + "/goods/goodsView/goodsGrid/strawberry");
+            Assert.Contains("storage \"In storage: " + count + "/30\"", Show());
+            Assert.False(User.HasBagItem(114003));
+            Assert.Empty(UnityEngine.EngineHost.Errors);
+        }
+
+        [Fact]
         public void WithoutInAppPurchaseTheDiamondShopWaitsForAnAdAndTheBankTradesDiamondsForCoins()
         {
             StartPastTheOpening();

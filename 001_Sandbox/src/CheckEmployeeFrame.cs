@@ -144,9 +144,7 @@ public class CheckEmployeeFrame : GUIFrame
             return;
         }
 
-        // The rename is applied only after the data system reports a change. The handler is
-        // subscribed here and is never removed in this file, so each confirm adds another
-        // subscription.
+        // The rename is applied only after the data system reports a change.
         dataUser.dataChanged += OnUseManaDone4ModifyName;
 
         dataUser.TryUseMana(manaCost);

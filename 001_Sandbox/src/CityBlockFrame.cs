@@ -367,7 +367,15 @@ public class CityBlockFrame : GUIFrame
 	{
 		ShopConfig shopCfg = App.Game.GDHolder.GetShopConfig(CityBlockFrame.newShopType);
 		DataSysUser userSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		// The shop is created only in the dataChanged callback, once the server has taken the cost.
+		userSys.dataChanged += OnUseMoneyDone4NewShop;
 		userSys.TryUseMoney(shopCfg.newShopCost);
+	}
+
+	private void OnUseMoneyDone4NewShop()
+	{
+		ShopConfig shopCfg = App.Game.GDHolder.GetShopConfig(CityBlockFrame.newShopType);
+		DataSysUser userSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
 		userSys.Check2ShowNewAchievementNotification(6, 1, 0);
 		PBViewShop viewShop = userSys.CreateNewShop(CityBlockFrame.newShopType, false, shopCfg.name);
 		CityBuilding building = blockToShowDetail.GetBuilding(currentBuildingIdToShowDetail);

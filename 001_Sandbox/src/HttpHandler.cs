@@ -811,6 +811,9 @@ public class HttpHandler
                 UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_serverError") + request.responseCode);
             }
         }
+        // What was queued for a change the server refused or never answered is dropped; a confirmed
+        // change has run it already.
+        (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).ClearAllDataChangeEvent();
     }
 
 
@@ -850,6 +853,9 @@ public class HttpHandler
             }
         }
 
+        // What was queued for a change the server refused or never answered is dropped; a confirmed
+        // change has run it already.
+        (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).ClearAllDataChangeEvent();
     }
 
     public static void ResponseUseMoney(UnityEngine.Networking.UnityWebRequest request) 
@@ -926,6 +932,9 @@ public class HttpHandler
                 UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_serverError") + request.responseCode);
             }
         }
+        // What was queued for a change the server refused or never answered is dropped; a confirmed
+        // change has run it already.
+        (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).ClearAllDataChangeEvent();
     }
 
 

@@ -126,13 +126,11 @@ public class MainTaskItem : MonoBehaviour
             return;
         }
         DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
-        // The reward is marked as taken before it is granted.
-        user.GotMainTaskReward(myInfo);
 
+        // A coin or diamond reward is marked as taken in its dataChanged callback, once the server
+        // has granted it.
         if (myInfo.rewardType == 1)
         {
-            // The handler is added on every claim and never removed in this class, so later data
-            // changes call it again.
             user.dataChanged += OnAddMoneyDone4Reward;
             user.TryAddMoney(myInfo.RewardCount, GameConfig.CoinWay.cw_mainTask);
         }
@@ -168,6 +166,7 @@ public class MainTaskItem : MonoBehaviour
 
             // Bag rewards refresh and save at once, since no data-changed callback is hooked for
             // them.
+            user.GotMainTaskReward(myInfo);
             user.AddBagItem(itemId, 1);
             MainUIFrame.Instance.UpdateTaskBar();
             uiWrapper.RefreshTab();
@@ -178,6 +177,7 @@ public class MainTaskItem : MonoBehaviour
 
     void OnAddManaDone4Reward()
     {
+        (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).GotMainTaskReward(myInfo);
         Vector3 localPos = NGUITools.GetLocalPositionRelavtiveToPanel(this.rewardIcon[0]);
         UIUtil.ShowGetRewardVfx(myInfo.rewardType, myInfo.RewardCount, localPos);
 
@@ -187,6 +187,7 @@ public class MainTaskItem : MonoBehaviour
 
     void OnAddMoneyDone4Reward()
     {
+        (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).GotMainTaskReward(myInfo);
         Vector3 localPos = NGUITools.GetLocalPositionRelavtiveToPanel(this.rewardIcon[0]);
         UIUtil.ShowGetRewardVfx(myInfo.rewardType, myInfo.RewardCount, localPos);
 

@@ -2160,10 +2160,16 @@ public class MainUIFrame : GUIFrame
     private void DoBuy(int price)
     {
         DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
-        // The items are handed over before the money is taken. Enough money was checked earlier in
-        // HandleMarketBuyItemMsg, not here.
-        user.BuyItems(curShop, purchaseItems, IsIngredientShop);
+        // The items are handed over only in the dataChanged callback, once the server has taken
+        // the money.
+        user.dataChanged += OnUseMoneyDone4Buy;
         user.TryUseMoney(price);
+    }
+
+    private void OnUseMoneyDone4Buy()
+    {
+        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        user.BuyItems(curShop, purchaseItems, IsIngredientShop);
         UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_buyDone"));
         App.SndMgr.Play("snd_buyItem", false);
         // The cart is emptied after every purchase so the same list cannot be bought twice.
@@ -2570,9 +2576,15 @@ public class MainUIFrame : GUIFrame
 
         DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
 
-        // The cost is taken before the shop is created. Both saves follow so money and shops
-        // persist together.
+        // The shop is created only in the dataChanged callback, once the server has taken the cost.
+        user.dataChanged += OnUseMoneyDone4NewShop;
         user.TryUseMoney(config.newShopCost);
+    }
+
+    private void OnUseMoneyDone4NewShop()
+    {
+        ShopConfig config = App.Game.GDHolder.GetShopConfig(Instance.newShopType);
+        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
         user.Check2ShowNewAchievementNotification(6, 1);
         user.CreateNewShop(Instance.newShopType, false, config.Name);
 
@@ -2812,7 +2824,13 @@ public class MainUIFrame : GUIFrame
         {
             return;
         }
+        user.dataChanged += OnUseMoneyDone4SearchingNewEmployee;
         user.TryUseMoney(500);
+    }
+
+    private void OnUseMoneyDone4SearchingNewEmployee()
+    {
+        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
         user.StartSearchNewEmployee(1);
 
         // A paid recruit has a Dice(10) chance of a bonus item, granted when the NPC dialog is

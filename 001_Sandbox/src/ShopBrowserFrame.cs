@@ -626,7 +626,14 @@ public class ShopBrowserFrame : GUIFrame
     void OnBuyAllFullConfim()
     {
         DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
+        // The storage is filled only in the dataChanged callback, once the server has taken the money.
+        userData.dataChanged += OnUseMoneyDone4BuyAllFull;
         userData.TryUseMoney(storageBuyAllTotalPrice);
+    }
+
+    void OnUseMoneyDone4BuyAllFull()
+    {
+        DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         int storageNow = Instance.SelectedShop.storageCapacity;
         foreach (var bag in Instance.SelectedShop.ingredients)
         {

@@ -84,7 +84,14 @@ public class TigerMachineFrame : GUIFrame
 			return;
 		}
 		
+		// The ticket is added only in the dataChanged callback, once the server has taken the mana.
+		dataSysUser.dataChanged += OnUseManaDone4AddMoreTime;
 		dataSysUser.TryUseMana(costMana);
+	}
+
+	private void OnUseManaDone4AddMoreTime()
+	{
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         dataSysUser.viewUser.tigerMachineTickets++;
 		CallWapperFunction("RefreshUI",null);
 	}
