@@ -80,6 +80,37 @@ namespace SandboxTests
         }
 
         [Fact]
+        public void AMonthReportLeftOpenWhileADayPassesComesBackBeforeTheCafeStars()
+        {
+            StartPastTheOpening();
+            TakeTheHomeTour();
+            while (App.Game.World.Day != GameConfig.maxDaysPerMonth) App.Game.World.TimeElipse();
+            NextDay();
+            // The shop opens with the report still up: the day passes before the battle stops.
+            Host.Click(Home + "/page3_cafe/btn_start");
+            Host.Click(Briefing + "/Container/btn_start");
+            Host.Wait(3f);
+            StartGame();
+            Host.Click("UI Root/loginFrame(Clone)/slot1");
+            Host.Wait(3f);
+            Assert.Contains("MonthReportFrame", Show());
+            Assert.DoesNotContain("CafeStarResultFrame", Show());
+
+            Host.Click("UI Root/MonthReportFrame(Clone)/Container/btn_close");
+            Host.Click(Dialogue);
+            Host.Wait(0.5f);
+            Host.Click("UI Root/CafeStarResultFrame(Clone)/Container/collider");
+            Host.Wait(4f);
+            Assert.Contains("stars \"0 stars\"\n            delta \"Stars kept\"", Show());
+            Host.Click("UI Root/CafeStarResultFrame(Clone)/Container/bottom/btn_close");
+            Assert.Contains("text \"No points this month. Keep trying!\"", Show());
+            Host.Click(Dialogue);
+            Assert.DoesNotContain("CafeStarResultFrame", Show());
+            Assert.Single(User.viewUser.myCompany.allShops[0].starHistory);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
         public void TheDaysBriefingShowsTheDayAndItsGoalAndOpeningTheShopCostsStaminaAndStartsTheBusinessDay()
         {
             StartPastTheOpening();

@@ -123,10 +123,9 @@ public class MainUIFrame : GUIFrame
             }
             if (user.viewUser.bShouldPlayMonthReport && !bMonthReportPlayed)
             {
-                // Both flags are set before the report opens, so the report plays only once, both
-                // in this session and in saved data.
+                // The report opens once while this screen is up, and stays due in saved data until
+                // it is closed.
                 bMonthReportPlayed = true;
-                user.viewUser.bShouldPlayMonthReport = false;
                 App.Game.GUIFrameMgr.Active(GUIFrameID.MonthReportFrame);
                 MainUIFrame.Instance.ShowButtons(false);
 

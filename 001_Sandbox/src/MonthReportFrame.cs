@@ -35,6 +35,8 @@ public class MonthReportFrame : GUIFrame
 			return;
 		}
 		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
+		// Cleared before OnMonthPassed saves, so a closed report does not come back.
+		dataSysUser.viewUser.bShouldPlayMonthReport = false;
 		// Runs before the date check below, so the date checked is the one after the month has
 		// been processed.
 		dataSysUser.OnMonthPassed();
