@@ -5,13 +5,15 @@ namespace SandboxTests
 {
     /// <summary>
     /// The world's events (worldEvents.json), which happen from café level 2 on, and the kitchen
-    /// challenge that one of them opens, up to the switch to its battle.
+    /// challenge that one of them opens, up to the switch to its battle, and the Sunday food quiz.
     /// </summary>
     public class EventsTests : GameTestBase
     {
         const string Home = "UI Root/HomePage_new(Clone)";
         const string Event = "UI Root/WorldEventFrame(Clone)/Container/collider";
         const string Challenge = "UI Root/ChallengeFrame(Clone)/Container";
+        const string Quiz = "UI Root/QuizContestFrame(Clone)";
+        const string Dialogue = "UI Root/ScenarioFrame(Clone)/Container/collider";
 
         /// <summary>
         /// A night passes and the home screen loads again, with the day's chance events rolled from
@@ -84,6 +86,37 @@ namespace SandboxTests
             Assert.Same(User.viewUser.myCompany.allShops[0], BattleState.currentShop);
             Host.Wait(3f);
             Assert.IsType<BattleState>(App.Game.GameStateMgr.ActiveState);
+            Assert.Empty(EngineHost.Errors);
+        }
+
+        [Fact]
+        public void InTheFoodQuizASecondTapOnAnAnswerIsNotTakenForTheNextQuestion()
+        {
+            StartPastTheOpening();
+            TakeTheHomeTour();
+            ReachCafeLevel2();
+            // A Sunday, as TimeElipse marks it.
+            App.Game.World.currentWorldEffect.quizContest = true;
+            Host.Click(Home + "/tabBar/mf_tab2");
+            Host.Click(Home + "/page2_company/topBtns/btn_signIn");
+            Host.Click("UI Root/EventEntranceFrame(Clone)/tabs/tab4");
+            Host.Click("UI Root/EventEntranceFrame(Clone)/page4_quizContest/btn_join");
+            Host.Click("UI Root/commonDlg(Clone)/Container/twoBtnGrp/btnConfirm");
+            Host.Wait(1f);
+            // The welcome, the three contestants, "Question 1!".
+            for (int i = 0; i < 5; i++) Host.Click(Dialogue);
+            int right = QuizContestFrame.Instance.questionList[0].GetCorrectAnswer();
+            int wrong = right % 3 + 1;
+            Host.Click(Quiz + "/quiz/answer" + wrong);
+            Host.Click(Quiz + "/quiz/answer" + right);
+            Host.Wait(1f);
+            Assert.Contains("text \"The right answer is ", Show());
+            Host.Click(Dialogue);
+            string player = Show().Substring(Show().IndexOf("contestant3"));
+            Assert.Contains("letter \"" + "ABC"[wrong - 1] + "\"\n      result\n        mark <ErrorIcon>", player);
+            Host.Wait(1f);
+            Assert.Contains("text \"Question 2!\"", Show());
+            Assert.Equal(new[] { wrong }, QuizContestFrame.Instance.playerAnswers);
             Assert.Empty(EngineHost.Errors);
         }
     }

@@ -286,7 +286,8 @@ public class QuizContestFrame : GUIFrame
 
     void HandleChatAnswerMsg(GUIMsg msg)
     {
-        if (!IsActive)
+        // One answer a question: taps after it are ignored until the next question shows.
+        if (!IsActive || playerAnswers.Count == currentQuestionId)
             return;
 
         QuickParamMsg paramMsg = msg as QuickParamMsg;
