@@ -571,6 +571,8 @@ public class ChefContestWrapper : MonoBehaviour
     /// </summary>
     private void ShowResult(int result)
     {
+        btnGroup.SetActive(false);
+
         if (result == 1)
         {
             ShowPlayerDialogue(App.StringResCtrl.GetMutiText("chefContest_dlg6"));
