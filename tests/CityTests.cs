@@ -157,5 +157,28 @@ namespace SandboxTests
             Assert.DoesNotContain("HomePage_new", screen);
             Assert.Empty(EngineHost.Errors);
         }
+
+        [Fact]
+        public void SettingsAreKeptWithTheSlotOverARestart()
+        {
+            StartAtHome(false);
+            string settings = "UI Root/SettingsUIFrame(Clone)/Container";
+            Host.Click(Home + "/page3_cafe/buttons/btn_setting");
+            foreach (string option in new[] { "music", "sound", "vibrate", "energyMode" })
+                Host.Click(settings + "/" + option);
+            Host.Click(settings + "/btn_close");
+
+            StartGame();
+            Host.Click("UI Root/loginFrame(Clone)/slot1");
+            Host.Wait(3f);
+            Host.Click(Home + "/page3_cafe/buttons/btn_setting");
+            Assert.Contains("    music\n      label \"Music\"\n      check\n    sound\n      label \"Sound effects\"\n      check\n" +
+                "    vibrate\n      label \"Vibration\"\n      check\n    energyMode\n      label \"Power saving (30 fps)\"\n      check <check>", Show());
+            Assert.Equal(30, Application.targetFrameRate);
+            Assert.Empty(EngineHost.Errors);
+            // Back to the defaults that the other tests in this process start from.
+            Host.Click(settings + "/vibrate");
+            Host.Click(settings + "/energyMode");
+        }
     }
 }

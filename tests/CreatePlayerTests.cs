@@ -43,6 +43,34 @@ namespace SandboxTests
         }
 
         [Fact]
+        public void TheGuideTurnedOffAtCreationStaysOffWithTheFavouriteFoodsBonusAfterARestart()
+        {
+            StartGame();
+            Host.Click("UI Root/loginFrame(Clone)/slot1");
+            Host.Click(F + "/playerRoleGroup/favoriteFood/btnChoose");
+            Host.Click(F + "/chooseFavoriteGroup/dishes/grid/foodItem(Clone)#1");
+            Host.Click(F + "/chooseFavoriteGroup/foodDetail/btnConfirm");
+            Host.Click(F + "/decide");
+            Assert.Contains("step \"Step 3: Dreams\"", Show());
+            Host.Click(F + "/dialogueGroup/guideOption");
+            Assert.Contains("guideOption\n      label \"Play with the guide\"\n      check\n", Show());
+            Host.Click(F + "/dialogueGroup/btnConfirmGoal");
+            Host.Click("UI Root/commonDlg(Clone)/Container/oneBtnGrp/btnConfirm");
+            Host.Wait(3f);
+            Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
+            Host.Click("UI Root/WorldEventFrame(Clone)/Container/collider");
+            Assert.DoesNotContain("NBGuideFrame", Show());
+
+            StartGame();
+            Host.Click("UI Root/loginFrame(Clone)/slot1");
+            Host.Wait(3f);
+            Assert.Contains("HomePage_new(Clone)", Show());
+            Assert.DoesNotContain("NBGuideFrame", Show());
+            Assert.Equal(50, App.Game.GDHolder.GetBagItemConfig(User.viewUser.myRole.favoriteFood).effectParam1);
+            Assert.Empty(UnityEngine.EngineHost.Errors);
+        }
+
+        [Fact]
         public void AnEmptyNameIsRefused()
         {
             StartGame();

@@ -72,6 +72,7 @@ namespace SandboxTests
             Host.Click(CreateFrame + "/chooseFavoriteGroup/dishes/grid/foodItem(Clone)#" + dish);
             Host.Click(CreateFrame + "/chooseFavoriteGroup/foodDetail/btnConfirm");
             Host.Click(CreateFrame + "/decide");
+            Host.Click(CreateFrame + "/dialogueGroup/btnConfirmGoal");
             Host.Click("UI Root/commonDlg(Clone)/Container/oneBtnGrp/btnConfirm");
         }
 

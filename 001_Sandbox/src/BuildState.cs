@@ -77,11 +77,23 @@ public class BuildState : GameState
     }
 
     /// <summary>
-    /// Lets go of the scene's input before leaving for the title.
+    /// Lets go of the scene's input and of the running guide (its frame closes) before leaving for
+    /// the title, so the next slot loaded starts with none.
     /// </summary>
     public void Release()
     {
         App.Game.LogicSceneMgr.SetOpMgr(null);
+        NewbieGuideMgr guides = App.Game.NewbieGuideMgr;
+        if (guides.ActiveNewbieGuide != null)
+        {
+            guides.ActiveNewbieGuide.Exit();
+        }
+        guides.ActiveNewbieGuide = null;
+        guides.CurrentNewbieGuideList = null;
+        guides.CurrentNewbieGuideGid = 0;
+        guides.NextNewbieGuideGid = 0;
+        guides.ActiveIndex = -1;
+        guides.bGuideFromUIHelp = false;
     }
 
     /// <summary>

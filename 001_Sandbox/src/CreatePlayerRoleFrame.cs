@@ -541,6 +541,13 @@ public class CreatePlayerRoleFrame : GUIFrame
 			{
 				UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_chooseFavorite"));
 			}
+			else if (curStep == 1)
+			{
+				// The looks are done; the third step asks for a life goal and whether to play with
+				// the guide.
+				curStep = 3;
+				CallWapperFunction("ShowStep3");
+			}
 			else
 			{
 				// The confirm dialog shows the current role name. Creation continues only through
@@ -552,18 +559,17 @@ public class CreatePlayerRoleFrame : GUIFrame
 
 	private void OnConfirmDecidePlayerRole()
 	{
-		// Both branches enable the guide and set the flag to 1, so after the first confirm the
-		// flag is always 1.
-		if (PlayerPrefs.GetInt("newDeviceFirstGame") == 0)
+		// The game begins with the guide as the third step's option left it (on unless the player
+		// turned it off).
+		if (App.Game.NewbieGuideMgr.bEnable)
 		{
 			OnEnableGuide();
-			PlayerPrefs.SetInt("newDeviceFirstGame", 1);
 		}
 		else
 		{
-			OnEnableGuide();
-			PlayerPrefs.SetInt("newDeviceFirstGame", 1);
+			OnDisableGuide();
 		}
+		PlayerPrefs.SetInt("newDeviceFirstGame", 1);
 	}
 
 	private void OnEnableGuide()
@@ -580,12 +586,13 @@ public class CreatePlayerRoleFrame : GUIFrame
 	}
 
 	/// <summary>
-	/// This runs only while curStep is 1, which Active sets. It finishes creation by filling
-	/// starting data, saving, and then either reporting to the server or entering the main frame.
+	/// This runs only in the third step, which the decide button opens after the looks. It finishes
+	/// creation by filling starting data, saving, and then either reporting to the server or
+	/// entering the main frame.
 	/// </summary>
 	private void DoBegin()
 	{
-		if (curStep != 1)
+		if (curStep != 3)
 		{
 			return;
 		}
@@ -621,18 +628,11 @@ public class CreatePlayerRoleFrame : GUIFrame
 	}
 
 	/// <summary>
-	/// Saves and leaves for the main frame directly, without running InitPlayerDynamicData.
+	/// Confirming the life goal begins the game as the decide button does.
 	/// </summary>
 	private void HandleCreateCreatePlayerConfirmGoal(GUIMsg msg)
 	{
-		if (IsActive)
-		{
-			SaveLoadMgr.SaveWorld(App.Game.currentSaveSlotId, true);
-			PlayerPrefs.SetInt("latestSaveSlot" + ThirdPartyLoginMgr.GetInstance().currentChannel, App.Game.currentSaveSlotId);
-			SaveLoadMgr.SaveUserData(App.Game.currentSaveSlotId);
-			App.Game.GUIFrameMgr.DeActive(GUIFrameID.CreatePlayerAvatarFrame);
-			(App.Game.GameStateMgr.ActiveState as LoginState).SwitchToMainFrame();
-		}
+		HandleBtnDecidePlayerRoleMsg(msg);
 	}
 
 	private void HandleCreateCreatePlayerCancelGoal(GUIMsg msg)

@@ -7,7 +7,7 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// Drives the character-creation screen in three steps: looks, virtues, then a life-goal dialogue
-/// whose end saves the world and enters the main UI. Player state lives on
+/// whose end asks to begin the game, as the decide button does. Player state lives on
 /// CreatePlayerRoleFrame.instance, so that frame must exist before any method here runs.
 /// </summary>
 public class CreatePlayerRoleWrapper : MonoBehaviour
@@ -315,17 +315,9 @@ public class CreatePlayerRoleWrapper : MonoBehaviour
             }
 
             //创建角色完成后，保存存档，并跳转到主UI
-            DataSysUser ud = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
-            // Order matters: the world and user data are saved and the latest slot recorded per
-            // login channel before the daily instance is built for the first shop and the frame
-            // switches.
-            SaveLoadMgr.SaveWorld(App.Game.currentSaveSlotId, true);
-            PlayerPrefs.SetInt("latestSaveSlot" + ThirdPartyLoginMgr.GetInstance().currentChannel, App.Game.currentSaveSlotId);
-            SaveLoadMgr.SaveUserData(App.Game.currentSaveSlotId);
-            InstanceConfig.CreateDailyInstance(ud.viewUser.myCompany.allShops[0],false);
-            // Closed last so the main city background never shows before the main UI is in.
-            App.Game.GUIFrameMgr.DeActive(GUIFrameID.CreatePlayerAvatarFrame, false); //这个界面放在最后才关闭，防止主UI界面还没进去的时候就显示出主城的背景         
-            (App.Game.GameStateMgr.ActiveState as LoginState).SwitchToMainFrame();   //转移到主UI界面   
+            // The frame begins the game as its decide button does (the role's starting data, the
+            // guide option, the save).
+            App.Game.GUIFrameMgr.GUIMsgMgr.SendMsg(new QuickParamMsg("BtnDecidePlayerRoleMsg"));
             return;
         }
         // 对话尚未播放完

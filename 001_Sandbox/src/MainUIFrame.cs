@@ -93,7 +93,8 @@ public class MainUIFrame : GUIFrame
     /// <summary>
     /// Prompts are checked in a fixed order and each branch returns, so at most one runs per
     /// activation: shop upgrade, month report, negative cash guide, bad-mood guide, the day check,
-    /// daily login, and then world events, or a cooking training offer when there are none.
+    /// a finished cook training, daily login, and then world events, or a cooking training offer
+    /// when there are none.
     /// </summary>
     public void CheckStatusWhenInitialized()
     {
@@ -150,6 +151,14 @@ public class MainUIFrame : GUIFrame
                 if (App.Game.World.Month == 2 && App.Game.World.Day == 2)
                     UIUtil.ShowCommonDialog("您已经游玩了DEMO的所有内容。后续部分可能遭遇很多BUG，开发组[f56b0e]目前无法提供支持[-]，请谅解", Check2ShowEvents);
 
+                return;
+            }
+
+            // A cook training that ended while a guide ran (DataSysUser.EndCookTrain) is learned
+            // once no guide runs.
+            if (!user.viewUser.bInCookTrain && !user.viewUser.bCookTrainResultTriggered && user.viewUser.cookTrainObjective != 0 && !App.Game.NewbieGuideMgr.IsDoingGuide)
+            {
+                ShowCookTrainResult();
                 return;
             }
 

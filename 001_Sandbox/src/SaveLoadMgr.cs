@@ -94,7 +94,9 @@ public static class SaveLoadMgr
 
     /// <summary>
     /// Reads the slot's player data into the user data system and brings it up to date
-    /// (PBViewUser.CheckMemberParameters). False when the slot has none.
+    /// (PBViewUser.CheckMemberParameters). The player's settings are applied as the settings screen
+    /// applies them, the guide is on or off as chosen at creation, and the favourite food has its
+    /// bonus. False when the slot has none.
     /// </summary>
     public static bool LoadUserData(int slot)
     {
@@ -103,8 +105,19 @@ public static class SaveLoadMgr
         {
             return false;
         }
-        UserSys.viewUser = SerializationUtility.DeserializeValue<Sandbox.PBViewUser>(File.ReadAllBytes(path), DataFormat.JSON);
-        UserSys.viewUser.CheckMemberParameters();
+        Sandbox.PBViewUser user = SerializationUtility.DeserializeValue<Sandbox.PBViewUser>(File.ReadAllBytes(path), DataFormat.JSON);
+        UserSys.viewUser = user;
+        user.CheckMemberParameters();
+        App.SndMgr.MusicEnable = !user.bMusicOff;
+        App.SndMgr.SoundEnable = !user.bSoundOff;
+        GameConfig.bEnergyMode = user.bEnegryMode;
+        Application.targetFrameRate = user.bEnegryMode ? 30 : 60;
+        GameConfig.bVibrate = user.bVibrate;
+        GameConfig.bAutoFindIngredientDestination = user.bAutoFindIngredientDestination;
+        GameConfig.bHideTakeoutResult = user.bHideTakeoutResult;
+        GameConfig.bHideWeekEnd = user.bHideWeekEnd;
+        App.Game.NewbieGuideMgr.bEnable = user.bGuideEnabled;
+        App.Game.GDHolder.SetRegionalFoodEffect(user.myRole.favoriteFood, 50);
         return true;
     }
 

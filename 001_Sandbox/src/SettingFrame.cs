@@ -25,6 +25,8 @@ public class SettingFrame : GUIFrame
 		{
 			return;
 		}
+		// The settings are kept with the slot; a loaded slot applies them again.
+		SaveLoadMgr.SaveUserData(App.Game.currentSaveSlotId);
 		App.Game.GUIFrameMgr.DeActive(GUIFrameID.SettingsUIFrame, false);
 	}
 
@@ -130,7 +132,8 @@ public class SettingFrame : GUIFrame
 			return;
 		}
 		// The main UI and this screen are closed before logging out so neither stays on screen
-		// during logout.
+		// during logout; the settings are saved first, as closing the screen saves them.
+		SaveLoadMgr.SaveUserData(App.Game.currentSaveSlotId);
 		App.Game.GUIFrameMgr.DeActive(GUIFrameID.MainUIFrame, false);
 		App.Game.GUIFrameMgr.DeActive(GUIFrameID.SettingsUIFrame, false);
 		App.LogginMgr.TryLogout();

@@ -105,7 +105,7 @@ namespace Sandbox
         public bool bHideTakeoutResult;
         public bool bEnegryMode;
         public bool bHideWeekEnd;
-        public bool bVibrate;
+        public bool bVibrate = true; // on by default, as GameConfig.bVibrate is
         public bool bAutoCloudSave;
         public int  autoCloudSaveDays;
         public int  daysSinceLastAutoCloudSave;
