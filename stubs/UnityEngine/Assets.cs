@@ -1,13 +1,13 @@
 // Stand-in for the Unity engine's assets: Texture, Texture2D, RenderTexture, Sprite, Material,
 // Shader, Mesh, TextAsset, AudioClip, Font and ScriptableObject. Art is blank: a texture has a size
-// and no pixels, a material keeps the values set on it, a text asset holds its file's text.
+// and no pixels, a material keeps the values that the code reads back, a text asset holds its
+// file's text.
 using System;
 using System.Collections.Generic;
 using System.Text;
 
 namespace UnityEngine
 {
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
     public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14 }
     public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7, RGB565 = 4, ARGB4444 = 5 }
@@ -20,49 +20,19 @@ namespace UnityEngine
 
         public virtual int width { get { return w; } set { w = value; } }
         public virtual int height { get { return h; } set { h = value; } }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
-        public Vector2 texelSize { get { return new Vector2(w == 0 ? 0f : 1f / w, h == 0 ? 0f : 1f / h); } }
     }
 
-    /// <summary>A texture with a size; its pixels are kept only when the code sets them.</summary>
+    /// <summary>A texture with a size and no pixels.</summary>
     public class Texture2D : Texture
     {
-        Color[] pixels;
-
         public Texture2D(int width, int height) { w = width; h = height; }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { this.format = format; }
 
         public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
 
-        public Color GetPixel(int x, int y)
-        {
-            if (pixels == null || w == 0 || h == 0) return Color.clear;
-            x = Mathf.Clamp(x, 0, w - 1);
-            y = Mathf.Clamp(y, 0, h - 1);
-            return pixels[y * w + x];
-        }
-
-        public void SetPixel(int x, int y, Color c)
-        {
-            if (x < 0 || y < 0 || x >= w || y >= h) return;
-            if (pixels == null) pixels = new Color[w * h];
-            pixels[y * w + x] = c;
-        }
-
-        public Color[] GetPixels()
-        {
-            if (pixels == null) pixels = new Color[w * h];
-            return (Color[])pixels.Clone();
-        }
-
-        public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
-        public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
-        public byte[] EncodeToPNG() { return new byte[0]; }
-        public bool Resize(int width, int height) { w = width; h = height; pixels = null; return true; }
     }
 
     public class RenderTexture : Texture
@@ -76,7 +46,6 @@ namespace UnityEngine
         public void Release() { }
         public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
-        public static void ReleaseTemporary(RenderTexture temp) { }
     }
 
     public sealed class Sprite : Object
@@ -106,7 +75,6 @@ namespace UnityEngine
 
         public Texture2D texture { get { return tex; } }
         public Rect rect { get { return spriteRect; } }
-        public Rect textureRect { get { return spriteRect; } }
         public Vector2 pivot { get { return new Vector2(spritePivot.x * spriteRect.width, spritePivot.y * spriteRect.height); } }
         public float pixelsPerUnit { get { return ppu; } }
         /// <summary>A placeholder sprite is its own texture, never packed into an atlas.</summary>
@@ -120,7 +88,6 @@ namespace UnityEngine
         Shader(string name) { this.name = name; }
 
         static readonly Dictionary<string, Shader> known = new Dictionary<string, Shader>();
-        static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
 
         public static Shader Find(string name)
         {
@@ -129,34 +96,16 @@ namespace UnityEngine
             return s;
         }
 
-        public static int PropertyToID(string name)
-        {
-            int id;
-            if (!ids.TryGetValue(name, out id)) { id = ids.Count + 1; ids[name] = id; }
-            return id;
-        }
-
-        internal static string IdToName(int id)
-        {
-            foreach (KeyValuePair<string, int> kv in ids) if (kv.Value == id) return kv.Key;
-            return "#" + id;
-        }
-
-        public bool isSupported { get { return true; } }
         public int renderQueue { get { return 2000; } }
     }
 
-    /// <summary>A material keeps the values set on it and hands them back; nothing is drawn.</summary>
+    /// <summary>A material keeps its floats, colours, vectors and textures and hands them back; nothing is drawn.</summary>
     public class Material : Object
     {
         Dictionary<string, float> floats = new Dictionary<string, float>();
         Dictionary<string, Color> colors = new Dictionary<string, Color>();
         Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
-        Dictionary<string, Matrix4x4> matrices = new Dictionary<string, Matrix4x4>();
         Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-        Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
-        HashSet<string> keywords = new HashSet<string>();
 
         public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
 
@@ -168,11 +117,7 @@ namespace UnityEngine
             floats = new Dictionary<string, float>(source.floats);
             colors = new Dictionary<string, Color>(source.colors);
             vectors = new Dictionary<string, Vector4>(source.vectors);
-            matrices = new Dictionary<string, Matrix4x4>(source.matrices);
             textures = new Dictionary<string, Texture>(source.textures);
-            offsets = new Dictionary<string, Vector2>(source.offsets);
-            scales = new Dictionary<string, Vector2>(source.scales);
-            keywords = new HashSet<string>(source.keywords);
         }
 
         internal Material() { }
@@ -182,51 +127,26 @@ namespace UnityEngine
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public void SetFloat(int id, float value) { SetFloat(Shader.IdToName(id), value); }
         public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
-        public float GetFloat(int id) { return GetFloat(Shader.IdToName(id)); }
         public void SetInt(string name, int value) { floats[name] = value; }
         public int GetInt(string name) { return (int)GetFloat(name); }
 
         public void SetColor(string name, Color value) { colors[name] = value; }
-        public void SetColor(int id, Color value) { SetColor(Shader.IdToName(id), value); }
         public Color GetColor(string name) { Color c; return colors.TryGetValue(name, out c) ? c : Color.white; }
-        public Color GetColor(int id) { return GetColor(Shader.IdToName(id)); }
 
         public void SetVector(string name, Vector4 value) { vectors[name] = value; }
-        public void SetVector(int id, Vector4 value) { SetVector(Shader.IdToName(id), value); }
         public Vector4 GetVector(string name) { Vector4 v; return vectors.TryGetValue(name, out v) ? v : Vector4.zero; }
 
-        public void SetMatrix(string name, Matrix4x4 value) { matrices[name] = value; }
-        public Matrix4x4 GetMatrix(string name) { Matrix4x4 m; return matrices.TryGetValue(name, out m) ? m : Matrix4x4.identity; }
+        // Matrices, texture offsets and scales are read by shaders alone: nothing keeps them.
+        public void SetMatrix(string name, Matrix4x4 value) { }
 
         public void SetTexture(string name, Texture value) { textures[name] = value; }
-        public void SetTexture(int id, Texture value) { SetTexture(Shader.IdToName(id), value); }
         public Texture GetTexture(string name) { Texture t; return textures.TryGetValue(name, out t) ? t : null; }
 
-        public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
-        public Vector2 GetTextureOffset(string name) { Vector2 v; return offsets.TryGetValue(name, out v) ? v : Vector2.zero; }
-        public void SetTextureScale(string name, Vector2 value) { scales[name] = value; }
-        public Vector2 GetTextureScale(string name) { Vector2 v; return scales.TryGetValue(name, out v) ? v : Vector2.one; }
-
-        public bool HasProperty(string name)
-        {
-            return floats.ContainsKey(name) || colors.ContainsKey(name) || vectors.ContainsKey(name) || textures.ContainsKey(name) || matrices.ContainsKey(name);
-        }
-
-        public void EnableKeyword(string keyword) { keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
-        public void CopyPropertiesFromMaterial(Material mat)
-        {
-            Material copy = new Material(mat);
-            floats = copy.floats; colors = copy.colors; vectors = copy.vectors; matrices = copy.matrices;
-            textures = copy.textures; offsets = copy.offsets; scales = copy.scales; keywords = copy.keywords;
-        }
+        public void SetTextureOffset(string name, Vector2 value) { }
+        public void SetTextureScale(string name, Vector2 value) { }
     }
 
     public sealed class Mesh : Object
@@ -236,22 +156,11 @@ namespace UnityEngine
         public Color[] colors { get; set; } = new Color[0];
         public int[] triangles { get; set; } = new int[0];
         public Bounds bounds { get; set; }
-        public int vertexCount { get { return vertices.Length; } }
 
         public void Clear()
         {
             vertices = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0];
         }
-
-        public void RecalculateBounds()
-        {
-            if (vertices.Length == 0) { bounds = new Bounds(); return; }
-            Bounds b = new Bounds(vertices[0], Vector3.zero);
-            foreach (Vector3 v in vertices) b.Encapsulate(v);
-            bounds = b;
-        }
-
-        public void RecalculateNormals() { }
     }
 
     /// <summary>A text file under Resources: its text and its bytes.</summary>
@@ -280,8 +189,6 @@ namespace UnityEngine
     {
         public float length { get; internal set; }
         public int samples { get { return 0; } }
-        public int channels { get { return 1; } }
-        public int frequency { get { return 44100; } }
     }
 
     public sealed class Font : Object
@@ -289,7 +196,6 @@ namespace UnityEngine
         public Font() { }
         public Font(string name) { this.name = name; }
         public Material material { get; set; }
-        public bool dynamic { get { return true; } }
         public int fontSize { get { return 16; } }
     }
 

@@ -2,7 +2,6 @@
 namespace UnityEngine
 {
     public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public partial class Camera : Behaviour
     {
@@ -12,9 +11,6 @@ namespace UnityEngine
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = Color.black;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public DepthTextureMode depthTextureMode { get; set; }
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public float aspect { get { return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height; } }

@@ -128,9 +128,6 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-        public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
-        public Vector3 InverseTransformVector(Vector3 v) { return InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero); }
 
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
@@ -247,28 +244,6 @@ namespace UnityEngine
             foreach (Transform c in ChildList.ToArray()) c.SetParent(null, true);
         }
 
-        public int GetSiblingIndex()
-        {
-            if (ReferenceEquals(parentT, null)) return EngineHost.RootIndex(gameObject);
-            return parentT.ChildList.IndexOf(this);
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (ReferenceEquals(parentT, null)) return;
-            List<Transform> list = parentT.ChildList;
-            list.Remove(this);
-            list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-        }
-
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-        public void SetAsLastSibling()
-        {
-            if (ReferenceEquals(parentT, null)) return;
-            SetSiblingIndex(parentT.ChildList.Count - 1);
-        }
-
         /// <summary>Finds a child by name or by a path "a/b/c" below this transform, active or not.</summary>
         public Transform Find(string path)
         {
@@ -288,16 +263,7 @@ namespace UnityEngine
 
         public Transform FindChild(string path) { return Find(path); }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; !ReferenceEquals(t, null); t = t.parentT)
-                if (ReferenceEquals(t, p)) return true;
-            return false;
-        }
-
         public IEnumerator GetEnumerator() { return ChildList.ToArray().GetEnumerator(); }
-
-        public bool hasChanged { get; set; }
     }
 
     public enum Space { World = 0, Self = 1 }
@@ -328,14 +294,10 @@ namespace UnityEngine
         internal bool started;
         internal bool enabledCalled;
 
-        public bool useGUILayout { get; set; } = true;
-
         public static void print(object message) { Debug.Log(message); }
 
         // --- Invoke ---
-        public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time, -1f); }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.AddInvoke(this, methodName, time, repeatRate); }
+        public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
 
         public void CancelInvoke() { EngineHost.CancelInvoke(this, null); }
 

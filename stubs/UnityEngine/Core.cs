@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public static partial class Time
     {
-        static float scaledTime, unscaled, delta, unscaledDelta, levelLoadTime;
+        static float scaledTime, unscaled, delta, unscaledDelta;
         static int frames;
 
         public static float time { get { return scaledTime; } }
@@ -15,18 +15,12 @@ namespace UnityEngine
         public static float unscaledTime { get { return unscaled; } }
         public static float unscaledDeltaTime { get { return unscaledDelta; } }
         public static float realtimeSinceStartup { get { return unscaled; } }
-        public static float timeSinceLevelLoad { get { return scaledTime - levelLoadTime; } }
-        public static float smoothDeltaTime { get { return delta; } }
-        public static float fixedTime { get { return scaledTime; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime { get { return unscaledDelta; } }
-        public static float maximumDeltaTime { get; set; } = 0.333f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get { return frames; } }
 
         internal static void ResetClock()
         {
-            scaledTime = unscaled = delta = unscaledDelta = levelLoadTime = 0f;
+            scaledTime = unscaled = delta = unscaledDelta = 0f;
             frames = 0;
             timeScale = 1f;
         }
@@ -39,8 +33,6 @@ namespace UnityEngine
             delta = dt * timeScale;
             scaledTime += delta;
         }
-
-        internal static void LevelLoaded() { levelLoadTime = scaledTime; }
     }
 
     public enum RuntimePlatform
@@ -51,22 +43,15 @@ namespace UnityEngine
 
     public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
-    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
-
     public static partial class Application
     {
         static string dataDir;
 
         public static int targetFrameRate { get; set; } = -1;
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static bool runInBackground { get; set; }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static string version { get { return Environment.GetEnvironmentVariable("SANDBOX_APP_VERSION") ?? "1.0.0"; } }
-        public static string productName { get { return "Sandbox"; } }
         public static string identifier { get { return "sandbox"; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         /// <summary>Where saves and PlayerPrefs go: $SANDBOX_DATA_DIR, else ./userdata.</summary>
@@ -85,10 +70,6 @@ namespace UnityEngine
             }
             set { dataDir = value; }
         }
-
-        public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 
         public static void Quit() { EngineHost.QuitRequested = true; }
         public static void Quit(int exitCode) { Quit(); }
@@ -110,7 +91,6 @@ namespace UnityEngine
         static readonly ConsoleLogger logger = new ConsoleLogger();
 
         public static ILogger unityLogger { get { return logger; } }
-        public static bool isDebugBuild { get { return true; } }
 
         static void Write(string kind, object message)
         {
@@ -119,14 +99,10 @@ namespace UnityEngine
 
         public static void Log(object message) { Write("log", message); }
         public static void Log(object message, Object context) { Write("log", message); }
-        public static void LogFormat(string format, params object[] args) { Write("log", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("warning", message); }
         public static void LogWarning(object message, Object context) { Write("warning", message); }
-        public static void LogWarningFormat(string format, params object[] args) { Write("warning", string.Format(format, args)); }
         public static void LogError(object message) { Write("error", message); }
         public static void LogError(object message, Object context) { Write("error", message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write("error", string.Format(format, args)); }
-        public static void LogException(Exception exception) { Write("exception", exception); }
         public static void Assert(bool condition) { if (!condition) Write("assert", "Assertion failed"); }
         public static void Assert(bool condition, object message) { if (!condition) Write("assert", message); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
@@ -134,29 +110,23 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void Break() { }
     }
 
     public static class Screen
     {
         public static int width { get; set; } = 720;
         public static int height { get; set; } = 1280;
-        public static float dpi { get { return 160f; } }
         public static int sleepTimeout { get; set; }
-        public static bool fullScreen { get; set; }
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class SystemInfo
     {
         public static string deviceModel { get { return "Linux host"; } }
-        public static string deviceName { get { return Environment.MachineName; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
 
         /// <summary>A stable id for this machine's data folder, kept beside the PlayerPrefs.</summary>
@@ -169,9 +139,6 @@ namespace UnityEngine
                 return File.ReadAllText(f).Trim();
             }
         }
-
-        public static int systemMemorySize { get { return 4096; } }
-        public static int processorCount { get { return Environment.ProcessorCount; } }
     }
 
     public struct LayerMask
@@ -188,15 +155,6 @@ namespace UnityEngine
         public static int NameToLayer(string layerName)
         {
             return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(builtIn, layerName);
-        }
-
-        public static string LayerToName(int layer) { return layer >= 0 && layer < builtIn.Length ? builtIn[layer] : ""; }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
         }
     }
 }

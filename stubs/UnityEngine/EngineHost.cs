@@ -49,7 +49,6 @@ namespace UnityEngine
             Time.ResetClock();
             PlayerPrefs.ResetCache();
             Resources.ClearCache();
-            MouseEvents.Reset();
             ActiveScene = new Scene(firstSceneName);
         }
 
@@ -69,7 +68,6 @@ namespace UnityEngine
         // --- the scene's roots ---
         internal static void AddRoot(GameObject go) { if (!roots.Contains(go)) roots.Add(go); }
         internal static void RemoveRoot(GameObject go) { roots.Remove(go); }
-        internal static int RootIndex(GameObject go) { return roots.IndexOf(go); }
 
         /// <summary>The root objects of the scene, in creation order.</summary>
         public static GameObject[] SceneRoots()
@@ -208,7 +206,6 @@ namespace UnityEngine
 
             CallAll("FixedUpdate");
             ResumeCoroutines(CoroutinePhase.Fixed);
-            MouseEvents.Dispatch();
             CallAll("Update");
             RunInvokes();
             ResumeCoroutines(CoroutinePhase.Update);
@@ -248,12 +245,11 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public float time;
-            public float repeat;
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
         {
-            invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + delay, repeat = repeat });
+            invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + delay });
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
@@ -271,9 +267,8 @@ namespace UnityEngine
             foreach (InvokeEntry e in invokes.ToArray())
             {
                 if (e.time > Time.time || !invokes.Contains(e)) continue;
-                if (e.owner.destroyed) { invokes.Remove(e); continue; }
-                if (e.repeat > 0f) e.time += e.repeat;
-                else invokes.Remove(e);
+                invokes.Remove(e);
+                if (e.owner.destroyed) continue;
                 // As in Unity, an Invoke is called even while its object is inactive.
                 MethodInfo m = MessageCache.Find(e.owner.GetType(), e.method);
                 if (m != null) Invoke(e.owner, m, null);
@@ -441,7 +436,6 @@ namespace UnityEngine
             GameObject cam = new GameObject("Main Camera");
             cam.tag = "MainCamera";
             cam.AddComponent<Camera>();
-            Time.LevelLoaded();
             SceneManager.RaiseLoaded(ActiveScene);
         }
     }
@@ -518,7 +512,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
         public event Action<AsyncOperation> completed;
 
@@ -539,10 +532,7 @@ namespace UnityEngine.SceneManagement
         readonly string sceneName;
         internal Scene(string name) { sceneName = name; }
         public string name { get { return sceneName; } }
-        public bool isLoaded { get { return sceneName != null; } }
         public bool IsValid() { return sceneName != null; }
-        public int buildIndex { get { return -1; } }
-        public GameObject[] GetRootGameObjects() { return EngineHost.SceneRoots(); }
     }
 
     public enum LoadSceneMode { Single = 0, Additive = 1 }

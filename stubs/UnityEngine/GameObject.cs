@@ -41,7 +41,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool isStatic { get; set; }
         public Scene scene { get { return EngineHost.ActiveScene; } }
 
         public bool CompareTag(string t) { return tag == t; }
@@ -255,25 +254,6 @@ namespace UnityEngine
                 if (found != null) return found;
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject root in EngineHost.SceneRoots())
-                foreach (Transform t in root.GetComponentsInChildren<Transform>(false))
-                    if (t.gameObject.tag == tag) return t.gameObject;
-            return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject root in EngineHost.SceneRoots())
-                foreach (Transform t in root.GetComponentsInChildren<Transform>(false))
-                    if (t.gameObject.tag == tag) list.Add(t.gameObject);
-            return list.ToArray();
         }
 
         // --- messages ---

@@ -80,18 +80,13 @@ namespace UnityEngine.Networking
     {
         public const string kHttpVerbGET = "GET";
         public const string kHttpVerbPOST = "POST";
-        public const string kHttpVerbPUT = "PUT";
-        public const string kHttpVerbDELETE = "DELETE";
 
         public enum Result { InProgress = 0, Success = 1, ConnectionError = 2, ProtocolError = 3, DataProcessingError = 4 }
 
         static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseCookies = false }) { Timeout = Timeout.InfiniteTimeSpan };
 
-        readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>();
-        Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
         UnityWebRequestAsyncOperation operation;
         CancellationTokenSource cancel;
-        volatile bool aborted;
 
         public UnityWebRequest() { method = kHttpVerbGET; }
         public UnityWebRequest(string url) : this() { this.url = url; }
@@ -111,18 +106,12 @@ namespace UnityEngine.Networking
         public UploadHandler uploadHandler { get; set; }
         /// <summary>Seconds; 0 means the default of 10 s.</summary>
         public int timeout { get; set; }
-        public bool chunkedTransfer { get; set; }
-        public bool useHttpContinue { get; set; }
 
         public long responseCode { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
         public string error { get; private set; }
         public bool isDone { get; private set; }
-        public bool isModifiable { get { return operation == null; } }
-        public float downloadProgress { get { return isDone ? 1f : 0f; } }
-        public float uploadProgress { get { return isDone ? 1f : 0f; } }
-        public ulong downloadedBytes { get { return downloadHandler == null || downloadHandler.data == null ? 0UL : (ulong)downloadHandler.data.Length; } }
 
         public Result result
         {
@@ -163,11 +152,6 @@ namespace UnityEngine.Networking
             return Post(uri, form);
         }
 
-        public void SetRequestHeader(string name, string value) { requestHeaders[name] = value; }
-        public string GetRequestHeader(string name) { string v; return requestHeaders.TryGetValue(name, out v) ? v : null; }
-        public string GetResponseHeader(string name) { string v; return responseHeaders.TryGetValue(name, out v) ? v : null; }
-        public Dictionary<string, string> GetResponseHeaders() { return isDone ? new Dictionary<string, string>(responseHeaders) : null; }
-
         /// <summary>Starts the request; the operation completes on the main thread when the reply is in.</summary>
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -182,13 +166,6 @@ namespace UnityEngine.Networking
 
         public UnityWebRequestAsyncOperation Send() { return SendWebRequest(); }
 
-        public void Abort()
-        {
-            if (cancel == null || isDone) return;
-            aborted = true;
-            cancel.Cancel();
-        }
-
         public void Dispose()
         {
             if (downloadHandler != null) downloadHandler.Dispose();
@@ -201,14 +178,8 @@ namespace UnityEngine.Networking
             if (uploadHandler != null && uploadHandler.data != null)
             {
                 m.Content = new ByteArrayContent(uploadHandler.data);
-                string type = GetRequestHeader("Content-Type") ?? uploadHandler.contentType ?? "application/octet-stream";
+                string type = uploadHandler.contentType ?? "application/octet-stream";
                 m.Content.Headers.TryAddWithoutValidation("Content-Type", type);
-            }
-            foreach (KeyValuePair<string, string> kv in requestHeaders)
-            {
-                if (string.Equals(kv.Key, "Content-Type", StringComparison.OrdinalIgnoreCase)) continue;
-                if (!m.Headers.TryAddWithoutValidation(kv.Key, kv.Value) && m.Content != null)
-                    m.Content.Headers.TryAddWithoutValidation(kv.Key, kv.Value);
             }
             return m;
         }
@@ -219,22 +190,19 @@ namespace UnityEngine.Networking
             byte[] body = null;
             string err = null;
             bool netError = false;
-            Dictionary<string, string> headers = new Dictionary<string, string>();
             try
             {
                 using (HttpResponseMessage resp = await client.SendAsync(message, token).ConfigureAwait(false))
                 {
                     code = (long)resp.StatusCode;
                     body = await resp.Content.ReadAsByteArrayAsync(token).ConfigureAwait(false);
-                    foreach (KeyValuePair<string, IEnumerable<string>> h in resp.Headers) headers[h.Key] = string.Join(", ", h.Value);
-                    foreach (KeyValuePair<string, IEnumerable<string>> h in resp.Content.Headers) headers[h.Key] = string.Join(", ", h.Value);
                     if (code >= 400) err = "HTTP/1.1 " + code + " " + resp.ReasonPhrase;
                 }
             }
             catch (OperationCanceledException)
             {
                 netError = true;
-                err = aborted ? "Request aborted" : "Request timeout";
+                err = "Request timeout";
             }
             catch (HttpRequestException ex)
             {
@@ -252,7 +220,6 @@ namespace UnityEngine.Networking
                 isNetworkError = netError;
                 isHttpError = !netError && code >= 400;
                 error = err;
-                responseHeaders = headers;
                 if (downloadHandler != null)
                 {
                     downloadHandler.received = body ?? new byte[0];

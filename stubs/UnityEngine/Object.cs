@@ -18,10 +18,6 @@ namespace UnityEngine
             set { objName = value ?? ""; }
         }
 
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID() { return instanceId; }
-
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public override int GetHashCode() { return instanceId; }
@@ -128,33 +124,7 @@ namespace UnityEngine
             if (go == null && target is Component) go = ((Component)target).gameObject;
             if (go != null) go.transform.root.gameObject.dontDestroyOnLoad = true;
         }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject root in EngineHost.SceneRoots())
-            {
-                if (!root.activeInHierarchy) continue;
-                if (typeof(T) == typeof(GameObject)) return root as T;
-                T found = root.GetComponentInChildren<T>(false);
-                if (found != null) return found;
-            }
-            return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> all = new List<T>();
-            foreach (GameObject root in EngineHost.SceneRoots())
-            {
-                if (!root.activeInHierarchy) continue;
-                all.AddRange(root.GetComponentsInChildren<T>(false));
-            }
-            return all.ToArray();
-        }
     }
-
-    [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }

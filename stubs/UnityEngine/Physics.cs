@@ -9,10 +9,8 @@ namespace UnityEngine
     public class Collider : Component
     {
         bool on = true;
-        bool trigger;
 
         public bool enabled { get { return on; } set { on = value; } }
-        public bool isTrigger { get { return trigger; } set { trigger = value; } }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
@@ -62,32 +60,20 @@ namespace UnityEngine
 
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
-    /// <summary>A rigidbody that keeps its velocities and the forces given to it; nothing is simulated.</summary>
+    /// <summary>A rigidbody that keeps its velocities; forces move nothing, as nothing is simulated.</summary>
     public sealed class Rigidbody : Component
     {
-        Vector3 vel, angVel, force, torque;
-        float m = 1f;
-        bool kinematic, gravity = true;
+        Vector3 vel, angVel;
 
         public Vector3 velocity { get { return vel; } set { vel = value; } }
         public Vector3 angularVelocity { get { return angVel; } set { angVel = value; } }
-        public float mass { get { return m; } set { m = value; } }
-        public bool isKinematic { get { return kinematic; } set { kinematic = value; } }
-        public bool useGravity { get { return gravity; } set { gravity = value; } }
         public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
-        /// <summary>The sum of the forces and torques added since it was last put to sleep.</summary>
-        public Vector3 accumulatedForce { get { return force; } }
-        public Vector3 accumulatedTorque { get { return torque; } }
 
-        public void AddForce(Vector3 f) { force += f; }
-        public void AddForce(Vector3 f, ForceMode mode) { force += f; }
-        public void AddTorque(Vector3 t) { torque += t; }
-        public void AddTorque(Vector3 t, ForceMode mode) { torque += t; }
-        public void MovePosition(Vector3 position) { transform.position = position; }
-        public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
-        public void Sleep() { vel = angVel = force = torque = Vector3.zero; }
-        public void WakeUp() { }
+        public void AddForce(Vector3 f) { }
+        public void AddForce(Vector3 f, ForceMode mode) { }
+        public void AddTorque(Vector3 t) { }
+        public void AddTorque(Vector3 t, ForceMode mode) { }
+        public void Sleep() { vel = angVel = Vector3.zero; }
     }
 
     public struct RaycastHit
@@ -114,8 +100,6 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = -5;
-        public const int IgnoreRaycastLayer = 4;
-        public const int AllLayers = -1;
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
@@ -213,7 +197,6 @@ namespace UnityEngine
             return new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z);
         }
 
-        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
         public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
 
         public Ray ViewportPointToRay(Vector3 position)
@@ -226,17 +209,5 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
 
         public static Camera current { get { return main; } }
-
-        public static Camera[] allCameras
-        {
-            get
-            {
-                List<Camera> list = new List<Camera>();
-                foreach (GameObject root in EngineHost.SceneRoots())
-                    foreach (Camera c in root.GetComponentsInChildren<Camera>(false))
-                        if (c.enabled) list.Add(c);
-                return list.ToArray();
-            }
-        }
     }
 }

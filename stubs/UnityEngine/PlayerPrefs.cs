@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's PlayerPrefs: the values are kept in the JSON file
 // playerprefs.json under Application.persistentDataPath, read when first needed and written on each
 // change. The cache is dropped when EngineHost.Reset runs or the data folder changes.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
@@ -10,12 +9,10 @@ namespace UnityEngine
 {
     public static class PlayerPrefs
     {
-        /// <summary>The file's shape: each key is in one of the three tables, by the type it was set with.</summary>
+        /// <summary>The file's shape: the values by key (the game keeps only ints here).</summary>
         class Store
         {
             public Dictionary<string, int> ints = new Dictionary<string, int>();
-            public Dictionary<string, float> floats = new Dictionary<string, float>();
-            public Dictionary<string, string> strings = new Dictionary<string, string>();
         }
 
         static Store store;
@@ -44,34 +41,9 @@ namespace UnityEngine
             storeFile = null;
         }
 
-        static void Remove(Store s, string key)
-        {
-            s.ints.Remove(key);
-            s.floats.Remove(key);
-            s.strings.Remove(key);
-        }
-
         public static void SetInt(string key, int value)
         {
-            Store s = Current;
-            Remove(s, key);
-            s.ints[key] = value;
-            Save();
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Store s = Current;
-            Remove(s, key);
-            s.floats[key] = value;
-            Save();
-        }
-
-        public static void SetString(string key, string value)
-        {
-            Store s = Current;
-            Remove(s, key);
-            s.strings[key] = value ?? "";
+            Current.ints[key] = value;
             Save();
         }
 
@@ -83,42 +55,7 @@ namespace UnityEngine
             return Current.ints.TryGetValue(key, out v) ? v : defaultValue;
         }
 
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            float v;
-            return Current.floats.TryGetValue(key, out v) ? v : defaultValue;
-        }
-
-        public static string GetString(string key) { return GetString(key, ""); }
-
-        public static string GetString(string key, string defaultValue)
-        {
-            string v;
-            return Current.strings.TryGetValue(key, out v) ? v : defaultValue;
-        }
-
-        public static bool HasKey(string key)
-        {
-            Store s = Current;
-            return s.ints.ContainsKey(key) || s.floats.ContainsKey(key) || s.strings.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Remove(Current, key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            store = new Store();
-            storeFile = FilePath;
-            Save();
-        }
-
-        public static void Save()
+        static void Save()
         {
             Store s = Current;
             File.WriteAllText(storeFile, JsonConvert.SerializeObject(s, Formatting.Indented));

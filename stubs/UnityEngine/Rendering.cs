@@ -10,16 +10,11 @@ namespace UnityEngine
     {
         bool on = true;
         int order;
-        int layerId;
-        string layerName = "Default";
         Material[] mats = new Material[0];
         bool instanced;
 
         public bool enabled { get { return on; } set { on = value; } }
         public int sortingOrder { get { return order; } set { order = value; } }
-        public int sortingLayerID { get { return layerId; } set { layerId = value; } }
-        public string sortingLayerName { get { return layerName; } set { layerName = value ?? "Default"; } }
-        public bool isVisible { get { return on && gameObject.activeInHierarchy; } }
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 
         /// <summary>The first shared material; writing it replaces the first slot.</summary>
@@ -71,13 +66,10 @@ namespace UnityEngine
     {
         Sprite current;
         Color tint = Color.white;
-        bool fx, fy;
         SpriteMaskInteraction mask;
 
         public Sprite sprite { get { return current; } set { current = value; } }
         public Color color { get { return tint; } set { tint = value; } }
-        public bool flipX { get { return fx; } set { fx = value; } }
-        public bool flipY { get { return fy; } set { fy = value; } }
         public SpriteMaskInteraction maskInteraction { get { return mask; } set { mask = value; } }
         public Vector2 size
         {
@@ -87,13 +79,7 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public class SkinnedMeshRenderer : Renderer
-    {
-        Mesh mesh;
-        Transform[] bonesArr = new Transform[0];
-        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
-        public Transform[] bones { get { return bonesArr; } set { bonesArr = value ?? new Transform[0]; } }
-    }
+    public class SkinnedMeshRenderer : Renderer { }
 
     public static class Graphics
     {
@@ -114,7 +100,7 @@ namespace UnityEngine
         bool playing;
         bool paused;
         bool awakePlay = true;
-        float size = 1f, speed = 5f, lifetime = 5f, simSpeed = 1f, dur = 5f;
+        float size = 1f, speed = 5f, lifetime = 5f, dur = 5f;
         Color col = Color.white;
         bool looping = true;
         float playStart = -1f;
@@ -131,17 +117,12 @@ namespace UnityEngine
         }
 
         public bool isPlaying { get { return Playing && !paused; } }
-        public bool isPaused { get { return paused; } }
-        public bool isStopped { get { return !Playing; } }
-        public bool isEmitting { get { return Playing && !paused; } }
-        public int particleCount { get { return 0; } }
         public float time { get { return Playing ? Time.time - playStart : 0f; } }
 
         public float startSize { get { return size; } set { size = value; } }
         public float startSpeed { get { return speed; } set { speed = value; } }
         public float startLifetime { get { return lifetime; } set { lifetime = value; } }
         public Color startColor { get { return col; } set { col = value; } }
-        public float playbackSpeed { get { return simSpeed; } set { simSpeed = value; } }
         public bool loop { get { return looping; } set { looping = value; } }
         public bool playOnAwake { get { return awakePlay; } set { awakePlay = value; } }
         public float duration { get { return dur; } set { dur = value; } }
@@ -179,8 +160,6 @@ namespace UnityEngine
 
         public void Clear() { }
         public void Clear(bool withChildren) { }
-        public void Simulate(float t) { }
-        public void Emit(int count) { }
 
         /// <summary>
         /// Alive while playing: a looping system until stopped, a one-shot one until its duration and
@@ -212,12 +191,10 @@ namespace UnityEngine
         {
             readonly ParticleSystem ps;
             internal MainModule(ParticleSystem ps) { this.ps = ps; }
-            public float startSizeMultiplier { get { return ps.size; } set { ps.size = value; } }
             public MinMaxCurve startSize { get { return new MinMaxCurve(ps.size); } set { ps.size = value.constant; } }
             public MinMaxCurve startSpeed { get { return new MinMaxCurve(ps.speed); } set { ps.speed = value.constant; } }
             public MinMaxCurve startLifetime { get { return new MinMaxCurve(ps.lifetime); } set { ps.lifetime = value.constant; } }
             public MinMaxGradient startColor { get { return new MinMaxGradient(ps.col); } set { ps.col = value.color; } }
-            public float simulationSpeed { get { return ps.simSpeed; } set { ps.simSpeed = value; } }
             public bool loop { get { return ps.looping; } set { ps.looping = value; } }
             public float duration { get { return ps.dur; } set { ps.dur = value; } }
             public bool playOnAwake { get { return ps.awakePlay; } set { ps.awakePlay = value; } }
@@ -251,7 +228,6 @@ namespace UnityEngine
         public string name { get; private set; }
         public float speed { get; set; } = 1f;
         public float time { get; set; }
-        public float normalizedTime { get; set; }
         /// <summary>The clip's length; clips have no data here, so it is 0 unless set.</summary>
         public float length { get; set; }
         public WrapMode wrapMode { get; set; }
@@ -271,7 +247,6 @@ namespace UnityEngine
         string currentClip;
         float playStart;
         string defaultClip;
-        bool playAuto = true;
         WrapMode mode;
         Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
@@ -281,7 +256,6 @@ namespace UnityEngine
             set { defaultClip = value == null ? null : value.name; }
         }
 
-        public bool playAutomatically { get { return playAuto; } set { playAuto = value; } }
         public WrapMode wrapMode { get { return mode; } set { mode = value; } }
         public bool isPlaying { get { return currentClip != null && IsPlaying(currentClip); } }
 
@@ -301,7 +275,6 @@ namespace UnityEngine
         public void CrossFade(string animation) { Play(animation); }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
         public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation); }
-        public AnimationState PlayQueued(string animation) { if (currentClip == null) Play(animation); return State(animation); }
         public bool IsPlaying(string name)
         {
             if (currentClip != name) return false;
@@ -311,25 +284,14 @@ namespace UnityEngine
         }
         public void Stop() { currentClip = null; }
         public void Stop(string name) { if (currentClip == name) currentClip = null; }
-        public void Rewind() { }
         public void Sample() { }
-        public void AddClip(AnimationClip clip, string newName) { State(newName); }
-        public int GetClipCount() { return states.Count; }
         public System.Collections.IEnumerator GetEnumerator() { return new List<AnimationState>(states.Values).GetEnumerator(); }
     }
 
-    public sealed class RuntimeAnimatorController : Object { }
-
-    /// <summary>An animator that keeps its parameters and the last state asked for; nothing moves.</summary>
+    /// <summary>An animator that keeps the bools set on it; it plays no state, so nothing moves.</summary>
     public sealed class Animator : Behaviour
     {
-        Dictionary<int, float> floats = new Dictionary<int, float>();
-        Dictionary<int, int> ints = new Dictionary<int, int>();
         Dictionary<int, bool> bools = new Dictionary<int, bool>();
-        HashSet<int> triggers = new HashSet<int>();
-        float animSpeed = 1f;
-        RuntimeAnimatorController controller;
-        string stateName;
 
         public static int StringToHash(string name)
         {
@@ -342,37 +304,9 @@ namespace UnityEngine
             }
         }
 
-        public float speed { get { return animSpeed; } set { animSpeed = value; } }
-        public RuntimeAnimatorController runtimeAnimatorController { get { return controller; } set { controller = value; } }
-        public bool applyRootMotion { get; set; }
-        /// <summary>The state last given to Play or CrossFade.</summary>
-        public string currentStateName { get { return stateName; } }
-
-        public void SetFloat(int id, float value) { floats[id] = value; }
-        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
-        public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0f; }
-        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
-
-        public void SetInteger(int id, int value) { ints[id] = value; }
-        public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
-        public int GetInteger(int id) { int v; return ints.TryGetValue(id, out v) ? v : 0; }
-        public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-
+        public void SetInteger(int id, int value) { }
         public void SetBool(int id, bool value) { bools[id] = value; }
-        public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
         public bool GetBool(int id) { bool v; return bools.TryGetValue(id, out v) && v; }
-        public bool GetBool(string name) { return GetBool(StringToHash(name)); }
-
-        public void SetTrigger(int id) { triggers.Add(id); }
-        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
-        public void ResetTrigger(int id) { triggers.Remove(id); }
-        public void ResetTrigger(string name) { ResetTrigger(StringToHash(name)); }
-
-        public void Play(string state) { stateName = state; }
-        public void Play(string state, int layer) { stateName = state; }
-        public void Play(string state, int layer, float normalizedTime) { stateName = state; }
-        public void CrossFade(string state, float transitionDuration) { stateName = state; }
-        public void Rebind() { floats.Clear(); ints.Clear(); bools.Clear(); triggers.Clear(); stateName = null; }
     }
 
     public struct Keyframe
@@ -411,8 +345,6 @@ namespace UnityEngine
 
         public int length { get { return keyList.Count; } }
         public Keyframe this[int index] { get { return keyList[index]; } }
-        public WrapMode preWrapMode { get; set; }
-        public WrapMode postWrapMode { get; set; }
 
         /// <summary>Adds a key in time order; returns its index, or -1 if a key at that time exists.</summary>
         public int AddKey(Keyframe key)
@@ -431,14 +363,6 @@ namespace UnityEngine
             if (i < 0) return i;
             for (int j = Math.Max(0, i - 1); j <= Math.Min(keyList.Count - 1, i + 1); j++) SmoothTangents(j, 0f);
             return i;
-        }
-
-        public void RemoveKey(int index) { keyList.RemoveAt(index); }
-
-        public int MoveKey(int index, Keyframe key)
-        {
-            keyList.RemoveAt(index);
-            return AddKey(key);
         }
 
         public void SmoothTangents(int index, float weight)
@@ -486,16 +410,6 @@ namespace UnityEngine
             float s = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, s), new Keyframe(timeEnd, valueEnd, s, 0f));
         }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, value, 0f, 0f), new Keyframe(timeEnd, value, 0f, 0f));
-        }
     }
 
     // --- audio ---
@@ -531,10 +445,8 @@ namespace UnityEngine
         public void Play(ulong delay) { Play(); }
         public void Stop() { playing = false; }
         public void Pause() { playing = false; }
-        public void UnPause() { playing = current != null; }
         public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
     }
 
     public sealed class AudioListener : Behaviour

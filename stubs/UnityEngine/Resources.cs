@@ -120,15 +120,6 @@ namespace UnityEngine
             return found;
         }
 
-        public static void UnloadAsset(Object assetToUnload) { }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            AsyncOperation op = new AsyncOperation();
-            op.Complete();
-            return op;
-        }
-
         static Object LoadUncached(string path, Type type)
         {
             if (type == typeof(GameObject)) return LoadPrefab(path);
@@ -157,7 +148,7 @@ namespace UnityEngine
         {
             return typeof(Texture).IsAssignableFrom(type) || type == typeof(Sprite) || type == typeof(Material)
                 || type == typeof(AudioClip) || type == typeof(Font) || type == typeof(Mesh) || type == typeof(Shader)
-                || type == typeof(AnimationClip) || type == typeof(RuntimeAnimatorController);
+                || type == typeof(AnimationClip);
         }
 
         internal static string LastPart(string path)
