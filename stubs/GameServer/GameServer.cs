@@ -76,8 +76,6 @@ namespace GameServerStub
             /// <summary>The character that the currency and rank actions apply to: set by createChar and selectChar.</summary>
             [JsonIgnore]
             public Character current;
-            [JsonIgnore]
-            public List<string> playerLogs = new List<string>();
         }
 
         public class Character
@@ -123,7 +121,6 @@ namespace GameServerStub
         Dictionary<string, RankEntry> ranks = new Dictionary<string, RankEntry>();
         // Open orders by orderId; none is ever paid.
         readonly Dictionary<string, Account> orders = new Dictionary<string, Account>();
-        readonly List<string> surveys = new List<string>();
         int nextCharId;
         int nextOrderId;
 
@@ -176,7 +173,7 @@ namespace GameServerStub
             return server;
         }
 
-        /// <summary>Forgets every account, session, character, rank record, order and survey.</summary>
+        /// <summary>Forgets every account, session, character, rank record and order.</summary>
         public void Reset()
         {
             lock (gate)
@@ -185,7 +182,6 @@ namespace GameServerStub
                 sessions.Clear();
                 ranks.Clear();
                 orders.Clear();
-                surveys.Clear();
                 nextCharId = 0;
                 nextOrderId = 0;
             }
@@ -306,8 +302,7 @@ namespace GameServerStub
             }
             if (action == "cooksubmit")
             {
-                // The survey (QueryWrapper.Upload) posts its answers without a session.
-                surveys.Add(Text(form, "list"));
+                // The survey (QueryWrapper.Upload) posts its answers without a session; nothing reads them back.
                 return Success();
             }
 
@@ -412,7 +407,7 @@ namespace GameServerStub
                     break;
 
                 case "uploadPlayerLog":
-                    account.playerLogs.Add(Text(form, "data"));
+                    // Nothing reads a player's log back.
                     break;
 
                 case "newRankData":

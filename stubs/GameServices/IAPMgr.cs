@@ -1,6 +1,6 @@
 // Stand-in for the app store behind IAPMgr (compiled into the game, since it calls the game's
-// HttpSender). The store answers unpaid: a purchase opens a server order and is then never paid,
-// so no order is closed and no diamonds are credited. Only a test's own call may change that.
+// HttpSender). The store answers unpaid: a purchase opens a server order and the store never
+// charges it, so no order is closed and no diamonds are credited.
 using System.Collections.Generic;
 
 public class IAPMgr
@@ -8,9 +8,6 @@ public class IAPMgr
     static readonly string[] productIds = { "diamond_01", "diamond_02", "diamond_03", "diamond_04", "diamond_05", "diamond_06" };
 
     bool initialized;
-
-    /// <summary>The order ids the store was asked to charge.</summary>
-    public List<string> unpaidOrders = new List<string>();
 
     public bool Initialized
     {
@@ -49,6 +46,5 @@ public class IAPMgr
 
     public void DoPurchase(string orderId)
     {
-        unpaidOrders.Add(orderId);
     }
 }

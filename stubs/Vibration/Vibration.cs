@@ -1,7 +1,5 @@
-// Stand-in for the Vibration plugin: there is no motor; each call is only counted.
+// Stand-in for the Vibration plugin: there is no motor, so a call does nothing.
 public static class Vibration
 {
-    public static int PopCount;
-
-    public static void VibratePop() { PopCount++; }
+    public static void VibratePop() { }
 }
