@@ -7,7 +7,10 @@ using Xunit;
 
 namespace SandboxTests
 {
-    /// <summary>The market tab and the city stores, the diamond shop and the bank, the leaderboard.</summary>
+    /// <summary>
+    /// The market tab and the city stores, the diamond shop and the bank, the debug tool's coins, the
+    /// leaderboard.
+    /// </summary>
     public class MarketTests : GameTestBase
     {
         const string Home = "UI Root/HomePage_new(Clone)";
@@ -144,6 +147,24 @@ namespace SandboxTests
             Assert.Contains("coinGroup\n            icon <coin>\n            value \"6500\"", bank);
             Assert.Contains("manaGroup\n            icon <mana>\n            value \"10\"", bank);
             Assert.Empty(UnityEngine.EngineHost.Errors);
+        }
+
+        [Fact]
+        public void TheDebugToolOpenedFromTheHomeScreenSetsTheCoinsThroughTheServer()
+        {
+            const string Tool = "UI Root/DebugTool(Clone)/Container";
+            StartPastTheOpening();
+            TakeTheHomeTour();
+            Host.Click(Home + "/page3_cafe/buttons/btn_debug");
+            Assert.Contains("caption \"Set coins to\"\n      input [input: 100]", Show());
+            Host.Type(Tool + "/money/input", "1500");
+            Host.Click(Tool + "/money/btn_ok");
+            Host.Click(Tool + "/btn_close");
+            Host.Wait(2f);
+            string home = Show();
+            Assert.DoesNotContain("DebugTool", home);
+            // The bar shows the balance the server answered (DataSysUser.OnChangeMoneyDone).
+            Assert.Contains("coinGroup\n            icon <coin>\n            value \"1500\"", home);
         }
 
         static string Post(string action, Dictionary<string, string> fields)
