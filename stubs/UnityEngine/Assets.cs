@@ -30,9 +30,6 @@ namespace UnityEngine
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { this.format = format; }
 
         public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
-
-        public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
     }
 
     public class RenderTexture : Texture
@@ -44,8 +41,6 @@ namespace UnityEngine
         public static RenderTexture active { get; set; }
         public bool Create() { return true; }
         public void Release() { }
-        public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
     }
 
     public sealed class Sprite : Object

@@ -23,12 +23,10 @@ namespace UnityEngine
         }
 
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
-        public bool CompareTag(string t) { return owner.CompareTag(t); }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public Component GetComponent(string type) { return owner.GetComponent(type); }
-        public bool TryGetComponent<T>(out T component) { return owner.TryGetComponent(out component); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
         public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
@@ -37,14 +35,11 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { owner.GetComponentsInChildren(includeInactive, result); }
-        public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return owner.GetComponentsInParent<T>(includeInactive); }
 
         public void SendMessage(string methodName) { owner.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
         public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.SendMessageUpwards(methodName, value, options); }
         public void BroadcastMessage(string methodName) { owner.BroadcastMessage(methodName); }
         public void BroadcastMessage(string methodName, object parameter) { owner.BroadcastMessage(methodName, parameter); }
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { owner.BroadcastMessage(methodName, parameter, options); }
@@ -127,19 +122,7 @@ namespace UnityEngine
             return new Vector3(Div(r.x, localScl.x), Div(r.y, localScl.y), Div(r.z, localScl.z));
         }
 
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
-
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            if (relativeTo == Space.World) position += translation;
-            else position += TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
         public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 
@@ -166,15 +149,6 @@ namespace UnityEngine
             Quaternion q = Quaternion.AngleAxis(angle, axis);
             position = point + q * (position - point);
             rotation = q * rotation;
-        }
-
-        public void LookAt(Transform target) { LookAt(target.position); }
-        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-        {
-            Vector3 dir = worldPosition - position;
-            if (dir.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(dir, worldUp);
         }
 
         // --- hierarchy ---
@@ -318,15 +292,9 @@ namespace UnityEngine
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started"); return null; }
             object r = m.GetParameters().Length == 0 ? m.Invoke(this, null) : m.Invoke(this, new object[] { value });
             IEnumerator e = r as IEnumerator;
-            if (e == null) return null;
-            Coroutine c = EngineHost.StartCoroutine(this, e);
-            if (c != null) c.methodName = methodName;
-            return c;
+            return e == null ? null : EngineHost.StartCoroutine(this, e);
         }
 
-        public void StopCoroutine(Coroutine routine) { EngineHost.StopCoroutine(this, routine, null, null); }
-        public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutine(this, null, routine, null); }
-        public void StopCoroutine(string methodName) { EngineHost.StopCoroutine(this, null, null, methodName); }
         public void StopAllCoroutines() { EngineHost.StopAllCoroutines(this); }
     }
 

@@ -48,7 +48,6 @@ namespace UnityEngine
         static string dataDir;
 
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static string version { get { return Environment.GetEnvironmentVariable("SANDBOX_APP_VERSION") ?? "1.0.0"; } }
         public static string identifier { get { return "sandbox"; } }
@@ -99,17 +98,10 @@ namespace UnityEngine
 
         public static void Log(object message) { Write("log", message); }
         public static void Log(object message, Object context) { Write("log", message); }
-        public static void LogWarning(object message) { Write("warning", message); }
-        public static void LogWarning(object message, Object context) { Write("warning", message); }
         public static void LogError(object message) { Write("error", message); }
         public static void LogError(object message, Object context) { Write("error", message); }
         public static void Assert(bool condition) { if (!condition) Write("assert", "Assertion failed"); }
         public static void Assert(bool condition, object message) { if (!condition) Write("assert", message); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     public static class Screen

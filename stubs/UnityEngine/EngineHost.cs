@@ -341,16 +341,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine co, IEnumerator routine, string method)
-        {
-            foreach (Coroutine c in coroutines.ToArray())
-            {
-                if (!ReferenceEquals(c.owner, owner)) continue;
-                if ((co != null && ReferenceEquals(c, co)) || (routine != null && ReferenceEquals(c.routine, routine)) || (method != null && c.methodName == method))
-                    Finish(c);
-            }
-        }
-
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine c in coroutines.ToArray())
@@ -453,7 +443,6 @@ namespace UnityEngine
         internal object wait;
         internal int yieldFrame;
         internal bool done;
-        internal string methodName;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -550,22 +539,8 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(int sceneBuildIndex) { EngineHost.RequestScene("Scene" + sceneBuildIndex); }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            AsyncOperation op = new AsyncOperation();
-            EngineHost.RequestScene(sceneName);
-            sceneLoadOps.Add(op);
-            return op;
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return LoadSceneAsync(sceneName); }
-
-        static readonly System.Collections.Generic.List<AsyncOperation> sceneLoadOps = new System.Collections.Generic.List<AsyncOperation>();
-
         internal static void RaiseLoaded(Scene s)
         {
-            foreach (AsyncOperation op in sceneLoadOps.ToArray()) op.Complete();
-            sceneLoadOps.Clear();
             if (sceneLoaded != null) sceneLoaded(s, LoadSceneMode.Single);
         }
     }

@@ -43,8 +43,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public Scene scene { get { return EngineHost.ActiveScene; } }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public bool activeSelf { get { return activeSelfFlag; } }
 
         public bool activeInHierarchy
@@ -122,12 +120,6 @@ namespace UnityEngine
             return null;
         }
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -188,24 +180,6 @@ namespace UnityEngine
             foreach (Component c in components)
                 if (!c.destroyed && c is T) list.Add((T)(object)c);
             foreach (Transform child in trans.ChildList) child.gameObject.CollectInChildren(list, includeInactive, false);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = trans; !ReferenceEquals(t, null); t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> list = new List<T>();
-            for (Transform t = trans; !ReferenceEquals(t, null); t = t.parent)
-                list.AddRange(t.gameObject.GetComponents<T>());
-            return list.ToArray();
         }
 
         // --- find ---
@@ -275,12 +249,6 @@ namespace UnityEngine
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (Transform t = trans; !ReferenceEquals(t, null); t = t.parent)
-                t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
         }
 
         public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }

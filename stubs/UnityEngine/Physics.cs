@@ -11,7 +11,6 @@ namespace UnityEngine
         bool on = true;
 
         public bool enabled { get { return on; } set { on = value; } }
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
         /// <summary>Where a ray first meets this collider, if it does within maxDistance.</summary>
@@ -91,7 +90,6 @@ namespace UnityEngine
 
         public Collider collider { get { return col; } }
         public Transform transform { get { return col == null ? null : col.transform; } }
-        public Rigidbody rigidbody { get { return col == null ? null : col.attachedRigidbody; } }
         public Vector3 point { get { return p; } set { p = value; } }
         public float distance { get { return dist; } set { dist = value; } }
         public Vector3 normal { get { return Vector3.zero; } }

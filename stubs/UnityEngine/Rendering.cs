@@ -92,15 +92,14 @@ namespace UnityEngine
     // --- particles ---
     /// <summary>
     /// A particle system that only knows whether it is playing; it emits nothing. Until Play or Stop
-    /// is called it plays whenever it is active in the scene and playOnAwake is set, as Unity's does.
+    /// is called it plays whenever it is active in the scene, as Unity's does when it plays on awake.
     /// </summary>
     public sealed class ParticleSystem : Component
     {
         bool started;     // Play or Stop has been called: `playing` rules from then on
         bool playing;
-        bool paused;
         bool awakePlay = true;
-        float size = 1f, speed = 5f, lifetime = 5f, dur = 5f;
+        float size = 1f, lifetime = 5f, dur = 5f;
         Color col = Color.white;
         bool looping = true;
         float playStart = -1f;
@@ -116,15 +115,11 @@ namespace UnityEngine
             }
         }
 
-        public bool isPlaying { get { return Playing && !paused; } }
         public float time { get { return Playing ? Time.time - playStart : 0f; } }
 
         public float startSize { get { return size; } set { size = value; } }
-        public float startSpeed { get { return speed; } set { speed = value; } }
-        public float startLifetime { get { return lifetime; } set { lifetime = value; } }
         public Color startColor { get { return col; } set { col = value; } }
         public bool loop { get { return looping; } set { looping = value; } }
-        public bool playOnAwake { get { return awakePlay; } set { awakePlay = value; } }
         public float duration { get { return dur; } set { dur = value; } }
 
         public MainModule main { get { return new MainModule(this); } }
@@ -136,7 +131,6 @@ namespace UnityEngine
             if (!Playing) playStart = Time.time;
             started = true;
             playing = true;
-            paused = false;
             if (withChildren) foreach (ParticleSystem ps in ChildSystems()) ps.Play(false);
         }
 
@@ -146,16 +140,7 @@ namespace UnityEngine
         {
             started = true;
             playing = false;
-            paused = false;
             if (withChildren) foreach (ParticleSystem ps in ChildSystems()) ps.Stop(false);
-        }
-
-        public void Pause() { Pause(true); }
-
-        public void Pause(bool withChildren)
-        {
-            if (Playing) paused = true;
-            if (withChildren) foreach (ParticleSystem ps in ChildSystems()) ps.Pause(false);
         }
 
         public void Clear() { }
@@ -192,12 +177,9 @@ namespace UnityEngine
             readonly ParticleSystem ps;
             internal MainModule(ParticleSystem ps) { this.ps = ps; }
             public MinMaxCurve startSize { get { return new MinMaxCurve(ps.size); } set { ps.size = value.constant; } }
-            public MinMaxCurve startSpeed { get { return new MinMaxCurve(ps.speed); } set { ps.speed = value.constant; } }
-            public MinMaxCurve startLifetime { get { return new MinMaxCurve(ps.lifetime); } set { ps.lifetime = value.constant; } }
             public MinMaxGradient startColor { get { return new MinMaxGradient(ps.col); } set { ps.col = value.color; } }
             public bool loop { get { return ps.looping; } set { ps.looping = value; } }
             public float duration { get { return ps.dur; } set { ps.dur = value; } }
-            public bool playOnAwake { get { return ps.awakePlay; } set { ps.awakePlay = value; } }
         }
 
         public struct MinMaxCurve
@@ -232,7 +214,6 @@ namespace UnityEngine
         public float length { get; set; }
         public WrapMode wrapMode { get; set; }
         public bool enabled { get; set; }
-        public float weight { get; set; }
     }
 
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
@@ -257,7 +238,6 @@ namespace UnityEngine
         }
 
         public WrapMode wrapMode { get { return mode; } set { mode = value; } }
-        public bool isPlaying { get { return currentClip != null && IsPlaying(currentClip); } }
 
         public AnimationState this[string name] { get { return State(name); } }
 
@@ -418,7 +398,7 @@ namespace UnityEngine
     {
         AudioClip current;
         float vol = 1f, pitchValue = 1f;
-        bool loopFlag, muted, awakePlay = true;
+        bool loopFlag, muted;
         bool playing;
         float startedAt;
 
@@ -427,19 +407,7 @@ namespace UnityEngine
         public float pitch { get { return pitchValue; } set { pitchValue = value; } }
         public bool loop { get { return loopFlag; } set { loopFlag = value; } }
         public bool mute { get { return muted; } set { muted = value; } }
-        public bool playOnAwake { get { return awakePlay; } set { awakePlay = value; } }
         public float time { get { return playing ? Time.time - startedAt : 0f; } set { } }
-
-        /// <summary>Playing until stopped, or, for a clip that does not loop, until its length has passed.</summary>
-        public bool isPlaying
-        {
-            get
-            {
-                if (!playing) return false;
-                if (loopFlag || current == null) return loopFlag && current != null;
-                return Time.time - startedAt < current.length;
-            }
-        }
 
         public void Play() { playing = true; startedAt = Time.time; }
         public void Play(ulong delay) { Play(); }
