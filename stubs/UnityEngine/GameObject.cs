@@ -41,10 +41,7 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool isStatic { get; set; }
         public Scene scene { get { return EngineHost.ActiveScene; } }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public bool activeSelf { get { return activeSelfFlag; } }
 
@@ -123,12 +120,6 @@ namespace UnityEngine
             return null;
         }
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -191,24 +182,6 @@ namespace UnityEngine
             foreach (Transform child in trans.ChildList) child.gameObject.CollectInChildren(list, includeInactive, false);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = trans; !ReferenceEquals(t, null); t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> list = new List<T>();
-            for (Transform t = trans; !ReferenceEquals(t, null); t = t.parent)
-                list.AddRange(t.gameObject.GetComponents<T>());
-            return list.ToArray();
-        }
-
         // --- find ---
         /// <summary>
         /// Finds an active GameObject by name, or by a path "A/B/C", as Unity does: with a leading
@@ -257,25 +230,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject root in EngineHost.SceneRoots())
-                foreach (Transform t in root.GetComponentsInChildren<Transform>(false))
-                    if (t.gameObject.tag == tag) return t.gameObject;
-            return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject root in EngineHost.SceneRoots())
-                foreach (Transform t in root.GetComponentsInChildren<Transform>(false))
-                    if (t.gameObject.tag == tag) list.Add(t.gameObject);
-            return list.ToArray();
-        }
-
         // --- messages ---
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -295,12 +249,6 @@ namespace UnityEngine
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (Transform t = trans; !ReferenceEquals(t, null); t = t.parent)
-                t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
         }
 
         public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
