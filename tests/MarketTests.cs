@@ -112,6 +112,22 @@ namespace SandboxTests
             Host.Click(Market + "/goods/goodsView/goodsGrid/strawberry");
             Assert.Contains("storage \"In storage: " + count + "/30\"", Show());
             Assert.False(User.HasBagItem(114003));
+
+            // The city's grocer (MarketFrame, opened as the city block opens it) hands nothing over
+            // for a cart the server refuses.
+            Host.Click(Buy + "/btn_cancel_bg");
+            App.Game.GUIFrameMgr.DeActive(GUIFrameID.MainUIFrame);
+            MarketFrame.Instance.shopBuilding = App.Game.World.GetBuilding(0, 1, App.Game.World.GetBuildingIdOfType(0, 1, CityBuildingType.ingredientShop));
+            App.Game.GUIFrameMgr.Active(GUIFrameID.MarketFrame);
+            Host.Wait(0.5f);
+            Host.Click("UI Root/MarketFrame(Clone)/Container/goods/goodsView/goodsGrid/strawberry");
+            Host.Click(Buy + "/count/btn_max_bg");
+            Host.Click(Buy + "/btn_add2cart_bg");
+            Host.Click("UI Root/MarketFrame(Clone)/Container/bottom/btn_confirmBuy");
+            Host.Wait(0.5f);
+            Assert.Contains("msg \"Server error 402: not enough coin: " + (40 - count * price) + " < ", Show());
+            Host.Click("UI Root/MarketFrame(Clone)/Container/goods/goodsView/goodsGrid/strawberry");
+            Assert.Contains("storage \"In storage: " + count + "/30\"", Show());
             Assert.Empty(UnityEngine.EngineHost.Errors);
         }
 

@@ -320,8 +320,15 @@ using UnityEngine;
 				this.OnCancelOrFail();
 				return;
 			}
+			// The ticket is taken and the reels start only in the dataChanged callback, once the
+			// server has taken the stake.
+			dataSysUser.dataChanged += this.OnUseMoneyDone4Start;
 			dataSysUser.TryUseMoney(100);
-			dataSysUser.CostTigerMachineTicket(1);
+		}
+
+		private void OnUseMoneyDone4Start()
+		{
+			(App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).CostTigerMachineTicket(1);
 			this.bWaitingForTigerMachineResult = true;
 			BargainFrame.instance.goalId = 0;
 			BargainFrame.instance.roleId = GameConfig.tigerMachineBossType;

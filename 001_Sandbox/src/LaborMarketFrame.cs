@@ -99,7 +99,13 @@ public class LaborMarketFrame : GUIFrame {
 		if(!dataSys.CheckEnoughMana(GameConfig.manaCostForRefreshTempLabor)){
 			return;
 		}
+		// The applicants are replaced only in the dataChanged callback, once the server has taken
+		// the diamonds.
+		dataSys.dataChanged += OnUseManaDone4RefreshTempLabor;
 		dataSys.TryUseMana(GameConfig.manaCostForRefreshTempLabor);
+	}
+
+	void OnUseManaDone4RefreshTempLabor() {
 		// The old selection is cleared before the list is replaced, so a hire cannot go to an
 		// applicant that is no longer in the list.
 		selectedApplicant = null;
@@ -294,34 +300,40 @@ public class LaborMarketFrame : GUIFrame {
 	// 培训
 	void OnConfirmStartTrain () {
 		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
-		Sandbox.Character character = App.Game.World.GetCharacterByID(selectedEmployeeId);
-		// Types 1 and 2 through 7 do the same work. A type outside 1 to 7 spends nothing but still
-		// counts toward daily task 6 below.
+		// Types 1 and 2 through 7 do the same work: the training starts and counts toward daily
+		// task 6 in the dataChanged callback, once the server has taken the diamonds. A type
+		// outside 1 to 7 spends nothing but still counts toward daily task 6 below.
 		if(currentTrainType == 1) {
 			// 基本技能培训师
-			int day = GameConfig.dayCoefForTrain;
 			int manaCost = GameConfig.manaCoefForTrain;
 			// Not enough mana means nothing is spent, no status is set and the daily task is not
 			// counted.
 			if(!dataSys.CheckEnoughMana(manaCost)) {
 				return;
 			}
+			dataSys.dataChanged += OnUseManaDone4StartTrain;
 			dataSys.TryUseMana(manaCost);
-			// The status is set after mana is taken, so a character that became unavailable while
-			// the dialog was open is still charged.
-			character.StartSpecialStatus(Sandbox.SpecialStatusType.trainning, day);
-			character.currentTrainType = currentTrainType;
+			return;
 		}else if(currentTrainType > 1 && currentTrainType < 8) {
-			int day = GameConfig.dayCoefForTrain;
 			int manaCost = GameConfig.manaCoefForTrain;
 			if(!dataSys.CheckEnoughMana(manaCost)) {
 				return;
 			}
+			dataSys.dataChanged += OnUseManaDone4StartTrain;
 			dataSys.TryUseMana(manaCost);
-			character.StartSpecialStatus(Sandbox.SpecialStatusType.trainning, day);
-			character.currentTrainType = currentTrainType;
+			return;
 		}
 		dataSys.UpdateDailyTaskStatus(6, 1);
+		CallWapperFunction("RefreshCurrentTrainType", currentTrainType);
+	}
+
+	void OnUseManaDone4StartTrain () {
+		Sandbox.Character character = App.Game.World.GetCharacterByID(selectedEmployeeId);
+		// The status is set after mana is taken, so a character that became unavailable while
+		// the dialog was open is still charged.
+		character.StartSpecialStatus(Sandbox.SpecialStatusType.trainning, GameConfig.dayCoefForTrain);
+		character.currentTrainType = currentTrainType;
+		(App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).UpdateDailyTaskStatus(6, 1);
 		CallWapperFunction("RefreshCurrentTrainType", currentTrainType);
 	}
 	// 升级附加值
@@ -363,14 +375,21 @@ public class LaborMarketFrame : GUIFrame {
 	void OnConfirmUpgradeSkill () {
 		// Cost is worked out again from skill2Upgrade with the same formula, so it matches the
 		// dialog as long as skill2Upgrade has not changed.
-		int day = skill2Upgrade.level * GameConfig.dayCoefForTrain;
 		int manaCost = skill2Upgrade.level * GameConfig.manaCoefForTrain;
 
 		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		if(!dataSys.CheckEnoughMana(manaCost)) {
 			return;
 		}
+		// The training starts only in the dataChanged callback, once the server has taken the
+		// diamonds.
+		dataSys.dataChanged += OnUseManaDone4UpgradeSkill;
 		dataSys.TryUseMana(manaCost);
+	}
+
+	void OnUseManaDone4UpgradeSkill () {
+		int day = skill2Upgrade.level * GameConfig.dayCoefForTrain;
+		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		Sandbox.Character character = App.Game.World.GetCharacterByID(selectedEmployeeId);
 		// Mana is spent before the character lookup, so if the character is gone the diamonds are
 		// still taken with no training started.

@@ -2965,34 +2965,41 @@ public class MainUIFrame : GUIFrame
                 int cost = config.cost;
                 if (user.CheckEnoughMoney(cost))
                 {
-                    // The index is advanced and the money spent before saving. The try block below
-                    // covers only the visuals, so a failure there does not undo the purchase.
-                    user.viewUser.bDone_buyRoomDeco = true;
-                    user.viewUser.currentRoomDecoIdx++;
-
+                    // The decoration is unlocked only in the dataChanged callback, once the server
+                    // has taken the money.
+                    user.dataChanged += OnUseMoneyDone4BuyDeco;
                     user.TryUseMoney(cost);
-
-                    user.UpdateDailyTaskStatus(17, 1);
-
-                    SaveLoadMgr.SaveUserData(App.Game.currentSaveSlotId);
-
-                    try
-                    {
-                        RoomDecoMgr.get.ShowNewDeco();
-
-                        this.CallWapperFunction("RefreshNextDecoCost", null);
-                        this.CallWapperFunction("RefreshRoomEffect", null);
-                    }
-                    catch (Exception ee)
-                    {
-                        UIUtil.ShowCommonDialog("deco Exception: " + ee.Message + " " + ee.StackTrace, null);
-                    }
                 }
             }
             else
             {
                 Logger.LogError("无法找到装饰品配置：" + idx);
             }
+        }
+    }
+
+    private void OnUseMoneyDone4BuyDeco()
+    {
+        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        // The index is advanced before saving. The try block below covers only the visuals, so a
+        // failure there does not undo the purchase.
+        user.viewUser.bDone_buyRoomDeco = true;
+        user.viewUser.currentRoomDecoIdx++;
+
+        user.UpdateDailyTaskStatus(17, 1);
+
+        SaveLoadMgr.SaveUserData(App.Game.currentSaveSlotId);
+
+        try
+        {
+            RoomDecoMgr.get.ShowNewDeco();
+
+            this.CallWapperFunction("RefreshNextDecoCost", null);
+            this.CallWapperFunction("RefreshRoomEffect", null);
+        }
+        catch (Exception ee)
+        {
+            UIUtil.ShowCommonDialog("deco Exception: " + ee.Message + " " + ee.StackTrace, null);
         }
     }
 

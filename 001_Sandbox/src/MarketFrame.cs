@@ -352,11 +352,15 @@ public class MarketFrame : GUIFrame
 		{
 			return;
 		}
-		// The goods are handed over before the currencies are deducted. Both affordability checks
-		// above must pass first.
-		dataSysUser.BuyItems(this.curShop, this.purchaseItems, this.IsIngredientShop, true);
-		dataSysUser.TryUseMoney(num);
-		dataSysUser.TryUseMana(num2);
+		// The goods are handed over only in the dataChanged callback, once the server has taken
+		// both currencies in one change.
+		dataSysUser.dataChanged += this.OnUseManaDone4DirectBuyItem;
+		dataSysUser.TryUseMoneyAndDiamond(num, num2);
+	}
+
+	private void OnUseManaDone4DirectBuyItem()
+	{
+		(App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).BuyItems(this.curShop, this.purchaseItems, this.IsIngredientShop, true);
 		UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_buyDone"));
 		App.SndMgr.Play("snd_buyItem", false, 1f, false);
 		this.purchaseItems.Clear();
@@ -494,10 +498,15 @@ public class MarketFrame : GUIFrame
 	private void DoBuy(int price)
 	{
 		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
-		// DoBuy always deducts the given price, without checking the balance again. Callers must
-		// check that the player can pay before calling it.
-		dataSysUser.BuyItems(this.curShop, this.purchaseItems, this.IsIngredientShop, true);
+		// The items are handed over only in the dataChanged callback, once the server has taken
+		// the money.
+		dataSysUser.dataChanged += this.OnUseMoneyDone4Buy;
 		dataSysUser.TryUseMoney(price);
+	}
+
+	private void OnUseMoneyDone4Buy()
+	{
+		(App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).BuyItems(this.curShop, this.purchaseItems, this.IsIngredientShop, true);
 		UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_buyDone"));
 		App.SndMgr.Play("snd_buyItem", false, 1f, false);
 		this.purchaseItems.Clear();

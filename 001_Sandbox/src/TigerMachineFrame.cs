@@ -126,7 +126,15 @@ public class TigerMachineFrame : GUIFrame
 			return;
 		}
 		
+		// The ticket is taken and the reels start only in the dataChanged callback, once the server
+		// has taken the stake.
+		dataSysUser.dataChanged += OnUseMoneyDone4Start;
 		dataSysUser.TryUseMoney(100);
+	}
+
+	private void OnUseMoneyDone4Start()
+	{
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		dataSysUser.CostTigerMachineTicket(1);
 		
 		bWaitingForTigerMachineResult = true;
