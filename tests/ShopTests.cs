@@ -130,11 +130,20 @@ namespace SandboxTests
             Assert.Contains("dish52001\n          name \"Black Tea\"", screen);
             Assert.Contains("misc1\n      icon <Ingredient_0>\n      idle \"Tap to choose\"", screen);
 
+            // With 300 coins the server refuses the blender (400), and nothing is handed over.
+            User.TryUseMoney(700);
+            Host.Click(Kitchen + "/equipments/blender");
+            Host.Click(Kitchen + "/bottom/equipInfo/btn_upgrade");
+            Host.Wait(1f);
+            Assert.Contains("msg \"Server error 402: not enough coin: 300 < 400\"", Show());
+            Assert.DoesNotContain(TeaHouse.equipments, e => e.type == 22003);
+            User.TryAddMoney(700, 0);
+
             Host.Click(Kitchen + "/equipments/blender");
             Host.Click(Kitchen + "/bottom/equipInfo/btn_upgrade");
             Host.Wait(1f);
             Assert.Contains("coinGroup\n            icon <coin>\n            value \"600\"", Show());
-            Assert.Contains(TeaHouse.equipments, e => e.type == 22003 && e.level == 1);
+            Assert.Single(TeaHouse.equipments, e => e.type == 22003 && e.level == 1);
 
             Host.Click(Kitchen + "/btn_learnedDishes");
             Assert.Contains("dish52002", Show());

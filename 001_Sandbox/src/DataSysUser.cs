@@ -1608,21 +1608,11 @@ public class DataSysUser : DataSys
         {
             if (!IsPlayerEmployee(id))
             {
+                // The worker is added only in the dataChanged callback, once the server has taken
+                // the wage.
+                dataChanged += () => OnUseMoneyDone4EmployTemp(id, wage, shopId);
                 //扣钱
                 TryUseMoney(wage);
-
-                PBViewEmployee ve = new PBViewEmployee();
-                ve.characterId = id;
-                ve.shopId = shopId;
-                ve.current_moral = 100;
-                ve.current_salary = 0;
-                ve.wage = wage;
-                ve.temp = true;
-                ve.workingLimit = GameConfig.tempLaborWorkingDays;
-
-                Check2ShowNewAchievementNotification((int)GameConfig.AchievementType.recruit, 1);
-
-                viewUser.myCompany.allEmployees.Add(ve);
                 retValue = true;
             }
             else
@@ -1637,6 +1627,22 @@ public class DataSysUser : DataSys
         }
 
         return retValue;
+    }
+
+    private void OnUseMoneyDone4EmployTemp(int id, int wage, int shopId)
+    {
+        PBViewEmployee ve = new PBViewEmployee();
+        ve.characterId = id;
+        ve.shopId = shopId;
+        ve.current_moral = 100;
+        ve.current_salary = 0;
+        ve.wage = wage;
+        ve.temp = true;
+        ve.workingLimit = GameConfig.tempLaborWorkingDays;
+
+        Check2ShowNewAchievementNotification((int)GameConfig.AchievementType.recruit, 1);
+
+        viewUser.myCompany.allEmployees.Add(ve);
     }
 
     private void RemoveEmployeeFromShop(int shopId, int characterId)
@@ -2421,17 +2427,23 @@ public class DataSysUser : DataSys
         {
             return false;
         }
+        // The equipment is added only in the dataChanged callback, once the server has taken the
+        // money; a caller refreshes its view in a callback of its own, added after this one.
+        dataChanged += () => OnUseMoneyDone4BuyNewEquipment(equipId);
+        TryUseMoney(olc.upgradeCost);
+        return true;
+    }
+
+    private void OnUseMoneyDone4BuyNewEquipment(int equipId)
+    {
         BuildState bs = App.Game.GameStateMgr.ActiveState as BuildState;
         PBViewShopEquipment shopEquip = new PBViewShopEquipment();
         shopEquip.type = equipId;
         shopEquip.level = 1;
         bs.currentShop.equipments.Add(shopEquip);
 
-        TryUseMoney(olc.upgradeCost);
-
         UpdateDailyTaskStatus((int)GameConfig.DailyTaskType.upgradeEquipment, 1);
         UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_buyDone"));
-        return true;
     }
     /// <summary>
     /// 这个方法与升级菜单脱钩，因为升级菜单有动画，不方便抽取出来写，不写进datasys.cs了。
@@ -2480,10 +2492,18 @@ public class DataSysUser : DataSys
         {
             return false;
         }
+        // The level is raised only in the dataChanged callback, once the server has taken the
+        // money; a caller refreshes its view in a callback of its own, added after this one.
+        dataChanged += () => OnUseMoneyDone4UpgradeEquipment(equipId, olc);
+        TryUseMoney(olc.upgradeCost);
+        return true;
+    }
+
+    private void OnUseMoneyDone4UpgradeEquipment(int equipId, ObjectLevelConfig olc)
+    {
         BuildState bs = App.Game.GameStateMgr.ActiveState as BuildState;
         if (equipId == GameConfig.storageObjectId)
         {
-            TryUseMoney(olc.upgradeCost);
             bs.currentShop.storageLv += 1;
             bs.currentShop.storageGridsCount = olc.objectCount;
             bs.currentShop.storageCapacity = olc.basePrice;
@@ -2498,7 +2518,6 @@ public class DataSysUser : DataSys
                 {
                     pve.level += 1;
 
-                    TryUseMoney(olc.upgradeCost);
                     UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_upgrageDone"));
 
                     if (App.Game.NewbieGuideMgr.IsDoingGuide && App.Game.World.Year == 1 && App.Game.World.Month == 1)
@@ -2511,7 +2530,6 @@ public class DataSysUser : DataSys
         }
 
         UpdateDailyTaskStatus((int)GameConfig.DailyTaskType.upgradeEquipment, 1);
-        return true;
     }
 
     public void BuyItems(PBViewShop shop, List<Market.goodsItem> items, bool bIngredient = true, bool removeInMarket = true)

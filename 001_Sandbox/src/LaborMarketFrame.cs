@@ -169,17 +169,22 @@ public class LaborMarketFrame : GUIFrame {
 
 	void OnConfirmHire() {
 		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
-		// The hire runs only if the money check passes and EmployTemp succeeds. On failure the
+		// The hire runs only if the money check passes and EmployTemp succeeds, and completes in the
+		// dataChanged callback once the server has taken the wage. On failure or a refusal the
 		// applicant stays listed and selected.
 		if(dataSys.CheckEnoughMoney(selectedApplicant.price1) && dataSys.EmployTemp(char2Hire, selectedApplicant.price1, -1)) {
-			UIUtil.ShowNPCDialog(8006, selectedApplicant.type, null, 0, true);
-			// A hired applicant is taken off the list and the selection is cleared, so the same
-			// applicant cannot be confirmed twice.
-			tempLabors.Remove(selectedApplicant);
-			selectedApplicant = null;
-			CallWapperFunction("RefreshEmployees", null);
-			UserLogMgr.Instance.CreateLog(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day, UserLogMgr.LogType.TEMP_LABOUR_HIRE, 0);
+			dataSys.dataChanged += OnUseMoneyDone4Hire;
 		}
+	}
+
+	void OnUseMoneyDone4Hire() {
+		UIUtil.ShowNPCDialog(8006, selectedApplicant.type, null, 0, true);
+		// A hired applicant is taken off the list and the selection is cleared, so the same
+		// applicant cannot be confirmed twice.
+		tempLabors.Remove(selectedApplicant);
+		selectedApplicant = null;
+		CallWapperFunction("RefreshEmployees", null);
+		UserLogMgr.Instance.CreateLog(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day, UserLogMgr.LogType.TEMP_LABOUR_HIRE, 0);
 	}
 	// 培训师傅们
 	void HandleClickTrainBtnMsg (GUIMsg msg)

@@ -49,17 +49,11 @@ public class ShopKitchen40004Frame : ShopKitchenFrame
         {
             if (ShopKitchenFrame.Instance.newEquipmentToBuy > 0)
             {
+                // The view refreshes in the dataChanged callback, once the server has taken the
+                // money and the equipment is handed over.
                 if (data.BuyNewEquipment(ShopKitchenFrame.Instance.newEquipmentToBuy, playerShop))
                 {
-                    App.SndMgr.Play("snd_upgrade", false, 1f, false);
-
-                    if (data.RefreshShopMenu(playerShop))
-                    {
-                        UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_menuRefreshed"));
-                    }
-                    // Refreshes the slots without the bStart reset, so purchased levels are not
-                    // wiped. The buy path does not save, unlike the upgrade path.
-                    CallWapperFunction("InitIngredients", false);
+                    data.dataChanged += OnUseMoneyDone4BuyEquipment;
                 }
             }
         }
@@ -69,18 +63,31 @@ public class ShopKitchen40004Frame : ShopKitchenFrame
             if (data.UpgradeEquipment(ShopKitchenFrame.Instance.selectedViewEquipment.type,
                 ShopKitchenFrame.Instance.selectedViewEquipment.level + 1, playerShop))
             {
-                App.SndMgr.Play("snd_upgrade", false, 1f, false);
-
-                if (data.RefreshShopMenu(playerShop))
-                {
-                    UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_menuRefreshed"));
-                }
-                CallWapperFunction("InitIngredients", false);
-                SaveLoadMgr.SaveUserData(App.Game.currentSaveSlotId);
+                data.dataChanged += OnUseMoneyDone4UpgradeEquipment;
             }
         }
 
         // Logged on every handled press, whether or not the buy or upgrade succeeded.
         UserLogMgr.Instance.CreateLog(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day, 2111, 0);
+    }
+
+    void OnUseMoneyDone4BuyEquipment()
+    {
+        DataSysUser data = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
+        App.SndMgr.Play("snd_upgrade", false, 1f, false);
+
+        if (data.RefreshShopMenu((App.Game.GameStateMgr.ActiveState as BuildState).currentShop))
+        {
+            UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_menuRefreshed"));
+        }
+        // Refreshes the slots without the bStart reset, so purchased levels are not wiped. The buy
+        // path does not save, unlike the upgrade path.
+        CallWapperFunction("InitIngredients", false);
+    }
+
+    void OnUseMoneyDone4UpgradeEquipment()
+    {
+        OnUseMoneyDone4BuyEquipment();
+        SaveLoadMgr.SaveUserData(App.Game.currentSaveSlotId);
     }
 }

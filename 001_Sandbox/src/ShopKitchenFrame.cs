@@ -177,10 +177,11 @@ public class ShopKitchenFrame : GUIFrame
             // then does nothing.
             if (newEquipmentToBuy > 0)
             {
+                // The view refreshes in the dataChanged callback, once the server has taken the
+                // money and the equipment is handed over.
                 if (dsu.BuyNewEquipment(newEquipmentToBuy, vs))
                 {
-                    App.SndMgr.Play("snd_upgrade", false);
-                    CallWapperFunction("InitIngredients", false);
+                    dsu.dataChanged += OnUseMoneyDone4BuyEquipment;
                 }
             }
 
@@ -189,15 +190,24 @@ public class ShopKitchenFrame : GUIFrame
         {
             if (dsu.UpgradeEquipment(selectedViewEquipment.type, selectedViewEquipment.level + 1, vs))
             {
-                App.SndMgr.Play("snd_upgrade", false);
-                CallWapperFunction("InitIngredients", false);
-                // Progress is not saved while the tutorial runs. Note that the buy path above
-                // never saves.
-                if (!App.Game.NewbieGuideMgr.IsDoingGuide)
-                {
-                    SaveLoadMgr.SaveUserData(App.Game.currentSaveSlotId);
-                }
+                dsu.dataChanged += OnUseMoneyDone4UpgradeEquipment;
             }
+        }
+    }
+
+    void OnUseMoneyDone4BuyEquipment()
+    {
+        App.SndMgr.Play("snd_upgrade", false);
+        CallWapperFunction("InitIngredients", false);
+    }
+
+    void OnUseMoneyDone4UpgradeEquipment()
+    {
+        OnUseMoneyDone4BuyEquipment();
+        // Progress is not saved while the tutorial runs. Note that the buy path above never saves.
+        if (!App.Game.NewbieGuideMgr.IsDoingGuide)
+        {
+            SaveLoadMgr.SaveUserData(App.Game.currentSaveSlotId);
         }
     }
     public override void OnActivated()

@@ -58,13 +58,18 @@ public class UpgradeObjFrame : GUIFrame {
       return;
     }
 
-    // Saving and refreshing happen only when the upgrade succeeds and the shop browser is open.
+    // Saving and refreshing happen only when the server has taken the money for the upgrade and
+    // the shop browser is open.
     if (userData.UpgradeEquipment(nextLvCfg.objectID, nextLvCfg.level, shop)) {
-      // Update GUI
-      if (App.Game.GUIFrameMgr.IsActive(GUIFrameID.ShopBrowserFrame)) {
-        ShopBrowserFrame.Instance.RefreshStoragePage();
-        SaveLoadMgr.SaveUserData(App.Game.currentSaveSlotId);
-      }
+      userData.dataChanged += OnUseMoneyDone4Upgrade;
+    }
+  }
+
+  void OnUseMoneyDone4Upgrade() {
+    // Update GUI
+    if (App.Game.GUIFrameMgr.IsActive(GUIFrameID.ShopBrowserFrame)) {
+      ShopBrowserFrame.Instance.RefreshStoragePage();
+      SaveLoadMgr.SaveUserData(App.Game.currentSaveSlotId);
     }
   }
 
