@@ -156,11 +156,11 @@ namespace SandboxTests
             Host.Click(Home + "/tabBar/mf_tab1");
             Host.Click(Home + "/page1_market/marketsBtns/marketsGrid/market_4");
             Host.Click(Market + "/goods/goodsView/goodsGrid/IAPItem(Clone)#2");
-            Assert.Contains("message \"Spend 50 diamonds for 5500 coins?\"", Show());
+            Assert.Contains("message \"Spend 50 diamonds for 5000 coins?\"", Show());
             Host.Click("UI Root/commonDlg(Clone)/Container/twoBtnGrp/btnConfirm");
             Host.Wait(0.5f);
             string bank = Show();
-            Assert.Contains("coinGroup\n            icon <coin>\n            value \"6500\"", bank);
+            Assert.Contains("coinGroup\n            icon <coin>\n            value \"6000\"", bank);
             Assert.Contains("manaGroup\n            icon <mana>\n            value \"10\"", bank);
             Assert.Empty(UnityEngine.EngineHost.Errors);
         }

@@ -110,8 +110,8 @@ public class GameDesignHolder
 
         //银行：钻石换金币，看广告得钻石，钻石换体力
         AddIAPItem(1, 1000, 10, "bank_coin_1");
-        AddIAPItem(1, 5500, 50, "bank_coin_2");
-        AddIAPItem(1, 12000, 100, "bank_coin_3");
+        AddIAPItem(1, 5000, 50, "bank_coin_2");
+        AddIAPItem(1, 10000, 100, "bank_coin_3");
         AddIAPItem(2, 0, GameConfig.manaGotFromAdv, "bank_adv");
         AddIAPItem(3, 5, 20, "bank_energy");
     }

@@ -39,11 +39,11 @@ namespace GameServerStub
         public const int SpendWayId = 213;
 
         /// <summary>
-        /// The coins that diamond2Money gives for a diamond count: the bank's rows
-        /// (GameDesignHolder.mana2Item of category 1, mana -> coins). The request carries only the
-        /// diamond count and the server decides the coins, so this table follows those rows.
+        /// Coins that diamond2Money gives for one diamond. The request carries only the diamond
+        /// count and the server decides the coins, so the bank's rows (GameDesignHolder.mana2Item of
+        /// category 1, mana -> coins) use this rate.
         /// </summary>
-        public static readonly Dictionary<long, long> CoinsForDiamonds = new Dictionary<long, long> { { 10, 1000 }, { 50, 5500 }, { 100, 12000 } };
+        public const int CoinsPerDiamond = 100;
 
         /// <summary>The file in the server's folder.</summary>
         public const string FileName = "gameserver.json";
@@ -472,12 +472,7 @@ namespace GameServerStub
 
                 case "diamond2Money":
                     long diamonds = Number(form, "diamondCount");
-                    long coins;
-                    if (!CoinsForDiamonds.TryGetValue(diamonds, out coins))
-                    {
-                        throw new Refusal(CodeBadRequest, "the bank has no offer for " + diamonds + " diamonds");
-                    }
-                    ch = Change(account, coins, -diamonds);
+                    ch = Change(account, diamonds * CoinsPerDiamond, -diamonds);
                     reply["coinData"] = CoinData(ch);
                     break;
 
