@@ -77,7 +77,7 @@ namespace SandboxTests
             Host.Click(Browser + "/page1_info/operations/op1");
             Host.Click("UI Root/commonDlg(Clone)/Container/twoBtnGrp/btnConfirm");
             Host.Wait(1f);
-            Assert.Contains("name \"Street Banner1 days left: customer flow +20%\"", Show());
+            Assert.Contains("name \"Street Banner (1 days left): customer flow +20%\"", Show());
             Host.Click(Browser + "/tabBar/tab3");
             Assert.Contains("level \"Storage Lv.1\"", Show());
             Host.Click(Browser + "/page3_storage/btn_upgrade");

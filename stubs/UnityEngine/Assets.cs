@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's assets: Texture, Texture2D, RenderTexture, Sprite, Material,
-// Shader, Mesh, TextAsset, AudioClip, Font and ScriptableObject. Art is blank: a texture has a size
+// Shader, TextAsset, AudioClip, Font and ScriptableObject. Art is blank: a texture has a size
 // and no pixels, a material keeps the values that the code reads back, a text asset holds its
 // file's text.
 using System;
@@ -144,20 +144,6 @@ namespace UnityEngine
         public void SetTextureScale(string name, Vector2 value) { }
     }
 
-    public sealed class Mesh : Object
-    {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color[] colors { get; set; } = new Color[0];
-        public int[] triangles { get; set; } = new int[0];
-        public Bounds bounds { get; set; }
-
-        public void Clear()
-        {
-            vertices = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0];
-        }
-    }
-
     /// <summary>A text file under Resources: its text and its bytes.</summary>
     public class TextAsset : Object
     {
@@ -183,7 +169,6 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public float length { get; internal set; }
-        public int samples { get { return 0; } }
     }
 
     public sealed class Font : Object

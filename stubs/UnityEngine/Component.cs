@@ -268,8 +268,6 @@ namespace UnityEngine
         internal bool started;
         internal bool enabledCalled;
 
-        public static void print(object message) { Debug.Log(message); }
-
         // --- Invoke ---
         public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
 

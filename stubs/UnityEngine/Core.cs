@@ -50,7 +50,6 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static string version { get { return Environment.GetEnvironmentVariable("SANDBOX_APP_VERSION") ?? "1.0.0"; } }
-        public static string identifier { get { return "sandbox"; } }
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         /// <summary>Where saves and PlayerPrefs go: $SANDBOX_DATA_DIR, else ./userdata.</summary>

@@ -501,7 +501,6 @@ namespace UnityEngine
     {
         public bool isDone { get; internal set; }
         public float progress { get { return isDone ? 1f : 0f; } }
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
 
         internal void Complete()

@@ -36,11 +36,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetBytes(sb.ToString());
             }
         }
-
-        public Dictionary<string, string> headers
-        {
-            get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
-        }
     }
 }
 

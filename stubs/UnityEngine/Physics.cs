@@ -57,22 +57,13 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-
-    /// <summary>A rigidbody that keeps its velocities; forces move nothing, as nothing is simulated.</summary>
+    /// <summary>A rigidbody that keeps its angular velocity; forces move nothing, as nothing is simulated.</summary>
     public sealed class Rigidbody : Component
     {
-        Vector3 vel, angVel;
-
-        public Vector3 velocity { get { return vel; } set { vel = value; } }
-        public Vector3 angularVelocity { get { return angVel; } set { angVel = value; } }
-        public float drag { get; set; }
+        public Vector3 angularVelocity { get; set; }
 
         public void AddForce(Vector3 f) { }
-        public void AddForce(Vector3 f, ForceMode mode) { }
         public void AddTorque(Vector3 t) { }
-        public void AddTorque(Vector3 t, ForceMode mode) { }
-        public void Sleep() { vel = angVel = Vector3.zero; }
     }
 
     public struct RaycastHit
@@ -92,31 +83,10 @@ namespace UnityEngine
         public Transform transform { get { return col == null ? null : col.transform; } }
         public Vector3 point { get { return p; } set { p = value; } }
         public float distance { get { return dist; } set { dist = value; } }
-        public Vector3 normal { get { return Vector3.zero; } }
     }
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5;
-
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-
-        public static bool Raycast(Ray ray) { RaycastHit h; return Raycast(ray, out h, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, float maxDistance) { RaycastHit h; return Raycast(ray, out h, maxDistance, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
-        {
-            RaycastHit h;
-            return Raycast(new Ray(origin, direction), out h, maxDistance, layerMask);
-        }
-
         /// <summary>The nearest enabled collider on an active object of the mask's layers that the ray meets.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
@@ -125,8 +95,6 @@ namespace UnityEngine
             return all.Length > 0;
         }
 
-        public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, DefaultRaycastLayers); }
 
         /// <summary>Every hit, nearest first (Unity gives them in no order; nearest first is one of them).</summary>
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)

@@ -384,36 +384,23 @@ namespace UnityEngine
             float h11 = t3 - t2;
             return h00 * a.value + h10 * dt * a.outTangent + h01 * b.value + h11 * dt * b.inTangent;
         }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float s = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, s), new Keyframe(timeEnd, valueEnd, s, 0f));
-        }
     }
 
     // --- audio ---
-    /// <summary>An audio source that knows what it is playing; nothing is heard.</summary>
+    /// <summary>An audio source that keeps its clip and settings; nothing is heard.</summary>
     public sealed class AudioSource : Behaviour
     {
         AudioClip current;
-        float vol = 1f, pitchValue = 1f;
+        float vol = 1f;
         bool loopFlag, muted;
-        bool playing;
-        float startedAt;
 
         public AudioClip clip { get { return current; } set { current = value; } }
         public float volume { get { return vol; } set { vol = Mathf.Clamp01(value); } }
-        public float pitch { get { return pitchValue; } set { pitchValue = value; } }
         public bool loop { get { return loopFlag; } set { loopFlag = value; } }
         public bool mute { get { return muted; } set { muted = value; } }
-        public float time { get { return playing ? Time.time - startedAt : 0f; } set { } }
 
-        public void Play() { playing = true; startedAt = Time.time; }
-        public void Play(ulong delay) { Play(); }
-        public void Stop() { playing = false; }
-        public void Pause() { playing = false; }
-        public void PlayOneShot(AudioClip clip) { }
+        public void Play() { }
+        public void Stop() { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 

@@ -10,7 +10,7 @@
 //               Without a description: a blank prefab asset named after the path's last part, and
 //               one line on stderr the first time, so that missing descriptions are easy to see.
 //   a Component type -> that component on the prefab asset's root (null if it has none).
-//   art (Texture, Texture2D, Sprite, Material, AudioClip, Font, Mesh, Shader ...) -> a blank
+//   art (Texture, Texture2D, Sprite, Material, AudioClip, Font, Shader ...) -> a blank
 //               placeholder named after the path's last part: a 64x64 texture without pixels, a
 //               sprite over such a texture, an empty material. Never null.
 //   a ScriptableObject (or other Object) type -> <path>.asset.json if there is one: {"type": "X",
@@ -147,7 +147,7 @@ namespace UnityEngine
         static bool IsArt(Type type)
         {
             return typeof(Texture).IsAssignableFrom(type) || type == typeof(Sprite) || type == typeof(Material)
-                || type == typeof(AudioClip) || type == typeof(Font) || type == typeof(Mesh) || type == typeof(Shader)
+                || type == typeof(AudioClip) || type == typeof(Font) || type == typeof(Shader)
                 || type == typeof(AnimationClip);
         }
 
