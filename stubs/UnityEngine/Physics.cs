@@ -95,7 +95,6 @@ namespace UnityEngine
             return all.Length > 0;
         }
 
-
         /// <summary>Every hit, nearest first (Unity gives them in no order; nearest first is one of them).</summary>
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
         {
