@@ -9,7 +9,7 @@ public class BagFrame : GUIFrame
 
   #region Member&functions
   /// <summary>
-  /// Nothing shown assigns a nonzero value; it is only reset to 0.
+  /// Set when a bag item is clicked; reset to 0 after use or refresh.
   /// </summary>
   private int selectedBagItemId;
   public BagFrame(int id) : base(id)
@@ -76,6 +76,7 @@ public class BagFrame : GUIFrame
     }
 
     QuickParamMsg m = msg as QuickParamMsg;
+    selectedBagItemId = m._int;
 
     BagItemConfig config = App.Game.GDHolder.GetBagItemConfig(m._int);
     // The config is set on the detail frame before activation so the frame can read it when it
