@@ -781,7 +781,7 @@ public class BattleMgr {
         }
 
 		// Recorded only for single-queue shops.
-		if(customerQueueCount == 1)
+		if(customerQueueCount == 1 && queues.Count > 0)
 		{
 			if(queues[0].customers.Count>0)
 			{
@@ -1858,13 +1858,18 @@ public class BattleMgr {
                     }
                 }
 
-                // All moved customers go to every queue that is empty and did not shrink.
+                // Moved customers are shared out among the queues that are empty and did not shrink.
+                List<customerQueue> emptyQueues = new List<customerQueue>();
                 foreach (customerQueue q in queues)
                 {
                     if (q.customers.Count == 0 && !shrunkQueues.Contains(q))
                     {
-                        q.customers.AddRange(movedCustomers);
+                        emptyQueues.Add(q);
                     }
+                }
+                for (int m = 0; m < movedCustomers.Count && emptyQueues.Count > 0; m++)
+                {
+                    emptyQueues[m % emptyQueues.Count].customers.Add(movedCustomers[m]);
                 }
 
                 for (int qId = 0; qId < queues.Count; qId++)
