@@ -83,6 +83,7 @@ public class BattleOperationMgr : OperationMgr {
                 // gesture, not as a new grab. This stops a second object from being picked up at
                 // the release point.
                 if (lastInputActionID != InputAction.IA_ONE_POINT_DRAG) {
+                    CurrentClickPos = t;
                     this.FindObjectClickedAt(t);
                 }
                 break;
@@ -115,9 +116,9 @@ public class BattleOperationMgr : OperationMgr {
             case InputAction.IA_ONE_POINT_RELEASE:
                 bDragFinished = true;
                 if (objDragging != null) {
-                    // CurrentClickPos is the last position seen by a drag event, not the release
-                    // position. A drop with no drag in between therefore uses whatever position
-                    // was stored before.
+                    // CurrentClickPos is the last position seen by a press or drag event, not the
+                    // release position. A drop with no drag in between therefore uses the press
+                    // position.
                     DropObjectOn(CurrentClickPos);
                 }
                 break;
