@@ -240,6 +240,7 @@ public class BattleResultFrameWrapper : GUIFrameWrapper
 				foreach (ShopInstanceStatus status in BattleMgr.Instance.CurrentShop.instanceHistory) {
 					Logger.Log (status.instanceName);
 				}
+				return;
 			}
 			 
 			int rstar = BattleMgr.Instance.MyResult.Stars;
@@ -298,11 +299,11 @@ public class BattleResultFrameWrapper : GUIFrameWrapper
                 
                 if (!this.bGotGoal)
                 {
-					conditionCaptionLabel.text = conditionCaptionLabel.text + " 失败";
+					conditionCaptionLabel.text = App.StringResCtrl.GetMutiText("instanceDetail_task") + " 失败";
                 }
                 else
                 {
-					conditionCaptionLabel.text = conditionCaptionLabel.text + " 达成";
+					conditionCaptionLabel.text = App.StringResCtrl.GetMutiText("instanceDetail_task") + " 达成";
                 }
 
                 AddConditionItem(conditionText, res, bShowPass, this.bGotGoal);
