@@ -39,14 +39,19 @@ public class BezierVFX2D : MonoBehaviour
 
 	private void Update()
 	{
-        // With bStartAtOnce off, time first counts toward m_delay; bStarted is never read to hold
-        // the motion, so the delay time also advances the curve.
+        // With bStartAtOnce off, time first counts toward m_delay; the object holds at the curve start
+        // until bStarted is set, then the curve time starts from zero.
         if (!bStarted && !bStartAtOnce)
         {
             m_Time += Time.deltaTime;         // delay because can't see the flying animation
 
             if (m_Time > (m_delay))
+            {
                 bStarted = true;
+                m_Time = 0;
+            }
+            transform.localPosition = startPosition;
+            return;
         }
 
         m_Time += Time.deltaTime;
