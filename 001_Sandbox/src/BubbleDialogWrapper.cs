@@ -85,6 +85,8 @@ public class BubbleDialogWrapper : MonoBehaviour
     lastTalk = text;
     bShowTalk = true;
     bAutoHideTalkAfterTime = bAutoHide;
+    bShowTempTalk = false;
+    bHavePrevText = false;
     // Auto-hiding chat and persistent logic dialogs use different background tints, so the player
     // can tell them apart.
     if (bAutoHide)
