@@ -252,7 +252,7 @@ public class CheckEmployeeWrapper : MonoBehaviour
             SkillItem item = skillGrid.transform.GetChild(i).GetComponent<SkillItem>();
             int skillId = people.skills[i];
             int skillLevel = CheckEmployeeFrame.instance.currentEmployee.skillLevel[i];
-            bool showAdd = CheckEmployeeFrame.instance.currentEmployee.GetMoodLevel() > 0;
+            bool showAdd = CheckEmployeeFrame.instance.currentEmployee.GetMoodLevel() > 0 || CheckEmployeeFrame.instance.currentEmployee.characterId == 0;
             item.InitWithDetial(skillId, skillLevel, 0, i, showAdd);
         }
     }
