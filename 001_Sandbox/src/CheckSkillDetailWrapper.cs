@@ -29,6 +29,13 @@ public class CheckSkillDetailWrapper : MonoBehaviour
         // The item prefab is loaded from Resources every time the UI refreshes.
         GameObject dishBySkillItem = Resources.Load("UI/DishBySkillItem") as GameObject;
 
+        for (int i = dishBySkillGrid.transform.childCount - 1; i >= 0; i--)
+        {
+            Transform old = dishBySkillGrid.transform.GetChild(i);
+            old.parent = null;
+            Destroy(old.gameObject);
+        }
+
         foreach (int dishId in cfg.dishes)
         {
             if (App.Game.GDHolder.GetDishConfig(dishId) != null)
