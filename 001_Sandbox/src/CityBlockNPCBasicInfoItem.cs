@@ -74,8 +74,9 @@ public class CityBlockNPCBasicInfoItem : MonoBehaviour
                 }
             }
         }
-        // The win banner appears only on page 2 of the event entrance frame; it is never hidden
-        // here, so a reused item keeps it.
+        // The win banner appears only on page 2 of the event entrance frame; it is hidden first,
+        // so a reused item does not keep it.
+        sp_banner.gameObject.SetActive(false);
         if (bShowIndicator && App.Game.GUIFrameMgr.IsActive(GUIFrameID.EventEntranceFrame) &&
             EventEntranceFrame.Instance.startPageIndex == 2)
         {
