@@ -49,9 +49,9 @@ public class CommonStaticsGroup : MonoBehaviour
         float h = parentWidget.height;
 
         // Each bar is centred in its own slot; with width 300 and 3 entries, bars sit at -100, 0
-        // and 100 from the centre, plus the group's x.
+        // and 100 from the centre.
         this.intervalX = w / sourceData.Count;
-        this.startX = this.transform.localPosition.x - w * 0.5f + this.intervalX * 0.5f;
+        this.startX = -w * 0.5f + this.intervalX * 0.5f;
         // Bars rest on the bottom edge: half the panel height down, then half the bar height up.
         this.startY = -h * 0.5f + barWidget.height / 2;
         for (int i = 0; i < this.datas.Count; i++)
