@@ -767,7 +767,7 @@ public class Customer
 		{
 			return false;
 		}
-		if (dishesWanted.Count == 0)
+		if (dishesWanted.Count == 0 && additionalDishesWanted.Count == 0)
 		{
 			return false;
 		}
@@ -794,11 +794,10 @@ public class Customer
 		{
 			index = 0;
 		}
-		// This also rejects a dish that is not a main dish, so the additional-dish branch below is
-		// never reached from here.
-		if (index >= dishesWanted.Count || index < 0)
+		// A dish that is not a main dish falls through to the additional-dish branch below.
+		if (index >= dishesWanted.Count)
 		{
-			return false;
+			index = -1;
 		}
 		DishConfig dishConfig = App.Game.GDHolder.GetDishConfig(dishType);
 		if (index >= 0)
@@ -876,7 +875,7 @@ public class Customer
 			if (index >= 0)
 			{
 				additionalDishesWanted.RemoveAt(index);
-				if (additionalDishesWanted.Count == 0)
+				if (additionalDishesWanted.Count == 0 && dishesWanted.Count == 0)
 				{
 					OnGotAllDishes();
 				}
