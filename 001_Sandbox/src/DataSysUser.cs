@@ -1818,7 +1818,9 @@ public class DataSysUser : DataSys
         if (bs.currentShop == shop)
         {
             //switch to the first available shop
-            PBViewShop firstShop = viewUser.myCompany.allShops[0];
+            PBViewShop firstShop = (viewUser.myCompany.allShops[0] == shop && viewUser.myCompany.allShops.Count > 1)
+                ? viewUser.myCompany.allShops[1]
+                : viewUser.myCompany.allShops[0];
             viewUser.myCompany.currentShopIdx = 0;
             bs.currentShop = firstShop;
             firstShop.bPlayerOperatingNow = true;
@@ -2429,18 +2431,17 @@ public class DataSysUser : DataSys
         }
         // The equipment is added only in the dataChanged callback, once the server has taken the
         // money; a caller refreshes its view in a callback of its own, added after this one.
-        dataChanged += () => OnUseMoneyDone4BuyNewEquipment(equipId);
+        dataChanged += () => OnUseMoneyDone4BuyNewEquipment(equipId, shop);
         TryUseMoney(olc.upgradeCost);
         return true;
     }
 
-    private void OnUseMoneyDone4BuyNewEquipment(int equipId)
+    private void OnUseMoneyDone4BuyNewEquipment(int equipId, PBViewShop shop)
     {
-        BuildState bs = App.Game.GameStateMgr.ActiveState as BuildState;
         PBViewShopEquipment shopEquip = new PBViewShopEquipment();
         shopEquip.type = equipId;
         shopEquip.level = 1;
-        bs.currentShop.equipments.Add(shopEquip);
+        shop.equipments.Add(shopEquip);
 
         UpdateDailyTaskStatus((int)GameConfig.DailyTaskType.upgradeEquipment, 1);
         UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_buyDone"));
@@ -2494,25 +2495,24 @@ public class DataSysUser : DataSys
         }
         // The level is raised only in the dataChanged callback, once the server has taken the
         // money; a caller refreshes its view in a callback of its own, added after this one.
-        dataChanged += () => OnUseMoneyDone4UpgradeEquipment(equipId, olc);
+        dataChanged += () => OnUseMoneyDone4UpgradeEquipment(equipId, olc, shop);
         TryUseMoney(olc.upgradeCost);
         return true;
     }
 
-    private void OnUseMoneyDone4UpgradeEquipment(int equipId, ObjectLevelConfig olc)
+    private void OnUseMoneyDone4UpgradeEquipment(int equipId, ObjectLevelConfig olc, PBViewShop shop)
     {
-        BuildState bs = App.Game.GameStateMgr.ActiveState as BuildState;
         if (equipId == GameConfig.storageObjectId)
         {
-            bs.currentShop.storageLv += 1;
-            bs.currentShop.storageGridsCount = olc.objectCount;
-            bs.currentShop.storageCapacity = olc.basePrice;
+            shop.storageLv += 1;
+            shop.storageGridsCount = olc.objectCount;
+            shop.storageCapacity = olc.basePrice;
             UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_upgrageDone"));
 
         }
         else
         {
-            foreach (PBViewShopEquipment pve in bs.currentShop.equipments)
+            foreach (PBViewShopEquipment pve in shop.equipments)
             {
                 if (pve.type == equipId)
                 {
@@ -4231,7 +4231,15 @@ public class DataSysUser : DataSys
             viewUser.LearnDish(theRecipe);
         }
 
-        sh.id = viewUser.myCompany.allShops.Count;
+        int newShopId = 0;
+        foreach (PBViewShop existingShop in viewUser.myCompany.allShops)
+        {
+            if (existingShop.id >= newShopId)
+            {
+                newShopId = existingShop.id + 1;
+            }
+        }
+        sh.id = newShopId;
         sh.blockID = sh.id + 1;
 
         viewUser.myCompany.allShops.Add(sh);
