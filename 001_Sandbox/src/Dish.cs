@@ -42,8 +42,10 @@ public class Dish
     {
         this.config = config;
 
-        // The prefab must already be loaded by an earlier CreateComp; this path never loads it,
-        // and a null prefab leaves comp null.
+        // The prefab is loaded here if no earlier CreateComp has loaded it; a null prefab
+        // leaves comp null.
+        LoadPrefab();
+
         if (dishPrefab != null)
         {
             GameObject go = (GameObject)Object.Instantiate(dishPrefab);
