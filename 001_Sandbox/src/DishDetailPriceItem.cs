@@ -9,6 +9,11 @@ public class DishDetailPriceItem : MonoBehaviour {
     /// </summary>
     private void OnTooltip(bool show)
     {
+        if (!show)
+        {
+            UITooltip.Hide();
+            return;
+        }
         if(CheckDishDetailFrame.instance.learnStatus==null)
         {
             return;

@@ -85,6 +85,11 @@ public class UITooltip : MonoBehaviour
         if (mInstance != null) mInstance.SetText(tooltipText);
     }
 
+    public static void Hide()
+    {
+        if (mInstance != null) mInstance.SetText(null);
+    }
+
     /// <summary>This project's form: a title line above the text.</summary>
     public static void Show(string title, string tooltipText)
     {
