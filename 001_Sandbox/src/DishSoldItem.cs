@@ -79,7 +79,7 @@ public class DishSoldItem : MonoBehaviour {
 		this.dishLearnStatus = dishLearnStatus;
 		int currentLevel = GameConfig.GetDishProficencyLevel(this.dishLearnStatus.proficiency);
 		// The bar fraction is current proficiency over the next level's threshold. This card
-		// stores destPercent but never animates the bar toward it.
+		// stores destPercent and sets the bar to it directly.
 		int goal = GameConfig.GetNextProficencyLevelValue(currentLevel + 1);
 		
 		if (currentLevel >= 0 && currentLevel < levels.Length) {
@@ -99,6 +99,7 @@ public class DishSoldItem : MonoBehaviour {
 		float percent = 1f * this.dishLearnStatus.proficiency / goal;
 		
 		destPercent = percent;
+		proficencyPercent.value = destPercent;
 		
 		
 		percentFg.color = new Color(bg.color.r * 0.5f, bg.color.g * 0.5f, bg.color.b * 0.5f, 1);
