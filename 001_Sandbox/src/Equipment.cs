@@ -191,7 +191,9 @@ public class Equipment {
                 }
             }
 
-            CurProduction.Update();
+            if (curProduction != null){
+                curProduction.Update();
+            }
 			return true;
 		}
 		return false;
