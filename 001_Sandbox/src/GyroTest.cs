@@ -86,9 +86,9 @@ public class GyroTest : MonoBehaviour {
 		} else if(camRot.x >= camLimit.xMax){
 			correctPos.x = camLimit.xMax - trival;
 		}
-		if(camRot.y < camLimit.yMin){
+		if(camRot.y <= camLimit.yMin){
 			correctPos.y = camLimit.yMin + trival;
-		} else if (camRot.y > camLimit.yMax){
+		} else if (camRot.y >= camLimit.yMax){
 			correctPos.y = camLimit.yMax - trival;
 		}
 		if(correctPos != camRot){
