@@ -112,11 +112,11 @@ public class ImageAutoShine : MonoBehaviour
 			myDC = myPanel.FindExistingDrawCall(tex);
 		if(myDC != null && myDC.dynamicMaterial != null)
 		{
-			sprite.material.SetFloat("_OffsetX", x);
-			sprite.material.SetFloat("_OffsetY", y);
+			myDC.dynamicMaterial.SetFloat("_OffsetX", x);
+			myDC.dynamicMaterial.SetFloat("_OffsetY", y);
 
-			sprite.material.SetFloat("_OffsetX1", x1);
-			sprite.material.SetFloat("_OffsetY1", y1);
+			myDC.dynamicMaterial.SetFloat("_OffsetX1", x1);
+			myDC.dynamicMaterial.SetFloat("_OffsetY1", y1);
 		}
 	}
 
