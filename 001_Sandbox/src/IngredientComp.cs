@@ -423,6 +423,7 @@ public class IngredientComp : DraggableObj
         if (semi.equipment.Config.bOutputInSelf) semi.equipment.CountOfOutputInSelf--;
         semi.slot.bTaken = false;
         semi.slot = null;
+        BattleMgr.Instance.CurLevelInfo.RemoveSemiIngedient(semi);
         owner.Comp = null;
         UnityEngine.Object.Destroy(gameObject);
     }
