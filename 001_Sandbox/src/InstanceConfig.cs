@@ -276,6 +276,8 @@ public class InstanceConfig
             if (shopEmp.employee != null && shopEmp.employee.CanWork() && shopEmp.employee.GetMoodLevel() >= 1)
             {
                 PeopleConfig empCfg = App.Game.GDHolder.GetPeopleConfig(shopEmp.employee.characterId);
+                if (shopEmp.employee.characterId == 0)
+                    empCfg = dataUser.viewUser.myRole;
                 if (empCfg == null)
                 {
                     Logger.LogError("错误！找不到雇员信息");
@@ -725,11 +727,10 @@ public class InstanceConfig
                     float inputPec = (lvlCfg.objectCount) / lvlCfg.productionStepTime;
                     int countexpe = Mathf.FloorToInt(persec * totalTime);
 
-                    // Dictionary.Add throws if the shop holds two pieces of equipment of the same
-                    // type.
-                    _eqmtypes.Add(equipRef.type, countexpe);
+                    // Equipment of the same type adds up under one key.
+                    _eqmtypes[equipRef.type] = _eqmtypes.ContainsKey(equipRef.type) ? _eqmtypes[equipRef.type] + countexpe : countexpe;
                     int inputC = Mathf.FloorToInt(inputPec * totalTime);
-                    _eqmprods.Add(equipRef.type, inputC);
+                    _eqmprods[equipRef.type] = _eqmprods.ContainsKey(equipRef.type) ? _eqmprods[equipRef.type] + inputC : inputC;
 
                     _eqmmaxstepexpectation += countexpe;
                 }
@@ -749,9 +750,9 @@ public class InstanceConfig
         else
         {
             _eqmmaxstepexpectation = Mathf.FloorToInt(_eqmmaxstepexpectation * 0.9f);
-            // This is integer division before the value is stored as a float, so the steps per
-            // dish are truncated. It divides by zero when no dish is wanted.
-            float step2dish = customerWishDishTotalStepsWithEquipment / customerWishDishCount;
+            // The steps per dish are computed in floating point. It divides by zero when no dish
+            // is wanted.
+            float step2dish = (float)customerWishDishTotalStepsWithEquipment / customerWishDishCount;
             _dishestobemade = Mathf.FloorToInt(_eqmmaxstepexpectation / step2dish);
 
             // c2d is the number of dishes per customer. With 30 dishes over 20 customers c2d =
@@ -887,10 +888,10 @@ public class InstanceConfig
         }
         else if(standard == 5) //CheckerName.SPECIAL_CUSTOMER_SERVED
         {
-            // This throws if value1 was not added as a key. CreateDailyInstance avoids standard 5
+            // A value1 that was not added as a key gives 0. CreateDailyInstance avoids standard 5
             // when no special customers exist, but the call from ModifyDailyInstanceCustomerOrder
             // keeps the stored standard.
-            xrequire = specialCustomerBehevoirs[value1];
+            specialCustomerBehevoirs.TryGetValue(value1, out xrequire);
         }
         else if(standard == 13)//totalcombo
         {
@@ -1363,8 +1364,8 @@ public class InstanceConfig
                     customer.specialBehavior = 0;
 
                 // Once more than two earlier customers have a behaviour, later rolled behaviours
-                // become 1 instead. Nothing in this method increases customerCountWithBehavior, so
-                // it stays at the value passed in.
+                // become 1 instead. customerCountWithBehavior counts the customers that keep a
+                // rolled behaviour.
                 if(customerCountWithBehavior > 2)//如果行为顾客太多了 就不继续显示行为顾客3个以上了
                     customer.specialBehavior = 1;
 
@@ -1374,9 +1375,8 @@ public class InstanceConfig
                     customer.specialBehavior = 0;
                 else if (customer.specialBehavior == 6 && customer.dishesWanted.Count > 1)
                 {
-                    // RemoveAt inside a forward loop skips every other item. With three dishes it
-                    // removes index 1 and then stops, leaving two dishes.
-                    for (int m = 1; m < customer.dishesWanted.Count; m++)
+                    // Dishes are removed from the end, leaving only the first dish.
+                    for (int m = customer.dishesWanted.Count - 1; m >= 1; m--)
                         customer.dishesWanted.RemoveAt(m);
                 }
                 else if (customer.specialBehavior == 7)
@@ -1384,6 +1384,8 @@ public class InstanceConfig
                     customer.specialBehavior = 0;
                     //打包行为被屏蔽
                 }
+                if (customer.specialBehavior > 0)
+                    customerCountWithBehavior++;
             }
             else
             {
@@ -1548,6 +1550,7 @@ public class InstanceConfig
         int countPrevCustomerWithBehavior = 0;//记录在当前已出现的顾客当中属于特殊行为的数量;
         customers.Clear();
         customerWishDishCount = 0;
+        customerWishDishTotalStepsWithEquipment = 0;
 
         if(allTimeConsumingEquipsNeeded4CustomerWish == null)
             allTimeConsumingEquipsNeeded4CustomerWish = new List<int>();
@@ -1664,8 +1667,7 @@ public class InstanceConfig
     //计算这个关卡实例的需要参与计算的目标的各个信息值之和成为类型方便了checker生成时的计算
     void CalcParameters()
     {
-        // The sums only accumulate and never reset, so callers clear the lists first.
-        // customerWishDishTotalStepsWithEquipment is never cleared here.
+        // The sums only accumulate and never reset, so callers clear them first.
         if (customers == null || customers.Count == 0)
             return;
         foreach (InstanceConfig.CustomerOccurance occur in customers)
