@@ -110,6 +110,9 @@ public class InstancesBrowserFrame : GUIFrame
         if (!IsActive)
             return;
 
+        if (currentSelectedInstanceConfig == null)
+            return;
+
         App.Game.GUIFrameMgr.Active(GUIFrameID.InstanceKitchenFrame);
     }
 
