@@ -34,12 +34,12 @@ public class LevelConditionItem : MonoBehaviour
             return;
         }
 
-        if (bSuccess)
+        if (bSuccess && this.checker != null)
         {
             checker.text = "√";
             checker.color = Color.green;
         }
-        else
+        else if (this.checker != null)
         {
             checker.text = "X";
             checker.color = Color.red;
