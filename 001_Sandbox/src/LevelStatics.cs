@@ -281,9 +281,11 @@ public class LevelStatics
             }
         }
 
-        // Any noCorruption skill cancels the whole income change, including negative ones;
-        // positiveIncomeDelta is gathered but not applied here.
-        if (Mathf.Abs(incomeDelta) > 0 && !isNoCorruption)
+        // Any noCorruption skill cancels the negative income change; only positiveIncomeDelta
+        // is applied then.
+        if (isNoCorruption)
+            incomeDelta = positiveIncomeDelta;
+        if (Mathf.Abs(incomeDelta) > 0)
         {
             // The delta is truncated toward zero, e.g. 1000 paid with a delta of -0.15 gives -150,
             // so 850; 99 with 0.05 gives 4, so 103.
