@@ -2493,8 +2493,9 @@ public class MainUIFrame : GUIFrame
             PBViewShop shop = user.GetShopByType(index);
             if (shop == null || shop.level < 20)
             {
-                // shop.name is read even when shop is null on this branch.
-                UIUtil.ShowToast(string.Format(App.StringResCtrl.GetMutiText("sys_hint_newCafeUnlockCondition"), shop.name));
+                // When the prerequisite shop is not owned, its name comes from the shop config.
+                string shopName = shop != null ? shop.name : App.Game.GDHolder.GetShopConfig(index).Name;
+                UIUtil.ShowToast(string.Format(App.StringResCtrl.GetMutiText("sys_hint_newCafeUnlockCondition"), shopName));
                 return;
             }
         }
