@@ -637,11 +637,13 @@ public class Market
                 wanted = 3;
             }
 
-            // Loops until enough distinct open books are listed. If the candidates hold fewer
-            // distinct open books than wanted, this never ends.
-            while (shop.goods.Count < wanted)
+            // Loops until enough distinct open books are listed or the candidates run out; each
+            // pick is taken out of the candidates.
+            while (shop.goods.Count < wanted && candidates.Count > 0)
             {
-                BagItemConfig book = candidates[Random.Range(0, candidates.Count)];
+                int index = Random.Range(0, candidates.Count);
+                BagItemConfig book = candidates[index];
+                candidates.RemoveAt(index);
                 if (book == null || ContainsGoods(shop, book.id))
                 {
                     continue;
@@ -748,9 +750,11 @@ public class Market
                 }
             }
 
-            while (shop.goods.Count < wanted)
+            while (shop.goods.Count < wanted && candidates.Count > 0)
             {
-                BagItemConfig book = candidates[Random.Range(0, candidates.Count)];
+                int index = Random.Range(0, candidates.Count);
+                BagItemConfig book = candidates[index];
+                candidates.RemoveAt(index);
                 if (book == null || ContainsGoods(shop, book.id))
                 {
                     continue;
