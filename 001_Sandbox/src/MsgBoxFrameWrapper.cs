@@ -11,8 +11,9 @@ public class MsgBoxFrameWrapper : GUIFrameWrapper
 	private void InitMsgBox(MsgBoxFrame.MsgBoxParam param)
 	{
 		this.text.text = param.msg;
-		// Handlers are added and never removed, so each call adds one more handler to run on
+		// Handlers from an earlier message box are cleared, so only this box's handler runs on
 		// confirm.
+		this.OnConfirm = null;
 		this.AddDelegate(param.handler);
 	}
 
