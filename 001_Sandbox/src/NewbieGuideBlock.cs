@@ -87,6 +87,7 @@ public class NewbieGuideBlock
 			{
 				// 说明已经指引到了，直接下一步
 				App.Game.NewbieGuideMgr.NextStep();
+				return;
 			}
 		}
 
