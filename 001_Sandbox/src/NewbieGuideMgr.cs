@@ -683,6 +683,20 @@ public class NewbieGuideMgr
                             detailList.Add(ng);
                         }
                     }
+                    else if (_equip != null)
+                    {
+                        ng = new NewbieGuideBlock();
+                        ng.SetParameters(7, false, 0, -1, "step" + index, 6, _equip.name + "1", 1997, "", "", _equip.id, 0, true);
+                        index++;
+                        detailList.Add(ng);
+                        if (_step.bTimeLimit)
+                        {
+                            ng = new NewbieGuideBlock();
+                            ng.SetParameters(9, false, 0, -1, "step" + index, 6, "", 0, "", "", 0, 0, true);
+                            index++;
+                            detailList.Add(ng);
+                        }
+                    }
                 }
             }
         }
