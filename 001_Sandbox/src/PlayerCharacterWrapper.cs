@@ -336,7 +336,7 @@ public class PlayerCharacterWrapper : MonoBehaviour
                     categoryNameList.Add(UIUtil.GetDishCategoryName(dishCfg.category));
                 }
             }
-            int defaultSelectedDishType = categoryList[0];
+            int defaultSelectedDishType = categoryList.Count > 0 ? categoryList[0] : selectedDishType;
             for (int i = 0; i < categoryList.Count; i++)
             {
                 int category = categoryList[i];
