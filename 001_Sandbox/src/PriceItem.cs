@@ -19,6 +19,7 @@ public class PriceItem : MonoBehaviour
     public UILabel lb_detail;
 
     DishConfig cfg;
+    bool bPosAdjusted;
     public void ShowItemName(bool bShow)
     {
         itemName.enabled = bShow;
@@ -122,8 +123,12 @@ public class PriceItem : MonoBehaviour
          // units to the right.
          if (!dash.gameObject.activeSelf)
         {
-            Vector3 oldPos = transform.localPosition;
-            transform.localPosition = new Vector3(oldPos.x + 50, oldPos.y, oldPos.z);
+            if (!bPosAdjusted)
+            {
+                Vector3 oldPos = transform.localPosition;
+                transform.localPosition = new Vector3(oldPos.x + 50, oldPos.y, oldPos.z);
+                bPosAdjusted = true;
+            }
             ShowItemName(true);
         }
     }
