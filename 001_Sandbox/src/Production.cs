@@ -103,7 +103,7 @@ public class Production
 			return dcs;
 		}
 		// 若前后两次操作的食材都一样，则忽略
-		if(step.ingredientID == curStepStatus.stepConfg.ingredientID)
+		if(step.ingredientID >0 && step.ingredientID == curStepStatus.stepConfg.ingredientID)
 			return dcs;
 		
 		dcs = GetDishesConfByStep(step);
@@ -156,9 +156,10 @@ public class Production
 				   dc.steps[i].gestureID  == step.gestureID 	
 				   )
 				{
-						// A recipe is added once for each matching step, so the result can hold
-						// duplicates.
-						dcs.Add(dc);					
+						// A recipe is added once, at its first matching step, so the result holds
+						// no duplicates.
+						dcs.Add(dc);
+						break;
 				}
 			}
 		}
