@@ -1414,7 +1414,7 @@ namespace Sandbox
             int ret = 0;
             int realValue = 0;
 
-            if (this.Spouse == null || other.Spouse == null)
+            if (!lovers.Contains(other.characterID))
             {
                 return ret;
             }
@@ -1431,7 +1431,7 @@ namespace Sandbox
             }
 
             Relation r = World.instance.GetRelationOf2Char(this, other);
-            Divorce(other, r);
+            RemoveLover(other, r);
             realValue = CalcRelationValueChangeByCharacterPersonality(cmd.baseValueDelta, this, other);
             World.instance.ChangeRelationValueOf2Char(this, other, realValue);
             ret = 1;
@@ -2354,7 +2354,7 @@ namespace Sandbox
             if (qualifiedConfigsR.Count > 0)
             {
                 qualifiedConfigs.AddRange(qualifiedConfigs0);
-                while (qualifiedConfigsR.Count < maxCount)
+                while (qualifiedConfigsR.Count < maxCount && qualifiedConfigs.Exists(c => !qualifiedConfigsR.Contains(c)))
                 {
                     ranIndex = UnityEngine.Random.Range(0, qualifiedConfigs.Count);
                     var cfgg = qualifiedConfigs[ranIndex];
