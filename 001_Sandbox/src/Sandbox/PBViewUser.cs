@@ -435,9 +435,9 @@ namespace Sandbox
                 lastCheckMonth = lastGamingMonth;
                 lastCheckDay = lastGamingDay;
                 signInDays = 1;
-                // This runs before the null check below, so a null dictionary here would throw
-                // first.
-                signinRewardGotStatus.Clear();
+                // This runs before the null check below, so a null dictionary here is skipped and
+                // created there.
+                signinRewardGotStatus?.Clear();
             }
 
             if (signinRewardGotStatus == null)
