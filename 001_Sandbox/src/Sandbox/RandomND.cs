@@ -54,7 +54,10 @@ namespace Sandbox {
             if( r1 == null || r2 == null ) {
                 return ( max - min ) / 2;
             } else {
-                float v = Next();
+                float v;
+                do {
+                    v = Next();
+                } while( v < 0.0f || v >= 1.0f );
                 // With min 0, max 10 and v 0.5 this yields 5.
                 return ( Mathf.FloorToInt( min + v * ( max - min ) ) );
             }
