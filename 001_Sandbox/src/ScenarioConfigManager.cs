@@ -99,9 +99,13 @@ public class ScenarioConfigManager
         {
             if (e.dialogType > 100)//服务端交互指令
             {
-                var config = new NPCDialogConfig(e.dialogType, e.relationParam);
+                var config = dialogOfInteractCmdList.Find(c => c.DialogType == e.dialogType && c.RelationParam == e.relationParam);
+                if (config == null)
+                {
+                    config = new NPCDialogConfig(e.dialogType, e.relationParam);
+                    dialogOfInteractCmdList.Add(config);
+                }
                 config.ParseAndAddLineConfig(e);
-                dialogOfInteractCmdList.Add(config);
             }
         });
 
