@@ -971,11 +971,9 @@ public class ShopBrowserWrapper : MonoBehaviour
 	// 显示Npc特殊技能对店铺的影响
 	private void InitEmployeeSkillsForInfo()
 	{
-		BuildState bs = App.Game.GameStateMgr.ActiveState as BuildState;
 		DataSysUser userData = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
-		// Skills are read from the shop in the active build state, not from the selected shop
-		// shown on this screen.
-		if (bs.currentShop.HasEmployee() == false)
+		// Skills are read from the selected shop shown on this screen.
+		if (ShopBrowserFrame.Instance.SelectedShop.HasEmployee() == false)
 		{
 			skillEffectGroupForInfo.SetActive(false);
 			return;
@@ -988,7 +986,7 @@ public class ShopBrowserWrapper : MonoBehaviour
 		}
 		allSkillEffectGridForInfo.transform.DetachChildren();
 
-		foreach (PBShopEmployeeSlot slot in bs.currentShop.employeeSlots)
+		foreach (PBShopEmployeeSlot slot in ShopBrowserFrame.Instance.SelectedShop.employeeSlots)
 		{
 			if (slot.employee != null)
 			{
@@ -1009,8 +1007,9 @@ public class ShopBrowserWrapper : MonoBehaviour
 						int skillLevel = slot.employee.skillLevel[i];
 						SkillConfig configSkill = App.Game.GDHolder.GetSkillConfig(peopleSkillID,skillLevel);
 						// The skill is looked up again by id alone, so the display may differ from
-						// the levelled config found above; a null config throws here.
-						AddEmployeeManageSkillItem(configSkill.id);
+						// the levelled config found above; a null config is skipped.
+						if (configSkill != null)
+							AddEmployeeManageSkillItem(configSkill.id);
 					}
 				}			
 			}
