@@ -9,6 +9,7 @@ public class ShopCreateFoodItem : MonoBehaviour
     public UILabel price;
     public UILabel dash;//just for disabling
     private PBViewDish vd;//if vd is null, this item is used as group name
+    private bool posAdjusted;
 
     public GameObject changePriceBtn;
 
@@ -42,8 +43,7 @@ public class ShopCreateFoodItem : MonoBehaviour
         }
     }
     void OnEnable() {
-        // The delayed call runs on every enable, so a header row shifts another 50 units right
-        // each time it is re-enabled.
+        // The delayed call runs on every enable, but a header row is shifted only once.
         Invoke("AdjustPosForCatergoryName", 0.1f);//ifadjust immediately , it will not take effect, unknown reason.
     }
     /// <summary>
@@ -51,9 +51,10 @@ public class ShopCreateFoodItem : MonoBehaviour
     /// </summary>
     void AdjustPosForCatergoryName() {
         // A hidden dash marks a header row; dish rows keep their position.
-        if (!dash.gameObject.activeSelf) {
+        if (!posAdjusted && !dash.gameObject.activeSelf) {
             Vector3 pos = transform.localPosition;
             transform.localPosition = new Vector3(pos.x + 50, pos.y, pos.z);//center
+            posAdjusted = true;
         }
     }
 
