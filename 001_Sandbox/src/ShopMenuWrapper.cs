@@ -25,6 +25,13 @@ public class ShopMenuWrapper : MonoBehaviour
     private void InitPriceList()
     {
         PBViewShop vs = ShopBrowserFrame.Instance.SelectedShop;
+        Transform gridTrans = priceListGrid.transform;
+        for (int c = gridTrans.childCount - 1; c >= 0; c--)
+        {
+            Transform child = gridTrans.GetChild(c);
+            child.parent = null;
+            GameObject.Destroy(child.gameObject);
+        }
         dishes.Clear();
         dishes.AddRange(vs.dishesOnMenu);
         // A category header is added each time the category changes from the previous dish. This
