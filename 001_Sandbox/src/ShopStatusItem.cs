@@ -4,6 +4,11 @@ public class ShopStatusItem : MonoBehaviour
 {
     void OnTooltip(bool show)
     {
+        if (!show)
+        {
+            UITooltip.Hide();
+            return;
+        }
         // The cast gives null outside BuildState, and the next access to bs would then throw.
         BuildState bs = App.Game.GameStateMgr.ActiveState as BuildState;
 
