@@ -176,6 +176,11 @@ public class SkillItem : MonoBehaviour
 
     void OnTooltip(bool show)
     {
+        if (!show)
+        {
+            UITooltip.Hide();
+            return;
+        }
         if (skillID > 0)
         {
             SkillConfig cfg = App.Game.GDHolder.GetSkillConfig(skillID);
