@@ -69,11 +69,12 @@ public class WorldEventWrapper : MonoBehaviour {
     }
     evtImage.enabled = false;
     currentEvt = App.Game.World.currentWorldEvents[0];
+    scCfg = null;
     // Line numbers start at 1, so ScenarioLines is indexed by line number, not by position from
     // zero.
     stepId = 1;
     // Each effect type keeps its scenario id in a different parameter; type 9 and unlisted types
-    // leave scCfg unchanged.
+    // have no scenario.
     if (currentEvt.effectType == 11) {
       scCfg = App.Game.GDHolder.ScenarioConfMgr.QueryConfig(currentEvt.effectParam1);
     } else if (currentEvt.effectType == 9) {
@@ -113,7 +114,13 @@ public class WorldEventWrapper : MonoBehaviour {
       scCfg = App.Game.GDHolder.ScenarioConfMgr.QueryConfig(currentEvt.effectParam3);
       WorldEventFrame.bPopularEvt = true;
     }
-    bCompletedDialog = false;
+    bCompletedDialog = scCfg == null;
+    if (scCfg == null) {
+      evtImage.enabled = true;
+      roleLeft.gameObject.SetActive(false);
+      roleRight.gameObject.SetActive(false);
+    }
+    dialogGroup.SetActive(scCfg != null);
 
     // The event leaves the queue and is saved before its rewards apply, so quitting mid-dialogue
     // does not replay it.
