@@ -91,7 +91,7 @@ public class marketGoodsItem : MonoBehaviour
             DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
             BagItemConfig bagItem = App.Game.GDHolder.GetBagItemConfig(item.type);
 
-            if (user.viewUser.IsDishLearned(bagItem.effectParam1))
+            if (bagItem != null && user.viewUser.IsDishLearned(bagItem.effectParam1))
             {
                 learnedHintGo.SetActive(true);
             }
@@ -110,8 +110,8 @@ public class marketGoodsItem : MonoBehaviour
             icon.height = Mathf.FloorToInt(spriteData.height * ratio);
         }
 
-        // Ingredient config is tried first. Otherwise a bag item config is assumed, and it must
-        // exist.
+        // Ingredient config is tried first. Otherwise the bag item config gives the name, when
+        // there is one.
         IngredientConfig ic = App.Game.GDHolder.GetIngredientConfig(item.type);
 
         if (ic != null)
@@ -122,8 +122,11 @@ public class marketGoodsItem : MonoBehaviour
         else
         {
             BagItemConfig bagItem = App.Game.GDHolder.GetBagItemConfig(item.type);
-            itemName.text = bagItem.Name;
-            this.gameObject.name = bagItem.Name;
+            if (bagItem != null)
+            {
+                itemName.text = bagItem.Name;
+                this.gameObject.name = bagItem.Name;
+            }
         }
 
         // When both cost types are set, both prices show; otherwise only the real price is shown.
