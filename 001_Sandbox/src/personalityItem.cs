@@ -63,6 +63,11 @@ public class personalityItem : MonoBehaviour
     /// </summary>
     void OnTooltip(bool show)
     {
+        if (!show)
+        {
+            UITooltip.Hide();
+            return;
+        }
         string title = "";
         string text = "";
         if (type == 1)      // 基础性格
