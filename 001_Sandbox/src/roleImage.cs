@@ -356,8 +356,14 @@ public class roleImage : MonoBehaviour {
 
     bool bFlipX = false;
     bool bMaskEnabled = false;
+    [SerializeField]
+    private bool showDebugGUI = false;
     void OnGUI()
     {
+        if (!showDebugGUI)
+        {
+            return;
+        }
         GUI.skin.label.fontSize = 25;
         GUI.skin.button.fontSize = 25;
 
