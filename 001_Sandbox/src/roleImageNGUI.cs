@@ -166,8 +166,8 @@ public class roleImageNGUI : MonoBehaviour {
     }
 
     /// <summary>
-    /// Info and sprite are used even after an error is logged, so a missing entry or resource still
-    /// throws right after the log.
+    /// A missing entry or resource is logged and the part is skipped, so the layer keeps its
+    /// previous texture.
     /// </summary>
     void initBodyPart(rolePartSetting.EBodyPart id, int index, UITexture renderer, bool bMale = true, float offsetY = 0)
     {
@@ -175,6 +175,7 @@ public class roleImageNGUI : MonoBehaviour {
         if (info == null)
         {
             Debug.LogError("cannot find resInfo for " + id + " with index " + index);
+            return;
         }
 
         // An empty resource name means the part is absent; the layer keeps whatever texture it had
@@ -188,6 +189,7 @@ public class roleImageNGUI : MonoBehaviour {
         if (sprite == null)
         {
             Debug.LogError("cannot load texture for " + info.resName);
+            return;
         }
         
         renderer.mainTexture = sprite.texture;
