@@ -267,6 +267,8 @@ public class roleImageNGUINew : MonoBehaviour
         if (info == null)
         {
             Debug.LogError("cannot find resInfo for " + id + " with index " + index);
+            renderer.enabled = false;
+            return;
         }
 
         // Layer is enabled again each time so a part present after an absent one shows up.
@@ -285,6 +287,7 @@ public class roleImageNGUINew : MonoBehaviour
         if (sprite == null)
         {
             Debug.LogError("cannot load texture for " + info.resName);
+            return;
         }
 
         renderer.mainTexture = sprite.texture;
@@ -462,5 +465,6 @@ public class roleImageNGUINew : MonoBehaviour
     public void ShowName(bool bShow)
     {
         fullName.enabled = bShow;
+        fullName.gameObject.SetActive(bShow);
     }
 }
