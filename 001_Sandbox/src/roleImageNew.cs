@@ -94,6 +94,9 @@ public class roleImageNew : MonoBehaviour {
         glassId = _glass;
         hatId = _hat;
         earingId = _earing;
+        eyeBowOffsetY = 0;
+        eyeOffsetY = 0;
+        mouthOffsetY = 0;
 
         bool bMale;
         if (_gender == 0)
@@ -398,6 +401,8 @@ public class roleImageNew : MonoBehaviour {
         eyeLayer.sortingOrder -= 10;
         eyebowLayer.sortingOrder -= 10;
         mouthLayer.sortingOrder -= 10;
+        noseLayer.sortingOrder -= 10;
+        glassLayer.sortingOrder -= 10;
         hatLayer.sortingOrder -= 10;
         earingLayer.sortingOrder -= 10;
     }
@@ -413,6 +418,8 @@ public class roleImageNew : MonoBehaviour {
         eyeLayer.sortingOrder = eyeLayer.sortingOrder - bodyLayer.sortingOrder + baseOrder;
         eyebowLayer.sortingOrder = eyebowLayer.sortingOrder - bodyLayer.sortingOrder + baseOrder;
         mouthLayer.sortingOrder = mouthLayer.sortingOrder - bodyLayer.sortingOrder + baseOrder;
+        noseLayer.sortingOrder = noseLayer.sortingOrder - bodyLayer.sortingOrder + baseOrder;
+        glassLayer.sortingOrder = glassLayer.sortingOrder - bodyLayer.sortingOrder + baseOrder;
         hatLayer.sortingOrder = hatLayer.sortingOrder - bodyLayer.sortingOrder + baseOrder;
         earingLayer.sortingOrder = earingLayer.sortingOrder - bodyLayer.sortingOrder + baseOrder;
         bodyLayer.sortingOrder = baseOrder;
