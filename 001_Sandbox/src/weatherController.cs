@@ -10,6 +10,12 @@ public class weatherController : MonoBehaviour
     {
         // Rain (1) and snow (2) dim the background to 70%. Petals (3) and any other value put it
         // back to full white.
+        if (rain != null)
+            rain.SetActive(false);
+        if (snow != null)
+            snow.SetActive(false);
+        if (flower != null)
+            flower.SetActive(false);
         if(weather == 1)
         {
             rain.SetActive(true);
