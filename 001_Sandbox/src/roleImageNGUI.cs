@@ -289,11 +289,17 @@ public class roleImageNGUI : MonoBehaviour {
     {
     }
 
+    [SerializeField]
+    private bool showDebugGUI = false;
     /// <summary>
     /// On-screen buttons for random male, random female, flip and mask toggling.
     /// </summary>
     private void OnGUI()
     {
+        if (!showDebugGUI)
+        {
+            return;
+        }
         GUI.skin.label.fontSize = 25;
         GUI.skin.button.fontSize = 25;
         if(GUI.Button(new Rect(5,5,150,50),"男"))
