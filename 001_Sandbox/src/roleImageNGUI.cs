@@ -97,6 +97,9 @@ public class roleImageNGUI : MonoBehaviour {
         mouthId = _mouth;
         noseId = _nose;
         glassId = _glass;
+        eyeBowOffsetY = 0;
+        eyeOffsetY = 0;
+        mouthOffsetY = 0;
         UpdateRole(_gender == 0);
     }
 
