@@ -83,6 +83,9 @@ public class roleImage : MonoBehaviour {
         mouthId = _mouth;
         noseId = _nose;
         glassId = _glass;
+        eyeBowOffsetY = 0;
+        eyeOffsetY = 0;
+        mouthOffsetY = 0;
 
         bool bMale;
         // Gender 0 is male; any other value is female.
