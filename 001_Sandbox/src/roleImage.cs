@@ -165,10 +165,11 @@ public class roleImage : MonoBehaviour {
     private void initBodyPart(rolePartSetting.EBodyPart id, int index, SpriteRenderer renderer, bool bMale = true, float offsetY = 0)
     {
         rolePartSetting.rolePartInfo info = parts.GetResInfo((int)id, index, bMale);
-        // Only logs; a missing entry still throws on the resName access below.
+        // A missing entry or sprite is logged and the part is skipped, keeping the sprite it had.
         if (info == null)
         {
             Debug.LogError("cannot find resInfo for " + id + " with index " + index);
+            return;
         }
 
         // An empty resName leaves the renderer showing whatever sprite it had before.
@@ -178,6 +179,7 @@ public class roleImage : MonoBehaviour {
             if (sp == null)
             {
                 Debug.LogError("cannot load sprite for " + info.resName);
+                return;
             }
             renderer.sprite = sp;
 
