@@ -184,10 +184,12 @@ public class roleImageNew : MonoBehaviour {
     private void initBodyPart(rolePartsNew.EBodyPart id, int index, SpriteRenderer renderer, bool bMale = true, float offsetY = 0)
     {
         rolePartsNew.rolePartInfo info = App.Game.GDHolder.bodyPartsDB.GetResInfo((int)id, index, bMale);
-        // Only logs; a missing entry still throws on the resName access below.
+        // A missing entry or sprite is logged and the layer cleared.
         if (info == null)
         {
             Debug.LogError("cannot find resInfo for " + id + " with index " + index);
+            renderer.sprite = null;
+            return;
         }
 
         if (info.resName.Length >= 1)
@@ -196,6 +198,8 @@ public class roleImageNew : MonoBehaviour {
             if (sp == null)
             {
                 Debug.LogError("cannot load sprite for " + info.resName);
+                renderer.sprite = null;
+                return;
             }
             renderer.sprite = sp;
 
