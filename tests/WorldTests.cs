@@ -71,5 +71,18 @@ namespace SandboxTests
             SaveLoadMgr.LoadSlotNames();
             Assert.Contains("Ann", SaveLoadMgr.slotName1);
         }
+
+        [Fact]
+        public void ASaveFromBeforeTheSignInLoadsWithSignInDay1()
+        {
+            NewWorld();
+            User.viewUser.lastCheckYear = 0;
+            User.viewUser.signinRewardGotStatus = null;
+            SaveLoadMgr.SaveUserData(1);
+
+            Assert.True(SaveLoadMgr.LoadUserData(1));
+            Assert.Equal(1, User.viewUser.signInDays);
+            Assert.Empty(User.viewUser.signinRewardGotStatus);
+        }
     }
 }
