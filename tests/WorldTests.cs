@@ -84,5 +84,22 @@ namespace SandboxTests
             Assert.Equal(1, User.viewUser.signInDays);
             Assert.Empty(User.viewUser.signinRewardGotStatus);
         }
+
+        [Fact]
+        public void LoversWhoBreakUpAreNoLongerLovers()
+        {
+            World world = NewWorld();
+            Sandbox.Character player = world.GetCharacterByID(world.playerCharacterID);
+            Sandbox.Character other = world.GetCharacterByID(world.playerCharacterID + 1);
+            player.CreateRelationshipWith(other, 300, RelationType.lover);
+            Relation relation = world.GetRelationOf2Char(player, other);
+            player.AddLover(other, relation);
+
+            UnityEngine.Random.InitState(1);
+            Assert.Equal(1, player.PerformInteractCmd(world.GetInteractCmd(GameConfig.NPCInterativeCmdType.breakup), other, relation));
+            Assert.DoesNotContain(other.characterID, player.lovers);
+            Assert.DoesNotContain(player.characterID, other.lovers);
+            Assert.Equal(RelationType.friend, relation.relationType);
+        }
     }
 }
