@@ -102,6 +102,18 @@ namespace SandboxTests
         }
 
         [Fact]
+        public void RebuildingADaysCustomersKeepsItsGoal()
+        {
+            StartAtHome(2);
+            while (App.Game.World.Day != 3) App.Game.World.TimeElipse();
+            InstanceConfig day = InstanceConfig.CreateDailyInstance(TeaHouse);
+            day.ModifyDailyInstance(TeaHouse);
+            int goal = day.SuccessChecker_1_value2;
+            day.ModifyDailyInstance(TeaHouse);
+            Assert.Equal(goal, day.SuccessChecker_1_value2);
+        }
+
+        [Fact]
         public void TheKitchenOpensQuietlySetsTheMenuFromItsSlotsAndBuysEquipment()
         {
             StartAtHome(1);
