@@ -107,6 +107,11 @@ public class BagItem : MonoBehaviour
 
 	private void OnTooltip(bool show)
 	{
+		if (!show)
+		{
+			UITooltip.Hide();
+			return;
+		}
 		// Unset or zero ids show no tooltip.
 		if (this.itemId > 0)
 		{
