@@ -183,6 +183,23 @@ namespace SandboxTests
             Assert.Contains("coinGroup\n            icon <coin>\n            value \"1500\"", home);
         }
 
+        [Fact]
+        public void TheCitysBookStoreRestocksWhenOneRecipeIsLeftToLearn()
+        {
+            StartPastTheOpening();
+            foreach (BagItemConfig book in App.Game.GDHolder.GetAllDishBookConfig())
+                if (book.id != 112009)
+                    User.viewUser.LearnDish(book.effectParam1);
+            CityBuilding library = App.Game.World.GetBuilding(0, 1, App.Game.World.GetBuildingIdOfType(0, 1, CityBuildingType.library));
+            // The one book left is padded with random books, which may repeat it or each other.
+            bool restocked = System.Threading.Tasks.Task.Run(() =>
+            {
+                for (int i = 0; i < 200; i++)
+                    App.Game.Market.RefreshBookShop(library, true);
+            }).Wait(20000);
+            Assert.True(restocked);
+        }
+
         static string Post(string action, Dictionary<string, string> fields)
         {
             using (HttpClient http = new HttpClient())
