@@ -208,6 +208,18 @@ namespace SandboxTests
         }
 
         [Fact]
+        public void AShopOpenedAfterAnotherClosedIsFoundByItsOwnId()
+        {
+            StartAtHome(1);
+            PBViewShop first = User.CreateNewShop(40004, false, "A");
+            PBViewShop second = User.CreateNewShop(40004, false, "B");
+            User.CloseShop(first);
+            PBViewShop third = User.CreateNewShop(40004, false, "C");
+            Assert.Same(second, User.GetShop(second.id));
+            Assert.Same(third, User.GetShop(third.id));
+        }
+
+        [Fact]
         public void ANewShopIsOpenedFromTheCompanyPage()
         {
             StartAtHome(20);
