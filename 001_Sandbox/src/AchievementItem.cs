@@ -55,7 +55,7 @@ public class AchievementItem : MonoBehaviour
 		this.InitLocalizationLabels();
 		this.myInfo = info;
 		this.uiWrapper = uiWrapper;
-		DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(11);
+		DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
 		bool flag = dataSysUser.IsAchievementRewardGot(this.myInfo);
 		this.ahName.text = info.Name;
 		// Icon slot i stands for rewardType i + 1, so only the matching icon shows, and none once
@@ -138,7 +138,7 @@ public class AchievementItem : MonoBehaviour
 
 	private int GetCurrentCount(AchievementConfig info)
 	{
-		DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(11);
+		DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
 		return dataSysUser.GetAchievementStatus(info);
 	}
 
@@ -152,7 +152,7 @@ public class AchievementItem : MonoBehaviour
 			UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_notDone"));
 			return;
 		}
-		DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(11);
+		DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
 		dataSysUser.GotAchievementReward(this.myInfo);
 		// Money and mana rewards refresh the list in the dataChanged callback; item rewards
 		// refresh at once below.
@@ -237,7 +237,7 @@ public class AchievementItem : MonoBehaviour
 		this.InitLocalizationLabels();
 		this.myInfo = info;
 		this.taskWrapper = uiWrapper;
-		DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(11);
+		DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
 		bool flag = dataSysUser.IsAchievementRewardGot(this.myInfo);
 		this.ahName.text = info.Name;
 		for (int i = 0; i < this.rewardIcon.Length; i++)

@@ -24,7 +24,7 @@ public class AvailableDishItem : MonoBehaviour
 
 	public void Init(DishConfig dc, bool bOnMenu)
 	{
-		DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(11);
+		DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
 		this.sp_banner.gameObject.SetActive(bOnMenu);
 		if (bOnMenu)
 		{

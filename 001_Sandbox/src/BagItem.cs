@@ -25,7 +25,7 @@ public class BagItem : MonoBehaviour
 	public void Initialize(int itemId, int count, bool bPlayerBag = false)
 	{
 		BagItemConfig bagItemConfig = App.Game.GDHolder.GetBagItemConfig(itemId);
-		DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(11);
+		DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
 		if (bagItemConfig != null)
 		{
 			this.itemName.text = bagItemConfig.Name;
@@ -58,7 +58,7 @@ public class BagItem : MonoBehaviour
 	{
 		if (cfg != null)
 		{
-			DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(11);
+			DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
 			// In the pedia frame, foods not yet obtained show "???" instead of their name.
 			if (App.Game.GUIFrameMgr.IsActive(GUIFrameID.PediaFrame))
 			{

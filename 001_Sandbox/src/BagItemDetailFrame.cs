@@ -48,7 +48,7 @@ public class BagItemDetailFrame : GUIFrame
 
         // Defaults to info only, so an item the player does not own never shows a use button.
         bInfoOnly = true;
-        DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(11);
+        DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
         if (dataSysUser.viewUser.HasItemInBag(itemCfg.id))
         {
             // Owning the item is not enough: using is allowed only when opened from the bag
@@ -107,7 +107,7 @@ public class BagItemDetailFrame : GUIFrame
         if (!IsActive)
             return;
 
-        DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(11);
+        DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
         if (itemCfg.IsFood)
         {
             App.Game.GUIFrameMgr.DeActive(GUIFrameID.BagItemDetailFrame, false);
@@ -328,7 +328,7 @@ public class BagItemDetailFrame : GUIFrame
             ingredientCount = storageLeft;
 
         // 执行交易
-        DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(11);
+        DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
         Market.goodsItem item = new Market.goodsItem();
         item.type = ingredientCfg.id;
         item.level = 1;

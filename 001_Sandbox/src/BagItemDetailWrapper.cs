@@ -58,7 +58,7 @@ public class BagItemDetailWrapper : MonoBehaviour
         {
         	// Below this point runs only when the frame allows use, so the bag count is shown only
         	// for owned items.
-        	DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(11);
+        	DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
             
             // 显示持有数量
             lb_count.text = App.StringResCtrl.GetMutiText("count") + ": " + dataSysUser.viewUser.GetItemInBagCount(BagItemDetailFrame.instance.itemCfg.id);

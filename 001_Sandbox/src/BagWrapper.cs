@@ -65,7 +65,7 @@ public class BagWrapper : MonoBehaviour
     void ShowBagItemInfo(int itemId)
     {
         BagItemConfig itemCfg = App.Game.GDHolder.GetBagItemConfig(itemId);
-        DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(11);
+        DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
 
         selectedItemName.text = itemCfg.Name;
 
@@ -238,7 +238,7 @@ public class BagWrapper : MonoBehaviour
     {
         try
         {
-            DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(11);
+            DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
             // Reselecting the current tab is a no-op unless NeedResetBagItems cleared the flag.
             if ((selectedBagType == type) && bagItemTypeInitialized)
                 return;

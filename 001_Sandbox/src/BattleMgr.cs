@@ -178,7 +178,7 @@ public class BattleMgr {
     void InitAutoAssignFood()
     {
         bAutoAssignFood = false;
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // Mirrors the employee filter in Finish, but looks skills up at level 1.
         foreach(PBShopEmployeeSlot slot in Instance.CurrentShop.employeeSlots)
         {
@@ -247,7 +247,7 @@ public class BattleMgr {
 	/// </summary>
 	void InitInstance() 
 	{
-        DataSysUser dataSys = App.Game.DataMgr.GetDataSys (11) as DataSysUser;
+        DataSysUser dataSys = App.Game.DataMgr.GetDataSys (DataSys.User) as DataSysUser;
 		if (BattleState.currentBattleType == BattleState.BattleType.BattleType_Challenge)
 		{
 			int instance_id = BattleState.challengeInstanceID;
@@ -402,7 +402,7 @@ public class BattleMgr {
         // A copy is taken so proficiency shown after the battle can be compared with the values
         // before it.
         dishProficenyBeforeInstance = new List<DishLearned>();
-        foreach(DishLearned dish in (App.Game.DataMgr.GetDataSys(11)as DataSysUser).viewUser.myRole.dishesLearned)
+        foreach(DishLearned dish in (App.Game.DataMgr.GetDataSys(DataSys.User)as DataSysUser).viewUser.myRole.dishesLearned)
         {
             DishLearned d = new DishLearned();
             d.dishId = dish.dishId;
@@ -414,7 +414,7 @@ public class BattleMgr {
 	
 	void InitSinglePlayer() 
 	{
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         PlayerInBattle player = new PlayerInBattle ();
 		player.MyBattleMgr = this;
         player.Name = dataUser.viewUser.name;
@@ -601,7 +601,7 @@ public class BattleMgr {
             OnFinish();
         }
 
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         App.Game.NewbieGuideMgr.bEnable = dataUser.viewUser.bGuideEnabled;
         App.Game.GameStateMgr.PushWaitingState(5, new BuildStateParam());
         App.Game.GameStateMgr.SwitchTo(2, new LoadingStateParam("main", 5, true));
@@ -629,7 +629,7 @@ public class BattleMgr {
                                           116, 0);
         }
 
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         // if this is daily mode, pay income
         if ( BattleState.currentBattleType == BattleState.BattleType.BattleType_Daily)
@@ -976,7 +976,7 @@ public class BattleMgr {
 		else if(loseCause ==LoseCause.LoseCause_TimeOut)
 		{
             bool bEnableExtendTime = true;
-            DataSysUser dataUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+            DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
             if (!dataUser.viewUser.bMana4MoreTime)
             {
                 bEnableExtendTime = false;
@@ -1026,7 +1026,7 @@ public class BattleMgr {
 
 	void OnAddMoreTimeConfim()
 	{
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         int manaCost = App.Game.IsIAPEnabled ? GameConfig.manaCostForInstanceIAP : GameConfig.manaCostForInstance;
 
         if (!dataUser.CheckEnoughMana(manaCost))
@@ -1052,7 +1052,7 @@ public class BattleMgr {
 
     void OnAddMoreTimeConfim2()
     {
-        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser dataUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         int manaCost = App.Game.IsIAPEnabled ? GameConfig.manaCostForInstance2IAP : GameConfig.manaCostForInstance2;
 
         if (!dataUser.CheckEnoughMana(manaCost))
@@ -1165,7 +1165,7 @@ public class BattleMgr {
 
                 if(comboCount>1)
                 {
-                    DataSysUser userData = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+                    DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
                     int totalMostCombo = 0;
                     foreach (PBViewShop shop in userData.viewUser.myCompany.allShops)
                     {
@@ -1569,7 +1569,7 @@ public class BattleMgr {
 	{
         // Goal checking is skipped entirely unless the user has goal rewards enabled, so a battle
         // can then never end early through goals.
-        if (!(App.Game.DataMgr.GetDataSys(11) as DataSysUser).viewUser.bGoalReward)
+        if (!(App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).viewUser.bGoalReward)
         {
             return false;
         }
@@ -2100,7 +2100,7 @@ public class BattleMgr {
 
     void ChangeReputationByComboReward(int delta)
     {
-        (App.Game.DataMgr.GetDataSys(11) as DataSysUser).ChangeReputation ( BattleMgr.Instance.CurrentShop,delta );
+        (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).ChangeReputation ( BattleMgr.Instance.CurrentShop,delta );
         QuickParamMsg msg = new QuickParamMsg("BattleComboRewardMsg");
         msg._int = delta;
         App.Game.GUIFrameMgr.GUIMsgMgr.SendMsg(msg);

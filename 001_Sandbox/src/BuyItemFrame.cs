@@ -27,7 +27,7 @@ public class BuyItemFrame : GUIFrame
 
     void FindShop()
     {
-        App.Game.DataMgr.GetDataSys(11);
+        App.Game.DataMgr.GetDataSys(DataSys.User);
 
         // A city store (MarketFrame) fills its own cart; the market tab fills MainUIFrame's.
         curShop = App.Game.GUIFrameMgr.IsActive(GUIFrameID.MarketFrame) ? MarketFrame.Instance.curShop : MainUIFrame.Instance.curShop;
@@ -297,7 +297,7 @@ public class BuyItemFrame : GUIFrame
         // therefore go below the current value if the storage has shrunk.
         int _countCanBuy = Mathf.Min(countToBuy + 1, item.count);     //数量不能超过库存
 
-        App.Game.DataMgr.GetDataSys(11);
+        App.Game.DataMgr.GetDataSys(DataSys.User);
         if (item.IsIngredients()&&curShop!=null)
         {
             int storageLeftNow = DataSysShop.GetShopStorageLeftForIngridient(curShop, item.type);

@@ -138,7 +138,7 @@ public class BuyItemWrapper : MonoBehaviour
     {
       {
         //计算咖啡馆中已经有的
-        App.Game.DataMgr.GetDataSys(11);
+        App.Game.DataMgr.GetDataSys(DataSys.User);
         PBViewShop curShop = BuyItemFrame.instance.curShop;
         if (curShop != null)
         {

@@ -109,7 +109,7 @@ public class CityBlockFrame : GUIFrame
 		if (!IsActive)
 			return;
 		
-		DataSysUser userSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser userSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		// The countdown is reset to 5 before the item is added; advBagItemCfg must be set by this
 		// point.
 		userSys.viewUser.dayLeft4NextBagItemAdv = 5;
@@ -168,7 +168,7 @@ public class CityBlockFrame : GUIFrame
 			return;
 		}
 		CityBuilding building = blockToShowDetail.GetBuilding(currentBuildingIdToShowDetail);
-		DataSysUser userSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser userSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		UserLogMgr.Instance.CreateLog(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day, 86, 0);
 		// Every press is logged before the type dispatch, including presses that end in a toast or
 		// no dialog.
@@ -299,7 +299,7 @@ public class CityBlockFrame : GUIFrame
 	/// </summary>
 	private void OnPressRent()
 	{
-		DataSysUser userSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser userSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		int rent = userSys.GetNewShopRent();
 		CityBuilding building = blockToShowDetail.GetBuilding(currentBuildingIdToShowDetail);
 		UIUtil.ShowNPCDialog(8004, building.owner, new CommonDlg.ProcessConfirm(OnConsiderRent),rent,true);
@@ -312,7 +312,7 @@ public class CityBlockFrame : GUIFrame
 			return;
 		}
 		CallWapperFunction("ShowNewShopTypes", false);
-		DataSysUser userSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser userSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		int rent = userSys.GetNewShopRent();
 		// newShopType must already hold a type chosen through ShopTypeSelectedMsg; the same static
 		// is read again in OnConfirmRent and OpenNewShop.
@@ -352,7 +352,7 @@ public class CityBlockFrame : GUIFrame
 	private void OnConfirmRent()
 	{
 		ShopConfig shopCfg = App.Game.GDHolder.GetShopConfig(CityBlockFrame.newShopType);
-		DataSysUser userSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser userSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		// Stops the chain without spending; the cost is deducted only in OpenNewShop, so backing
 		// out at the later owner dialog costs nothing.
 		if (!userSys.CheckEnoughMoney(shopCfg.newShopCost))
@@ -366,7 +366,7 @@ public class CityBlockFrame : GUIFrame
 	private void OpenNewShop()
 	{
 		ShopConfig shopCfg = App.Game.GDHolder.GetShopConfig(CityBlockFrame.newShopType);
-		DataSysUser userSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser userSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		// The shop is created only in the dataChanged callback, once the server has taken the cost.
 		userSys.dataChanged += OnUseMoneyDone4NewShop;
 		userSys.TryUseMoney(shopCfg.newShopCost);
@@ -375,7 +375,7 @@ public class CityBlockFrame : GUIFrame
 	private void OnUseMoneyDone4NewShop()
 	{
 		ShopConfig shopCfg = App.Game.GDHolder.GetShopConfig(CityBlockFrame.newShopType);
-		DataSysUser userSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser userSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		userSys.Check2ShowNewAchievementNotification(6, 1, 0);
 		PBViewShop viewShop = userSys.CreateNewShop(CityBlockFrame.newShopType, false, shopCfg.name);
 		CityBuilding building = blockToShowDetail.GetBuilding(currentBuildingIdToShowDetail);
@@ -400,7 +400,7 @@ public class CityBlockFrame : GUIFrame
 		{
 			App.Game.NewbieGuideMgr.NextStep();
 		}
-		DataSysUser userSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser userSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		App.Game.GUIFrameMgr.DeActive(GUIFrameID.CityBlockFrame, false);
 		App.Game.GUIFrameMgr.Active(GUIFrameID.DatingAtBuildingFrame);
 		UserLogMgr.Instance.CreateLog(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day, 85, 0);

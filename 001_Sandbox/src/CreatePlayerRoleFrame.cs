@@ -61,7 +61,7 @@ public class CreatePlayerRoleFrame : GUIFrame
 		DataSysFact.Build(App.Game.DataMgr);
 		// The data systems are rebuilt first, so this lookup gets the new user data and not a
 		// previous slot's data.
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		App.Game.World.Create();
 		dataSysUser.viewUser.myRole = App.Game.GDHolder.CreateRandomPeopleBody(true, false);
 		surName = App.Game.GDHolder.GetRandomSurName();
@@ -176,7 +176,7 @@ public class CreatePlayerRoleFrame : GUIFrame
 
 	private void HandleConfirmFavoriteFoodMsg(GUIMsg msg)
 	{
-		(App.Game.DataMgr.GetDataSys(11) as DataSysUser).viewUser.myRole.favoriteFood = selectedFoodId;
+		(App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).viewUser.myRole.favoriteFood = selectedFoodId;
 		CallWapperFunction("HideFoodDetail");
 		CallWapperFunction("RefreshFavoriateFood");
 		CallWapperFunction("HideChooseFavorite");
@@ -207,7 +207,7 @@ public class CreatePlayerRoleFrame : GUIFrame
 			return;
 		}
 		int goalId = (msg as QuickParamMsg)._int;
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		dataSysUser.viewUser.grandGoal = goalId;
 		selectedGoalId = goalId;
 		if (goalId == 1)
@@ -537,7 +537,7 @@ public class CreatePlayerRoleFrame : GUIFrame
 			roleParam.bodyParam.Output();
 			// A favouriteFood of 0 means none has been chosen yet. Confirmation is blocked until
 			// one is picked, because starting items are granted from this id.
-			if ((App.Game.DataMgr.GetDataSys(11) as DataSysUser).viewUser.myRole.favoriteFood == 0)
+			if ((App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).viewUser.myRole.favoriteFood == 0)
 			{
 				UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_chooseFavorite"));
 			}
@@ -596,7 +596,7 @@ public class CreatePlayerRoleFrame : GUIFrame
 		{
 			return;
 		}
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		// Starting data must be filled in before SaveWorld below, or the save would hold a role
 		// with no money, items or shop.
 		InitPlayerDynamicData();
@@ -655,7 +655,7 @@ public class CreatePlayerRoleFrame : GUIFrame
 	/// </summary>
 	private void InitPlayerDynamicData()
 	{
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		dataSysUser.viewUser.steminaRecoveryPerHour = 2f;
 		dataSysUser.viewUser.myRole.dishesLearned.Clear();
 		dataSysUser.viewUser.myRole.skills.Add(2050);

@@ -231,7 +231,7 @@ public class Customer
 			}
 			return;
 		}
-		App.Game.DataMgr.GetDataSys(11);
+		App.Game.DataMgr.GetDataSys(DataSys.User);
 		string text = "";
 		bool bDefaultTalk = true;
 		if (dishWishType == 0)
@@ -762,7 +762,7 @@ public class Customer
 	/// </summary>
 	public bool FeedWithDishDirectly(int dishType, Dish dish = null, bool bNeedFeedback = true)
 	{
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		if (!bWaiting)
 		{
 			return false;
@@ -1007,7 +1007,7 @@ public class Customer
 		OnGetServed();
 		if (BattleState.currentBattleType == BattleState.BattleType.BattleType_Daily)
 		{
-			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 			if (!IsTakeOutOrder && comp != null)
 			{
 				int talkIndex = UnityEngine.Random.Range(1, 5);
@@ -1072,7 +1072,7 @@ public class Customer
 	/// </summary>
 	private void ChangeReputation(int delta)
 	{
-		(App.Game.DataMgr.GetDataSys(11) as DataSysUser).ChangeReputation(BattleMgr.Instance.CurrentShop, delta);
+		(App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).ChangeReputation(BattleMgr.Instance.CurrentShop, delta);
 		totalReputationGot += delta;
 		QuickParamMsg quickParamMsg = new QuickParamMsg("BattleEarnReputationMsg");
 		quickParamMsg._int = totalReputationGot;

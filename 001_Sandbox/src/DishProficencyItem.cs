@@ -117,7 +117,7 @@ public class DishProficencyItem : MonoBehaviour {
 			// Besides the badge, a level-up posts a phone message dated with the world's last
 			// date.
 			string toastMsg = GameConfig.highLightColorCode + cfg.Name + "[-]" + "的造诣等级升至" + GameConfig.highLightColorCode + currentLevel + "[-]" + "级";
-			(App.Game.DataMgr.GetDataSys(11) as DataSysUser).AddPhoneMsg(-3, App.Game.World.lastDate_year, App.Game.World.lastDate_month, App.Game.World.lastDate_day, toastMsg);
+			(App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).AddPhoneMsg(-3, App.Game.World.lastDate_year, App.Game.World.lastDate_month, App.Game.World.lastDate_day, toastMsg);
 		}
 	}
 

@@ -30,7 +30,7 @@ public class EmployeeItem : MonoBehaviour {
 
 	public void Init(PeopleConfig c, int slotID)
 	{
-		DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		this.charId = c.id;
 		this.people = c;
 		this.slotID = slotID;
@@ -109,7 +109,7 @@ public class EmployeeItem : MonoBehaviour {
 	void InitSkills()
 	{
 		GameObject skillPref = Resources.Load("UI/SkillItem") as GameObject;
-		DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		PBViewEmployee p = user.GetEmployee(people.id);
 		// The grid is disabled while it is rebuilt so it repositions once, when it is enabled
 		// again.

@@ -8,7 +8,7 @@ public class GameTimer : MonoBehaviour
 	{
 		if (App.Instance != null && App.Game != null && App.Game.DataMgr != null)
 		{
-			DataSysUser userSys = (DataSysUser)App.Game.DataMgr.GetDataSys(11);
+			DataSysUser userSys = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
 			if (userSys != null)
 			{
 				userSys.UpdataPerSec(elapsedSeconds);

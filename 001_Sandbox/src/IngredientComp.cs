@@ -64,7 +64,7 @@ public class IngredientComp : DraggableObj
     private void CheckAutoAdd()
     {
         bAutoClick = false;
-        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         foreach (var slot in BattleMgr.Instance.CurrentShop.employeeSlots)
         {

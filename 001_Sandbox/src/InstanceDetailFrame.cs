@@ -93,7 +93,7 @@ public class InstanceDetailFrame : GUIFrame
 	private void RefreshInstanceData()
 	{
 		BuildState buildState = App.Game.GameStateMgr.ActiveState as BuildState;
-		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		
 		// Instances are keyed by save slot, shop and in-game date. Reopening on the same day
 		// reuses the stored one.
@@ -246,7 +246,7 @@ public class InstanceDetailFrame : GUIFrame
 		}
 		else if (this.bagMode == 2)
 		{
-			DataSysUser dataSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+			DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 			// Card use has its own unlock flag. The hint shows the unlock level of function 20.
 			if (!dataSys.viewUser.bUseCardItem)
 			{
@@ -535,7 +535,7 @@ public class InstanceDetailFrame : GUIFrame
 		var itemId = this.itemCards[index];
 		var biConfig = App.Game.GDHolder.GetBagItemConfig(itemId);
 		
-		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		// If the card is out of stock, the player is offered a trip to the grocery market instead
 		// of toggling the card.
 		if (!dataSys.HasBagItem(itemId))
@@ -680,7 +680,7 @@ public class InstanceDetailFrame : GUIFrame
 			return;
 		}
 		
-		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		BuildState buildState = App.Game.GameStateMgr.ActiveState as BuildState;
 		
 		if (buildState.currentShop.dishesOnMenu.Count == 0)
@@ -829,7 +829,7 @@ public class InstanceDetailFrame : GUIFrame
 
     public void OnAdv4MoreCustomerMsg(GUIMsg msg)
     {
-        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // The buff is rolled when the offer is made. OnCompleteDialog and HandleGetAdvBuffMsg both
         // rely on advBuffCfg having been set here.
         this.advBuffCfg = App.Game.GDHolder.GetRandomAdvBuff();
@@ -858,7 +858,7 @@ public class InstanceDetailFrame : GUIFrame
         
         App.Game.NewbieGuideMgr.Check2ActivateGuide(GUIFrameID.InstanceDetail);
         
-        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (dataSys.viewUser.bRecruit && dataSys.viewUser.bDailyTasks && dataSys.viewUser.dayLeft4NextBuffAdv == 0)
         {
             // Roughly a 30 percent roll when the reward ad is already loaded. Once the button has
@@ -897,7 +897,7 @@ public class InstanceDetailFrame : GUIFrame
         
         UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_gotBuff") + UIUtil.GetOperaionEffectString(advBuffCfg));
 
-        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // Setting this to 1 makes dayLeft4NextBuffAdv non-zero, which blocks the offer in
         // OnActivated.
         dataSys.viewUser.dayLeft4NextBuffAdv = 1;

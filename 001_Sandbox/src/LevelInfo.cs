@@ -37,7 +37,7 @@ public class LevelInfo
 	public void Initialize()
 	{
         Logger.LogBattle("initialize level info");
-        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser dataSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         PBViewShop shopInfo = BattleMgr.Instance.CurrentShop;
         ShopConfig cfg = App.Game.GDHolder.GetShopConfig(shopInfo.type);
 

@@ -113,7 +113,7 @@ public class Main : MonoBehaviour
 			// state.
 			if (App.Game.GameStateMgr.IsBuildState() || App.Game.GameStateMgr.IsBattleState())
 			{
-			    DataSysUser userSys = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+			    DataSysUser userSys = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
 			    userSys.UpdateLastGamingDate();
 			}

@@ -100,7 +100,7 @@ public class MainUIFrame : GUIFrame
     {
         try
         {
-            DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+            DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
             BuildState buildState = (App.Game.GameStateMgr.ActiveState as BuildState);
             if (buildState.currentShop.CheckUpgrade())
@@ -314,7 +314,7 @@ public class MainUIFrame : GUIFrame
     {
         Debug.Log("goto battle state");
 
-        App.Game.DataMgr.GetDataSys(11);
+        App.Game.DataMgr.GetDataSys(DataSys.User);
         BuildState buildState = (App.Game.GameStateMgr.ActiveState as BuildState);
         BattleState.currentBattleType = BattleState.BattleType.BattleType_Challenge;
         BattleState.currentShop = buildState.currentShop;
@@ -356,7 +356,7 @@ public class MainUIFrame : GUIFrame
             return;
         }
 
-        DataSysUser user = (App.Game.DataMgr.GetDataSys(11)) as DataSysUser;
+        DataSysUser user = (App.Game.DataMgr.GetDataSys(DataSys.User)) as DataSysUser;
         if (!user.viewUser.bAdv2Mana)
         {
             UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_locked"));
@@ -384,7 +384,7 @@ public class MainUIFrame : GUIFrame
             return;
         }
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (!user.viewUser.bDailyTasks)
         {
             UnlockConfig funcConfig4DailyTasks = App.Game.GDHolder.GetFunctionUnlock(19);
@@ -455,7 +455,7 @@ public class MainUIFrame : GUIFrame
             return;
         }
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         UIUtil.ShowCommonDialog(string.Format(App.StringResCtrl.GetMutiText("mf_p3_adv2ManaExplain"),user.viewUser.timesLeftForAdv2Mana),
             OnConfirmAdv2Mana, null);
     }
@@ -471,7 +471,7 @@ public class MainUIFrame : GUIFrame
         {
             return;
         }
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (!user.viewUser.bDailyTasks)
         {
             UnlockConfig funcConfig4DailyTasks = App.Game.GDHolder.GetFunctionUnlock(19);
@@ -571,7 +571,7 @@ public class MainUIFrame : GUIFrame
             return;
         }
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         // The remaining-times check comes before the cooldown check, so a player with no ads left
         // sees the no-more-ads hint rather than the not-now hint.
@@ -618,7 +618,7 @@ public class MainUIFrame : GUIFrame
         {
             return;
         }
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         UnlockNotificationFrame.Instance.unlockFunctions.Clear();
         BagItemConfig config = null;
 
@@ -730,7 +730,7 @@ public class MainUIFrame : GUIFrame
         }
         else if (config.category == 2)
         {
-            DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+            DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
             if (user.viewUser.timesLeftForAdv2Mana <= 0)
             {
                 UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_noMoreAds2Diamond"));
@@ -742,7 +742,7 @@ public class MainUIFrame : GUIFrame
         }
         else if (config.category == 3)
         {
-            DataSysUser user = ((DataSysUser)(App.Game.DataMgr.GetDataSys(11)));
+            DataSysUser user = ((DataSysUser)(App.Game.DataMgr.GetDataSys(DataSys.User)));
             // Energy cannot be bought while it is already full, so diamonds are not spent for
             // nothing.
             if (user.IsSteminaFull())
@@ -756,7 +756,7 @@ public class MainUIFrame : GUIFrame
 
     private void OnConfirmDiamondGiftBox()
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (!user.CheckEnoughMana(buyCost4IAP))
         {
             return;
@@ -775,7 +775,7 @@ public class MainUIFrame : GUIFrame
     /// </summary>
     private void OnUseManaDone4DiamondGifxBox()
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         // The notification list is cleared first so only this box's items are shown.
         UnlockNotificationFrame.Instance.unlockFunctions.Clear();
@@ -855,7 +855,7 @@ public class MainUIFrame : GUIFrame
 
     private void OnConfirmBuyCoin()
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (!user.CheckEnoughMana(buyCost4IAP))
         {
             return;
@@ -873,7 +873,7 @@ public class MainUIFrame : GUIFrame
 
     private void OnConfirmBuyPower()
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (!user.CheckEnoughMana(buyCost4IAP))
         {
             return;
@@ -886,7 +886,7 @@ public class MainUIFrame : GUIFrame
 
     private void OnUseManaDone4BuyPower()
     {
-        DataSysUser user = ((DataSysUser)(App.Game.DataMgr.GetDataSys(11)));
+        DataSysUser user = ((DataSysUser)(App.Game.DataMgr.GetDataSys(DataSys.User)));
         // buyCount4IAP still holds the config's coins value, which for energy items is the amount
         // of energy to add.
         user.IncreaseStemina(buyCount4IAP, false);
@@ -904,7 +904,7 @@ public class MainUIFrame : GUIFrame
             return;
         }
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (!user.viewUser.bCellPhone)
         {
             UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_locked"));
@@ -927,7 +927,7 @@ public class MainUIFrame : GUIFrame
             return;
         }
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (!user.viewUser.bCafe)
         {
             UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_locked"));
@@ -953,7 +953,7 @@ public class MainUIFrame : GUIFrame
         }
 
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (!user.viewUser.bCity)
         {
             UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_locked"));
@@ -1194,7 +1194,7 @@ public class MainUIFrame : GUIFrame
             return;
         }
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (!user.viewUser.bPedia)
         {
             UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_locked"));
@@ -1256,7 +1256,7 @@ public class MainUIFrame : GUIFrame
             }
         }
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (!user.IsAnyStemina())
         {
             // Owning either item leads to the bag. Before guide 52113 is done, one item is granted
@@ -1394,7 +1394,7 @@ public class MainUIFrame : GUIFrame
     {
         int dishId = 0;
         BuildState buildState = (App.Game.GameStateMgr.ActiveState as BuildState);
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // The same search as in HandleStartRunShopMsg, but it stops at the first match, so it can
         // pick a different dish when several qualify.
         if (user.viewUser.myCompany.allShops.Count == 1 && buildState.currentShop.level <= 3)
@@ -1432,7 +1432,7 @@ public class MainUIFrame : GUIFrame
     {
         BuildState buildState = (App.Game.GameStateMgr.ActiveState as BuildState);
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         int dishId = 0;
         if (user.viewUser.myCompany.allShops.Count == 1 && buildState.currentShop.level <= 3)
@@ -1525,7 +1525,7 @@ public class MainUIFrame : GUIFrame
 
     public void ShowCookTrainResult()
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if ((!user.viewUser.bInCookTrain) && (!user.viewUser.bCookTrainResultTriggered))
         {
             // The triggered flag is set first so the dish is learned only once, even if this is
@@ -1550,7 +1550,7 @@ public class MainUIFrame : GUIFrame
 
     public void ShowManageTrainResult()
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         foreach (PBViewEmployee employee in user.viewUser.myCompany.allEmployees)
         {
             Sandbox.Character employeeDetail = App.Game.World.GetCharacterByID(employee.characterId);
@@ -1730,7 +1730,7 @@ public class MainUIFrame : GUIFrame
             return;
         }
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         if (user.viewUser.bInCookTrain)
         {
@@ -1752,7 +1752,7 @@ public class MainUIFrame : GUIFrame
 
     private void OnConfirmStartCookTrain()
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // The dish config is fetched again here and not null-checked. It relies on
         // newCookTrainObjective still naming a dish that exists.
         int trainMinute = App.Game.GDHolder.GetDishConfig(newCookTrainObjective).GetTrainMinute();
@@ -1762,7 +1762,7 @@ public class MainUIFrame : GUIFrame
 
     public void ShowNewCookTrain()
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (user.viewUser.bInCookTrain)
         {
             return;
@@ -1949,7 +1949,7 @@ public class MainUIFrame : GUIFrame
     public void OnMarketActivated()
     {
         FindShop();
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         // A bargain left unfinished on the previous visit is discarded when the market opens.
         bWaitingForBargainResult = false;
@@ -2057,7 +2057,7 @@ public class MainUIFrame : GUIFrame
             UserLogMgr.Instance.CreateLog(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day, 865, 0);
         }
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         int conversationId = 8002;
 
         // The local total is copied into the field because the dialog callbacks (OnBarginConfirm,
@@ -2171,7 +2171,7 @@ public class MainUIFrame : GUIFrame
 
     private void DoBuy(int price)
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // The items are handed over only in the dataChanged callback, once the server has taken
         // the money.
         user.dataChanged += OnUseMoneyDone4Buy;
@@ -2180,7 +2180,7 @@ public class MainUIFrame : GUIFrame
 
     private void OnUseMoneyDone4Buy()
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         user.BuyItems(curShop, purchaseItems, IsIngredientShop);
         UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_buyDone"));
         App.SndMgr.Play("snd_buyItem", false);
@@ -2236,7 +2236,7 @@ public class MainUIFrame : GUIFrame
 
     private void OnConfirmRefreshMarket()
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         int cost = App.Game.IsIAPEnabled ? GameConfig.manaCostForRefreshStoreIAP : GameConfig.manaCostForRefreshStore;
         if (!user.CheckEnoughMana(cost))
         {
@@ -2271,7 +2271,7 @@ public class MainUIFrame : GUIFrame
             return;
         }
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // With one shop or fewer there is no other address to choose.
         if (user.viewUser.myCompany.allShops.Count <= 1)
         {
@@ -2292,7 +2292,7 @@ public class MainUIFrame : GUIFrame
             return;
         }
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         QuickParamMsg msg2 = msg as QuickParamMsg;
         // Tab 0 only records the delivery shop until it is confirmed. Tab 1 opens the details of
         // the shop at the given block.
@@ -2427,7 +2427,7 @@ public class MainUIFrame : GUIFrame
             totalDiamonds += (item.price2 * item.count);
         }
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // Coins and diamonds are both checked before anything is spent.
         if (!user.CheckEnoughMoney(totalPrice))
         {
@@ -2445,7 +2445,7 @@ public class MainUIFrame : GUIFrame
 
     private void OnUseManaDone4DirectBuyItem()
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         user.BuyItems(curShop, purchaseItems, IsIngredientShop);
         UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_buyDone"));
         App.SndMgr.Play("snd_buyItem", false);
@@ -2470,7 +2470,7 @@ public class MainUIFrame : GUIFrame
             return;
         }
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         Dictionary<int, ShopConfig> shopConfigDict = App.Game.GDHolder.GetAllShopConfDic();
         List<int> shopIdList = new List<int>();
@@ -2510,7 +2510,7 @@ public class MainUIFrame : GUIFrame
 
     private void OnPressRent()
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         int newShopRent = user.GetNewShopRent();
         UIUtil.ShowNPCDialog(8004,
@@ -2534,7 +2534,7 @@ public class MainUIFrame : GUIFrame
         }
 
         this.CallWapperFunction("ShowNewShopTypes", false);
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         int newShopRent = user.GetNewShopRent();
 
@@ -2571,7 +2571,7 @@ public class MainUIFrame : GUIFrame
 
         // Money is checked here against newShopCost. OpenNewShop deducts it after the NPC dialog
         // without checking again.
-        if (!((DataSysUser)(App.Game.DataMgr.GetDataSys(11))).CheckEnoughMoney(config.newShopCost))
+        if (!((DataSysUser)(App.Game.DataMgr.GetDataSys(DataSys.User))).CheckEnoughMoney(config.newShopCost))
         {
             return;
         }
@@ -2587,7 +2587,7 @@ public class MainUIFrame : GUIFrame
     {
         ShopConfig config = App.Game.GDHolder.GetShopConfig(Instance.newShopType);
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         // The shop is created only in the dataChanged callback, once the server has taken the cost.
         user.dataChanged += OnUseMoneyDone4NewShop;
@@ -2597,7 +2597,7 @@ public class MainUIFrame : GUIFrame
     private void OnUseMoneyDone4NewShop()
     {
         ShopConfig config = App.Game.GDHolder.GetShopConfig(Instance.newShopType);
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         user.Check2ShowNewAchievementNotification(6, 1);
         user.CreateNewShop(Instance.newShopType, false, config.Name);
 
@@ -2634,7 +2634,7 @@ public class MainUIFrame : GUIFrame
         }
 
         QuickParamMsg msg2 = (QuickParamMsg)msg;
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         int id = 0;
         // Message values 1 and 2 map to two attribute items. Any other value leaves id 0, and if
@@ -2743,7 +2743,7 @@ public class MainUIFrame : GUIFrame
         }
         QuickParamMsg msg2 = (QuickParamMsg)msg;
         int index = msg2._int;
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         CheckEmployeeFrame.instance.currentEmployee = user.GetEmployee(index);
         App.Game.GUIFrameMgr.Active(GUIFrameID.CheckEmployeeFrame);
     }
@@ -2755,7 +2755,7 @@ public class MainUIFrame : GUIFrame
             return;
         }
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // Recruiting stops once the employee count reaches GetMaxEmployee.
         if (user.viewUser.GetMaxEmployee() <= user.viewUser.myCompany.allEmployees.Count)
         {
@@ -2823,7 +2823,7 @@ public class MainUIFrame : GUIFrame
         {
             return;
         }
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         user.StartSearchNewEmployee(1);
 
         user.UpdateDailyTaskStatus(10, 1);
@@ -2831,7 +2831,7 @@ public class MainUIFrame : GUIFrame
 
     private void OnConfirmSearchingNewEmployee()
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // The 500-coin cost must match the value shown by the cost dialog in StartRecruitMsg.
         if (!user.CheckEnoughMoney(500))
         {
@@ -2843,7 +2843,7 @@ public class MainUIFrame : GUIFrame
 
     private void OnUseMoneyDone4SearchingNewEmployee()
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         user.StartSearchNewEmployee(1);
 
         // A paid recruit has a Dice(10) chance of a bonus item, granted when the NPC dialog is
@@ -2859,7 +2859,7 @@ public class MainUIFrame : GUIFrame
 
     private void OnConfirmGetOverTimeCard()
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         int itemId = 117001;
 
@@ -2904,7 +2904,7 @@ public class MainUIFrame : GUIFrame
 
     private void HandleClickRoomMsg(GUIMsg msg)
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (!user.viewUser.bRoomDeco)
         {
             UnlockConfig funcConfig4Deco = App.Game.GDHolder.GetFunctionUnlock(18);
@@ -2916,7 +2916,7 @@ public class MainUIFrame : GUIFrame
 
     private void HandleBuyDecoMsg(GUIMsg msg)
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         if (!user.viewUser.bRoomDeco)
         {
             UnlockConfig funcConfig4Deco = App.Game.GDHolder.GetFunctionUnlock(18);
@@ -2964,7 +2964,7 @@ public class MainUIFrame : GUIFrame
 
     private void OnConfimBuyDeco()
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         bool bReady = RoomDecoMgr.get.IsNextDecoReady2Unlock(user.viewUser.currentRoomIdx);
         if (bReady)
         {
@@ -2990,7 +2990,7 @@ public class MainUIFrame : GUIFrame
 
     private void OnUseMoneyDone4BuyDeco()
     {
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         // The index is advanced before saving. The try block below covers only the visuals, so a
         // failure there does not undo the purchase.
         user.viewUser.bDone_buyRoomDeco = true;
@@ -3022,7 +3022,7 @@ public class MainUIFrame : GUIFrame
     {
         QuickParamMsg msg2 = (QuickParamMsg)msg;
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 
         int idx = msg2._int;
         bool unlocked = RoomDecoMgr.get.IsRoomUnlocked(idx);

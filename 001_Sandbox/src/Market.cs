@@ -286,7 +286,7 @@ public class Market
             return shop.goods;
         }
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         foreach (goodsItem item in shop.goods)
         {
             App.Game.World.RemoveTempCharacter(item.type);
@@ -333,7 +333,7 @@ public class Market
         // dimension.
         int season = App.Game.World.GetCurrentSeason() - 1;
         int group = Random.Range(0, 3);
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         List<goodsItem> result = new List<goodsItem>();
 
         for (int i = 0; i < 3; i++)
@@ -371,7 +371,7 @@ public class Market
             return shop.goods;
         }
 
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         foreach (goodsItem item in shop.goods)
         {
             App.Game.World.RemoveTempCharacter(item.type);
@@ -569,7 +569,7 @@ public class Market
         shop.goods.Clear();
         List<BagItemConfig> allBooks = App.Game.GDHolder.GetAllDishBookConfig();
         List<BagItemConfig> candidates = new List<BagItemConfig>();
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         PBViewShop currentShop = FindCurrentShop(user);
 
         foreach (BagItemConfig book in allBooks)
@@ -717,7 +717,7 @@ public class Market
         shop.goods.Clear();
         List<BagItemConfig> allBooks = App.Game.GDHolder.GetAllDishBookConfig();
         List<BagItemConfig> candidates = new List<BagItemConfig>();
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         FindCurrentShop(user);
 
         foreach (BagItemConfig book in allBooks)
@@ -820,7 +820,7 @@ public class Market
         }
 
         shop.goods.Clear();
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         AddRandomDresses(shop, user);
 
         List<BagItemConfig> configs = App.Game.GDHolder.GetAllBagItemConfigWithCategory(104);
@@ -874,7 +874,7 @@ public class Market
         }
 
         shop.goods.Clear();
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         AddRandomDresses(shop, user);
 
         List<BagItemConfig> configs = App.Game.GDHolder.GetAllBagItemConfigWithCategory(104);

@@ -352,9 +352,9 @@ public class PediaFrameWrapper : MonoBehaviour
 
 	private void InitShopNew()
 	{
-		App.Game.DataMgr.GetDataSys(11);
+		App.Game.DataMgr.GetDataSys(DataSys.User);
 		// The shop tab is built only once. Returning to it keeps the previous selection, but
-		// GetDataSys(11) still runs on every visit.
+		// GetDataSys(DataSys.User) still runs on every visit.
 		if (bShopInitialized)
 		{
 			return;
@@ -568,7 +568,7 @@ public class PediaFrameWrapper : MonoBehaviour
 
 	private void InitFood()
 	{
-		App.Game.DataMgr.GetDataSys(11);
+		App.Game.DataMgr.GetDataSys(DataSys.User);
 		if (bFoodInitialized)
 		{
 			return;

@@ -152,7 +152,7 @@ public class PeopleConfig
         {
             // Data system 11 is cast to DataSysUser; a hired employee's chosen name overrides the
             // config name.
-            var des = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+            var des = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
             if (id != 0 && des.IsPlayerEmployee(id)) //is employee
             {
                 var emp = des.GetEmployee(id);

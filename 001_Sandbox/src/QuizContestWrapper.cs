@@ -44,7 +44,7 @@ public class QuizContestWrapper : MonoBehaviour
 		PeopleConfig people;
 		if (num2 == 0)
 		{
-			people = (App.Game.DataMgr.GetDataSys(11) as DataSysUser).viewUser.myRole;
+			people = (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).viewUser.myRole;
 		}
 		else
 		{
@@ -183,7 +183,7 @@ public class QuizContestWrapper : MonoBehaviour
 		exitString = GetPlayerRewardDialog(array[2]);
 		if (array[2] > 0)
 		{
-			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 			dataSysUser.AddBagItem(type, 1);
 			dataSysUser.OnGetNewItem(type, 1);
 		}

@@ -73,7 +73,7 @@ public class SearchResultFrame : GUIFrame
 		{
 			return;
 		}
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		// In search mode, hiring is refused once the recruitment waiting period is no longer
 		// running.
 		if (this.bSearchMode && !dataSysUser.viewUser.bInSearchingNewEmployeeWaitingResultTriggered)
@@ -97,7 +97,7 @@ public class SearchResultFrame : GUIFrame
 	private void OnConfirmHire()
 	{
 		PeopleConfig peopleConfig = App.Game.GDHolder.GetPeopleConfig(this.people2Hire);
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		int num = peopleConfig.quality * 500;
 		// A zero cost skips the currency check and hires at once.
 		if (num > 0)
@@ -120,7 +120,7 @@ public class SearchResultFrame : GUIFrame
 	private void OnUseManaDone4Hire()
 	{
 		PeopleConfig peopleConfig = App.Game.GDHolder.GetPeopleConfig(this.people2Hire);
-		if (!(App.Game.DataMgr.GetDataSys(11) as DataSysUser).EmploySomeone(this.people2Hire, peopleConfig.baseSalary))
+		if (!(App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).EmploySomeone(this.people2Hire, peopleConfig.baseSalary))
 		{
 			Logger.LogError("雇佣出错！");
 			return;

@@ -25,7 +25,7 @@ public class SearchResultWrapper : MonoBehaviour
 	private void Start()
 	{
 		this.InitLocalizationLabels();
-		this.ds_user = (App.Game.DataMgr.GetDataSys(11) as DataSysUser);
+		this.ds_user = (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser);
 		this.Init();
 	}
 

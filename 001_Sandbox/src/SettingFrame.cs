@@ -176,7 +176,7 @@ public class SettingFrame : GUIFrame
 	/// </summary>
 	private void HandleCopyUserIdMsg(GUIMsg msg)
 	{
-		UnityEngine.GUIUtility.systemCopyBuffer = (App.Game.DataMgr.GetDataSys(11) as DataSysUser).charId;
+		UnityEngine.GUIUtility.systemCopyBuffer = (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).charId;
 		UIUtil.ShowToast(App.StringResCtrl.GetMutiText("setting_clipDone"));
 	}
 }

@@ -45,7 +45,7 @@ public class SettingFrameWrapper : MonoBehaviour
 		this.autoCloudSaveDaysGroup.SetActive(GameConfig.bAutoCloudSave);
 		// The profile copy is refreshed on every redraw, so a toggle only reaches the saved
 		// profile once RefreshUI runs after it.
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		dataSysUser.viewUser.bAutoFindIngredientDestination = GameConfig.bAutoFindIngredientDestination;
 		dataSysUser.viewUser.bHideTakeoutResult = GameConfig.bHideTakeoutResult;
 		// The profile stores music and sound as "off" flags, the inverse of the sound manager's
@@ -105,7 +105,7 @@ public class SettingFrameWrapper : MonoBehaviour
 		// "15" and "0" becomes "1".
 		this.autoCloudSaveDays.value = "" + num;
 		GameConfig.autoCloudSaveDays = num;
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		dataSysUser.viewUser.autoCloudSaveDays = GameConfig.autoCloudSaveDays;
 	}
 

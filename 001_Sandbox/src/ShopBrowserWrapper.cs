@@ -243,7 +243,7 @@ public class ShopBrowserWrapper : MonoBehaviour
 	/**显示指定的shop详情，直接在wrapper内刷新内容*/
 	void RefreshShopDetail()
 	{
-        DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		caption.text = ShopBrowserFrame.Instance.SelectedShop.name;
 		selectedShop_reputation.text = "" + ShopBrowserFrame.Instance.SelectedShop.reputation;
 		starPoints.text = "" + ShopBrowserFrame.Instance.SelectedShop.pointsCurMonth;
@@ -432,7 +432,7 @@ public class ShopBrowserWrapper : MonoBehaviour
 		int totalSalary = 0;
 		bool bSkilled = false;
         bool bHaveEmployee = false;
-        DataSysUser userData = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		PBViewShop shop = ShopBrowserFrame.Instance.SelectedShop;
 		int count = 0;
 		foreach (PBShopEmployeeSlot slot in shop.employeeSlots)
@@ -552,7 +552,7 @@ public class ShopBrowserWrapper : MonoBehaviour
 		selectedEmployeeAvatar.gameObject.SetActive(true);
 		selectedEmployeeDialogGroup.SetActive(true);
 		
-		DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		
 		PeopleConfig people = App.Game.GDHolder.GetPeopleConfig(ShopBrowserFrame.Instance.selectedEmployeeId);
 		if (people == null)
@@ -650,7 +650,7 @@ public class ShopBrowserWrapper : MonoBehaviour
 			}
 			allEmployeeGrid.transform.DetachChildren();
 			
-			DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+			DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 			
 			for (int i = 0; i < user.viewUser.myCompany.allEmployees.Count; ++i)
 			{
@@ -861,7 +861,7 @@ public class ShopBrowserWrapper : MonoBehaviour
 		{
 			GameObject.Destroy(msgItemGrid.transform.GetChild(i).gameObject);
 		}
-		DataSysUser user = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser user = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		
 		List<PBShopMessage> customerMsgList = new List<PBShopMessage>();
 		foreach( PBShopMessage msg in ShopBrowserFrame.Instance.SelectedShop.customerMsgList)
@@ -971,7 +971,7 @@ public class ShopBrowserWrapper : MonoBehaviour
 	// 显示Npc特殊技能对店铺的影响
 	private void InitEmployeeSkillsForInfo()
 	{
-		DataSysUser userData = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser userData = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		// Skills are read from the selected shop shown on this screen.
 		if (ShopBrowserFrame.Instance.SelectedShop.HasEmployee() == false)
 		{

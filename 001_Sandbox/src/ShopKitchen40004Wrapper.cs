@@ -470,7 +470,7 @@ public class ShopKitchen40004Wrapper : MonoBehaviour
 		// agree with the kind worked out for each ingredient below.
 		int num = currentSelectedSlot.slotId / 10;
 		BuildState buildState = App.Game.GameStateMgr.ActiveState as BuildState;
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		foreach (PBViewShopIngedient ingredient in buildState.currentShop.ingredients)
 		{
 			IngredientConfig ingredientConfig = App.Game.GDHolder.GetIngredientConfig(ingredient.type);
@@ -627,7 +627,7 @@ public class ShopKitchen40004Wrapper : MonoBehaviour
 	private void InitAvailableDishes(bool bNew = false)
 	{
 		BuildState buildState = App.Game.GameStateMgr.ActiveState as BuildState;
-		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		availableDishGrid.enabled = false;
 		int i;
 		if (bNew)

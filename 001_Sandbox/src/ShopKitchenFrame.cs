@@ -132,7 +132,7 @@ public class ShopKitchenFrame : GUIFrame
         // The message carries an ingredient type id, not a slot id.
         int typ = (msg as QuickParamMsg)._int;
         Logger.Log("select ingredient " + typ);
-        DataSysUser dsu = App.Game.DataMgr.GetDataSys(11) as DataSysUser; 
+        DataSysUser dsu = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser; 
         bool containsIngredient = false;
         // The ingredient can be placed only if at least one learned dish uses it. With no learned
         // dishes the toast always shows.
@@ -167,7 +167,7 @@ public class ShopKitchenFrame : GUIFrame
         {
             return;
         }
-        DataSysUser dsu = App.Game.DataMgr.GetDataSys(11) as DataSysUser;
+        DataSysUser dsu = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
         PBViewShop vs = (App.Game.GameStateMgr.ActiveState as BuildState).currentShop;
         // A null selectedViewEquipment means the shop does not own the clicked equipment yet, so
         // the button buys it at level 1. Otherwise it upgrades the owned item by one level.

@@ -15,7 +15,7 @@ public class ShopSlot : MonoBehaviour {
 		// Reacts only in main UI tab 2 and only when the user may recruit; slot type 1 opens shop
 		// page 3 and type 2 opens page 1.
 		if(App.Game.GUIFrameMgr.IsActive(GUIFrameID.MainUIFrame) && MainUIFrame.Instance.CurrentTabIdx == 2){
-			if(!(App.Game.DataMgr.GetDataSys(11) as DataSysUser).viewUser.bRecruit)
+			if(!(App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).viewUser.bRecruit)
 				return;
 			
 			if(slotType == 1){

@@ -219,7 +219,7 @@ namespace Sandbox
             // either way, so a save can be edited with no game running.
             if (App.Game != null)
             {
-                var dsUser = App.Game.DataMgr.GetDataSys(11) as global::DataSysUser;
+                var dsUser = App.Game.DataMgr.GetDataSys(DataSys.User) as global::DataSysUser;
                 int skillLevel = dsUser.GetDishCookScore(dishId);
                 dsUser.Check2ShowNewAchievementNotification(3, skillLevel);
                 
@@ -255,7 +255,7 @@ namespace Sandbox
                 {
                     dl.bSealed = true;
 
-                    var dsUser = App.Game.DataMgr.GetDataSys(11) as global::DataSysUser;
+                    var dsUser = App.Game.DataMgr.GetDataSys(DataSys.User) as global::DataSysUser;
                     foreach (var shop in myCompany.allShops)
                     {
                         dsUser.RefreshShopMenu(shop);
@@ -397,7 +397,7 @@ namespace Sandbox
             else if(type == 3)  //Using IncreaseStemina() to take over
             {
                 
-                var dsUser = App.Game.DataMgr.GetDataSys(11) as global::DataSysUser;
+                var dsUser = App.Game.DataMgr.GetDataSys(DataSys.User) as global::DataSysUser;
                 dsUser.IncreaseStemina(delta);
                 
                 bMax = false;
@@ -426,7 +426,7 @@ namespace Sandbox
         //处理版本更新后，成员数据需要.
         public void CheckMemberParameters()
         {
-            var       dsUser      = App.Game.DataMgr.GetDataSys(11) as global::DataSysUser;
+            var       dsUser      = App.Game.DataMgr.GetDataSys(DataSys.User) as global::DataSysUser;
             // A year of 0 means the check date was never recorded. Sign-in starts over from the
             // last play date, at day 1 with no rewards claimed.
             if (lastCheckYear == 0)
