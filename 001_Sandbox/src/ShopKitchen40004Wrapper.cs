@@ -108,31 +108,31 @@ public class ShopKitchen40004Wrapper : MonoBehaviour
 			// shopsForSlotType overrides it with the matching entry of slotTypeForShops at the
 			// same index. Both lists must be kept the same length and order.
 			int type = buildState.currentShop.type;
-			int num = -1;
+			int shopIndex = -1;
 			for (int i = 0; i < ingredientConfig.shopsForSlotType.Count; i++)
 			{
 				if (ingredientConfig.shopsForSlotType[i] == type)
 				{
-					num = i;
+					shopIndex = i;
 					break;
 				}
 			}
-			int num2 = ingredientConfig.kind;
-			if (num >= 0)
+			int slotKind = ingredientConfig.kind;
+			if (shopIndex >= 0)
 			{
-				num2 = ingredientConfig.slotTypeForShops[num];
+				slotKind = ingredientConfig.slotTypeForShops[shopIndex];
 			}
-			if (num2 == 1)
+			if (slotKind == 1)
 			{
-				flourSlots[ingredient.slotID - 1].RefreshUI((int)ingredient.type, (int)ingredient.count);
+				flourSlots[ingredient.slotID - 1].RefreshUI(ingredient.type, (int)ingredient.count);
 			}
-			else if (num2 == 2)
+			else if (slotKind == 2)
 			{
-				miscSlots[ingredient.slotID - 1].RefreshUI((int)ingredient.type, (int)ingredient.count);
+				miscSlots[ingredient.slotID - 1].RefreshUI(ingredient.type, (int)ingredient.count);
 			}
-			else if (num2 == 3)
+			else if (slotKind == 3)
 			{
-				whippedIngredientSlots[ingredient.slotID - 1].RefreshUI((int)ingredient.type , (int)ingredient.count);
+				whippedIngredientSlots[ingredient.slotID - 1].RefreshUI(ingredient.type , (int)ingredient.count);
 			}
 		}
 		// All three equipment slots are first reset to not-bought, then raised to their level by
@@ -257,23 +257,23 @@ public class ShopKitchen40004Wrapper : MonoBehaviour
 		{
 			currentSelectedSlot.UnSelect();
 		}
-		int num = 0;
+		int equipmentType = 0;
 		switch (slotID)
 		{
 		case 1:
 			currentSelectedSlot = drinkSlot;
-			num = 22012;
+			equipmentType = 22012;
 			break;
 		case 2:
 			currentSelectedSlot = blenderSlot;
-			num = 22010;
+			equipmentType = 22010;
 			break;
 		case 3:
 			currentSelectedSlot = ovenSlot;
-			num = 22011;
+			equipmentType = 22011;
 			break;
 		case 4:
-			num = 22013;
+			equipmentType = 22013;
 			break;
 		}
 		bottomBriefTrans.gameObject.SetActive(value: false);
@@ -283,54 +283,54 @@ public class ShopKitchen40004Wrapper : MonoBehaviour
 		BuildState buildState = App.Game.GameStateMgr.ActiveState as BuildState;
 		foreach (PBViewShopEquipment equipment in buildState.currentShop.equipments)
 		{
-			if (equipment.type == num)
+			if (equipment.type == equipmentType)
 			{
 				pBViewShopEquipment = equipment;
 				break;
 			}
 		}
 		ShopKitchenFrame.Instance.selectedViewEquipment = pBViewShopEquipment;
-		EquipmentConfig equipConfig = App.Game.GDHolder.GetEquipConfig(num);
+		EquipmentConfig equipConfig = App.Game.GDHolder.GetEquipConfig(equipmentType);
 		int level = 0;
 		if (pBViewShopEquipment != null)
 		{
 			bottonEquipTitle.text = equipConfig.Name + UIUtil.GetLevelString((int)pBViewShopEquipment.level);
 			// Info shown is for the next level: current level + 1 when owned, level 1 when not yet
 			// bought. A missing config for that level means the maximum is reached.
-			level = (int)(pBViewShopEquipment.level + 1);
+			level = pBViewShopEquipment.level + 1;
 		}
 		else
 		{
 			bottonEquipTitle.text = equipConfig.Name;
 			level = 1;
 		}
-		ObjectLevelConfig objectLevelConfig = App.Game.GDHolder.GetObjectLevelConfig(num, level);
+		ObjectLevelConfig objectLevelConfig = App.Game.GDHolder.GetObjectLevelConfig(equipmentType, level);
 		if (objectLevelConfig != null)
 		{
 			bottonEquipUpgradeInfo2.gameObject.SetActive(value: true);
 			if (pBViewShopEquipment != null)
 			{
-				ObjectLevelConfig objectLevelConfig2 = App.Game.GDHolder.GetObjectLevelConfig(num, (int)pBViewShopEquipment.level);
+				ObjectLevelConfig currentLevelConfig = App.Game.GDHolder.GetObjectLevelConfig(equipmentType, (int)pBViewShopEquipment.level);
 				bottonEquipUpgradeInfo1.text = GameConfig.commonTextColorCode + "升级到 等级" + 
                     GameConfig.highLightColorCode + level + " [-]需要餐厅等级 " + GameConfig.highLightColorCode + objectLevelConfig.shopLevel + "[-]";
 				bottonEquipUpgradeInfo2.text = GameConfig.commonTextColorCode + GameConfig.highLightColorCode + objectLevelConfig.upgradeCost + "[-]";
 				bottomEquipUpgradeBtn.SetActive(value: true);
 				// Each differing stat overwrites the same label, so when several change only the
 				// last one checked (production time) is shown.
-				if (objectLevelConfig2.objectCount != objectLevelConfig.objectCount)
+				if (currentLevelConfig.objectCount != objectLevelConfig.objectCount)
 				{
 					bottonEquipUpgradeInfo3.text = GameConfig.commonTextColorCode + "设备数量 " + 
-                        GameConfig.highLightColorCode + objectLevelConfig2.objectCount + "->" + objectLevelConfig.objectCount + "[-]";
+                        GameConfig.highLightColorCode + currentLevelConfig.objectCount + "->" + objectLevelConfig.objectCount + "[-]";
 				}
-				if (objectLevelConfig2.outputCount != objectLevelConfig.outputCount)
+				if (currentLevelConfig.outputCount != objectLevelConfig.outputCount)
 				{
 					bottonEquipUpgradeInfo3.text = GameConfig.commonTextColorCode + "制作份数" +
-                        GameConfig.highLightColorCode + objectLevelConfig2.outputCount + "->" + objectLevelConfig.outputCount + "[-]";
+                        GameConfig.highLightColorCode + currentLevelConfig.outputCount + "->" + objectLevelConfig.outputCount + "[-]";
 				}
-				if (objectLevelConfig2.productionStepTime != objectLevelConfig.productionStepTime)
+				if (currentLevelConfig.productionStepTime != objectLevelConfig.productionStepTime)
 				{
 					bottonEquipUpgradeInfo3.text = GameConfig.commonTextColorCode + "制作时间 " +
-                        GameConfig.highLightColorCode + objectLevelConfig2.productionStepTime + "->" + objectLevelConfig.productionStepTime + "[-]";
+                        GameConfig.highLightColorCode + currentLevelConfig.productionStepTime + "->" + objectLevelConfig.productionStepTime + "[-]";
 				}
 				lb_equipmentUpgrade.text = "升级";
 			}
@@ -342,7 +342,7 @@ public class ShopKitchen40004Wrapper : MonoBehaviour
 				bottonEquipUpgradeInfo3.text = GameConfig.commonTextColorCode + App.StringResCtrl.GetMutiText(equipConfig.desc) + "[-]";
 				// Remembered so the frame's buy button knows which equipment to buy;
 				// OnClickAtIngredientSlot resets it to 0.
-				ShopKitchenFrame.Instance.newEquipmentToBuy = num;
+				ShopKitchenFrame.Instance.newEquipmentToBuy = equipmentType;
 				bottomEquipUpgradeBtn.SetActive(value: true);
 				lb_equipmentUpgrade.text = "购买";
 			}
@@ -372,34 +372,34 @@ public class ShopKitchen40004Wrapper : MonoBehaviour
 		bottomAvailableIngredientList.gameObject.SetActive(value: true);
 		bottomEquipInfoTrans.gameObject.SetActive(value: false);
 		Transform parent = ingredient2ChooseGrid.transform.parent;
-		UIScrollView component = parent.GetComponent<UIScrollView>();
-		component.ResetPosition();
+		UIScrollView scrollView = parent.GetComponent<UIScrollView>();
+		scrollView.ResetPosition();
 		Vector3 localPosition = parent.localPosition;
 		// After ResetPosition the scroll view is moved by the negated local x of its own
 		// transform, bringing the list back to its first item.
-		component.MoveRelative(new Vector3(-1f * localPosition.x, 0f, 0f));
+		scrollView.MoveRelative(new Vector3(-1f * localPosition.x, 0f, 0f));
 		// slotID arrives as kind*10 + position, e.g. 23 gives kind 2 and index 2 into miscSlots
 		// (position 3 minus one). Any kind other than 1 or 2 falls through to the whipped slots.
-		int num = slotID / 10;
-		int num2 = slotID % 10 - 1;
-		Logger.Log("slot kind " + num + ", index " + num2);
+		int slotKind = slotID / 10;
+		int slotIndex = slotID % 10 - 1;
+		Logger.Log("slot kind " + slotKind + ", index " + slotIndex);
 		if (currentSelectedSlot != null)
 		{
 			currentSelectedSlot.UnSelect();
 		}
-		switch (num)
+		switch (slotKind)
 		{
 		case 1:
-			currentSelectedSlot = flourSlots[num2];
+			currentSelectedSlot = flourSlots[slotIndex];
 			break;
 		case 2:
-			currentSelectedSlot = miscSlots[num2];
+			currentSelectedSlot = miscSlots[slotIndex];
 			break;
 		default:
-			currentSelectedSlot = whippedIngredientSlots[num2];
+			currentSelectedSlot = whippedIngredientSlots[slotIndex];
 			break;
 		}
-		currentSelectedSlotType = num;
+		currentSelectedSlotType = slotKind;
 		ShopKitchenFrame.Instance.selectedViewEquipment = null;
 		ShopKitchenFrame.Instance.newEquipmentToBuy = 0;
 		BuildState buildState = App.Game.GameStateMgr.ActiveState as BuildState;
@@ -407,23 +407,23 @@ public class ShopKitchen40004Wrapper : MonoBehaviour
 		{
 			IngredientConfig ingredientConfig = App.Game.GDHolder.GetIngredientConfig(ingredient.type);
 			int type = buildState.currentShop.type;
-			int num3 = -1;
+			int shopIndex = -1;
 			for (int i = 0; i < ingredientConfig.shopsForSlotType.Count; i++)
 			{
 				if (ingredientConfig.shopsForSlotType[i] == type)
 				{
-					num3 = i;
+					shopIndex = i;
 					break;
 				}
 			}
-			int num4 = ingredientConfig.kind;
-			if (num3 >= 0)
+			int ingredientKind = ingredientConfig.kind;
+			if (shopIndex >= 0)
 			{
-				num4 = ingredientConfig.slotTypeForShops[num3];
+				ingredientKind = ingredientConfig.slotTypeForShops[shopIndex];
 			}
 			// Only ingredients of the clicked slot's kind are offered, assigned or not, so the
 			// player can move an ingredient between slots of the same kind.
-			if (num4 == num)
+			if (ingredientKind == slotKind)
 			{
 				AddChooseIngredientItem(ingredientConfig, ingredient);
 			}
@@ -439,9 +439,9 @@ public class ShopKitchen40004Wrapper : MonoBehaviour
 		gameObject.transform.parent = ingredient2ChooseGrid.transform;
 		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
 		gameObject.transform.localPosition = Vector3.zero;
-		Ingredient2ChooseItem component = gameObject.GetComponent<Ingredient2ChooseItem>();
-		component.Init(config, ing);
-		ingredientList.Add(component.transform);
+		Ingredient2ChooseItem chooseItem = gameObject.GetComponent<Ingredient2ChooseItem>();
+		chooseItem.Init(config, ing);
+		ingredientList.Add(chooseItem.transform);
 	}
 
 	public void OnClickAtISpace()
@@ -468,35 +468,35 @@ public class ShopKitchen40004Wrapper : MonoBehaviour
 		}
 		// Tens digit of the slot id is the slot kind (1 flour, 2 misc, otherwise whipped); it must
 		// agree with the kind worked out for each ingredient below.
-		int num = currentSelectedSlot.slotId / 10;
+		int slotKind = currentSelectedSlot.slotId / 10;
 		BuildState buildState = App.Game.GameStateMgr.ActiveState as BuildState;
 		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		foreach (PBViewShopIngedient ingredient in buildState.currentShop.ingredients)
 		{
 			IngredientConfig ingredientConfig = App.Game.GDHolder.GetIngredientConfig(ingredient.type);
 			int type = buildState.currentShop.type;
-			int num2 = -1;
+			int shopIndex = -1;
 			for (int i = 0; i < ingredientConfig.shopsForSlotType.Count; i++)
 			{
 				if (ingredientConfig.shopsForSlotType[i] == type)
 				{
-					num2 = i;
+					shopIndex = i;
 					break;
 				}
 			}
-			int num3 = ingredientConfig.kind;
-			if (num2 >= 0)
+			int ingredientKind = ingredientConfig.kind;
+			if (shopIndex >= 0)
 			{
-				num3 = ingredientConfig.slotTypeForShops[num2];
+				ingredientKind = ingredientConfig.slotTypeForShops[shopIndex];
 			}
 			// First pass frees whatever ingredient currently sits in the selected slot by setting
 			// its slotID to 0, which InitIngredients treats as unassigned.
-			if (num3 == num)
+			if (ingredientKind == slotKind)
 			{
 				// Slot ids encode kind and position as kind*10 + position; this recovers the
 				// 1-based position, so it must match the slotID stored on ingredients.
-				int num4 = currentSelectedSlot.slotId % 10;
-				if (ingredient.slotID == num4)
+				int slotPosition = currentSelectedSlot.slotId % 10;
+				if (ingredient.slotID == slotPosition)
 				{
                     ingredient.slotID = 0;
 				}
@@ -531,7 +531,7 @@ public class ShopKitchen40004Wrapper : MonoBehaviour
 						}
 					}
 					ingredient2.slotID = (sbyte)(currentSelectedSlot.slotId % 10);
-					currentSelectedSlot.RefreshUI((int)ingredient2.type, (int)ingredient2.count);
+					currentSelectedSlot.RefreshUI(ingredient2.type, (int)ingredient2.count);
 				}
 			}
 		}
@@ -568,20 +568,20 @@ public class ShopKitchen40004Wrapper : MonoBehaviour
 		}
 		priceListGrid.transform.DetachChildren();
 		priceListGrid.Reposition();
-		UIScrollView component = priceListGrid.transform.parent.GetComponent<UIScrollView>();
-		component.ResetPosition();
-		int num = 0;
+		UIScrollView scrollView = priceListGrid.transform.parent.GetComponent<UIScrollView>();
+		scrollView.ResetPosition();
+		int lastCategory = 0;
 		for (int j = 0; j < dishes.Count; j++)
 		{
 			PBViewDish pBViewDish = dishes[j];
 			DishConfig dishConfig = App.Game.GDHolder.GetDishConfig(pBViewDish.type);
 			// dishesOnMenu is expected to be grouped by category; a header row is added whenever
 			// the category changes, so unsorted dishes would repeat headers. Category 0 never gets
-			// a header since num starts at 0.
-			if (num != dishConfig.category)
+			// a header since lastCategory starts at 0.
+			if (lastCategory != dishConfig.category)
 			{
-				num = dishConfig.category;
-				AddPriceCategoryItem(num);
+				lastCategory = dishConfig.category;
+				AddPriceCategoryItem(lastCategory);
 			}
 			AddPriceItem(pBViewDish);
 			// Showing a dish in the price list clears its new marker.
@@ -596,7 +596,7 @@ public class ShopKitchen40004Wrapper : MonoBehaviour
 			float y = viewSize.y * 0.5f - 30f;
 			priceListGrid.transform.localPosition = new Vector3(localPosition.x, y, localPosition.z);
 		}
-		component.ResetPosition();
+		scrollView.ResetPosition();
 	}
 
 	private void AddPriceItem(PBViewDish vd)
@@ -611,9 +611,9 @@ public class ShopKitchen40004Wrapper : MonoBehaviour
 	private void AddPriceCategoryItem(int category)
 	{
 		GameObject gameObject = UnityEngine.Object.Instantiate(priceListPrefab);
-		PriceItem component = gameObject.GetComponent<PriceItem>();
+		PriceItem priceItem = gameObject.GetComponent<PriceItem>();
 		string name = UIUtil.GetDishCategoryName(category, true);
-		component.Init(name);
+		priceItem.Init(name);
 		gameObject.transform.parent = priceListGrid.transform;
 		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
 		gameObject.name = "category" + category;
@@ -647,31 +647,31 @@ public class ShopKitchen40004Wrapper : MonoBehaviour
 				}
 			}
 			list.Sort(DishConfig.CompareOnMenu);
-			foreach (DishConfig item2 in list)
+			foreach (DishConfig dishConfig in list)
 			{
 				// A dish counts as on the menu unless the shop lists it as possible by skill but
 				// not on the menu.
-				bool flag = !buildState.currentShop.dishesPossbileBySkillButNotOnMenu.Contains(item2.id);
-				AddAvailableDishItem(item2, flag);
+				bool bOnMenu = !buildState.currentShop.dishesPossbileBySkillButNotOnMenu.Contains(dishConfig.id);
+				AddAvailableDishItem(dishConfig, bOnMenu);
 			}
 		}
 		else
 		{
-			List<AvailableDishItem> list2 = new List<AvailableDishItem>();
+			List<AvailableDishItem> dishItems = new List<AvailableDishItem>();
 			for (i = 0; i < availableDishGrid.transform.childCount; i++)
 			{
-				AvailableDishItem component = availableDishGrid.transform.GetChild(i).GetComponent<AvailableDishItem>();
-				bool flag2 = !buildState.currentShop.dishesPossbileBySkillButNotOnMenu.Contains(component.Cfg.id);
-				component.Init(component.Cfg, flag2);
-				list2.Add(component);
+				AvailableDishItem dishItem = availableDishGrid.transform.GetChild(i).GetComponent<AvailableDishItem>();
+				bool bOnMenu = !buildState.currentShop.dishesPossbileBySkillButNotOnMenu.Contains(dishItem.Cfg.id);
+				dishItem.Init(dishItem.Cfg, bOnMenu);
+				dishItems.Add(dishItem);
 			}
 			// Items are detached and re-parented in sorted order because the grid arranges
 			// children by their order under the transform.
 			availableDishGrid.transform.DetachChildren();
-			list2.Sort(AvailableDishItem.CompareOnMenu);
-			foreach (AvailableDishItem item3 in list2)
+			dishItems.Sort(AvailableDishItem.CompareOnMenu);
+			foreach (AvailableDishItem dishItem in dishItems)
 			{
-				item3.transform.parent = availableDishGrid.transform;
+				dishItem.transform.parent = availableDishGrid.transform;
 			}
 		}
 		availableDishGrid.enabled = true;
@@ -683,8 +683,8 @@ public class ShopKitchen40004Wrapper : MonoBehaviour
 		gameObject.transform.parent = availableDishGrid.transform;
 		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
 		gameObject.transform.localPosition = UnityEngine.Vector3.zero;
-		AvailableDishItem component = gameObject.GetComponent<AvailableDishItem>();
-		component.Init(dc, bOnMenu);
+		AvailableDishItem dishItem = gameObject.GetComponent<AvailableDishItem>();
+		dishItem.Init(dc, bOnMenu);
 	}
 
 	private void OnSelectDish()
