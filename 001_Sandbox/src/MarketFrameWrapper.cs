@@ -61,7 +61,7 @@ public class MarketFrameWrapper : MonoBehaviour
 	{
 		for (int i = 0; i < itemsGrid.transform.childCount; i++)
 		{
-			marketGoodsItem component = itemsGrid.transform.GetChild(i).gameObject.GetComponent<marketGoodsItem>();
+			marketGoodsItem goodsRow = itemsGrid.transform.GetChild(i).gameObject.GetComponent<marketGoodsItem>();
 			Market.goodsItem goodsItem = null;
 			// If several cart entries share a type, the last one wins, because the loop does not
 			// break on a match.
@@ -77,7 +77,7 @@ public class MarketFrameWrapper : MonoBehaviour
 			{
 				cartCount = goodsItem.count;
 			}
-			component.Initialized(MarketFrame.Instance.Goods2Sell[i], cartCount);
+			goodsRow.Initialized(MarketFrame.Instance.Goods2Sell[i], cartCount);
 		}
 		RefreshSummary();
 		// Pass false to keep the open cart rows, for example after a count change that updates
@@ -95,36 +95,36 @@ public class MarketFrameWrapper : MonoBehaviour
 	/// </summary>
 	private void RefreshSummary()
 	{
-		bool flag = false;
+		bool bFirstIsIngredient = false;
 		if (MarketFrame.Instance.purchaseItems.Count > 0)
 		{
-			int num = 0;
-			int num2 = 0;
+			int totalPrice = 0;
+			int totalCount = 0;
 			// -1 marks "not yet set", so only the first entry's type is captured.
-			int num3 = -1;
+			int firstType = -1;
 			foreach (Market.goodsItem purchaseItem in MarketFrame.Instance.purchaseItems)
 			{
-				if (num3 < 0)
+				if (firstType < 0)
 				{
-					num3 = purchaseItem.type;
+					firstType = purchaseItem.type;
 				}
-				num += purchaseItem.price1 * purchaseItem.count;
-				num2 += purchaseItem.count;
+				totalPrice += purchaseItem.price1 * purchaseItem.count;
+				totalCount += purchaseItem.count;
 			}
-			string text = "";
-			IngredientConfig ingredientConfig = App.Game.GDHolder.GetIngredientConfig(num3);
+			string itemName = "";
+			IngredientConfig ingredientConfig = App.Game.GDHolder.GetIngredientConfig(firstType);
 			if (ingredientConfig != null)
 			{
-				text = ingredientConfig.name;
-				flag = true;
+				itemName = ingredientConfig.name;
+				bFirstIsIngredient = true;
 			}
 			else
 			{
 				// Anything that is not an ingredient is looked up as a bag item. Here a missing
 				// config would throw, because there is no null check.
-				text = App.Game.GDHolder.GetBagItemConfig(num3).Name;
+				itemName = App.Game.GDHolder.GetBagItemConfig(firstType).Name;
 			}
-			lb_cart.text = "[333333]" + text + "等" + num2 + "件商品　总价[ff0000]" + num + "[-][-]";
+			lb_cart.text = "[333333]" + itemName + "等" + totalCount + "件商品　总价[ff0000]" + totalPrice + "[-][-]";
 		}
 		else
 		{
@@ -132,7 +132,7 @@ public class MarketFrameWrapper : MonoBehaviour
 		}
 		// The delivery address is refreshed only when the first item is an ingredient, since only
 		// ingredients are delivered to a shop.
-		if (flag)
+		if (bFirstIsIngredient)
 		{
 			RefreshAddress();
 		}
@@ -217,11 +217,11 @@ public class MarketFrameWrapper : MonoBehaviour
 		if (MarketFrame.Instance.IsDressStore || MarketFrame.Instance.IsbookStore)
 		{
 			Market.shopGoods curNonIngredientShop = MarketFrame.Instance.curNonIngredientShop;
-			Date date = new Date(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day);
-			Date date2 = new Date(curNonIngredientShop.yearLatestRefresh, curNonIngredientShop.monthLatestRefresh, curNonIngredientShop.dayLatestRefresh);
+			Date today = new Date(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day);
+			Date lastRefreshDate = new Date(curNonIngredientShop.yearLatestRefresh, curNonIngredientShop.monthLatestRefresh, curNonIngredientShop.dayLatestRefresh);
 			// Shows the days left in a 7-day restock cycle counted from the last refresh date.
-			int num = 7 - Date.DaysOf2Dates(date, date2);
-			lb_refresh.text = "老板下次进货：" + num + "天后";
+			int daysToRestock = 7 - Date.DaysOf2Dates(today, lastRefreshDate);
+			lb_refresh.text = "老板下次进货：" + daysToRestock + "天后";
 			lb_refresh.gameObject.SetActive(true);
 			// These stores have no confirm-buy button.
 			confirmBuyBtnGo.SetActive(false);
@@ -302,19 +302,19 @@ public class MarketFrameWrapper : MonoBehaviour
 	{
 		Logger.Log("AddCartItemCount");
 		PBViewShop curShop = MarketFrame.Instance.curShop;
-		int num = MarketFrame.Instance.itemInCartToModify.count + 1;
+		int newCount = MarketFrame.Instance.itemInCartToModify.count + 1;
 		if (MarketFrame.Instance.itemInCartToModify.IsIngredients() && curShop != null)
 		{
 			int shopStorageLeftForIngridient = DataSysShop.GetShopStorageLeftForIngridient(curShop, MarketFrame.Instance.itemInCartToModify.type);
 			// The cap can leave the count unchanged, or even lower it if the storage has already
 			// shrunk.
-			if (num > shopStorageLeftForIngridient)
+			if (newCount > shopStorageLeftForIngridient)
 			{
-				num = shopStorageLeftForIngridient;
+				newCount = shopStorageLeftForIngridient;
 				UIUtil.ShowToast(curShop.name + "的仓库只能放下这么多了");
 			}
 		}
-		MarketFrame.Instance.itemInCartToModify.count = num;
+		MarketFrame.Instance.itemInCartToModify.count = newCount;
 		foreach (Market.goodsItem item in MarketFrame.Instance.Goods2Sell)
 		{
 			// A match needs category, type and level to all be equal. When stock is exceeded the
@@ -328,10 +328,10 @@ public class MarketFrameWrapper : MonoBehaviour
 		}
 		for (int i = 0; i < cartGrid.transform.childCount; i++)
 		{
-			CartItem component = cartGrid.transform.GetChild(i).GetComponent<CartItem>();
-			if (component.item == MarketFrame.Instance.itemInCartToModify)
+			CartItem cartRow = cartGrid.transform.GetChild(i).GetComponent<CartItem>();
+			if (cartRow.item == MarketFrame.Instance.itemInCartToModify)
 			{
-				component.Initialized(MarketFrame.Instance.itemInCartToModify);
+				cartRow.Initialized(MarketFrame.Instance.itemInCartToModify);
 				break;
 			}
 		}
@@ -351,10 +351,10 @@ public class MarketFrameWrapper : MonoBehaviour
 		}
 		for (int i = 0; i < cartGrid.transform.childCount; i++)
 		{
-			CartItem component = cartGrid.transform.GetChild(i).GetComponent<CartItem>();
-			if (component.item == MarketFrame.Instance.itemInCartToModify)
+			CartItem cartRow = cartGrid.transform.GetChild(i).GetComponent<CartItem>();
+			if (cartRow.item == MarketFrame.Instance.itemInCartToModify)
 			{
-				component.Initialized(MarketFrame.Instance.itemInCartToModify);
+				cartRow.Initialized(MarketFrame.Instance.itemInCartToModify);
 				break;
 			}
 		}
@@ -398,17 +398,17 @@ public class MarketFrameWrapper : MonoBehaviour
 			if (!bShopListInitialized)
 			{
 				bShopListInitialized = true;
-				DataSysUser obj = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
-				int num = 0;
-				for (int i = 0; i < obj.viewUser.myCompany.allShops.Count; i++)
+				DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
+				int selectedIndex = 0;
+				for (int i = 0; i < dataSysUser.viewUser.myCompany.allShops.Count; i++)
 				{
-					PBViewShop pBViewShop = obj.viewUser.myCompany.allShops[i];
+					PBViewShop pBViewShop = dataSysUser.viewUser.myCompany.allShops[i];
 					AddShopItem(pBViewShop);
 					if (pBViewShop.blockID == CityBlockFrame.blockToShowDetail.blockID)
 					{
 						// The shop on the currently detailed city block becomes the default. If
 						// none matches, index 0 is highlighted, but curShop is left as it was.
-						num = i;
+						selectedIndex = i;
 						MarketFrame.Instance.curShop = pBViewShop;
 					}
 				}
@@ -420,9 +420,9 @@ public class MarketFrameWrapper : MonoBehaviour
 					shopListGrid.transform.localPosition = new Vector3(localPosition.x, y, localPosition.z);
 				}
 				shopListGrid.Reposition();
-				// Assumes the company has at least one shop, because shopItems[num] would throw on
+				// Assumes the company has at least one shop, because shopItems[selectedIndex] would throw on
 				// an empty list.
-				shopItems[num].OnSelected();
+				shopItems[selectedIndex].OnSelected();
 				RefreshAddress();
 			}
 		}
@@ -434,12 +434,12 @@ public class MarketFrameWrapper : MonoBehaviour
 
 	private void AddShopItem(PBViewShop shop)
 	{
-		ShopItem component = Object.Instantiate(shopListItemPrefab).GetComponent<ShopItem>();
-		component.Initialize(shop, bDetail: true);
-		component.transform.parent = shopListGrid.transform;
-		component.transform.localScale = new Vector3(1f, 1f, 1f);
-		component.transform.localPosition = Vector3.zero;
-		shopItems.Add(component);
+		ShopItem shopItem = Object.Instantiate(shopListItemPrefab).GetComponent<ShopItem>();
+		shopItem.Initialize(shop, bDetail: true);
+		shopItem.transform.parent = shopListGrid.transform;
+		shopItem.transform.localScale = new Vector3(1f, 1f, 1f);
+		shopItem.transform.localPosition = Vector3.zero;
+		shopItems.Add(shopItem);
 	}
 
 	private void Update()
