@@ -333,29 +333,29 @@ public class MarketFrame : GUIFrame
 			UIUtil.ShowToast(App.StringResCtrl.GetMutiText("mf_p1_noItemInCart"));
 			return;
 		}
-		// num is the total in money (price1) and num2 is the total in mana (price2), each price
+		// totalMoney is the total in money (price1) and totalMana is the total in mana (price2), each price
 		// multiplied by its count. Both balances are checked before either one is spent.
-		int num = 0;
-		int num2 = 0;
+		int totalMoney = 0;
+		int totalMana = 0;
 		foreach (Market.goodsItem goodsItem in this.purchaseItems)
 		{
 			int price = goodsItem.price1;
-			num += price * goodsItem.count;
-			num2 += goodsItem.price2 * goodsItem.count;
+			totalMoney += price * goodsItem.count;
+			totalMana += goodsItem.price2 * goodsItem.count;
 		}
 		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
-		if (!dataSysUser.CheckEnoughMoney(num))
+		if (!dataSysUser.CheckEnoughMoney(totalMoney))
 		{
 			return;
 		}
-		if (!dataSysUser.CheckEnoughMana(num2))
+		if (!dataSysUser.CheckEnoughMana(totalMana))
 		{
 			return;
 		}
 		// The goods are handed over only in the dataChanged callback, once the server has taken
 		// both currencies in one change.
 		dataSysUser.dataChanged += this.OnUseManaDone4DirectBuyItem;
-		dataSysUser.TryUseMoneyAndDiamond(num, num2);
+		dataSysUser.TryUseMoneyAndDiamond(totalMoney, totalMana);
 	}
 
 	private void OnUseManaDone4DirectBuyItem()
@@ -379,10 +379,10 @@ public class MarketFrame : GUIFrame
 			UIUtil.ShowToast(App.StringResCtrl.GetMutiText("mf_p1_noItemInCart"));
 			return;
 		}
-		int num = 0;
+		int cartTotal = 0;
 		foreach (Market.goodsItem goodsItem in this.purchaseItems)
 		{
-			num += goodsItem.price1 * goodsItem.count;
+			cartTotal += goodsItem.price1 * goodsItem.count;
 		}
 		if (this.IsbookStore)
 		{
@@ -401,10 +401,10 @@ public class MarketFrame : GUIFrame
 			UserLogMgr.Instance.CreateLog(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day, 865, 0);
 		}
 		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
-		int num2 = 8002;
+		int bargainScenarioId = 8002;
 		// The total is kept in a field because the bargain callbacks run later and read it from
 		// here to work out the final charge.
-		this.totalPrice = num;
+		this.totalPrice = cartTotal;
 		// The money check uses the full, undiscounted total, so a cart the player could afford
 		// only after a discount is still refused.
 		if (!dataSysUser.CheckEnoughMoney(this.totalPrice))
@@ -415,7 +415,7 @@ public class MarketFrame : GUIFrame
 		// least 10. In every other case the purchase completes straight away at full price.
 		if (dataSysUser.viewUser.bBargain && this.totalPrice >= 10)
 		{
-			UIUtil.ShowNPCDialog(num2, this.shopBuilding.owner, new CommonDlg.ProcessConfirm(this.OnBarginConfirm), this.totalPrice, true);
+			UIUtil.ShowNPCDialog(bargainScenarioId, this.shopBuilding.owner, new CommonDlg.ProcessConfirm(this.OnBarginConfirm), this.totalPrice, true);
 			return;
 		}
 		this.DoBuy(this.totalPrice);
@@ -455,34 +455,34 @@ public class MarketFrame : GUIFrame
 		this.bWaitingForBargainResult = false;
 		// Each bargain level takes 5% off the cart total, so the result is a multiplier on the
 		// price; for example a result of 2 gives 1 - 2 * 0.05 = 0.9.
-		float num = 1f - (float)this.bargainResult * 0.05f;
+		float discountFactor = 1f - (float)this.bargainResult * 0.05f;
 		// The discounted price is rounded down. A total of 137 at result 3 gives 137 * 0.85 =
 		// 116.45, which becomes 116.
-		int num2 = Mathf.FloorToInt((float)this.totalPrice * num);
-		string text = "";
+		int discountedPrice = Mathf.FloorToInt((float)this.totalPrice * discountFactor);
+		string npcText = "";
 		if (this.bargainResult == 0)
 		{
-			text = "没法给你折扣哦！实际付款 " + GameConfig.highLightColorCode + num2 + "[-].";
+			npcText = "没法给你折扣哦！实际付款 " + GameConfig.highLightColorCode + discountedPrice + "[-].";
 		}
 		else if (this.bargainResult == 1)
 		{
-			text = "好啦， " + GameConfig.highLightColorCode + num2 + "[-] 卖给你.";
+			npcText = "好啦， " + GameConfig.highLightColorCode + discountedPrice + "[-] 卖给你.";
 		}
 		else if (this.bargainResult == 2)
 		{
-			text = "厉害，收你 " + GameConfig.highLightColorCode + num2 + "[-] 元算了.";
+			npcText = "厉害，收你 " + GameConfig.highLightColorCode + discountedPrice + "[-] 元算了.";
 		}
 		else if (this.bargainResult == 3)
 		{
-			text = "服了你啦，" + GameConfig.highLightColorCode + num2 + "[-] 拿走吧.";
+			npcText = "服了你啦，" + GameConfig.highLightColorCode + discountedPrice + "[-] 拿走吧.";
 		}
 		// Only purchases from the ingredient shop get the extra delivery line added to the NPC
 		// text.
 		if (this.IsIngredientShop)
 		{
-			text += " 货物马上配送";
+			npcText += " 货物马上配送";
 		}
-		UIUtil.ShowNPCDialog(text, this.shopBuilding.owner, new CommonDlg.ProcessConfirm(this.OnConfirmBargainResult), 0, true);
+		UIUtil.ShowNPCDialog(npcText, this.shopBuilding.owner, new CommonDlg.ProcessConfirm(this.OnConfirmBargainResult), 0, true);
 	}
 
 	private void OnConfirmBargainResult()
@@ -490,8 +490,8 @@ public class MarketFrame : GUIFrame
 		// This repeats the discount calculation from DoBuyAfterBargain using the stored
 		// bargainResult and totalPrice. Both fields must still hold the same values when the
 		// player confirms, or the price charged will differ from the price shown.
-		float num = 1f - (float)this.bargainResult * 0.05f;
-		int price = Mathf.FloorToInt((float)this.totalPrice * num);
+		float discountFactor = 1f - (float)this.bargainResult * 0.05f;
+		int price = Mathf.FloorToInt((float)this.totalPrice * discountFactor);
 		this.DoBuy(price);
 	}
 
