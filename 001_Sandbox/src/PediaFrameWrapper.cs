@@ -120,17 +120,17 @@ public class PediaFrameWrapper : MonoBehaviour
 			// the one turned on sets openType and rebuilds the page.
 			if (UIToggle.current.value)
 			{
-				int num = choosetoggles.IndexOf(UIToggle.current);
-				openType = num;
-				chooseSprite[num].color = new Color(0.7358f, 0.2058f, 0.07289071f);
-				chooseSprite[num].transform.localScale = new Vector3(1.2f, 1.2f, 1f);
+				int toggleIndex = choosetoggles.IndexOf(UIToggle.current);
+				openType = toggleIndex;
+				chooseSprite[toggleIndex].color = new Color(0.7358f, 0.2058f, 0.07289071f);
+				chooseSprite[toggleIndex].transform.localScale = new Vector3(1.2f, 1.2f, 1f);
 				RefreshPage();
 			}
 			else
 			{
-				int num2 = choosetoggles.IndexOf(UIToggle.current);
-				chooseSprite[num2].color = new Color(0.83f, 0.59f, 0.29f);
-				chooseSprite[num2].transform.localScale = new Vector3(1f, 1f, 1f);
+				int toggleIndex = choosetoggles.IndexOf(UIToggle.current);
+				chooseSprite[toggleIndex].color = new Color(0.83f, 0.59f, 0.29f);
+				chooseSprite[toggleIndex].transform.localScale = new Vector3(1f, 1f, 1f);
 			}
 		}
 	}
@@ -279,9 +279,9 @@ public class PediaFrameWrapper : MonoBehaviour
 			gameObject.transform.parent = shopGrid.transform;
 			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
 			gameObject.transform.localPosition = Vector3.zero;
-			ShopTypeItem component = gameObject.GetComponent<ShopTypeItem>();
+			ShopTypeItem shopTypeItem = gameObject.GetComponent<ShopTypeItem>();
 			ShopConfig shopConfig = App.Game.GDHolder.GetShopConfig(id);
-			component.Initialize(shopConfig);
+			shopTypeItem.Initialize(shopConfig);
 		}
 		else if (type == 3)
 		{
@@ -360,23 +360,23 @@ public class PediaFrameWrapper : MonoBehaviour
 			return;
 		}
 		bShopInitialized = true;
-		int num = -1;
-		foreach (ShopConfig value2 in App.Game.GDHolder.GetAllShopConfDic().Values)
+		int firstShopType = -1;
+		foreach (ShopConfig shopConfig in App.Game.GDHolder.GetAllShopConfDic().Values)
 		{
-			if (value2.bPlayerUse)
+			if (shopConfig.bPlayerUse)
 			{
 				// The first player-usable shop in the dictionary becomes the default selection. If
-				// no shop is usable, num stays -1.
-				if (num < 0)
+				// no shop is usable, firstShopType stays -1.
+				if (firstShopType < 0)
 				{
-					num = value2.id;
+					firstShopType = shopConfig.id;
 				}
-				string name = value2.Name;
+				string name = shopConfig.Name;
 				GameObject obj = UnityEngine.Object.Instantiate(shopTypePrefab);
 				obj.transform.parent = shopTypeGrid.transform;
 				obj.transform.localScale = new Vector3(1f, 1f, 1f);
 				obj.transform.localPosition = new Vector3(0f, 0f, 0f);
-				obj.GetComponent<DishSkillTypeItem>().Init(name, value2.id, 0);
+				obj.GetComponent<DishSkillTypeItem>().Init(name, shopConfig.id, 0);
 			}
 		}
 		UIPanel uIPanel = NGUITools.FindInParents<UIPanel>(shopTypeGrid.gameObject);
@@ -388,7 +388,7 @@ public class PediaFrameWrapper : MonoBehaviour
 			float y = viewSize.y * 0.5f - shopTypeGrid.cellHeight * 0.5f + baseClipRegion.y - 5f;
 			shopTypeGrid.transform.localPosition = new Vector3(localPosition.x, y, localPosition.z);
 		}
-		OnSelectedShopType(num);
+		OnSelectedShopType(firstShopType);
 		shopTypeGrid.Reposition();
 	}
 
@@ -420,7 +420,7 @@ public class PediaFrameWrapper : MonoBehaviour
 			allPossibleDishes = App.Game.GDHolder.GetDishesByShop(shopType);
 			selectedShopTypeDishCategories.Clear();
 			selectedShopTypeDishCategories.Add(0);
-			int num = 0;
+			int lastCategory = 0;
 			foreach (DishConfig allPossibleDish in allPossibleDishes)
 			{
 				if (!allPossibleDish.bOpen)
@@ -431,12 +431,12 @@ public class PediaFrameWrapper : MonoBehaviour
 				// Contains stops repeats when a category comes back later. Entry 0 is always added
 				// first and stands for "all", so the filter list always has at least one entry,
 				// even when the shop has no open dishes.
-				if (num != allPossibleDish.category)
+				if (lastCategory != allPossibleDish.category)
 				{
-					num = allPossibleDish.category;
-					if (!selectedShopTypeDishCategories.Contains(num))
+					lastCategory = allPossibleDish.category;
+					if (!selectedShopTypeDishCategories.Contains(lastCategory))
 					{
-						selectedShopTypeDishCategories.Add(num);
+						selectedShopTypeDishCategories.Add(lastCategory);
 					}
 				}
 				GameObject obj = UnityEngine.Object.Instantiate(shopDishesPrefab);
@@ -524,9 +524,9 @@ public class PediaFrameWrapper : MonoBehaviour
 		// Each call flips the popup's visibility, so picking a category from the open popup also
 		// closes it. The entries are rebuilt only when the popup opens, from the categories of the
 		// shop currently selected.
-		bool flag = !dishCategoryFilterGroup.activeSelf;
-		dishCategoryFilterGroup.SetActive(flag);
-		if (!flag)
+		bool bShow = !dishCategoryFilterGroup.activeSelf;
+		dishCategoryFilterGroup.SetActive(bShow);
+		if (!bShow)
 		{
 			return;
 		}
@@ -542,16 +542,16 @@ public class PediaFrameWrapper : MonoBehaviour
 			obj.transform.parent = dishCategoryFilterGrid.transform;
 			obj.transform.localScale = new Vector3(1f, 1f, 1f);
 			obj.transform.localPosition = new Vector3(0f, 0f, 0f);
-			CityMapBlockItem component = obj.GetComponent<CityMapBlockItem>();
+			CityMapBlockItem categoryItem = obj.GetComponent<CityMapBlockItem>();
 			if (selectedShopTypeDishCategory > 0)
 			{
-				component.SetNameText(UIUtil.GetDishCategoryName(selectedShopTypeDishCategory, bDash: false));
+				categoryItem.SetNameText(UIUtil.GetDishCategoryName(selectedShopTypeDishCategory, bDash: false));
 			}
 			else
 			{
-				component.SetNameText("全部");
+				categoryItem.SetNameText("全部");
 			}
-			component.msg.msgData = selectedShopTypeDishCategory;
+			categoryItem.msg.msgData = selectedShopTypeDishCategory;
 		}
 		UIPanel uIPanel = NGUITools.FindInParents<UIPanel>(dishCategoryFilterGrid.gameObject);
 		Vector2 viewSize = uIPanel.GetViewSize();
