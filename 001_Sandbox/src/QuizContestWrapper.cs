@@ -39,19 +39,19 @@ public class QuizContestWrapper : MonoBehaviour
 	{
 		// Contestant ids are 1-based; slot 0 and 1 are the two rivals, slot 2 the player. A stored
 		// id of 0 means the player's own role rather than a config entry.
-		int num = contestantId - 1;
-		int num2 = QuizContestFrame.Instance.contestants[num];
+		int slot = contestantId - 1;
+		int peopleId = QuizContestFrame.Instance.contestants[slot];
 		PeopleConfig people;
-		if (num2 == 0)
+		if (peopleId == 0)
 		{
 			people = (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).viewUser.myRole;
 		}
 		else
 		{
-			people = App.Game.GDHolder.GetPeopleConfig(num2);
+			people = App.Game.GDHolder.GetPeopleConfig(peopleId);
 		}
-		peoples[num].gameObject.SetActive(true);
-		peoples[num].Init(people);
+		peoples[slot].gameObject.SetActive(true);
+		peoples[slot].Init(people);
 	}
 
 	private void ShowQuestion(int questionId)
@@ -91,24 +91,24 @@ public class QuizContestWrapper : MonoBehaviour
 	{
 		InteractCmdItem interactCmdItem = chatAnswerItems[idx - 1];
 		ContestantItem contestantItem = peoples[idx - 1];
-		int num = 0;
+		int givenAnswer = 0;
 		if (idx == 1)
 		{
-			num = QuizContestFrame.Instance.npc1Answers[QuizContestFrame.Instance.currentQuestionId - 1];
+			givenAnswer = QuizContestFrame.Instance.npc1Answers[QuizContestFrame.Instance.currentQuestionId - 1];
 		}
 		else if (idx == 2)
 		{
-			num = QuizContestFrame.Instance.npc2Answers[QuizContestFrame.Instance.currentQuestionId - 1];
+			givenAnswer = QuizContestFrame.Instance.npc2Answers[QuizContestFrame.Instance.currentQuestionId - 1];
 		}
 		else if (idx == 3)
 		{
-			num = QuizContestFrame.Instance.playerAnswers[QuizContestFrame.Instance.currentQuestionId - 1];
+			givenAnswer = QuizContestFrame.Instance.playerAnswers[QuizContestFrame.Instance.currentQuestionId - 1];
 		}
 		if (idx == correctId)
 		{
 			interactCmdItem.HighLight();
 		}
-		contestantItem.ShowResult(num == correctId);
+		contestantItem.ShowResult(givenAnswer == correctId);
 	}
 
 	private void DoAnswer(int answerId)
@@ -149,24 +149,24 @@ public class QuizContestWrapper : MonoBehaviour
 	/// </summary>
 	private void ShowPrizeUI()
 	{
-		int[] array = new int[3];
+		int[] scores = new int[3];
 		for (int i = 0; i < QuizContestFrame.Instance.questionList.Count; i++)
 		{
 			int correctAnswer = QuizContestFrame.Instance.questionList[i].GetCorrectAnswer();
-			int num = (QuizContestFrame.Instance.npc1Answers[i] == correctAnswer) ? 1 : 0;
-			array[0] += num;
-			num = ((QuizContestFrame.Instance.npc2Answers[i] == correctAnswer) ? 1 : 0);
-			array[1] += num;
-			num = ((QuizContestFrame.Instance.playerAnswers[i] == correctAnswer) ? 1 : 0);
-			array[2] += num;
+			int point = (QuizContestFrame.Instance.npc1Answers[i] == correctAnswer) ? 1 : 0;
+			scores[0] += point;
+			point = ((QuizContestFrame.Instance.npc2Answers[i] == correctAnswer) ? 1 : 0);
+			scores[1] += point;
+			point = ((QuizContestFrame.Instance.playerAnswers[i] == correctAnswer) ? 1 : 0);
+			scores[2] += point;
 		}
 		int type = 0;
 		for (int j = 0; j < 3; j++)
 		{
-            if (array[j] > 0)
+            if (scores[j] > 0)
             {
                 prizeGroup[j].SetActive(true);
-                int rewardType = GetRewardType(array[j]);
+                int rewardType = GetRewardType(scores[j]);
                 BagItemConfig bagItemConfig = App.Game.GDHolder.GetBagItemConfig(rewardType);
                 lb_prizeNames[j].text = bagItemConfig.Name;
                 lb_prizeCounts[j].text = "X1";
@@ -180,8 +180,8 @@ public class QuizContestWrapper : MonoBehaviour
 		}
 		// Dialog key is score + 1, e.g. a score of 2 reads "qc_dlg_3", so a score of 0 still has
 		// its own line.
-		exitString = GetPlayerRewardDialog(array[2]);
-		if (array[2] > 0)
+		exitString = GetPlayerRewardDialog(scores[2]);
+		if (scores[2] > 0)
 		{
 			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 			dataSysUser.AddBagItem(type, 1);
@@ -216,8 +216,8 @@ public class QuizContestWrapper : MonoBehaviour
 
 	private string GetPlayerRewardDialog(int score)
 	{
-		int num = score + 1;
-		return App.StringResCtrl.GetMutiText("qc_dlg_" + num);
+		int dialogIndex = score + 1;
+		return App.StringResCtrl.GetMutiText("qc_dlg_" + dialogIndex);
 	}
 
 	private void PendingShowExitDialog()
