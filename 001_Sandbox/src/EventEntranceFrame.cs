@@ -161,12 +161,12 @@ using UnityEngine;
 				return;
 			}
 			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
-			int num = dataSysUser.viewUser.signInDays;
-			bool flag;
-			// A missing key leaves flag false, so a day with no entry yet counts as not yet
+			int signInDays = dataSysUser.viewUser.signInDays;
+			bool bAlreadyGot;
+			// A missing key leaves bAlreadyGot false, so a day with no entry yet counts as not yet
 			// claimed.
-			dataSysUser.viewUser.signinRewardGotStatus.TryGetValue(num, out flag);
-			if (flag)
+			dataSysUser.viewUser.signinRewardGotStatus.TryGetValue(signInDays, out bAlreadyGot);
+			if (bAlreadyGot)
 			{
 				UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_alreadyGot"));
 				return;
@@ -179,12 +179,12 @@ using UnityEngine;
 			// Picks the reward by position in the seven-day cycle: day 7 gives 0, so day 7 maps to
 			// the entry with day 0. Example: signInDays 9 gives 9 % 7 = 2, which pays the day-2
 			// entry.
-			int num2 = num % 7;
+			int cycleDay = signInDays % 7;
 			string text = "";
             for (int i = 0; i < this.rewards.Count; i++)
             {
                 text = text + "day:" + this.rewards[i].day + "\n";
-                if (this.rewards[i].day == num2)
+                if (this.rewards[i].day == cycleDay)
                 {
                     reward = this.rewards[i];
 					break;
@@ -192,13 +192,13 @@ using UnityEngine;
 			}
 			// The claim is marked before the reward is paid, so a second click on the same
 			// signInDays shows the already-got toast instead of paying again.
-			if (dataSysUser.viewUser.signinRewardGotStatus.ContainsKey(num))
+			if (dataSysUser.viewUser.signinRewardGotStatus.ContainsKey(signInDays))
 			{
-				dataSysUser.viewUser.signinRewardGotStatus[num] = true;
+				dataSysUser.viewUser.signinRewardGotStatus[signInDays] = true;
 			}
 			else
 			{
-				dataSysUser.viewUser.signinRewardGotStatus.Add(num, true);
+				dataSysUser.viewUser.signinRewardGotStatus.Add(signInDays, true);
 			}
             // Type 1 pays coins and type 2 pays mana. Any other positive type is a bag item id,
             // including the favourite-food entry for day 6.
@@ -246,16 +246,16 @@ using UnityEngine;
 		{
 			// The same signInDays % 7 index used to pick the reward, so the effect plays on the
 			// slot that was just claimed.
-			int num = (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).viewUser.signInDays % 7;
-			base.CallWapperFunction("GetSignInRewardVfx", num);
+			int cycleDay = (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).viewUser.signInDays % 7;
+			base.CallWapperFunction("GetSignInRewardVfx", cycleDay);
 			base.CallWapperFunction("RefreshPage1", null);
 			App.Game.GUIFrameMgr.DeActive(GUIFrameID.EventEntranceFrame, false);
 		}
 
 		private void OnAddMoneyDone4SignInReward()
 		{
-			int num = (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).viewUser.signInDays % 7;
-			base.CallWapperFunction("GetSignInRewardVfx", num);
+			int cycleDay = (App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser).viewUser.signInDays % 7;
+			base.CallWapperFunction("GetSignInRewardVfx", cycleDay);
 			base.CallWapperFunction("RefreshPage1", null);
 			App.Game.GUIFrameMgr.DeActive(GUIFrameID.EventEntranceFrame, false);
 		}
@@ -268,22 +268,22 @@ using UnityEngine;
 			}
 			// The ticket price depends on whether IAP is enabled. OnAddMoreTimeConfim picks the
 			// same value again, so the shown cost and the charged cost stay equal.
-			int num = App.Game.IsIAPEnabled ? GameConfig.manaCostForTigerMachineTicketIAP : GameConfig.manaCostForTigerMachineTicket;
-			UIUtil.ShowCostDialog(App.StringResCtrl.GetMutiText("sys_hint_buyTicket"), App.StringResCtrl.GetMutiText("tigerMachine"), 0, num, App.StringResCtrl.GetMutiText("confirm"), App.StringResCtrl.GetMutiText("cancel"), new CommonDlg.ProcessConfirm(this.OnAddMoreTimeConfim), null);
+			int ticketCost = App.Game.IsIAPEnabled ? GameConfig.manaCostForTigerMachineTicketIAP : GameConfig.manaCostForTigerMachineTicket;
+			UIUtil.ShowCostDialog(App.StringResCtrl.GetMutiText("sys_hint_buyTicket"), App.StringResCtrl.GetMutiText("tigerMachine"), 0, ticketCost, App.StringResCtrl.GetMutiText("confirm"), App.StringResCtrl.GetMutiText("cancel"), new CommonDlg.ProcessConfirm(this.OnAddMoreTimeConfim), null);
 		}
 
 		private void OnAddMoreTimeConfim()
 		{
 			DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
-			int num = App.Game.IsIAPEnabled ? GameConfig.manaCostForTigerMachineTicketIAP : GameConfig.manaCostForTigerMachineTicket;
+			int ticketCost = App.Game.IsIAPEnabled ? GameConfig.manaCostForTigerMachineTicketIAP : GameConfig.manaCostForTigerMachineTicket;
 			// If there is not enough mana, nothing is charged and no handler is subscribed.
-			if (!dataSysUser.CheckEnoughMana(num))
+			if (!dataSysUser.CheckEnoughMana(ticketCost))
 			{
 				return;
 			}
 			// The ticket is only added once the mana use has been applied through dataChanged.
 			dataSysUser.dataChanged += this.OnUseManaDone4AddMoreTime;
-			dataSysUser.TryUseMana(num);
+			dataSysUser.TryUseMana(ticketCost);
 		}
 
 		private void OnUseManaDone4AddMoreTime()
@@ -514,20 +514,20 @@ using UnityEngine;
 			// be challenged once that one has been beaten, or when no config exists for id - 1, as
 			// for the first of a group.
 			int id = peopleConfig.id - 1;
-			PeopleConfig peopleConfig2 = App.Game.GDHolder.GetPeopleConfig(id);
-			bool flag = false;
-			if (peopleConfig2 != null)
+			PeopleConfig previousOpponent = App.Game.GDHolder.GetPeopleConfig(id);
+			bool bUnlocked = false;
+			if (previousOpponent != null)
 			{
-				if (dataSysUser.IsChefContestWon(peopleConfig2.id))
+				if (dataSysUser.IsChefContestWon(previousOpponent.id))
 				{
-					flag = true;
+					bUnlocked = true;
 				}
 			}
 			else
 			{
-				flag = true;
+				bUnlocked = true;
 			}
-			if (flag)
+			if (bUnlocked)
 			{
 				UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("dlg_chefContest_chooseOppoent2"), peopleConfig.id, new CommonDlg.ProcessConfirm(this.AskIfContest2), 0, true);
 				return;
