@@ -48,32 +48,32 @@ public class MonthReportWrapper : MonoBehaviour
 		text = string.Format(text, App.Game.World.lastDate_year, App.Game.World.lastDate_month);
 		this.titleLabel.text = text;
 		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
+		int income = 0;
+		int rent = 0;
+		int debt = 0;
 		foreach (PBViewShop shop in dataSysUser.viewUser.myCompany.allShops)
 		{
 			this.AddShopItem(shop);
 			// Income is shown net of each shop's debt, and the debt is also listed separately as
 			// the bill.
-			num += shop.thisMonthIncome - shop.thisMonthDebt;
-			num3 += shop.thisMonthDebt;
-			num2 += shop.rent;
+			income += shop.thisMonthIncome - shop.thisMonthDebt;
+			debt += shop.thisMonthDebt;
+			rent += shop.rent;
 		}
 		int companyTotalSalary = dataSysUser.GetCompanyTotalSalary();
 		// Net profit subtracts salary and rent, the bills paid besides the ingredients. For example,
 		// a net income of 1000, salary of 300 and rent of 100 give 600.
-		int num4 = num - companyTotalSalary - num2;
+		int netProfit = income - companyTotalSalary - rent;
 		this.totalSalaryLabel.text = App.StringResCtrl.GetMutiText("mr_totalSalary") + companyTotalSalary;
-		this.totalIncomeLabel.text = App.StringResCtrl.GetMutiText("mr_totalMargain") + num;
-		this.totalRent.text = App.StringResCtrl.GetMutiText("mr_totalRent") + num2;
-		this.profitLabel.text = App.StringResCtrl.GetMutiText("mr_netProfit") + num4;
-		this.billIngredientLabel.text = App.StringResCtrl.GetMutiText("mr_totalBill") + num3;
+		this.totalIncomeLabel.text = App.StringResCtrl.GetMutiText("mr_totalMargain") + income;
+		this.totalRent.text = App.StringResCtrl.GetMutiText("mr_totalRent") + rent;
+		this.profitLabel.text = App.StringResCtrl.GetMutiText("mr_netProfit") + netProfit;
+		this.billIngredientLabel.text = App.StringResCtrl.GetMutiText("mr_totalBill") + debt;
 		this.billSalaryLabel.text = App.StringResCtrl.GetMutiText("mr_salary2Pay") + companyTotalSalary;
-		this.billRentLabel.text = App.StringResCtrl.GetMutiText("mr_rent") + num2;
-		// The bill total is debt plus salary plus rent. For example, 200 + 300 + 100 = 400.
-		int num5 = num3 + companyTotalSalary + num2;
-		this.billTotalLabel.text = App.StringResCtrl.GetMutiText("mr_allBills") + num5;
+		this.billRentLabel.text = App.StringResCtrl.GetMutiText("mr_rent") + rent;
+		// The bill total is debt plus salary plus rent. For example, 200 + 300 + 100 = 600.
+		int billTotal = debt + companyTotalSalary + rent;
+		this.billTotalLabel.text = App.StringResCtrl.GetMutiText("mr_allBills") + billTotal;
 		Vector2 viewSize = NGUITools.FindInParents<UIPanel>(this.shopGrid.gameObject).GetViewSize();
 		if (this.shopGrid.arrangement == UIGrid.Arrangement.Vertical && this.shopGrid.pivot == UIWidget.Pivot.Top)
 		{
