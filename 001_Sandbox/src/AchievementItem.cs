@@ -56,15 +56,15 @@ public class AchievementItem : MonoBehaviour
 		this.myInfo = info;
 		this.uiWrapper = uiWrapper;
 		DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
-		bool flag = dataSysUser.IsAchievementRewardGot(this.myInfo);
+		bool bRewardGot = dataSysUser.IsAchievementRewardGot(this.myInfo);
 		this.ahName.text = info.Name;
 		// Icon slot i stands for rewardType i + 1, so only the matching icon shows, and none once
 		// the reward is claimed.
 		for (int i = 0; i < this.rewardIcon.Length; i++)
 		{
-			if (!flag)
+			if (!bRewardGot)
 			{
-				if (i + 1 == (int)info.rewardType)
+				if (i + 1 == info.rewardType)
 				{
 					this.rewardIcon[i].gameObject.SetActive(true);
 				}
@@ -104,12 +104,12 @@ public class AchievementItem : MonoBehaviour
 			text = GameConfig.highLightColorCode + UIUtil.GetDishCategoryName(info.param, false) + "[-]";
 		}
 		this.ahDesc.text = string.Format(info.Desc, info.count, text);
-		if (flag)
+		if (bRewardGot)
 		{
 			this.sp_banner.gameObject.SetActive(true);
 			this.lb_bannerText.text = "已领取";
 		}
-		if (flag)
+		if (bRewardGot)
 		{
 			this.getRewardBtn.gameObject.SetActive(false);
 			this.rewardCount.gameObject.SetActive(false);
@@ -238,13 +238,13 @@ public class AchievementItem : MonoBehaviour
 		this.myInfo = info;
 		this.taskWrapper = uiWrapper;
 		DataSysUser dataSysUser = (DataSysUser)App.Game.DataMgr.GetDataSys(DataSys.User);
-		bool flag = dataSysUser.IsAchievementRewardGot(this.myInfo);
+		bool bRewardGot = dataSysUser.IsAchievementRewardGot(this.myInfo);
 		this.ahName.text = info.Name;
 		for (int i = 0; i < this.rewardIcon.Length; i++)
 		{
-			if (!flag)
+			if (!bRewardGot)
 			{
-				if (i + 1 == (int)info.rewardType)
+				if (i + 1 == info.rewardType)
 				{
 					this.rewardIcon[i].gameObject.SetActive(true);
 				}
@@ -280,12 +280,12 @@ public class AchievementItem : MonoBehaviour
 			text = GameConfig.highLightColorCode + UIUtil.GetDishCategoryName(info.param, false) + "[-]";
 		}
 		this.ahDesc.text = string.Format(info.Desc, info.count, text);
-		if (flag)
+		if (bRewardGot)
 		{
 			this.sp_banner.gameObject.SetActive(true);
 			this.lb_bannerText.text = "已领取";
 		}
-		if (flag)
+		if (bRewardGot)
 		{
 			this.getRewardBtn.gameObject.SetActive(false);
 			this.rewardCount.gameObject.SetActive(false);

@@ -45,18 +45,18 @@ public class AvailableDishItem : MonoBehaviour
 			if (sprite != null)
 			{
 				this.sp_icon.atlas = atlasForDish;
-				float num;
+				float scale;
 				// Scales so the longer side is 80, keeping aspect: a 160x100 sprite becomes 80x50.
 				if (sprite.height > sprite.width)
 				{
-					num = 80f / (float)sprite.height;
+					scale = 80f / (float)sprite.height;
 				}
 				else
 				{
-					num = 80f / (float)sprite.width;
+					scale = 80f / (float)sprite.width;
 				}
-				this.sp_icon.width = Mathf.FloorToInt((float)sprite.width * num);
-				this.sp_icon.height = Mathf.FloorToInt((float)sprite.height * num);
+				this.sp_icon.width = Mathf.FloorToInt((float)sprite.width * scale);
+				this.sp_icon.height = Mathf.FloorToInt((float)sprite.height * scale);
 			}
 		}
 		this.cfg = dc;
@@ -85,13 +85,13 @@ public class AvailableDishItem : MonoBehaviour
 	public static int CompareOnMenu(AvailableDishItem dc1, AvailableDishItem dc2)
 	{
 		BuildState buildState = App.Game.GameStateMgr.ActiveState as BuildState;
-		bool flag = !buildState.currentShop.dishesPossbileBySkillButNotOnMenu.Contains(dc1.Cfg.id);
-		bool flag2 = !buildState.currentShop.dishesPossbileBySkillButNotOnMenu.Contains(dc2.Cfg.id);
-		if (flag && !flag2)
+		bool bOnMenu1 = !buildState.currentShop.dishesPossbileBySkillButNotOnMenu.Contains(dc1.Cfg.id);
+		bool bOnMenu2 = !buildState.currentShop.dishesPossbileBySkillButNotOnMenu.Contains(dc2.Cfg.id);
+		if (bOnMenu1 && !bOnMenu2)
 		{
 			return 1;
 		}
-		if (flag2 && !flag)
+		if (bOnMenu2 && !bOnMenu1)
 		{
 			return -1;
 		}
