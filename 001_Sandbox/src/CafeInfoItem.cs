@@ -59,15 +59,15 @@ public class CafeInfoItem : MonoBehaviour
 				App.StringResCtrl.GetMutiText("cafeStar_star")
 			});
 			this.realStar = (int)vs.stars;
-			int num = 0;
+			int starChange = 0;
 			// The change compares current stars with the last history entry, so starHistory must
 			// not be empty.
-			num = vs.stars - vs.starHistory[vs.starHistory.Count - 1];
-			if (num > 0)
+			starChange = vs.stars - vs.starHistory[vs.starHistory.Count - 1];
+			if (starChange > 0)
 			{
 				this.lb_delta.text = App.StringResCtrl.GetMutiText("cafeStar_up");
 			}
-			else if (num < 0)
+			else if (starChange < 0)
 			{
 				this.lb_delta.text = App.StringResCtrl.GetMutiText("cafeStar_down");
 			}
@@ -82,29 +82,29 @@ public class CafeInfoItem : MonoBehaviour
 			if (shopConfig != null)
 			{
 				// For other cafes newShopCost is used as the star count.
-				this.realStar = (int)shopConfig.newShopCost;
+				this.realStar = shopConfig.newShopCost;
 				this.lb_stars.text = this.realStar + App.StringResCtrl.GetMutiText("cafeStar_star");
-				int newShopCost = (int)shopConfig.newShopCost;
-				int num2 = 0;
+				int newShopCost = shopConfig.newShopCost;
+				int points = 0;
 				// Fixed points per star count: 0 gives 0, 1 gives 6, 2 gives 11, higher gives 15.
 				if (newShopCost == 1)
 				{
-					num2 = 6;
+					points = 6;
 				}
 				else if (newShopCost == 2)
 				{
-					num2 = 11;
+					points = 11;
 				}
 				else if (newShopCost == 0)
 				{
-					num2 = 0;
+					points = 0;
 				}
 				else
 				{
-					num2 = 15;
+					points = 15;
 				}
 				this.lb_points.text = App.StringResCtrl.GetMutiText("cafeStar_point");
-				this.lb_point_number.text = string.Empty + num2;
+				this.lb_point_number.text = string.Empty + points;
 			}
 			this.lb_delta.text = App.StringResCtrl.GetMutiText("cafeStar_maintain");
 		}

@@ -149,31 +149,31 @@ public class ChefContestWrapper : MonoBehaviour
     {
         // The opponent strikes the first remaining dish it does not have in its own dish list.
         // Only when it has all of them does it strike one at random.
-        int num = -1;
+        int struckDish = -1;
 
         foreach (int tmp in ChefContestFrame.Instance.questions)
         {
             if (ChefContestFrame.Instance.other.dishes.Contains(tmp) == false)
             {
-                num = tmp;
+                struckDish = tmp;
                 break;
             }
         }
 
-        if (num < 0)
+        if (struckDish < 0)
         {
             int i = UnityEngine.Random.Range(0, ChefContestFrame.Instance.questions.Count);
 
-            num = ChefContestFrame.Instance.questions[i];
+            struckDish = ChefContestFrame.Instance.questions[i];
         }
 
         // Removing by value takes out only the first match, so a duplicated dish id would stay in
         // the pool once.
-        ChefContestFrame.Instance.questions.Remove(num);
+        ChefContestFrame.Instance.questions.Remove(struckDish);
 
-        DishConfig cfg = App.Game.GDHolder.GetDishConfig(num);
+        DishConfig cfg = App.Game.GDHolder.GetDishConfig(struckDish);
 
-        ExcludeDish(num);
+        ExcludeDish(struckDish);
         UIUtil.ShowToast(App.StringResCtrl.GetMutiText("sys_hint_excludeSubjectDone") + cfg.Name);
 
         // Striking ends once exactly 5 dishes are left. With a pool of 8, the strikes go player,

@@ -89,22 +89,22 @@ public class SettingFrameWrapper : MonoBehaviour
 	public void OnInputCompleteAutoCloudSave()
 	{
 		Logger.Log("aaa");
-		int num;
-		// If parsing fails, TryParse sets num to 0, so empty or non-numeric input ends up clamped
+		int days;
+		// If parsing fails, TryParse sets days to 0, so empty or non-numeric input ends up clamped
 		// to 1 below.
-		int.TryParse(this.autoCloudSaveDays.value, out num);
-		if (num < 1)
+		int.TryParse(this.autoCloudSaveDays.value, out days);
+		if (days < 1)
 		{
-			num = 1;
+			days = 1;
 		}
-		else if (num > 15)
+		else if (days > 15)
 		{
-			num = 15;
+			days = 15;
 		}
 		// Writing the clamped value back makes the field show what was stored, e.g. "40" becomes
 		// "15" and "0" becomes "1".
-		this.autoCloudSaveDays.value = "" + num;
-		GameConfig.autoCloudSaveDays = num;
+		this.autoCloudSaveDays.value = "" + days;
+		GameConfig.autoCloudSaveDays = days;
 		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
 		dataSysUser.viewUser.autoCloudSaveDays = GameConfig.autoCloudSaveDays;
 	}
