@@ -51,15 +51,15 @@ public class RankFrameWrapper : MonoBehaviour
 		{
 			if (UIToggle.current.value)
 			{
-				int num = choosetoggles.IndexOf(UIToggle.current);
-				openType = num;
-				chooseSprite[num].spriteName = "ui_tab_current";
+				int toggleIndex = choosetoggles.IndexOf(UIToggle.current);
+				openType = toggleIndex;
+				chooseSprite[toggleIndex].spriteName = "ui_tab_current";
 				RefreshPage();
 			}
 			else
 			{
-				int num2 = choosetoggles.IndexOf(UIToggle.current);
-				chooseSprite[num2].spriteName = "ui_tab_common";
+				int toggleIndex = choosetoggles.IndexOf(UIToggle.current);
+				chooseSprite[toggleIndex].spriteName = "ui_tab_common";
 			}
 		}
 	}
@@ -117,7 +117,7 @@ public class RankFrameWrapper : MonoBehaviour
 		gameObject.transform.parent = incomeRankItemsGrid.transform;
 		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
 		gameObject.transform.localPosition = Vector3.zero;
-		RankDailyIncomeItem component = gameObject.GetComponent<RankDailyIncomeItem>();
-		component.Init(info, idx);
+		RankDailyIncomeItem incomeItem = gameObject.GetComponent<RankDailyIncomeItem>();
+		incomeItem.Init(info, idx);
 	}
 }

@@ -90,26 +90,26 @@ public class SearchResultFrame : GUIFrame
 		// back.
 		this.people2Hire = (msg as QuickParamMsg)._int;
 		PeopleConfig peopleConfig = App.Game.GDHolder.GetPeopleConfig(this.people2Hire);
-		int num = peopleConfig.quality * 500;
-		UIUtil.ShowCommonDialog(string.Format(App.StringResCtrl.GetMutiText("sys_hint_confirm_hire"), peopleConfig.Name, peopleConfig.baseSalary, num), new CommonDlg.ProcessConfirm(this.OnConfirmHire), null);
+		int hireCost = peopleConfig.quality * 500;
+		UIUtil.ShowCommonDialog(string.Format(App.StringResCtrl.GetMutiText("sys_hint_confirm_hire"), peopleConfig.Name, peopleConfig.baseSalary, hireCost), new CommonDlg.ProcessConfirm(this.OnConfirmHire), null);
 	}
 
 	private void OnConfirmHire()
 	{
 		PeopleConfig peopleConfig = App.Game.GDHolder.GetPeopleConfig(this.people2Hire);
 		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
-		int num = peopleConfig.quality * 500;
+		int hireCost = peopleConfig.quality * 500;
 		// A zero cost skips the currency check and hires at once.
-		if (num > 0)
+		if (hireCost > 0)
 		{
-			if (!dataSysUser.CheckEnoughMana(num))
+			if (!dataSysUser.CheckEnoughMana(hireCost))
 			{
 				return;
 			}
 			// Hiring continues only when the user data signals a change after spending, so the
 			// currency must be taken before the employee is added.
 			dataSysUser.dataChanged += this.OnUseManaDone4Hire;
-			dataSysUser.TryUseMana(num);
+			dataSysUser.TryUseMana(hireCost);
 		}
 		else
 		{
