@@ -16,14 +16,14 @@ public class BuildingItemForCmd : MonoBehaviour
 	{
 		string text = string.Empty;
 		// Texture index is buildingType + 1, padded to two digits: type 4 loads "City/building05".
-		int num = building.buildingType + 1;
-		if (num >= 10)
+		int textureIndex = building.buildingType + 1;
+		if (textureIndex >= 10)
 		{
-			text = string.Empty + num;
+			text = string.Empty + textureIndex;
 		}
 		else
 		{
-			text = "0" + num;
+			text = "0" + textureIndex;
 		}
 		Texture2D texture2D = Resources.Load("City/building" + text) as Texture2D;
 		this.icon.mainTexture = texture2D;

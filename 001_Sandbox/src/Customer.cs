@@ -165,9 +165,9 @@ public class Customer
 	{
 		if (IsTakeOutOrder)
 		{
-			SpriteRenderer component = GameObject.Find("takeOutScreen").GetComponent<SpriteRenderer>();
+			SpriteRenderer screenRenderer = GameObject.Find("takeOutScreen").GetComponent<SpriteRenderer>();
 			Sprite sprite = Resources.Load<Sprite>("Sprites/" + BattleMgr.Instance.CurrentShop.type + "/takeOutBox_close");
-			component.sprite = sprite;
+			screenRenderer.sprite = sprite;
 			comp.CloseTakeOutBox();
 			if (dishesGot.Count > 0)
 			{
@@ -335,9 +335,9 @@ public class Customer
 			{
 				comp = gameObject.AddComponent<CustomerComp>();
 			}
-			SpriteRenderer component = gameObject.GetComponent<SpriteRenderer>();
+			SpriteRenderer screenRenderer = gameObject.GetComponent<SpriteRenderer>();
 			Sprite sprite = Resources.Load<Sprite>("Sprites/" + BattleMgr.Instance.CurrentShop.type + "/takeOutBox_open");
-			component.sprite = sprite;
+			screenRenderer.sprite = sprite;
 		}
 		else
 		{

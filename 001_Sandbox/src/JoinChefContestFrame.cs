@@ -127,20 +127,20 @@ public class JoinChefContestFrame : GUIFrame
             // The preceding rival is the id one lower, e.g. 18003 is locked until 18002 is won.
             int preId = pc.id - 1;
             PeopleConfig ppc = App.Game.GDHolder.GetPeopleConfig(preId);
-            bool flag = false;
+            bool bUnlocked = false;
             if (ppc != null)
             {
                 if(dataUser.IsChefContestWon(ppc.id))
                 {
-                    flag = true;
+                    bUnlocked = true;
                 }
             }
             else
             {
-                flag = true;
+                bUnlocked = true;
             }
 
-            if (flag)
+            if (bUnlocked)
             {
                 UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("dlg_chefContest_chooseOppoent2"),
                     pc.id, AskIfContest2, 0, true);
