@@ -62,8 +62,8 @@ public class BagItem : MonoBehaviour
 			// In the pedia frame, foods not yet obtained show "???" instead of their name.
 			if (App.Game.GUIFrameMgr.IsActive(GUIFrameID.PediaFrame))
 			{
-				bool flag = dataSysUser.IsFoodGot(cfg.id);
-				this.itemName.text = ((!flag) ? "???" : cfg.Name);
+				bool bFoodGot = dataSysUser.IsFoodGot(cfg.id);
+				this.itemName.text = ((!bFoodGot) ? "???" : cfg.Name);
 			}
 			else
 			{

@@ -58,11 +58,11 @@ public class CityBlockNPCBasicInfoItem : MonoBehaviour
             {
                 // Exactly one star object is shown, the one at index quality + 2; for quality 1
                 // that is stars[3]. An index past the array shows none.
-                int num = people.quality + 2;
+                int shownStar = people.quality + 2;
                 int i = 0;
                 while (i < this.stars.Length)
                 {
-                    if (i == num)
+                    if (i == shownStar)
                     {
                         this.stars[i].SetActive(true);
                     }

@@ -49,9 +49,9 @@ public class SearchResultWrapper : MonoBehaviour
 			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.people2HirePrefab);
 			gameObject.transform.parent = this.peoleGrid.transform;
 			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			NewEmployeeItem component = gameObject.GetComponent<NewEmployeeItem>();
+			NewEmployeeItem employeeItem = gameObject.GetComponent<NewEmployeeItem>();
 			PeopleConfig people = App.Game.GDHolder.GetPeopleConfig(current.type);
-			component.Init(people);
+			employeeItem.Init(people);
 		}
 		this.peoleGrid.enabled = true;
 	}
