@@ -1,4 +1,4 @@
-// Stand-in for OdinSerializer's formatter and serializer types that 002_OdinAOTSupport names. That
+// Stand-in for OdinSerializer's formatter and serializer types that OdinAOTSupport names. That
 // file only makes one of each, so that ahead-of-time compilation keeps their code; saving goes
 // through SerializationUtility, so they have no members.
 using System.Collections.Generic;
