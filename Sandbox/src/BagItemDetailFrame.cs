@@ -166,7 +166,7 @@ public class BagItemDetailFrame : GUIFrame
             App.Game.GUIFrameMgr.DeActive(GUIFrameID.BagFrame, false);
 
             UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("dlg_hint_changeCloth"),
-                                    19999,
+                                    GameConfig.childhoodFriendPeopleType,
                                     null,
                                     0, true);
         }

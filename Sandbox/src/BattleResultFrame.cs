@@ -210,7 +210,7 @@ public class BattleResultFrame : GUIFrame
 
         UIUtil.ShowNPCDialog( 
             App.StringResCtrl.GetMutiText("dlg_hint_addStarPoint"),
-            19998,
+            GameConfig.foodAssoPeopleType,
             OnBuyPointDone);
     }
 

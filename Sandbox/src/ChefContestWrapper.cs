@@ -82,7 +82,7 @@ public class ChefContestWrapper : MonoBehaviour
         btnGroup.SetActive(false);
 
         UIUtil.ShowNPCDialog(String.Format(App.StringResCtrl.GetMutiText("dlg_chefContest_beforeStart"), ChefContestFrame.Instance.player.Name, ChefContestFrame.Instance.other.Name),
-            19998, OnPrelogueFinished, 0, true);
+            GameConfig.foodAssoPeopleType, OnPrelogueFinished, 0, true);
     }
 
     private void OnPrelogueFinished()
@@ -197,7 +197,7 @@ public class ChefContestWrapper : MonoBehaviour
         EnableCollider(true);
 
         excludeGroup.SetActive(false);
-        UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("dlg_chefContest_start"), 19998, StartQuestionStep, 0, true);
+        UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("dlg_chefContest_start"), GameConfig.foodAssoPeopleType, StartQuestionStep, 0, true);
     }
 
 
@@ -608,7 +608,7 @@ public class ChefContestWrapper : MonoBehaviour
             str = string.Format(str, ChefContestFrame.Instance.other.Name);
         }
 
-        UIUtil.ShowNPCDialog(str, 19998, this.OnResultTextFinished, 0, false);
+        UIUtil.ShowNPCDialog(str, GameConfig.foodAssoPeopleType, this.OnResultTextFinished, 0, false);
     }
 
 

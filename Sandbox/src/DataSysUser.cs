@@ -4366,7 +4366,7 @@ public class DataSysUser : DataSys
             int trCity = App.Game.GDHolder.GetRandomTravelCity();
             BagItemConfig bic = App.Game.GDHolder.GetRandomFoodForTravelCity(trCity);
             eventConfig.effectParam1 = 3103;
-            eventConfig.effectParam2 = 19999;
+            eventConfig.effectParam2 = GameConfig.childhoodFriendPeopleType;
             eventConfig.effectParam3 = trCity;
             eventConfig.effectParam4 = bic.id;
             App.Game.World.currentWorldEvents.Add(eventConfig);

@@ -308,7 +308,7 @@ public class InstanceDetailFrame : GUIFrame
 		{
 			msgStr += "正常[-]";
 		}
-		UIUtil.ShowNPCDialog(msgStr, 19999, ShowPopularInfo);
+		UIUtil.ShowNPCDialog(msgStr, GameConfig.childhoodFriendPeopleType, ShowPopularInfo);
 	}
 	
 	private void HandleShowHow2AddTimeMsg(GUIMsg msg)
@@ -378,7 +378,7 @@ public class InstanceDetailFrame : GUIFrame
 				}
 			}
 			popularStr += " 正在流行哦，尽量想办法提供这些菜品吧";
-			UIUtil.ShowNPCDialog(popularStr, 19999);
+			UIUtil.ShowNPCDialog(popularStr, GameConfig.childhoodFriendPeopleType);
 		}
 	}
 	
@@ -842,7 +842,7 @@ public class InstanceDetailFrame : GUIFrame
         // watched.
         dataSys.viewUser.bTrainOrAdvAskedToday = true;
         
-        UIUtil.ShowNPCDialog(msgStr, 19998, OnCompleteDialog);
+        UIUtil.ShowNPCDialog(msgStr, GameConfig.foodAssoPeopleType, OnCompleteDialog);
     }
     
     override public void OnActivated()

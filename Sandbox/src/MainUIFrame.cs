@@ -1313,14 +1313,14 @@ public class MainUIFrame : GUIFrame
                     if (buildState.currentShop.dishesOnMenu.Count == 0)
                     {
                         UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("dlg_hint_noDishOnMenu"),
-                            19999,
+                            GameConfig.childhoodFriendPeopleType,
                             OnConfirmGo2Kitchen);
                     }
                     else
                     {
                         DishConfig dishConfig = App.Game.GDHolder.GetDishConfig(dishId);
                         UIUtil.ShowNPCDialog(string.Format(App.StringResCtrl.GetMutiText("dlg_hint_newDishNotOnMenu"), dishConfig.Name),
-                            19999,
+                            GameConfig.childhoodFriendPeopleType,
                             OnConfirmDishNotOnMenu);
                     }
 
@@ -1342,7 +1342,7 @@ public class MainUIFrame : GUIFrame
                 else if (buildState.currentShop.dishesOnMenu.Count == 0)
                 {
                     UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("dlg_hint_noDishOnMenu"),
-                        19999,
+                        GameConfig.childhoodFriendPeopleType,
                         OnConfirmGo2Kitchen);
 
                     return;
@@ -1353,7 +1353,7 @@ public class MainUIFrame : GUIFrame
             // above.
             if (buildState.currentShop.dishesOnMenu.Count == 0)
             {
-                UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("dlg_hint_noDishOnMenu"), 19999, null);
+                UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("dlg_hint_noDishOnMenu"), GameConfig.childhoodFriendPeopleType, null);
                 return;
             }
 
@@ -1422,7 +1422,7 @@ public class MainUIFrame : GUIFrame
                 // configuring it. The same split chooses guide 70001 or 70002 below.
                 string action = manaCost == 1 ? "购买" : "配置";
                 UIUtil.ShowNPCDialog(dishConfig.Name + "需要先" + GameConfig.highLightColorCode + action + ingredientConfig.Name,
-                    19999,
+                    GameConfig.childhoodFriendPeopleType,
                     OnConfirmDishNotOnMenuNPCDialogueDone);
             }
         }
@@ -1852,7 +1852,7 @@ public class MainUIFrame : GUIFrame
                     // even if the player declines it.
                     user.viewUser.bTrainOrAdvAskedToday = true;
                     this.CallWapperFunction("RefreshNewCookTrain", null);
-                    UIUtil.ShowNPCDialog(text, 19998, OnTrainHintDialogDone);
+                    UIUtil.ShowNPCDialog(text, GameConfig.foodAssoPeopleType, OnTrainHintDialogDone);
                 }
             }
         }
@@ -1872,7 +1872,7 @@ public class MainUIFrame : GUIFrame
 
     private void OnCancelCookTrain()
     {
-        UIUtil.ShowNPCDialog("不感兴趣么？或许下次吧", 19998, Check2StartNBGAfterTrainStart);
+        UIUtil.ShowNPCDialog("不感兴趣么？或许下次吧", GameConfig.foodAssoPeopleType, Check2StartNBGAfterTrainStart);
     }
 
     private void Check2StartNBGAfterTrainStart()

@@ -102,7 +102,7 @@ public class QuizContestFrame : GUIFrame
         // procedureIdx is advanced outside this method, except at steps 0 and 8.
         if(procedureIdx == 0)
         {
-            UIUtil.ShowNPCDialog(9201 , 19998 , StartProcedure , 0 , false );
+            UIUtil.ShowNPCDialog(9201 , GameConfig.foodAssoPeopleType , StartProcedure , 0 , false );
             procedureIdx++;
         }
         else if(procedureIdx == 1)
@@ -112,7 +112,7 @@ public class QuizContestFrame : GUIFrame
         else if (procedureIdx == 2)
         {
             int questionId = currentQuestionId + 1;
-            UIUtil.ShowNPCDialog(string.Format(App.StringResCtrl.GetMutiText("dlg_quiz_quizNumber"),questionId), 19998, ShowQuestion, 0, false);
+            UIUtil.ShowNPCDialog(string.Format(App.StringResCtrl.GetMutiText("dlg_quiz_quizNumber"),questionId), GameConfig.foodAssoPeopleType, ShowQuestion, 0, false);
         }
         else if(procedureIdx == 3)
         {
@@ -121,31 +121,31 @@ public class QuizContestFrame : GUIFrame
             int lastQuestionId = currentQuestionId - 1;
             correctAnswerId = questionList[lastQuestionId].GetCorrectAnswer();
             string answer = ChatQuizConfig.GetAnswerString(correctAnswerId);
-            UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("dlg_quiz_correntAnswer") + answer , 19998, ShowResult, 0, false);
+            UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("dlg_quiz_correntAnswer") + answer , GameConfig.foodAssoPeopleType, ShowResult, 0, false);
         }
         else if(procedureIdx == 4)
         {
             int questionId = currentQuestionId + 1;
-            UIUtil.ShowNPCDialog(string.Format(App.StringResCtrl.GetMutiText("dlg_quiz_quizNumber"), questionId), 19998, ShowQuestion, 0, false);
+            UIUtil.ShowNPCDialog(string.Format(App.StringResCtrl.GetMutiText("dlg_quiz_quizNumber"), questionId), GameConfig.foodAssoPeopleType, ShowQuestion, 0, false);
         }
         else if (procedureIdx == 5)
         {
             int lastQuestionId = currentQuestionId - 1;
             correctAnswerId = questionList[lastQuestionId].GetCorrectAnswer();
             string answer = ChatQuizConfig.GetAnswerString(correctAnswerId);
-            UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("dlg_quiz_correntAnswer") + answer , 19998, ShowResult, 0, false);
+            UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("dlg_quiz_correntAnswer") + answer , GameConfig.foodAssoPeopleType, ShowResult, 0, false);
         }
         else if (procedureIdx == 6)
         {
             int questionId = currentQuestionId + 1;
-            UIUtil.ShowNPCDialog(string.Format(App.StringResCtrl.GetMutiText("dlg_quiz_quizNumber"), questionId), 19998, ShowQuestion, 0, false);
+            UIUtil.ShowNPCDialog(string.Format(App.StringResCtrl.GetMutiText("dlg_quiz_quizNumber"), questionId), GameConfig.foodAssoPeopleType, ShowQuestion, 0, false);
         }
         else if (procedureIdx == 7)
         {
             int lastQuestionId = currentQuestionId - 1;
             correctAnswerId = questionList[lastQuestionId].GetCorrectAnswer();
             string answer = ChatQuizConfig.GetAnswerString(correctAnswerId);
-            UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("dlg_quiz_correntAnswer") + answer, 19998, ShowResult, 0, false);
+            UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("dlg_quiz_correntAnswer") + answer, GameConfig.foodAssoPeopleType, ShowResult, 0, false);
         }
         else if (procedureIdx == 8)
         {
@@ -194,11 +194,11 @@ public class QuizContestFrame : GUIFrame
 
             if (maxScore > 0)
             {
-                UIUtil.ShowNPCDialog(msg, 19998, ShowPrize, 0, false);
+                UIUtil.ShowNPCDialog(msg, GameConfig.foodAssoPeopleType, ShowPrize, 0, false);
             }
             else
             {
-                UIUtil.ShowNPCDialog(msg, 19998, ShowEnd, 0, false);
+                UIUtil.ShowNPCDialog(msg, GameConfig.foodAssoPeopleType, ShowEnd, 0, false);
             }
 
             procedureIdx++;
@@ -207,7 +207,7 @@ public class QuizContestFrame : GUIFrame
 
     void ShowPrize()
     {
-        UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("dlg_quiz_givePrize"), 19998, ShowPrizeUI, 0, false);
+        UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("dlg_quiz_givePrize"), GameConfig.foodAssoPeopleType, ShowPrizeUI, 0, false);
     }
     void ShowPrizeUI()
     {
@@ -216,7 +216,7 @@ public class QuizContestFrame : GUIFrame
 
     public void ShowEnd()
     {
-        UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("dlg_quiz_bye"), 19998, Quit, 0, false);
+        UIUtil.ShowNPCDialog(App.StringResCtrl.GetMutiText("dlg_quiz_bye"), GameConfig.foodAssoPeopleType, Quit, 0, false);
         App.Game.World.currentWorldEffect.quizContest = false;
     }
 
@@ -233,7 +233,7 @@ public class QuizContestFrame : GUIFrame
 
     void ShowContestant()
     {
-        UIUtil.ShowNPCDialog(string.Format(App.StringResCtrl.GetMutiText("dlg_quiz_peopleNumber"), currentContestantId), 19998, ShowContestantUI, 0, false);
+        UIUtil.ShowNPCDialog(string.Format(App.StringResCtrl.GetMutiText("dlg_quiz_peopleNumber"), currentContestantId), GameConfig.foodAssoPeopleType, ShowContestantUI, 0, false);
     }
 
     /// <summary>

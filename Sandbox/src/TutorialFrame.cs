@@ -104,7 +104,7 @@ public class TutorialFrame : GUIFrame
                     // starts the set-ingredient guide, 70002.
                     guideId = canUnlockNum == 1 ? 70001 : 70002;
                     guideParam = ingredientId;
-                    UIUtil.ShowNPCDialog(string.Format(contentKey, dishCfg.Name, ingredientCfg.Name), 19999,
+                    UIUtil.ShowNPCDialog(string.Format(contentKey, dishCfg.Name, ingredientCfg.Name), GameConfig.childhoodFriendPeopleType,
                         OnNPCDialogueDone, 0, true);
                 }
             }

@@ -142,7 +142,7 @@ public class roleImageNGUINew : MonoBehaviour
     public void SetBodyParts(rolePartsNew.BodyPartParam param, int _gender, string name = "", int characterId = 0)
     {
         // This id skips the layers and shows one fixed full-body texture instead.
-        if (characterId != 19999)
+        if (characterId != GameConfig.childhoodFriendPeopleType)
         {
             this.EnablePartLayers(true);
 
