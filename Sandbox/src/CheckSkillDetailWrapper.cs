@@ -29,12 +29,11 @@ public class CheckSkillDetailWrapper : MonoBehaviour
         // The item prefab is loaded from Resources every time the UI refreshes.
         GameObject dishBySkillItem = Resources.Load("UI/DishBySkillItem") as GameObject;
 
-        for (int i = dishBySkillGrid.transform.childCount - 1; i >= 0; i--)
+        for (int i = 0; i < dishBySkillGrid.transform.childCount; i++)
         {
-            Transform old = dishBySkillGrid.transform.GetChild(i);
-            old.parent = null;
-            Destroy(old.gameObject);
+            Destroy(dishBySkillGrid.transform.GetChild(i).gameObject);
         }
+        dishBySkillGrid.transform.DetachChildren();
 
         foreach (int dishId in cfg.dishes)
         {

@@ -25,13 +25,11 @@ public class ShopMenuWrapper : MonoBehaviour
     private void InitPriceList()
     {
         PBViewShop vs = ShopBrowserFrame.Instance.SelectedShop;
-        Transform gridTrans = priceListGrid.transform;
-        for (int c = gridTrans.childCount - 1; c >= 0; c--)
+        for (int i = 0; i < priceListGrid.transform.childCount; i++)
         {
-            Transform child = gridTrans.GetChild(c);
-            child.parent = null;
-            GameObject.Destroy(child.gameObject);
+            GameObject.Destroy(priceListGrid.transform.GetChild(i).gameObject);
         }
+        priceListGrid.transform.DetachChildren();
         dishes.Clear();
         dishes.AddRange(vs.dishesOnMenu);
         // A category header is added each time the category changes from the previous dish. This
