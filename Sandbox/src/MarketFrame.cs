@@ -167,15 +167,13 @@ public class MarketFrame : GUIFrame
 	private void OnConfirmRefreshMarket()
 	{
 		DataSysUser dataSysUser = App.Game.DataMgr.GetDataSys(DataSys.User) as DataSysUser;
-		// The cost checked and spent here is manaCostForRefreshTempLabor, while the confirm prompt
-		// shows manaCostForRefreshStore.
-		if (!dataSysUser.CheckEnoughMana(GameConfig.manaCostForRefreshTempLabor))
+		if (!dataSysUser.CheckEnoughMana(GameConfig.manaCostForRefreshStore))
 		{
 			return;
 		}
 		// The stock is rerolled once the server has taken the diamonds, as on the market tab.
 		dataSysUser.dataChanged += this.OnUseManaDone4RefreshMarket;
-		dataSysUser.TryUseMana(GameConfig.manaCostForRefreshTempLabor);
+		dataSysUser.TryUseMana(GameConfig.manaCostForRefreshStore);
 	}
 
 	private void OnUseManaDone4RefreshMarket()
