@@ -488,7 +488,7 @@ public class ShopBrowserFrame : GUIFrame
             MainUIFrame.Instance.RefreshCurrentShop();
         }
 
-        UIUtil.ShowToast(string.Format(App.StringResCtrl.GetMutiText("sys_hint_cafeInDecoration"), state.currentShop.name));
+        UIUtil.ShowToast(string.Format(App.StringResCtrl.GetMutiText("sys_hint_runBySelfDone"), state.currentShop.name));
         UserLogMgr.Instance.CreateLog(App.Game.World.Year, App.Game.World.Month, App.Game.World.Day, 214, 0);
     }
 
