@@ -172,6 +172,7 @@ public class roleImageNew : MonoBehaviour {
         initBodyPart(rolePartsNew.EBodyPart.eye, eyeId, eyeLayer, bMale, eyeOffsetY);
         initBodyPart(rolePartsNew.EBodyPart.eyebow, eyebowId, eyebowLayer, bMale, eyeBowOffsetY);
         initBodyPart(rolePartsNew.EBodyPart.mouth, mouthId, mouthLayer, bMale, mouthOffsetY);
+        initBodyPart(rolePartsNew.EBodyPart.nose, noseId, noseLayer, bMale);
         initBodyPart(rolePartsNew.EBodyPart.glass, glassId, glassLayer, bMale);
         initBodyPart(rolePartsNew.EBodyPart.hat, hatId, hatLayer, bMale);
         initBodyPart(rolePartsNew.EBodyPart.earing, earingId, earingLayer, bMale);
