@@ -44,10 +44,11 @@ public class UnlockNotificationFrame : GUIFrame {
 
   public override void DeActive() {
     base.DeActive();
-    // Cleared on close so the next activation starts from an empty list; callers must refill it
-    // before activating again.
+    // Cleared on close so the next activation starts from an empty list and without the last
+    // notice's item flight; callers must refill it before activating again.
     unlockFunctions.Clear();
     bPendingReturn = false;
+    bFlyItemWhenClose = false;
   }
 
   void HandleBtnCloseMsg(GUIMsg msg) {
@@ -101,15 +102,18 @@ public class UnlockNotificationFrame : GUIFrame {
   /// </summary>
   async Task PendingClose() {
     await Task.Delay(1000);
+    // Closing clears the flag and the list, so both are kept for the steps after it.
+    bool bReturn = bPendingReturn;
+    List<UnlockConfig> unlocks = new List<UnlockConfig>(unlockFunctions);
     App.Game.GUIFrameMgr.DeActive(GUIFrameID.UnlockNotification, false);
-    if (bPendingReturn) {
+    if (bReturn) {
       GUIMsg rootMsg = new GUIMsg("BtnReturnFromBattleMsg");
       App.Game.GUIFrameMgr.GUIMsgMgr.SendMsg(rootMsg);
     }
 
     try {
-      if (unlockFunctions.Count == 1) {
-        UnlockConfig cfg = unlockFunctions[0];
+      if (unlocks.Count == 1) {
+        UnlockConfig cfg = unlocks[0];
         if (cfg.type == 5 && cfg.functionId == 115001) {
           BagItemConfig bagItem = App.Game.GDHolder.GetBagItemConfig(cfg.functionId);
           if (bagItem != null && bagItem.category == 105) {
