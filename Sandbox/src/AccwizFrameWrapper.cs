@@ -27,6 +27,11 @@ public class AccwizFrameWrapper : MonoBehaviour
             if (collider != null)
             {
                 BgMask.SetActive(true);
+                // A widget the size of the collider gives the target the position and size that
+                // DoUpdateBgClip measures.
+                spriteCompont = targetButton.gameObject.AddComponent<UIWidget>();
+                spriteCompont.width = (int)collider.size.x;
+                spriteCompont.height = (int)collider.size.y;
             }
         }
         // Delayed by a short time so widget sizes and positions have settled before they are
@@ -41,8 +46,6 @@ public class AccwizFrameWrapper : MonoBehaviour
         BgMask.GetComponent<BoxCollider>().size = new Vector3(BgMask.GetComponent<UITexture>().width, BgMask.GetComponent<UITexture>().height);
         SwitchScreenClip clip = BgMask.GetComponent<SwitchScreenClip>();
         Vector3 pos = new Vector3();
-        // DoUpdateBgClip reads spriteCompont, so a target with only a BoxCollider leaves it null
-        // here.
         pos = NGUITools.GetLocalPositionRelavtiveToPanel(spriteCompont);
         Vector2 size = new Vector2(spriteCompont.width, spriteCompont.height);
         clip.StartTween(pos, size);
