@@ -86,10 +86,9 @@ public class UnlockNotificationFrame : GUIFrame {
       UIUtil.ShowCommonDialog("Excetpion:" + e.Message + " " + e.StackTrace);
     }
 
-    // Set by the wrapper for type 5 unlocks; the items fly off before the frame closes, and the
-    // flag is cleared for the next notice.
+    // Set by the wrapper for type 5 unlocks; the items fly off before the frame closes, and
+    // DeActive clears the flag for the next notice.
     if (bFlyItemWhenClose) {
-      bFlyItemWhenClose = false;
       this.CallWapperFunction("PlayNewRecipeItemsFly");
     }
 
